@@ -1,0 +1,149 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using DG.DB;
+using DG.Data.Core;
+using DG.Environment.Common;
+using DG.EA.Environment;
+using System.IO;
+using DG.Resources;
+using DG;
+using Ionic.Zip;
+using DG.Exceptions;
+using DG.Utils.Net.JalviVio;
+
+
+namespace EvdaTia
+{
+    public partial class ImportPackage : BasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            Localize();
+        }
+
+        private void Localize()
+        {
+            this.Title = Strings.StringGet(ME_NAME, "ImportPackage");
+            this.lblInfo.Text = Strings.MessageStringGet(ME_NAME, "SelectThePackageFileByClickingTheBrowseButton");
+
+            this.btnUpload.Text = Strings.StringGet(ME_NAME, "Ok", Ops.ucFirstCharacter);
+            this.btnCancel.Text = Strings.StringGet(ME_NAME, "Cancel", Ops.ucFirstCharacter);
+        }
+
+        protected void btnUpload_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (upload.HasFile)
+                {
+                    String fileName = Path.GetFileName(upload.FileName);
+
+                    //Read to a temporary location
+                    String extractTemp = Path.Combine(Tools.WORKINGDIR, fileName);
+                    // The combined path is resolved and checked against the working folder so a
+                    // file name cannot place the upload elsewhere.
+                    if (!IsInsideFolder(Tools.WORKINGDIR, extractTemp))
+                        throw new ApplicationException("Invalid package file name.");
+
+                    // A leftover copy from an earlier upload of the same name is removed before
+                    // saving over it.
+                    if (File.Exists(extractTemp))
+                        File.Delete(extractTemp);
+
+                    upload.SaveAs(extractTemp);
+
+                    if (File.Exists(extractTemp))
+                    {
+                        // The folder name swaps ".pkg" for "_pkg", so "sales.pkg" unpacks to
+                        // "sales_pkg" under the packages folder.
+                        String extractPath = Path.Combine(DGService.PackagesPDir, fileName.Replace(".pkg", "_pkg"));
+                        try
+                        {
+                            if (!IsInsideFolder(DGService.PackagesPDir, extractPath))
+                                throw new ApplicationException("Invalid package file name.");
+                            //1) Unzip
+                            //2) Load Package
+                            //3) Delete from temp dir
+                            using (ZipFile zip = new ZipFile(extractTemp))
+                            {
+                                //make sure it at least has the install manifest
+                                if (!zip.ContainsEntry("install.manifest"))
+                                    throw new ApplicationException("Invalid package file:  install manifest not found.");
+
+                                // Every entry is checked before anything is written, so one entry
+                                // like "../x" rejects the whole package with nothing extracted.
+                                foreach (ZipEntry entry in zip.Entries)
+                                {
+                                    if (!IsInsideFolder(extractPath, Path.Combine(extractPath, entry.FileName)))
+                                        throw new ApplicationException("Invalid package file:  entry path is outside the package folder.");
+                                }
+
+                                // Files from an earlier import of the same package are overwritten
+                                // rather than failing the extraction.
+                                zip.ExtractAll(extractPath, ExtractExistingFileAction.OverwriteSilently);
+                            }
+
+                            //2
+                            try
+                            {
+                                // If loading fails the unpacked folder is removed so no
+                                // half-imported package stays on disk, then the error is rethrown.
+                                DGService.PackageLoad(extractPath, true);
+                            }
+                            catch(Exception)
+                            {
+                                //if the package load fails, delete the directory
+                                if (Directory.Exists(extractPath))
+                                    Directory.Delete(extractPath, true);
+
+                                throw;
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            // Any failure in unzip or load is wrapped in one message for the user;
+                            // the finally below still removes the uploaded file.
+                            throw new InformationalException("Package file may be invalid, unable to import.", ex);
+                        }
+                        finally
+                        {
+                            //3
+                            File.Delete(extractTemp);
+                        }
+                        // Only reached when the import succeeded; the list page is opened with the
+                        // new package selected.
+                        this.Navigate("ImportedPackagesList.aspx?sel=" + fileName);
+                    }
+                }
+                else
+                {
+                    this.MessageBox("Please select a file...");
+                }
+            }
+            catch (Exception exc)
+            {
+                DisplayError(exc);
+            }
+        }
+
+        /// <summary>
+        /// True when path resolves to somewhere under baseDir. An empty baseDir means the current
+        /// folder.
+        /// </summary>
+        private static bool IsInsideFolder(string baseDir, string path)
+        {
+            string root = Path.GetFullPath(string.IsNullOrEmpty(baseDir) ? "." : baseDir);
+            // The trailing separator stops a sibling such as "C:\pkgs2" from matching the root
+            // "C:\pkgs".
+            if (!root.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                root += Path.DirectorySeparatorChar;
+            // The comparison ignores case, matching case-insensitive file system paths.
+            return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+}
