@@ -21,7 +21,7 @@ using DG.DB.Utils.ControlBL;
 
 namespace DG.EA.UI
 {
-	public class CoLookupHelper : IDisposable
+	public partial class CoLookupHelper : IDisposable
 	{
 		private const string ME_NAME = "CoLookupHelper";
 

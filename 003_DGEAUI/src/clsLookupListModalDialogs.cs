@@ -71,7 +71,7 @@ namespace DG.EA.UI
         }
         public static int RunAddIn(CoAddIn addIn, int lFormID, int lItemID, CoStrings oParams, ref string strMessage)
         {
-            string strNetAssemblyPath = "";
+            string strNetAssemblyPath = addIn.AddInFileName;
             string strParams = "";
             string strFileName = "";
             int lAddInProcessID=Basic.IDNull;
@@ -101,7 +101,8 @@ namespace DG.EA.UI
                             }
                         }
 
-                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(){FileName=strFileName, Arguments=strParams});
+                        lAddInProcessID = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(){FileName=strFileName, Arguments=strParams}).Id;
+                        bProcessStarted = true;
                         break;
                     case CoAddIn.enmTypeID.DLL:
                         //Load class from cache or create
@@ -117,9 +118,10 @@ namespace DG.EA.UI
                                         Environment.Common.AppUserName + "\t" +
                                         DG.Common.Utils.Encryption.Legacy.SimpleCrypt(DG.Environment.Common.CurrentEncType,
                                                                             DG.Environment.Common.AppPassword, DG.Common.Utils.Encryption.Legacy.UnMangle("ÅäòÞòt\u00A0ÆáÜ§è\u00A0ÞðÊî@ôÐå@óàåÆéÌéÊä@æÒìÊ."), true);
+                            oAddIn.GetType().InvokeMember("Init", System.Reflection.BindingFlags.InvokeMethod, null, oAddIn, new object[] { strParams });
                             AddInDLLs.WriteValue(strNetAssemblyPath, oAddIn);
                         }
-                        bProcessStarted = true;
+                        bProcessStarted = (bool)oAddIn.GetType().InvokeMember("ShowScreen", System.Reflection.BindingFlags.InvokeMethod, null, oAddIn, new object[] { lFormID, addIn.AddInID, addIn.AddInName, lItemID });
                         break;
                 }
                 return bProcessStarted ? lAddInProcessID : Basic.IDNull;

@@ -220,6 +220,43 @@ namespace comlayer
 
 		}
 
+		/// <summary>
+		/// Sends a document by WinFax to the formatted number, with the message, subject, attention,
+		/// customer and cover page set on this object. Returns "" on success, otherwise error text.
+		/// </summary>
+		public string SendWinFax(string strFileName, string strFaxNumber)
+		{
+			try
+			{
+				clsWinfaxWrapperClass winFax = new clsWinfaxWrapperClass();
+				winFax.SendFax(strAttn, strCustomerName, FaxUtils.GetAreaCode(strFaxNumber), FaxUtils.GetFaxNumber(strFaxNumber), strSubject, strMessage, strCoverPage, strFileName);
+				return "";
+			}
+			catch (System.Exception exc)
+			{
+				return exc.ToString();
+			}
+		}
+
+		/// <summary>
+		/// Prints an HTML document through the WinFax printer into the fax image strFaxImageName and
+		/// sends that image as the attachment. Returns "" on success, otherwise error text.
+		/// </summary>
+		public string SendWinFaxWithHTMLAttachment(string strFileName, string strFaxNumber, string strFaxImageName, string strFaxPrinter)
+		{
+			try
+			{
+				clsWinfaxWrapperClass winFax = new clsWinfaxWrapperClass();
+				string strImage = winFax.PrintToFaxImage(strFileName, strFaxImageName, strFaxPrinter);
+				winFax.SendFax(strAttn, strCustomerName, FaxUtils.GetAreaCode(strFaxNumber), FaxUtils.GetFaxNumber(strFaxNumber), strSubject, strMessage, strCoverPage, strImage);
+				return "";
+			}
+			catch (System.Exception exc)
+			{
+				return exc.ToString();
+			}
+		}
+
 
 		//- Properties
 		public string Message

@@ -5,7 +5,6 @@ using System.Web.Services;
 
 using CCPInterface;
 
-using DG=DebugFile;
 
 namespace CCPInterface
 {

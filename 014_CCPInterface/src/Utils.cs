@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using DG.DB;
-using coUTL;
 
 
 namespace CCPInterface

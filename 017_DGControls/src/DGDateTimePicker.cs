@@ -132,7 +132,6 @@ namespace DG.Controls
 				{
 				case DGDateTimePickerCustomFormat.Default:
 				case DGDateTimePickerCustomFormat.Short:
-				case DGDateTimePickerCustomFormat.Long:
 					_toolTip.SetToolTip( this, Value.ToLongDateString() );
 					break;
 				case DGDateTimePickerCustomFormat.MonthAndYear:

@@ -65,10 +65,10 @@ namespace DG.Controls
 			System.IntPtr f = tvFileSystem.Handle;
 
 			imgListIcons = new ImageList();
-			imgListIcons.Images.Add(Resources.server);
-			imgListIcons.Images.Add(Resources.drive);
-			imgListIcons.Images.Add(Resources.folder);
-			imgListIcons.Images.Add(Resources.file);
+			imgListIcons.Images.Add(Properties.Resources.server);
+			imgListIcons.Images.Add(Properties.Resources.drive);
+			imgListIcons.Images.Add(Properties.Resources.folder);
+			imgListIcons.Images.Add(Properties.Resources.file);
 			tvFileSystem.ImageList = imgListIcons;
 		}
 

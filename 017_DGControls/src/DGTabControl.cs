@@ -10,9 +10,9 @@ namespace DG.Controls
     using System.Diagnostics;
     using System.Windows.Forms;
     using DG.Common.Utils.Drawing;
+    using Color = System.Drawing.Color;
     using DG.Exceptions;
     using System.ComponentModel;
-    using DG.Win.RSRCT;
 
     /// <summary>
     /// Empty DefaultEvent so that double-clicking the control in the designer does not generate a

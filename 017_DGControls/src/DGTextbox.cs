@@ -1,4 +1,3 @@
-using DG.Library.Windows;
 using System;
 using System.Windows.Forms;
 using System.Drawing;

@@ -9,6 +9,7 @@ using System.Security.Permissions;
 
 using DG.Common.Utils;
 using DG.Common.Utils.Drawing;
+using Color = System.Drawing.Color;
 
 namespace DG.Controls
 {

@@ -7,7 +7,8 @@ using System.ComponentModel;
 using System.Data;
 using DG.Controls;
 using DG.Common.Utils.Drawing;
-using DG.Common.Utils.Format;
+using Color = System.Drawing.Color;
+using static DG.Common.Utils.Format;
 
 namespace DG.Controls.CustomLists
 {
@@ -306,7 +307,7 @@ namespace DG.Controls.CustomLists
                 iOffset = 0;
                 return;
             }
-            if (Utils.ControlStateVisible(_vsc))
+            if (DG.Controls.Utils.ControlStateVisible(_vsc))
             {
                 // The vertical scroll value is in pixels, not rows, so it is added back to y
                 // before dividing by line height.
@@ -331,7 +332,7 @@ namespace DG.Controls.CustomLists
             // 496.
             int VRow = ((iIndex + 1) * _iLineHeight) - _iDrawableHeight + _iLineHeight;
             bool bInvalidate = false;
-            if (Utils.ControlStateVisible(_vsc))
+            if (DG.Controls.Utils.ControlStateVisible(_vsc))
             {
                 // Values outside the bar's range are clamped to Minimum or Maximum, because
                 // setting ScrollBar.Value out of range throws.
@@ -821,7 +822,7 @@ namespace DG.Controls.CustomLists
                 // now that we know all the facts, adjust scrollbars accordingly
                 if (bHorizScroll && _iDrawableWidth > 0)
                 {
-                    if (!Utils.ControlStateVisible(_hsc))
+                    if (!DG.Controls.Utils.ControlStateVisible(_hsc))
                     {
                         _hsc.Value = _hsc.Minimum;
                         _hsc.Visible = true;
@@ -839,7 +840,7 @@ namespace DG.Controls.CustomLists
                 }
                 else
                 {
-                    if (Utils.ControlStateVisible(_hsc))
+                    if (DG.Controls.Utils.ControlStateVisible(_hsc))
                     {
                         Rectangle InvalidRect = _hsc.Bounds;
                         _hsc.Visible = false;
@@ -849,7 +850,7 @@ namespace DG.Controls.CustomLists
                 }
                 if (bVertScroll && _iDrawableHeight > 0)
                 {
-                    if (!Utils.ControlStateVisible(_vsc))
+                    if (!DG.Controls.Utils.ControlStateVisible(_vsc))
                     {
                         _vsc.Value = _vsc.Minimum;
                         _vsc.Visible = true;
@@ -864,7 +865,7 @@ namespace DG.Controls.CustomLists
                 }
                 else
                 {
-                    if (Utils.ControlStateVisible(_vsc))
+                    if (DG.Controls.Utils.ControlStateVisible(_vsc))
                     {
                         Rectangle InvalidRect = _vsc.Bounds;
                         _vsc.Visible = false;
@@ -2377,7 +2378,7 @@ namespace DG.Controls.CustomLists
                 pe.Graphics.SetClip(ClientRectangle, System.Drawing.Drawing2D.CombineMode.Replace);
 
                 // Draw XP Border
-                Utils.DrawControlBorder(pe.Graphics, this, ClientRectangle, Focused, this.BorderStyle);
+                DG.Controls.Utils.DrawControlBorder(pe.Graphics, this, ClientRectangle, Focused, this.BorderStyle);
             }
             catch (Exception)
             {

@@ -145,7 +145,7 @@ namespace DG.Controls.CustomLists
             }
             else
             {
-                base.RowAdd(Conversion.General.IDToKey(iID));
+                base.RowAdd(DG.Utils.Conversion.General.IDToKey(iID));
             }
             base.FieldAdd(strText);
             int iColumnCount = base.Columns.Count;
@@ -377,7 +377,7 @@ namespace DG.Controls.CustomLists
         {
             if (this.SelectedRows.Count == 1)
             {
-                return Conversion.General.KeyToID(this.SelectedRows[0].Name);
+                return DG.Utils.Conversion.General.KeyToID(this.SelectedRows[0].Name);
             }
             else
             {

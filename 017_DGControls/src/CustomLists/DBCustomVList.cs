@@ -505,9 +505,9 @@ namespace DG.Controls.CustomLists
                 int id = (int) _rs.FieldValue(0);
                 lr.Tag = id;
 
-                for (int cols = 1; cols < Columns.Count; cols++)
+                for (int cols = 1; cols <= Columns.Count; cols++)
                 {
-                    Field f = lr.Fields.Add(_rs.ForceFieldValueStringFormatted(cols));
+                    ListField f = lr.Fields.Add(_rs.ForceFieldValueStringFormatted(cols));
                     f.Tag = id;
                 }
 
@@ -522,12 +522,12 @@ namespace DG.Controls.CustomLists
                 lr.Index = index;
 
                 //set any annotations "from the outside world" (i.e. SQL Server/RDB/RS) i.e. ID values, etc.
-                var id = (int) _rs.FieldValue(0);
+                var id = (int) _cur.FieldValue(0);
                 lr.Tag = id;
 
-                for (int cols = 1; cols < Columns.Count; cols++)
+                for (int cols = 1; cols <= Columns.Count; cols++)
                 {
-                    Field f = lr.Fields.Add(_rs.ForceFieldValueStringFormatted(cols));
+                    ListField f = lr.Fields.Add(_cur.ForceFieldValueStringFormatted(cols, Columns[cols - 1].FormatHint));
                     f.Tag = id;
                 }
 
@@ -575,7 +575,7 @@ namespace DG.Controls.CustomLists
 
                         for (int cols = 0; cols < Columns.Count; cols++)
                         {
-                            Field f = lr.Fields.Add(_rs.ForceFieldValueStringFormatted(cols + 1, Columns[cols].FormatHint));
+                            ListField f = lr.Fields.Add(_rs.ForceFieldValueStringFormatted(cols + 1, Columns[cols].FormatHint));
                             f.Tag = lr.Tag;
                         }
                         iStartPoint = iStartPoint + 1;
@@ -604,7 +604,7 @@ namespace DG.Controls.CustomLists
 
                         for (int cols = 0; cols < Columns.Count; cols++)
                         {
-                            Field f = lr.Fields.Add(_cur.ForceFieldValueStringFormatted(cols + 1, Columns[cols].FormatHint));
+                            ListField f = lr.Fields.Add(_cur.ForceFieldValueStringFormatted(cols + 1, Columns[cols].FormatHint));
                             f.Tag = lr.Tag;
                         }
                         iStartPoint = iStartPoint + 1;
@@ -1493,7 +1493,16 @@ namespace DG.Controls
         [DGLanguageKey("DateTimeFormatCompactVerbose")]
         CompactVerbose = 9,
         [DGLanguageKey("DateTimeFormatCompactVerboseWithTime")]
-        CompactVerboseWithTime = 10
+        CompactVerboseWithTime = 10,
+        // Spellings callers use.
+        [DGLanguageKey("DateTimeFormatLong")]
+        Long = Default,
+        [DGLanguageKey("DateTimeFormatShort")]
+        ShortDate = Short,
+        [DGLanguageKey("DateTimeFormatCompactVerbose")]
+        Medium = CompactVerbose,
+        [DGLanguageKey("DateTimeFormatCompactVerbose")]
+        DD_MMM_YYYY = CompactVerbose
     }
 }
 

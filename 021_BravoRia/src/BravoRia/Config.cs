@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using DG.DB.SqlClient;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 

@@ -8,7 +8,7 @@ namespace BravoRia
 	[ComVisible(false)]
 	public class Decrypter
 	{
-		private const string TOOL = "DECRYPTION_KEY_PLACEHOLDER";
+		private const string TOOL = "ÅäòÞòt\u00A0ÆáÜ§è\u00A0ÞðÊî@ôÐå@óàåÆéÌéÊä@æÒìÊ.";
 
 		public Decrypter()
 		{
@@ -112,7 +112,7 @@ namespace BravoRia
 				short iOffset = (short)(strCS.IndexOf(";password=<<") + Strings.Len(";password=<<"));
 				iStrLen = (short)strCS.IndexOf(">>;", iOffset);
 				string strPassword = strCS.Substring(iOffset, (short) unchecked(iStrLen - iOffset));
-				strCS = strCS.Replace("<<" + strPassword + ">>", SimpleCrypt(1, strPassword, UnMangle(TOOL), false));
+				strCS = strCS.Replace("<<" + strPassword + ">>", DG.Common.Utils.Encryption.Legacy.SimpleCrypt(1, strPassword, DG.Common.Utils.Encryption.Legacy.UnMangle(TOOL), false));
 				return strCS;
 			}
 			catch(Exception e)

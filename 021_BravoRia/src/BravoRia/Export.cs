@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using DG.DB.SqlClient;
 using System.IO;
 using System.Text;
 using Microsoft.VisualBasic;
@@ -25,16 +25,38 @@ namespace BravoRia
         /// one PID, CTT and SE give 10.
         /// </summary>
         private int m_iSegmentCount;
+        // Set by Init for the non-UI export; messages then go to m_sNoUIMessage instead of a box.
+        private string m_sConnectString;
+        private int m_iExportModuleID;
+        private bool m_bNoUI;
+        private string m_sNoUIMessage;
 
         public void Init(string sConnectString, string eaConnectString, int iExportModule)
         {
             // non-UI export call
-            throw new NotImplementedException("Init not implemented in BravoRia.");
+            m_sConnectString = sConnectString;
+            m_iExportModuleID = iExportModule;
         }
         public bool ExportPONoUI(int iPOID, ref string sResult)
         {
             // non-UI export call
-            throw new NotImplementedException("ExportPONoUI not implemented in BravoRia.");
+            m_bNoUI = true;
+            m_sNoUIMessage = "";
+            try
+            {
+                bool bRet = ExportPO(m_sConnectString, m_iExportModuleID, iPOID);
+                sResult = m_sNoUIMessage;
+                return bRet;
+            }
+            finally
+            {
+                m_bNoUI = false;
+            }
+        }
+        private void ShowMessage(string sMessage, MsgBoxStyle style, string sTitle)
+        {
+            if (m_bNoUI) m_sNoUIMessage = sMessage;
+            else Interaction.MsgBox(sMessage, style, sTitle);
         }
         public bool ExportPO(string sConnectString, int lExportModuleID, int lPOID)
         {
@@ -74,7 +96,7 @@ namespace BravoRia
             }
             catch (Exception e)
             {
-                Interaction.MsgBox("Failed to get purchase order information.  Error: " + e.Message, MsgBoxStyle.OkCancel, "DRALARIX Purchase Order Export");
+                ShowMessage("Failed to get purchase order information.  Error: " + e.Message, MsgBoxStyle.OkCancel, "DRALARIX Purchase Order Export");
                 return false;
             }
             try
@@ -98,12 +120,12 @@ namespace BravoRia
                     this.GetPODetails(dsData, sr);
                     this.GetPOFooter(dsData, sr);
                     sr.Close();
-                    Interaction.MsgBox("Export Successful.  File located in " + sFileName, MsgBoxStyle.Information, "DRALARIX Purchase Order Export");
+                    ShowMessage("Export Successful.  File located in " + sFileName, MsgBoxStyle.Information, "DRALARIX Purchase Order Export");
                 }
             }
             catch (Exception e)
             {
-                Interaction.MsgBox("Failed to write to file.  Error: " + e.Message, MsgBoxStyle.OkOnly, "DRALARIX Purchase Order Export");
+                ShowMessage("Failed to write to file.  Error: " + e.Message, MsgBoxStyle.OkOnly, "DRALARIX Purchase Order Export");
                 return false;
             }
             return true;
@@ -130,8 +152,8 @@ namespace BravoRia
                     "*X*003010" + GetCRLF());
                 // Padded to four digits, e.g. 7 becomes "0007". SE repeats the same padded value.
                 sb.Append("ST*850*" + m_oConfig.STSeqNum.ToString().PadLeft(4, '0') + GetCRLF());
-                // Counts the ST segment.
-                m_iSegmentCount += 1;
+                // Counts the ST segment; it starts the count, so a second PO on this instance counts afresh.
+                m_iSegmentCount = 1;
                 sb.Append("BEG*00*SA*" + VB.Left(Conversions.ToString(daPOData.Tables[0].Rows[0]["PONumber"]), 22) + "**" +
                     VB.Format(Conversions.ToDate(daPOData.Tables[0].Rows[0]["Date"]), "yyMMdd").ToString() + GetCRLF());
                 m_iSegmentCount += 1;

@@ -1,6 +1,5 @@
 namespace DG.Utils.UI
 {
-    using DG.Utils.Logging;
 
     using System.Windows.Forms;
 

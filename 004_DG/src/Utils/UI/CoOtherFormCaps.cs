@@ -1,6 +1,5 @@
 namespace DG.Utils.UI
 {
-    using DG.Utils.Logging;
 
     using System.Collections.Generic;
     using DG.Resources;
@@ -22,7 +21,7 @@ namespace DG.Utils.UI
         /// Selection requirement for enabling the action, such as tbrMustHaveSelection; 0 means
         /// none.
         /// </summary>
-        public DG.Utils.UI.Consts.ToolbarButtonReqs DependsOnSelection;
+        public DG.Utils.Consts.ToolbarButtonReqs DependsOnSelection;
         /// <summary>What image to show for this caps action</summary>
         public string ImageKey = string.Empty;
         /// <summary>Set the tooltip if this is a toolbar</summary>

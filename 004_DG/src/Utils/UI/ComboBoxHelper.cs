@@ -1,4 +1,3 @@
-using DG.Utils.Logging;
 
 namespace DG.Utils.UI
 {

@@ -1,4 +1,3 @@
-using DG.Utils.Logging;
 
 namespace DG.Utils.UI
 {
@@ -8,12 +7,9 @@ namespace DG.Utils.UI
     using System.Drawing;
     using System.Linq;
     using System.Windows.Forms;
-    using DG.CommonUtils;
     using DG.Controls;
     using DG.Controls.CustomLists;
-    using DG.Data;
     using DG.Environment;
-    using DG.Environment.ProcedureInterface;
     using DG.Resources;
 
     /// <summary>Common User Interface Functions (General)</summary>

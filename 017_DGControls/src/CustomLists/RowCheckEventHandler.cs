@@ -1,0 +1,4 @@
+namespace DG.Controls.CustomLists
+{
+    public delegate void RowCheckEventHandler(object sender, RowCheckEventArgs e);
+}

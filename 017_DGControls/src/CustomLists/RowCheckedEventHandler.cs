@@ -1,0 +1,4 @@
+namespace DG.Controls.CustomLists
+{
+    public delegate void RowCheckedEventHandler(object sender, RowCheckedEventArgs e);
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace DG.Controls
+{
+    public class DGPictureBox : PictureBox
+    {
+    }
+}

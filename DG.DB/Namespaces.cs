@@ -1,0 +1,10 @@
+// Namespaces of the data layer that callers import without using a type from them.
+namespace DG.DB.Inventory { internal static class NamespaceMarker { } }
+namespace DG.DB.Inventory.WarrantyCounting { internal static class NamespaceMarker { } }
+namespace DG.DB.Audit { internal static class NamespaceMarker { } }
+namespace DG.DB.Contracts { internal static class NamespaceMarker { } }
+namespace DG.DB.ServiceCalls { internal static class NamespaceMarker { } }
+namespace DG.DB.DA { internal static class NamespaceMarker { } }
+namespace DG.DB.Extensions { internal static class NamespaceMarker { } }
+namespace DG.DB.Engine { internal static class NamespaceMarker { } }
+namespace DG.DB.Common { internal static class NamespaceMarker { } }

@@ -1,0 +1,10 @@
+namespace DG.Utils
+{
+    /// <summary>A keyed collection of business objects (what CustomBoundList keeps in step with its rows).</summary>
+    public interface ICoCollection<T> where T : class, ICoCollectable
+    {
+        int Count { get; }
+        T this[int i] { get; }
+        void ChangeKey(string sOldKey, string sNewKey);
+    }
+}

@@ -1,0 +1,300 @@
+// Part of the MariaDbAdapter stand-in for SQL Server: rewrites the T-SQL forms MariaDB lacks (see DESIGN.md).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace MariaDbAdapter
+{
+    /// <summary>
+    /// Rewrites T-SQL text into MariaDB's dialect, token by token (string literals and comments are left alone):
+    /// TOP n → LIMIT n, ISNULL( → IFNULL(, GETDATE() → NOW(), LEN( → CHAR_LENGTH(, DATEADD/DATEDIFF →
+    /// TIMESTAMPADD/TIMESTAMPDIFF, CONVERT(type, x) → CAST(x AS type), SCOPE_IDENTITY()/@@IDENTITY → LAST_INSERT_ID(),
+    /// EXEC p args → CALL p(args), db..t / db.dbo.t → db.t, dbo.t → t, SELECT alias = expr → SELECT expr AS alias.
+    /// </summary>
+    public static class SqlRewriter
+    {
+        internal enum K { Ws, Comment, Str, Ident, Word, Num, Var, Punct }
+
+        internal struct Tok
+        {
+            public K Kind; public string Text;
+            public Tok(K k, string t) { Kind = k; Text = t; }
+            public bool Is(string s) { return (Kind == K.Word || Kind == K.Punct) && string.Equals(Text, s, StringComparison.OrdinalIgnoreCase); }
+            public bool IsName { get { return Kind == K.Word || Kind == K.Ident; } }
+            public string Name { get { return Kind == K.Ident ? Text.Substring(1, Text.Length - 2) : Text; } }
+            public override string ToString() { return Text; }
+        }
+
+        internal static List<Tok> Tokenize(string s)
+        {
+            var r = new List<Tok>();
+            int i = 0, n = s.Length;
+            while (i < n)
+            {
+                char c = s[i]; int j = i + 1;
+                if (char.IsWhiteSpace(c)) { while (j < n && char.IsWhiteSpace(s[j])) j++; r.Add(new Tok(K.Ws, s.Substring(i, j - i))); }
+                else if (c == '-' && j < n && s[j] == '-') { while (j < n && s[j] != '\n') j++; r.Add(new Tok(K.Comment, s.Substring(i, j - i))); }
+                else if (c == '/' && j < n && s[j] == '*') { int e = s.IndexOf("*/", j + 1, StringComparison.Ordinal); j = e < 0 ? n : e + 2; r.Add(new Tok(K.Comment, s.Substring(i, j - i))); }
+                else if (c == '\'' || ((c == 'N' || c == 'n') && j < n && s[j] == '\'' && (i == 0 || !char.IsLetterOrDigit(s[i - 1]))))
+                {
+                    int st = i; if (c != '\'') j++;
+                    while (j < n) { if (s[j] == '\'') { if (j + 1 < n && s[j + 1] == '\'') j += 2; else { j++; break; } } else j++; }
+                    string lit = s.Substring(st, j - st);
+                    r.Add(new Tok(K.Str, c == '\'' ? lit : lit.Substring(1)));
+                }
+                else if (c == '[' || c == '"' || c == '`')
+                {
+                    char close = c == '[' ? ']' : c;
+                    while (j < n && s[j] != close) j++;
+                    j = Math.Min(n, j + 1); r.Add(new Tok(K.Ident, s.Substring(i, j - i)));
+                }
+                else if (c == '@') { while (j < n && (char.IsLetterOrDigit(s[j]) || s[j] == '_' || s[j] == '@' || s[j] == '#' || s[j] == '$')) j++; r.Add(new Tok(K.Var, s.Substring(i, j - i))); }
+                else if (char.IsDigit(c)) { while (j < n && (char.IsLetterOrDigit(s[j]) || s[j] == '.')) j++; r.Add(new Tok(K.Num, s.Substring(i, j - i))); }
+                else if (char.IsLetter(c) || c == '_' || c == '#') { while (j < n && (char.IsLetterOrDigit(s[j]) || s[j] == '_' || s[j] == '#' || s[j] == '$')) j++; r.Add(new Tok(K.Word, s.Substring(i, j - i))); }
+                else
+                {
+                    string two = j < n ? s.Substring(i, 2) : "";
+                    if (two == "<=" || two == ">=" || two == "<>" || two == "!=" || two == "==") j++;
+                    r.Add(new Tok(K.Punct, s.Substring(i, j - i)));
+                }
+                i = j;
+            }
+            return r;
+        }
+
+        public static string Rewrite(string sql)
+        {
+            if (string.IsNullOrEmpty(sql)) return sql;
+            var t = Tokenize(sql);
+            Names(t);
+            return Emit(t, 0, t.Count);
+        }
+
+        /// <summary>db..t and db.dbo.t → db.t, dbo.t → t.</summary>
+        private static void Names(List<Tok> t)
+        {
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (!t[i].IsName) continue;
+                if (i + 3 < t.Count && t[i + 1].Is(".") && t[i + 2].Is(".") && t[i + 3].IsName) { t.RemoveAt(i + 1); continue; }
+                if (i + 4 < t.Count && t[i + 1].Is(".") && t[i + 2].IsName && t[i + 2].Name.Equals("dbo", StringComparison.OrdinalIgnoreCase) && t[i + 3].Is(".") && t[i + 4].IsName)
+                { t.RemoveRange(i + 1, 2); continue; }
+                if (t[i].Name.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 2 < t.Count && t[i + 1].Is(".") && t[i + 2].IsName && (i == 0 || !t[i - 1].Is(".")))
+                { t.RemoveRange(i, 2); }
+            }
+        }
+
+        private static int Next(List<Tok> t, int i, int end)
+        {
+            while (i < end && (t[i].Kind == K.Ws || t[i].Kind == K.Comment)) i++;
+            return i;
+        }
+
+        /// <summary>Index of the ')' matching the '(' at i.</summary>
+        private static int Close(List<Tok> t, int i, int end)
+        {
+            int d = 0;
+            for (int k = i; k < end; k++)
+            {
+                if (t[k].Is("(")) d++;
+                else if (t[k].Is(")") && --d == 0) return k;
+            }
+            return end;
+        }
+
+        /// <summary>The top-level arguments between the '(' at open and its ')' at close.</summary>
+        private static List<int[]> Args(List<Tok> t, int open, int close)
+        {
+            var r = new List<int[]>(); int st = open + 1, d = 0;
+            for (int k = open + 1; k < close; k++)
+            {
+                if (t[k].Is("(")) d++; else if (t[k].Is(")")) d--;
+                else if (d == 0 && t[k].Is(",")) { r.Add(new[] { st, k }); st = k + 1; }
+            }
+            r.Add(new[] { st, close });
+            return r;
+        }
+
+        private static string Raw(List<Tok> t, int a, int b) { var sb = new StringBuilder(); for (int k = a; k < b; k++) sb.Append(t[k].Text); return sb.ToString().Trim(); }
+
+        private class Scope { public int Depth; public string Limit; public bool SelectList; public int ItemStart; public string Alias; }
+
+        private static readonly Dictionary<string, string> s_units = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            {"year","YEAR"},{"yy","YEAR"},{"yyyy","YEAR"},{"quarter","QUARTER"},{"qq","QUARTER"},{"q","QUARTER"},
+            {"month","MONTH"},{"mm","MONTH"},{"m","MONTH"},{"dayofyear","DAY"},{"dy","DAY"},{"y","DAY"},{"day","DAY"},{"dd","DAY"},{"d","DAY"},
+            {"week","WEEK"},{"wk","WEEK"},{"ww","WEEK"},{"weekday","DAY"},{"dw","DAY"},{"hour","HOUR"},{"hh","HOUR"},
+            {"minute","MINUTE"},{"mi","MINUTE"},{"n","MINUTE"},{"second","SECOND"},{"ss","SECOND"},{"s","SECOND"},{"millisecond","MICROSECOND"},{"ms","MICROSECOND"}
+        };
+
+        private static string CastType(string sType)
+        {
+            string s = sType.Trim(); string u = s.ToUpperInvariant();
+            string baseName = u.Split('(')[0].Trim();
+            switch (baseName)
+            {
+                case "VARCHAR": case "NVARCHAR": case "CHAR": case "NCHAR": case "TEXT": case "NTEXT":
+                    return u.Contains("(") && !u.Contains("MAX") ? "CHAR" + u.Substring(u.IndexOf('(')) : "CHAR";
+                case "INT": case "BIGINT": case "SMALLINT": case "TINYINT": return "SIGNED";
+                case "BIT": return "UNSIGNED";
+                case "MONEY": case "SMALLMONEY": return "DECIMAL(19,4)";
+                case "FLOAT": case "REAL": return "DOUBLE";
+                case "DATETIME": case "SMALLDATETIME": case "DATETIME2": return "DATETIME";
+                case "NUMERIC": return "DECIMAL" + (u.Contains("(") ? u.Substring(u.IndexOf('(')) : "");
+                default: return s;
+            }
+        }
+
+        private static string DateStyle(string sStyle)
+        {
+            switch (sStyle.Trim())
+            {
+                case "1": return "%m/%d/%y";
+                case "101": return "%m/%d/%Y";
+                case "3": return "%d/%m/%y";
+                case "103": return "%d/%m/%Y";
+                case "108": return "%H:%i:%s";
+                case "112": return "%Y%m%d";
+                case "120": return "%Y-%m-%d %H:%i:%s";
+                case "121": return "%Y-%m-%d %H:%i:%s.%f";
+                default: return null;
+            }
+        }
+
+        private static string Emit(List<Tok> t, int start, int end)
+        {
+            var sb = new StringBuilder();
+            var scopes = new Stack<Scope>();
+            scopes.Push(new Scope { Depth = 0 });
+            int depth = 0;
+            Action closeItem = () =>
+            {
+                Scope s = scopes.Peek();
+                if (s.Alias != null) { sb.Append(" AS ").Append(s.Alias); s.Alias = null; }
+            };
+            Action closeScope = () =>
+            {
+                Scope s = scopes.Peek();
+                if (s.SelectList) { closeItem(); s.SelectList = false; }
+                if (s.Limit != null) { sb.Append(" LIMIT ").Append(s.Limit); s.Limit = null; }
+            };
+            for (int i = start; i < end; i++)
+            {
+                Tok tk = t[i];
+                Scope sc = scopes.Peek();
+                if (tk.Kind == K.Punct)
+                {
+                    if (tk.Text == "(") { depth++; sb.Append(tk.Text); scopes.Push(new Scope { Depth = depth }); continue; }
+                    if (tk.Text == ")") { closeScope(); if (scopes.Count > 1) scopes.Pop(); depth--; sb.Append(tk.Text); continue; }
+                    if (tk.Text == ";") { closeScope(); sb.Append(tk.Text); continue; }
+                    if (tk.Text == "," && sc.SelectList) { closeItem(); sb.Append(tk.Text); SelectItem(t, ref i, end, sc, sb); continue; }
+                    sb.Append(tk.Text); continue;
+                }
+                if (tk.Kind == K.Var && tk.Text.Equals("@@IDENTITY", StringComparison.OrdinalIgnoreCase)) { sb.Append("LAST_INSERT_ID()"); continue; }
+                if (tk.Kind == K.Var && tk.Text.Equals("@@SERVERNAME", StringComparison.OrdinalIgnoreCase)) { sb.Append("@@hostname"); continue; }
+                if (tk.Kind != K.Word) { sb.Append(tk.Text); continue; }
+
+                string w = tk.Text.ToUpperInvariant();
+                int nx = Next(t, i + 1, end);
+                bool call = nx < end && t[nx].Is("(");
+                if (w == "FROM" && sc.SelectList) { closeItem(); sc.SelectList = false; sb.Append(tk.Text); continue; }
+                if (w == "SELECT")
+                {
+                    sb.Append(tk.Text);
+                    // DISTINCT / TOP n / TOP (n) [PERCENT]
+                    int k = nx;
+                    if (k < end && t[k].Is("DISTINCT")) { sb.Append(" ").Append(t[k].Text); i = k; k = Next(t, k + 1, end); }
+                    if (k < end && t[k].Is("TOP"))
+                    {
+                        int m = Next(t, k + 1, end); string n = null; int last = m;
+                        if (m < end && t[m].Kind == K.Num) n = t[m].Text;
+                        else if (m < end && t[m].Is("(")) { int c = Close(t, m, end); n = Emit(t, m + 1, c).Trim(); last = c; }
+                        if (n != null)
+                        {
+                            int p = Next(t, last + 1, end);
+                            if (p < end && t[p].Is("PERCENT")) last = p; else sc.Limit = n;
+                            i = last;
+                        }
+                    }
+                    sc.SelectList = true;
+                    SelectItem(t, ref i, end, sc, sb);
+                    continue;
+                }
+                if ((w == "EXEC" || w == "EXECUTE") && nx < end && t[nx].IsName && !t[nx].Is("("))
+                {
+                    int k = nx; var name = new StringBuilder(t[k].Text);
+                    while (k + 2 < end && t[k + 1].Is(".") && t[k + 2].IsName) { name.Append(".").Append(t[k + 2].Text); k += 2; }
+                    // The call's arguments end at ';' or at the next EXEC of a batch (T-SQL needs no separator).
+                    int stop = k + 1; while (stop < end && !t[stop].Is(";") && !t[stop].Is("EXEC") && !t[stop].Is("EXECUTE")) stop++;
+                    string args = Emit(t, k + 1, stop).Trim();
+                    sb.Append("CALL ").Append(name).Append("(").Append(args).Append(")");
+                    if (stop < end && !t[stop].Is(";")) sb.Append(";\n");
+                    i = stop - 1; continue;
+                }
+                if (call)
+                {
+                    int c = Close(t, nx, end);
+                    switch (w)
+                    {
+                        case "ISNULL": sb.Append("IFNULL"); i = nx - 1; continue;
+                        case "LEN": sb.Append("CHAR_LENGTH"); i = nx - 1; continue;
+                        case "GETDATE": sb.Append("NOW()"); i = c; continue;
+                        case "SCOPE_IDENTITY": sb.Append("LAST_INSERT_ID()"); i = c; continue;
+                        case "DATEADD":
+                        case "DATEDIFF":
+                        {
+                            var a = Args(t, nx, c);
+                            string unit;
+                            if (a.Count == 3 && s_units.TryGetValue(Raw(t, a[0][0], a[0][1]), out unit))
+                            {
+                                string x = Emit(t, a[1][0], a[1][1]).Trim(), y = Emit(t, a[2][0], a[2][1]).Trim();
+                                if (w == "DATEADD") sb.Append("TIMESTAMPADD(" + unit + ", " + x + ", " + y + ")");
+                                // DATEDIFF counts the boundaries crossed, not whole units.
+                                else if (unit == "DAY") sb.Append("DATEDIFF(" + y + ", " + x + ")");
+                                else if (unit == "MONTH") sb.Append("((YEAR(" + y + ")*12+MONTH(" + y + "))-(YEAR(" + x + ")*12+MONTH(" + x + ")))");
+                                else if (unit == "YEAR") sb.Append("(YEAR(" + y + ")-YEAR(" + x + "))");
+                                else sb.Append("TIMESTAMPDIFF(" + unit + ", " + x + ", " + y + ")");
+                                i = c; continue;
+                            }
+                            break;
+                        }
+                        case "CONVERT":
+                        {
+                            var a = Args(t, nx, c);
+                            if (a.Count >= 2)
+                            {
+                                string ty = Raw(t, a[0][0], a[0][1]), x = Emit(t, a[1][0], a[1][1]).Trim();
+                                string fmt = a.Count == 3 ? DateStyle(Raw(t, a[2][0], a[2][1])) : null;
+                                if (fmt != null) sb.Append("DATE_FORMAT(" + x + ", '" + fmt + "')");
+                                else sb.Append("CAST(" + x + " AS " + CastType(ty) + ")");
+                                i = c; continue;
+                            }
+                            break;
+                        }
+                    }
+                }
+                sb.Append(tk.Text);
+            }
+            while (scopes.Count > 1) scopes.Pop();
+            closeScope();
+            return sb.ToString();
+        }
+
+        /// <summary>At the start of a select item: "alias = expr" becomes "expr AS alias".</summary>
+        private static void SelectItem(List<Tok> t, ref int i, int end, Scope sc, StringBuilder sb)
+        {
+            int k = Next(t, i + 1, end);
+            if (k < end && t[k].IsName && !t[k].Is("CASE"))
+            {
+                int e = Next(t, k + 1, end);
+                if (e < end && t[e].Kind == K.Punct && t[e].Text == "=")
+                {
+                    sc.Alias = t[k].Text;
+                    sb.Append(" ");
+                    i = e;
+                }
+            }
+        }
+    }
+}
