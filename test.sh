@@ -19,7 +19,7 @@ tests=("$BIN"/*.Tests.dll)
 passed=0 failed=0 skipped=0
 if [ ${#tests[@]} -gt 0 ]; then
     pkgs="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')"
-    runner="$(ls -d "$pkgs"/xunit.runner.console/2.9.3/tools/net4*/xunit.console.exe | sort -V | tail -1)"
+    runner="$pkgs/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
     for dll in "${tests[@]}"; do
         log="$(mktemp)"
         set +e

@@ -56,6 +56,14 @@ namespace DG.DB
             }
         }
 
+        /// <summary>A new, closed connection of the configured provider for a connection string the caller holds.</summary>
+        public static DbConnection CreateProviderConnection(string sConnectionString)
+        {
+            DbConnection cn = Factory.CreateConnection();
+            cn.ConnectionString = sConnectionString;
+            return cn;
+        }
+
         private static DbProviderFactory ResolveFactory(string sName)
         {
             try { return DbProviderFactories.GetFactory(sName); } catch { }
@@ -443,16 +451,14 @@ namespace DG.DB
                 return ExecuteSQLString(stmt.Where);
             if (type == SQLStatement.StatementType.Insert && bReturnID)
             {
-                Connection c = Current;
-                lock (c._lock)
+                // One batch: SCOPE_IDENTITY() sees the insert only within it.
+                object o = RunScalar(c =>
                 {
-                    using (DbCommand dc = stmt.CreateCommand(c, type)) dc.ExecuteNonQuery();
-                    using (DbCommand dc = c.NewCommand("SELECT SCOPE_IDENTITY()"))
-                    {
-                        object o = dc.ExecuteScalar();
-                        return (o == null || o is DBNull) ? 0 : Convert.ToInt32(o);
-                    }
-                }
+                    DbCommand dc = stmt.CreateCommand(c, type);
+                    dc.CommandText += "; SELECT SCOPE_IDENTITY()";
+                    return dc;
+                });
+                return Results.ToInt(o);
             }
             return RunExecute(c => stmt.CreateCommand(c, type));
         }

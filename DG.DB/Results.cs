@@ -31,11 +31,30 @@ namespace DG.DB
             {
                 if (rd.FieldCount == 0) continue;
                 var set = new ResultSet { Names = new string[rd.FieldCount], Types = new Type[rd.FieldCount] };
-                for (int i = 0; i < rd.FieldCount; i++) { set.Names[i] = rd.GetName(i); set.Types[i] = rd.GetFieldType(i); }
+                var bits = new bool[rd.FieldCount];
+                for (int i = 0; i < rd.FieldCount; i++)
+                {
+                    set.Names[i] = rd.GetName(i);
+                    set.Types[i] = rd.GetFieldType(i);
+                    bits[i] = string.Equals(rd.GetDataTypeName(i), "BIT", StringComparison.OrdinalIgnoreCase);
+                    // As SQL Server gives them: a bit column as bool, counts as int.
+                    if (bits[i]) set.Types[i] = typeof(bool);
+                    else if (set.Types[i] == typeof(long) || set.Types[i] == typeof(ulong) || set.Types[i] == typeof(uint)) set.Types[i] = typeof(int);
+                }
                 while (rd.Read())
                 {
                     var row = new object[rd.FieldCount];
                     rd.GetValues(row);
+                    for (int i = 0; i < row.Length; i++)
+                    {
+                        object o = row[i];
+                        if (o is ulong || o is long || o is uint)
+                        {
+                            decimal d = Convert.ToDecimal(o);
+                            if (bits[i]) row[i] = d != 0;
+                            else if (d >= int.MinValue && d <= int.MaxValue) row[i] = (int)d;
+                        }
+                    }
                     set.Rows.Add(row);
                 }
                 rs._sets.Add(set);
@@ -87,6 +106,23 @@ namespace DG.DB
             for (int i = _set; i < _sets.Count; i++)
                 if (_sets[i].Rows.Count > (i == _set ? _row : 0)) return true;
             return false;
+        }
+
+        /// <summary>The result sets as a DataSet (one table per set).</summary>
+        public System.Data.DataSet _InternalRs
+        {
+            get
+            {
+                var ds = new System.Data.DataSet();
+                foreach (ResultSet s in _sets)
+                {
+                    var t = ds.Tables.Add();
+                    for (int i = 0; i < s.Names.Length; i++)
+                        t.Columns.Add(t.Columns.Contains(s.Names[i]) ? s.Names[i] + i : s.Names[i], s.Types[i] ?? typeof(object));
+                    foreach (object[] row in s.Rows) t.Rows.Add(row);
+                }
+                return ds;
+            }
         }
 
         public void Close() { _sets.Clear(); _set = 0; _row = 0; }

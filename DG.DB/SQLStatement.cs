@@ -65,6 +65,7 @@ namespace DG.DB
         public void addDate(string sCol, DateTime dtValue) { Set(sCol, Utils.Basic.IsDateNull(dtValue) ? (object)DBNull.Value : dtValue.Date, DbType.DateTime); }
         public void addDateTime(string sCol, DateTime dtValue) { Set(sCol, Utils.Basic.IsDateNull(dtValue) ? (object)DBNull.Value : dtValue, DbType.DateTime); }
         public void addZNDate(string sCol, DateTime dtValue) { addDateTime(sCol, dtValue); }
+        public void addZNDateTime(string sCol, DateTime dtValue) { addDateTime(sCol, dtValue); }
         public void addBinary(string sCol, byte[] bValue) { Set(sCol, bValue, DbType.Binary); }
         public void addNull(string sCol) { Set(sCol, DBNull.Value, null); }
         /// <summary>A column set to SQL text as it stands (an expression such as GETDATE() or Col + 1).</summary>

@@ -46,6 +46,9 @@ namespace DG.DB
             return this;
         }
 
+        /// <summary>True when the text holds the placeholder [@name].</summary>
+        /// <summary>Forgets the bound values, keeping the text.</summary>
+        public void ResetParams() { _values.Clear(); }
         public void Reset() { _sb.Length = 0; _values.Clear(); }
         public SQLString Append(System.Text.StringBuilder sb) { return Append(sb.ToString()); }
         /// <summary>True when the text has the placeholder [@Name] or a value is bound to it.</summary>

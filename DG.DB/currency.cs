@@ -20,10 +20,10 @@ namespace DG.DB
         public static implicit operator currency(decimal d) { return new currency(d); }
         public static implicit operator currency(int i) { return new currency(i); }
         public static implicit operator currency(long l) { return new currency((decimal)l); }
-        public static explicit operator currency(double d) { return new currency(d); }
+        public static implicit operator currency(double d) { return new currency(d); }
         public static explicit operator currency(float f) { return new currency((double)f); }
         public static implicit operator decimal(currency c) { return c._value; }
-        public static explicit operator double(currency c) { return (double)c._value; }
+        public static implicit operator double(currency c) { return (double)c._value; }
         public static explicit operator int(currency c) { return (int)c._value; }
         public static explicit operator long(currency c) { return (long)c._value; }
 
@@ -56,6 +56,10 @@ namespace DG.DB
             decimal d; bool b = decimal.TryParse(s, NumberStyles.Any, CultureInfo.CurrentCulture, out d);
             c = new currency(d); return b;
         }
+        /// <summary>The amount as money text with two (or iDecimals) decimals: 1,234.50.</summary>
+        public static string Format(currency c) { return Format(c, 2); }
+        public static string Format(currency c, int iDecimals) { return c._value.ToString("N" + iDecimals, CultureInfo.CurrentCulture); }
+        public static currency ConvertTo(decimal d) { return new currency(d); }
         public static currency Round(currency c, int iDecimals) { return new currency(Math.Round(c._value, iDecimals, MidpointRounding.AwayFromZero)); }
         public static currency Abs(currency c) { return new currency(Math.Abs(c._value)); }
 

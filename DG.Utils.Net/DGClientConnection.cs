@@ -15,7 +15,7 @@ namespace DG.Utils.Net
     public class DGClientConnection
     {
         /// <summary>Error code when the server could not be reached or gave no code.</summary>
-        public const int ERROR_UNREACHABLE = -1;
+        public const int ERROR_NO_CODE = -1;
 
         private readonly DGServiceSoap _oSvc;
         private readonly int _iApplicationID;
@@ -149,7 +149,7 @@ namespace DG.Utils.Net
                 return oGot.GetValueBool("retval");
             }, out bOk);
             oReply = oGot;
-            if (bCalled && !bOk) SetError("The application server refused the lease.", ERROR_UNREACHABLE);
+            if (bCalled && !bOk) SetError("The application server refused the lease.", ERROR_NO_CODE);
             return bCalled && bOk;
         }
 
@@ -215,14 +215,14 @@ namespace DG.Utils.Net
             {
                 // The server ends a refusal with the engine's code, e.g. "Too many users(-2)".
                 string sMsg = ex.Message;
-                int iCode = ERROR_UNREACHABLE;
+                int iCode = ERROR_NO_CODE;
                 Match m = Regex.Match(sMsg, @"\((-?\d+)\)\s*$");
                 if (m.Success) iCode = int.Parse(m.Groups[1].Value);
                 SetError(sMsg, iCode);
             }
             catch (Exception ex) when (ex is WebException || ex is InvalidOperationException || ex is System.Xml.XmlException || ex is System.IO.IOException)
             {
-                SetError("Unable to reach the application server " + _sServer + ":" + _iPort + ". " + ex.Message, ERROR_UNREACHABLE);
+                SetError("Unable to reach the application server " + _sServer + ":" + _iPort + ". " + ex.Message, ERROR_NO_CODE);
             }
             return false;
         }

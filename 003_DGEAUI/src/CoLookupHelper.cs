@@ -14,7 +14,6 @@ using static DG.Utils.Consts;
 using DG.Utils.Conversion;
 using DG.DB;
 using static DG.DB.Utils.Core;
-using DG.DB.Utils.Consts;
 using static DG.DB.Utils.Basic;
 using DG.DB.Utils;
 using DG.DB.Utils.ControlBL;
@@ -213,7 +212,7 @@ namespace DG.EA.UI
 		{
 			if (_lkupControl != null && _lkupControl.IsDisposed == false)
 			{
-				_lkupControl.LockLookup = General.BoolToVBInt(_bLookupLocked);
+				_lkupControl.LockLookup = DG.Utils.Conversion.General.BoolToVBInt(_bLookupLocked);
 			}
 		}
 

@@ -3,9 +3,9 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 
 using DG.Utils;
-using DG.DB.Utils.Core;
+using static DG.DB.Utils.Core;
 using DG.Utils.UI;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 
 using db = DG.DB;
 using utl = DG.Utils;
@@ -15,7 +15,6 @@ using DG.Lookup;
 using DG.Controls;
 
 using System.Windows.Forms;
-using DG.Utils.Core;
 using DG.Utils.Collections;
 using DG.Resources;
 using DG.Accounting;

@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 
 using DG.Utils;
-using DG.DB.Utils.Core;
+using static DG.DB.Utils.Core;
 using DG.Utils.Collections;
 using DG.Resources;
 using DG.EA;

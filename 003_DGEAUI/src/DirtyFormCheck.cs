@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using DG.Controls;
 using System.Collections.Generic;
 using DG.Controls.CustomLists;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using System.Drawing;
 
 namespace DG.EA.UI

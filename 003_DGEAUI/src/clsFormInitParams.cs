@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 using DG.DB;
-using DG.DB.Utils.Core;
+using static DG.DB.Utils.Core;
 using DG.Utils;
 using DG.Utils.UI;
 

@@ -7,8 +7,8 @@ using DG.Utils.UI;
 
 using DG.DB;
 using DG.DB.Utils;
-using DG.DB.Utils.Core;
-using DG.DB.Utils.Core.Cache;
+using static DG.DB.Utils.Core;
+using static DG.DB.Utils.Core.Cache;
 using DG.DB.Utils.ControlBL;
 
 namespace DG.EA.UI

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using DG.DB;
 using DG.DB.Utils;
 using DG.DB.Utils.ControlBL;
-using DG.DB.Utils.Core;
-using DG.DB.Utils.Core.Cache;
+using static DG.DB.Utils.Core;
+using static DG.DB.Utils.Core.Cache;
 using DG.Utils;
 using DG.Utils.Command;
 using DG.Utils.COM;
@@ -81,7 +81,7 @@ namespace DG.EA.UI
                 switch (addIn.AddInFileType)
                 {
                     case CoAddIn.enmTypeID.Executable:
-                        strFileName=Environment.Common.ExecutingAppPath + @"\" + addIn.AddInFileName+" ";
+                        strFileName=System.IO.Path.Combine(Environment.Common.ExecutingAppPath, addIn.AddInFileName);
                         strParams = Environment.Common.SqlServerName + "\t" +
                                     Environment.Common.JalviVio + "\t" +
                                     Environment.Common.JalviVioPort + "\t" +

@@ -91,7 +91,20 @@ namespace DG.Controls
             CURRENCY,
             PERCENT,
             INTEGER,
-            DECIMAL
+            DECIMAL,
+            // Spellings callers use.
+            Decimal = DECIMAL,
+            Fixed = DECIMAL,
+            Number = DECIMAL,
+            Numeric = DECIMAL,
+            ctfNumeric = DECIMAL,
+            Percent = PERCENT,
+            ctfPercent = PERCENT,
+            OnlyInteger = INTEGER,
+            ctfInteger_RoundUp = INTEGER,
+            ctfCurrency = CURRENCY,
+            NumericFormatAmount = CURRENCY,
+            NumericFormatNormal = NONE
         }
         DGCalcNumericFormat _enmTextFormat;
         #endregion
@@ -101,7 +114,13 @@ namespace DG.Controls
         {
             RoundDown,
             RoundUp,
-            RoundBasic
+            RoundBasic,
+            // Spellings callers use.
+            Default = RoundBasic,
+            DefaultPrecision = RoundBasic,
+            Round = RoundBasic,
+            IntegerRoundingMethodLogical3264 = RoundBasic,
+            RoundingMethodFixedInteger = RoundDown
         }
         #endregion
 

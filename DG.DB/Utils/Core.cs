@@ -274,6 +274,29 @@ namespace DG.DB.Utils
             }
 
             public static void Clear() { lock (s_rights) s_rights.Clear(); }
+
+            /// <summary>Loaded definitions kept for the session, by name.</summary>
+            public static readonly CacheTable LookupCtrlTypes = new CacheTable();
+            public static readonly CacheTable ListDialogs = new CacheTable();
+            public static readonly CacheTable LookupFilters = new CacheTable();
+            /// <summary>Add-in objects already created (DLL add-ins are made and initialised once).</summary>
+            public static readonly CacheTable AddInDLLs = new CacheTable();
+
+            /// <summary>The user's branches as "id,id,...", for lists and lookups that show only those.</summary>
+            public static string BranchIDList
+            {
+                get
+                {
+                    var sql = new SQLString("SELECT BranchID FROM CoUserBranches WHERE UserID = [@User] ORDER BY BranchID");
+                    sql.addString("@User", DG.Environment.Common.AppUserName);
+                    Results rs;
+                    var ids = new List<string>();
+                    if (Connection.ExecuteSQLStringWithRs(sql, out rs))
+                        for (; rs.HasMoreRecords(); rs.MoveNext()) ids.Add(rs.FieldValueInt(0).ToString());
+                    Connection.CloseResults(rs);
+                    return string.Join(",", ids.ToArray());
+                }
+            }
         }
 
         /// <summary>The rights a user holds on an object: -1 (all) when the object is not secured.</summary>

@@ -1,8 +1,8 @@
 namespace DG.DB.Utils
 {
-    /// <summary>Form tasks a form is opened for (the task names its secured object).</summary>
-    public enum enmFormTasks
+    /// <summary>Form tasks a form is opened for (the task names its secured object); values are the task IDs forms take.</summary>
+    public static class enmFormTasks
     {
-        ftCFGGLBudgets = 1
+        public const int ftCFGGLBudgets = 1;
     }
 }

@@ -1,9 +1,11 @@
--- The company database: registry values and users.
+-- The company database: registry values (read and written by DG.DB.Utils.Core) and users.
 CREATE TABLE CoRegValues (
+    ParentID INT NOT NULL DEFAULT 0,
     SubKey VARCHAR(255) NOT NULL DEFAULT '',
     Name VARCHAR(255) NOT NULL,
+    Type VARCHAR(1) NULL,
     Value TEXT NULL,
-    PRIMARY KEY (SubKey, Name)
+    PRIMARY KEY (ParentID, SubKey, Name)
 );
 
 CREATE TABLE CoUsers (

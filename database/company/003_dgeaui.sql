@@ -110,3 +110,21 @@ INSERT INTO ListDialogGroups (GroupName, AdditionalWhereDesc) VALUES ('Lists', '
 INSERT INTO ListDialogGroupDetails (GroupID, DialogType, Description)
 SELECT g.GroupID, t.DialogType, '' FROM ListDialogGroups g, ListDialogTypes t
 WHERE g.GroupName = 'Lists' AND t.DialogType IN ('CO_LISTDIALOGTYPES', 'CO_LISTDIALOGGROUPS');
+
+-- Add-ins a lookup type offers on its menu. AddInTypeID: 1 a program next to the client (started
+-- with the session's logon line), 2 a client DLL by ProgID.
+CREATE TABLE CoAddIns (
+    AddInID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    AddInName VARCHAR(100) NOT NULL,
+    DisplayName VARCHAR(200) NOT NULL DEFAULT '',
+    AddInFileName VARCHAR(260) NOT NULL DEFAULT '',
+    AddInTypeID INT NOT NULL DEFAULT 1,
+    GUILinkName VARCHAR(200) NOT NULL DEFAULT ''
+);
+
+CREATE TABLE LookupCtrlTypeAddIns (
+    Type VARCHAR(100) NOT NULL,
+    AddInID INT NOT NULL,
+    SortOrder INT NOT NULL DEFAULT 0,
+    PRIMARY KEY (Type, AddInID)
+);

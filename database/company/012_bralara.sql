@@ -6,4 +6,4 @@ ALTER TABLE SHExportModules
     ADD COLUMN IF NOT EXISTS ModuleName VARCHAR(100) NULL,
     ADD COLUMN IF NOT EXISTS Name VARCHAR(100) NULL,
     ADD COLUMN IF NOT EXISTS ConfigString VARCHAR(1000) NULL;
-INSERT INTO SHExportModules (ModuleName, Name, ConfigString) VALUES ('BralaRa', 'Fabrikam Purchase Order Export', '');
+INSERT INTO SHExportModules (ModuleName, Name, ConfigString) VALUES ('BralaRa', 'Fabrikam Purchase Order Export', ',');

@@ -1,5 +1,4 @@
--- 014 CCPInterface: the counter of payment transaction reference numbers (DG.DB.Utils.Core.GetCounter).
+-- 014 CCPInterface: the payment transaction reference numbers (DG.DB.Utils.Core.GetCounter counts on from its highest).
 CREATE TABLE ARChargeAccountTransactionReferences (
     ReferenceNumber INT NOT NULL
 );
-INSERT INTO ARChargeAccountTransactionReferences (ReferenceNumber) VALUES (0);

@@ -70,5 +70,5 @@ CREATE TABLE IF NOT EXISTS ICWarehouses (WarehouseID INT NOT NULL AUTO_INCREMENT
 ALTER TABLE ICWarehouses ADD COLUMN IF NOT EXISTS Warehouse VARCHAR(50) NULL;
 
 -- The module as the module setup registers it (006's SIF import finds it by Name 'OFUSA%').
-INSERT INTO SHExportModules (ModuleName, Name, ConfigString) VALUES ('BravoRia', 'OFUSA Purchase Order Export', '');
+INSERT INTO SHExportModules (ModuleName, Name, ConfigString) VALUES ('BravoRia', 'OFUSA Purchase Order Export', ',,0');
 INSERT INTO SHExportModuleDRALARIX (KeyID, IntValue) VALUES (1, 1), (2, 1), (3, 1);

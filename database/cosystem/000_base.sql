@@ -12,3 +12,9 @@ CREATE TABLE CoCompanies (
     DBTypeID INT NOT NULL DEFAULT 1
 );
 INSERT INTO CoCompanies (CompanyID, CompanyName, DBName, DBTypeID) VALUES (@CompanyDB, @CompanyDB, @CompanyDB, 2);
+
+-- System registry values (DG.DB.Utils.CoreDB).
+CREATE TABLE CoSystemRegValues (
+    Name VARCHAR(255) NOT NULL PRIMARY KEY,
+    Value TEXT NULL
+);

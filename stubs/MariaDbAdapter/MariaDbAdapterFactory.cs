@@ -75,12 +75,7 @@ namespace MariaDbAdapter
         public override void ChangeDatabase(string databaseName) { Inner.ChangeDatabase(databaseName); }
         public override void Close() { Inner.Close(); }
 
-        public override void Open()
-        {
-            Inner.Open();
-            // SQL Server takes a backslash in a literal as it stands, and compares with trailing blanks ignored.
-            using (var c = new MySqlCommand("SET SESSION sql_mode = CONCAT(@@sql_mode, ',NO_BACKSLASH_ESCAPES')", Inner)) c.ExecuteNonQuery();
-        }
+        public override void Open() { Inner.Open(); }
 
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {

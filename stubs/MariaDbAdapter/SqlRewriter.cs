@@ -9,8 +9,10 @@ namespace MariaDbAdapter
     /// <summary>
     /// Rewrites T-SQL text into MariaDB's dialect, token by token (string literals and comments are left alone):
     /// TOP n → LIMIT n, ISNULL( → IFNULL(, GETDATE() → NOW(), LEN( → CHAR_LENGTH(, DATEADD/DATEDIFF →
-    /// TIMESTAMPADD/TIMESTAMPDIFF, CONVERT(type, x) → CAST(x AS type), SCOPE_IDENTITY()/@@IDENTITY → LAST_INSERT_ID(),
-    /// EXEC p args → CALL p(args), db..t / db.dbo.t → db.t, dbo.t → t, SELECT alias = expr → SELECT expr AS alias.
+    /// TIMESTAMPADD/TIMESTAMPDIFF, CONVERT(type, x) → CAST(x AS type) (and CAST to types MariaDB lacks: BIT, MONEY, ...),
+    /// '+' beside a string literal → '||' (concatenation), DELETE t → DELETE FROM t, SCOPE_IDENTITY()/@@IDENTITY → LAST_INSERT_ID(),
+    /// EXEC p args → CALL p(args), db..t / db.dbo.t → db.t, dbo.t → t, SELECT alias = expr → SELECT expr AS alias,
+    /// and a backslash in a string literal doubled (SQL Server takes it as it stands).
     /// </summary>
     public static class SqlRewriter
     {
@@ -85,6 +87,13 @@ namespace MariaDbAdapter
             }
         }
 
+        private static K Prev(List<Tok> t, int i, int start)
+        {
+            for (int k = i - 1; k >= start; k--)
+                if (t[k].Kind != K.Ws && t[k].Kind != K.Comment) return t[k].Kind;
+            return K.Ws;
+        }
+
         private static int Next(List<Tok> t, int i, int end)
         {
             while (i < end && (t[i].Kind == K.Ws || t[i].Kind == K.Comment)) i++;
@@ -136,7 +145,7 @@ namespace MariaDbAdapter
             {
                 case "VARCHAR": case "NVARCHAR": case "CHAR": case "NCHAR": case "TEXT": case "NTEXT":
                     return u.Contains("(") && !u.Contains("MAX") ? "CHAR" + u.Substring(u.IndexOf('(')) : "CHAR";
-                case "INT": case "BIGINT": case "SMALLINT": case "TINYINT": return "SIGNED";
+                case "INT": case "INTEGER": case "BIGINT": case "SMALLINT": case "TINYINT": return "SIGNED";
                 case "BIT": return "UNSIGNED";
                 case "MONEY": case "SMALLMONEY": return "DECIMAL(19,4)";
                 case "FLOAT": case "REAL": return "DOUBLE";
@@ -171,7 +180,11 @@ namespace MariaDbAdapter
             Action closeItem = () =>
             {
                 Scope s = scopes.Peek();
-                if (s.Alias != null) { sb.Append(" AS ").Append(s.Alias); s.Alias = null; }
+                if (s.Alias == null) return;
+                int k = sb.Length;
+                while (k > 0 && char.IsWhiteSpace(sb[k - 1])) k--;
+                sb.Insert(k, " AS " + s.Alias);
+                s.Alias = null;
             };
             Action closeScope = () =>
             {
@@ -189,8 +202,13 @@ namespace MariaDbAdapter
                     if (tk.Text == ")") { closeScope(); if (scopes.Count > 1) scopes.Pop(); depth--; sb.Append(tk.Text); continue; }
                     if (tk.Text == ";") { closeScope(); sb.Append(tk.Text); continue; }
                     if (tk.Text == "," && sc.SelectList) { closeItem(); sb.Append(tk.Text); SelectItem(t, ref i, end, sc, sb); continue; }
+                    // String concatenation: '+' next to a string literal.
+                    if (tk.Text == "+" && (Prev(t, i, start) == K.Str || (Next(t, i + 1, end) < end && t[Next(t, i + 1, end)].Kind == K.Str)))
+                    { sb.Append("||"); continue; }
                     sb.Append(tk.Text); continue;
                 }
+                // SQL Server takes a backslash in a literal as it stands; MariaDB reads it as an escape.
+                if (tk.Kind == K.Str) { sb.Append(tk.Text.Replace(@"\", @"\\")); continue; }
                 if (tk.Kind == K.Var && tk.Text.Equals("@@IDENTITY", StringComparison.OrdinalIgnoreCase)) { sb.Append("LAST_INSERT_ID()"); continue; }
                 if (tk.Kind == K.Var && tk.Text.Equals("@@SERVERNAME", StringComparison.OrdinalIgnoreCase)) { sb.Append("@@hostname"); continue; }
                 if (tk.Kind != K.Word) { sb.Append(tk.Text); continue; }
@@ -220,6 +238,14 @@ namespace MariaDbAdapter
                     sc.SelectList = true;
                     SelectItem(t, ref i, end, sc, sb);
                     continue;
+                }
+                // DELETE t WHERE ... → DELETE FROM t WHERE ... (T-SQL's FROM is optional).
+                if (w == "DELETE" && nx < end && t[nx].IsName && !t[nx].Is("FROM"))
+                {
+                    int k = nx;
+                    while (k + 2 < end && t[k + 1].Is(".") && t[k + 2].IsName) k += 2;
+                    int after = Next(t, k + 1, end);
+                    if (!(after < end && t[after].Is("FROM"))) { sb.Append(tk.Text).Append(" FROM"); continue; }
                 }
                 if ((w == "EXEC" || w == "EXECUTE") && nx < end && t[nx].IsName && !t[nx].Is("("))
                 {
@@ -258,6 +284,18 @@ namespace MariaDbAdapter
                                 i = c; continue;
                             }
                             break;
+                        }
+                        case "CAST":
+                        {
+                            int asAt = -1, d = 0;
+                            for (int k = nx + 1; k < c; k++)
+                            {
+                                if (t[k].Is("(")) d++; else if (t[k].Is(")")) d--;
+                                else if (d == 0 && t[k].Is("AS")) asAt = k;
+                            }
+                            if (asAt < 0) break;
+                            sb.Append("CAST(" + Emit(t, nx + 1, asAt).Trim() + " AS " + CastType(Raw(t, asAt + 1, c)) + ")");
+                            i = c; continue;
                         }
                         case "CONVERT":
                         {

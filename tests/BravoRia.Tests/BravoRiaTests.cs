@@ -126,7 +126,9 @@ namespace BravoRia.Tests
             Host.Exec("UPDATE SHExportModules SET ConfigString = @p0 WHERE SHExportModuleID = @p1", sPath + ",EA123,0", iID);
             MakePO(21002, "PO21002", "Paper");
             MakePO(21003, "PO21003", "Staples");
-            Export oExport = new Export();
+            // As eAgent's document queue gets the module: by the ModuleName of its row.
+            DG.Utils.LBI.IExportModExport oExport = DG.Utils.LBI.ExportMod.GetExportModExport(
+                Convert.ToString(Host.Value("SELECT ModuleName FROM SHExportModules WHERE SHExportModuleID = @p0", iID)));
             string sResult1 = null, sResult2 = null;
 
             oExport.Init(Host.ConnectString, "EA,admin,,1.0.0", iID);
@@ -136,6 +138,22 @@ namespace BravoRia.Tests
             Assert.StartsWith("Export Successful.", sResult2);
             AssertSECount(Segments(Path.Combine(sPath, "PO21002.txt")));
             AssertSECount(Segments(Path.Combine(sPath, "PO21003.txt")));
+        }
+
+        [Fact]
+        public void ExportPONoUI_returns_the_failure_text_when_the_export_folder_is_missing()
+        {
+            int iID = ModuleID;
+            string sPath = Path.Combine(Path.GetTempPath(), "bravoria_missing_" + Guid.NewGuid().ToString("N"));
+            Host.Exec("UPDATE SHExportModules SET ConfigString = @p0 WHERE SHExportModuleID = @p1", sPath + ",EA123,0", iID);
+            MakePO(21004, "PO21004", "Paper");
+            Export oExport = new Export();
+            string sResult = null;
+
+            oExport.Init(Host.ConnectString, "EA,admin,,1.0.0", iID);
+
+            Assert.False(oExport.ExportPONoUI(21004, ref sResult));
+            Assert.Equal("Failed to write to file.  Error: Export file path '" + sPath + "' does not exist.", sResult);
         }
     }
 }

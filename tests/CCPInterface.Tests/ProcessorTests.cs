@@ -208,6 +208,20 @@ namespace CCPInterface.Tests
         #region jobs
 
         [Fact]
+        public void Dbg()
+        {
+            string a = "" + System.Configuration.ConfigurationManager.AppSettings.Count;
+            Results res;
+            Connection.ExecuteSQLStringWithRs(new SQLString("SELECT * FROM CoSystem..CoCompanyRegValues"), out res);
+            a += " " + System.Configuration.ConfigurationManager.AppSettings.Count;
+            while (res.HasMoreRecords()) { res.NZFieldValueString("Name"); res.MoveNext(); }
+            a += " " + System.Configuration.ConfigurationManager.AppSettings.Count;
+            Connection.CloseResults(res);
+            a += " " + System.Configuration.ConfigurationManager.AppSettings.Count;
+            System.IO.File.WriteAllText("/tmp/p14/dbg.txt", a);
+        }
+
+        [Fact]
         public void ShowSettings_SavesTheWorldpayAccountAndShowsItAgain()
         {
             Processor p = NewProcessor(Processor.enmVaultSystems.Element);

@@ -72,7 +72,9 @@ namespace DG.EA.UI.Tests
                     Find<TextBox>(f, "txtJalviVio").Text = "127.0.0.1";
                     Find<TextBox>(f, "txtJalviVioPort").Text = iPort.ToString();
                     Find<TextBox>(f, "txtUser").Text = "tester";
-                    // The logon lists the companies of CoSystem on the profile's SQL server.
+                    // Leaving the SQL server field lists the companies of its CoSystem database.
+                    Find<TextBox>(f, "txtSQLServer").Focus();
+                    Find<TextBox>(f, "txtUser").Focus();
                     Find<ComboBox>(f, "cboCompany").SelectedValue = Connection.DefaultCompanyDatabase;
                     sCompany = Find<ComboBox>(f, "cboCompany").SelectedValue as string;
                     Find<Button>(f, "btnOK").PerformClick();

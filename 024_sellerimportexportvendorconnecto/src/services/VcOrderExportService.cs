@@ -32,7 +32,7 @@ namespace seller.importexport.vendorconnector.services
 			order.Reference.SellerReference = result.OrderNumber;
 
 			// Any non-empty error text counts as a failure, even if an order number came back.
-			if (result.Error.Length > 0)
+			if (!string.IsNullOrEmpty(result.Error))
 				throw new Exception(result.Error);
 
 			return order;
@@ -49,7 +49,7 @@ namespace seller.importexport.vendorconnector.services
 			List<VendorOrderDetail> details = new List<VendorOrderDetail>();
 
 			result.PONumber = order.Reference.BuyerReference;
-			result.EndUserPONumber = order.Reference.ConsumerReference;
+			result.EndUserPONumber = order.Consumer.Reference.BuyerReference;
 			result.EndUserEmail = order.Consumer.Email;
 			result.Remarks = order.Remarks;
 			result.Date = order.Date;
@@ -85,7 +85,7 @@ namespace seller.importexport.vendorconnector.services
 			result.DropShip = order.OptionDropShip;	
 			result.DropShipSet = true;
 			result.FromOrderType = "";
-			result.SONumber = order.Reference.SellerReference;
+			result.SONumber = order.Reference.DocumentReference;
 
 			foreach (var item in order.Items)
 			{

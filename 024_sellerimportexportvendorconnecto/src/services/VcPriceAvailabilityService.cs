@@ -59,13 +59,15 @@ namespace seller.importexport.vendorconnector.services
 					pricing = new ItemPriceData { ItemCost = 0 };
 				}
 																
+				// The priced item is the one asked for (so it keeps the caller's own type and ids), or a
+				// new one when the supplier answers for an item that was not asked for.
+				var item = items.OfType<core.Item>().FirstOrDefault(x => x.Id == availability.VendorItemNumber.ItemNumber) ?? new core.Item(availability.VendorItemNumber.ItemNumber);
 				// The returned unit is built with a quantity of 1, whatever unit was asked for.
-				result.Add(new core.Item(availability.VendorItemNumber.ItemNumber, new UnitMeasure(availability.UOM.ToString(), new decimal(1)))
-				{
-					Description = availability.ItemDescription,
-					Quantity = availability.Warehouses.Sum(wh => wh.QtyInWarehouse),
-					UnitCost = new money(pricing.ItemCost, currency.Default)
-				});
+				item.Unit = new UnitMeasure(availability.UOM.ToString(), new decimal(1));
+				item.Description = availability.ItemDescription;
+				item.Quantity = availability.Warehouses.Sum(wh => wh.QtyInWarehouse);
+				item.UnitCost = new money(pricing.ItemCost, currency.Default);
+				result.Add(item);
 			}
 
 			return result;

@@ -21,8 +21,20 @@ namespace DG.DB.Utils.ControlBL
         public bool HideSystemCodes;
         public int InterfaceObjectID;
         public int InterfaceObjectMode;
+        private System.Collections.Generic.List<CoAddIn> _colAddIns;
 
         public CoLookupCtrlType() { }
+
+        /// <summary>The add-ins the lookup's menu offers (read once).</summary>
+        public System.Collections.Generic.List<CoAddIn> AddIns
+        {
+            get
+            {
+                if (_colAddIns == null)
+                    _colAddIns = CoAddIn.LoadForLookupType(LookupType);
+                return _colAddIns;
+            }
+        }
 
         public CoLookupCtrlType(string sLookupType)
         {

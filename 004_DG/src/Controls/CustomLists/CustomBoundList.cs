@@ -187,7 +187,7 @@ namespace DG.Controls.CustomLists {
       if (lIndex >= 0 && lIndex < _oCol.Count) {
         lIndex = ListItem(lIndex).Index + 1;
         if (lIndex < Rows.Count) {
-          lIndex = FindColByKey((General.KeyToID(Rows[lIndex].Name)));
+          lIndex = FindColByKey((DG.Utils.Conversion.General.KeyToID(Rows[lIndex].Name)));
         }
         else {
           lIndex--;
@@ -209,7 +209,7 @@ namespace DG.Controls.CustomLists {
       if (lIndex >= 0 && lIndex < _oCol.Count) {
         lIndex = ListItem(lIndex).Index - 1;
         if (lIndex >= 0) {
-          lIndex = FindColByKey(General.KeyToID(Rows[lIndex].Name));
+          lIndex = FindColByKey(DG.Utils.Conversion.General.KeyToID(Rows[lIndex].Name));
         }
         else {
           lIndex++;
@@ -334,7 +334,7 @@ namespace DG.Controls.CustomLists {
 
     if (lID != Consts.INDEX_INVALID) {
       for (int i = 0; i < Rows.Count; i++) {
-        if (General.KeyToID(Rows[i].Name) == lID) {
+        if (DG.Utils.Conversion.General.KeyToID(Rows[i].Name) == lID) {
           Rows[i].Selected = true;
           if (!bEnsureVisible) {
             break;
@@ -507,7 +507,7 @@ namespace DG.Controls.CustomLists {
 
         _lColIndex = lIndex;
 
-        OnLoadRow(new ListSyncEventArgs(_oCol[lIndex], General.IDToKey(lIndex)));
+        OnLoadRow(new ListSyncEventArgs(_oCol[lIndex], DG.Utils.Conversion.General.IDToKey(lIndex)));
       }
 
       AllowSorting = bTemp;
@@ -579,9 +579,16 @@ namespace DG.Controls.CustomLists {
       // Added to the collection through override.
       if (lIndex != Consts.INDEX_INVALID) {
           // The handler added the object and returned its collection index. The list key is looked
-          // up from the existing map entry.
+          // up from the map entry, which a newly added object gets here.
           lKey = FindKeyByColIndex(lIndex);
-          sTemp = General.IDToKey(lKey);
+          if (lKey == -1) {
+            int lRow = _arMap.GetUpperBound(1) + 1;
+            ResizeMapArray(lRow + 1);
+            _arMap[MAP_LVKEY_COL, lRow] = _lNextKey;
+            _arMap[MAP_COLNDX_COL, lRow] = lIndex;
+            lKey = _lNextKey++;
+          }
+          sTemp = DG.Utils.Conversion.General.IDToKey(lKey);
       }
       else {
         // Manually grow the array, no callback known
@@ -590,7 +597,7 @@ namespace DG.Controls.CustomLists {
         ResizeMapArray(lKey + 1);
         _arMap[MAP_LVKEY_COL, lKey] = _lNextKey;
         _arMap[MAP_COLNDX_COL, lKey] = lKey;
-        sTemp = General.IDToKey(_lNextKey);
+        sTemp = DG.Utils.Conversion.General.IDToKey(_lNextKey);
         _lNextKey++;
       }
 
@@ -679,7 +686,7 @@ namespace DG.Controls.CustomLists {
         // are still to be handled.
         for(int i = SelectedRows.Count-1; i>=0; i--) {
           sKey = SelectedRows[i].Name;
-          lColIndex = General.KeyToID(sKey);
+          lColIndex = DG.Utils.Conversion.General.KeyToID(sKey);
           lLVIndex = SelectedRows[i].Index;
           lIndex = FindColByKey(lColIndex);
           _lColIndex = lIndex;
@@ -710,7 +717,7 @@ namespace DG.Controls.CustomLists {
       _bSuppressSortOnCommit = FromNavControl;
       lKey = FindKeyByColIndex(lIndex);
       _lColIndex = lIndex;
-      OnUpdateRow(new ListSyncEventArgs(_oCol[lIndex], General.IDToKey(lKey)));
+      OnUpdateRow(new ListSyncEventArgs(_oCol[lIndex], DG.Utils.Conversion.General.IDToKey(lKey)));
       _bSuppressSortOnCommit = false;
     }
 
@@ -719,14 +726,14 @@ namespace DG.Controls.CustomLists {
     }
 
     public int GetColIndexFromLVIndex(int lLVIndex) {
-      return FindColByKey(General.KeyToID(Rows[lLVIndex].Name));
+      return FindColByKey(DG.Utils.Conversion.General.KeyToID(Rows[lLVIndex].Name));
     }
 
     public int SelectedItem() {
 
       if (SelectedRows.Count > 0) {
         FixSelectionIssue();
-        return (FindColByKey((General.KeyToID((SelectedRows[0].Name)))));
+        return (FindColByKey((DG.Utils.Conversion.General.KeyToID((SelectedRows[0].Name)))));
       }
       else {
         return Consts.INDEX_INVALID;
@@ -754,7 +761,7 @@ namespace DG.Controls.CustomLists {
     /// <returns>Object from the collection that is represented by oItem</returns>
     public T ObjectFromListItem(ListRow oItem, ref int iObjectColIndex) {
       T returnValue = null;
-      iObjectColIndex = FindColByKey(General.KeyToID(oItem.Name));
+      iObjectColIndex = FindColByKey(DG.Utils.Conversion.General.KeyToID(oItem.Name));
       if (iObjectColIndex > Consts.INDEX_INVALID) {
         returnValue = this[iObjectColIndex];
       }
@@ -805,7 +812,7 @@ namespace DG.Controls.CustomLists {
       for (int i = _lLastSelectedIndex - 1; i >= 0; i--) {
         if (Rows[i].Selected) {
           _lLastSelectedIndex = i;
-          return (FindColByKey(General.KeyToID(Rows[i].Name)));
+          return (FindColByKey(DG.Utils.Conversion.General.KeyToID(Rows[i].Name)));
         }
       }
 
@@ -865,7 +872,7 @@ namespace DG.Controls.CustomLists {
     }
 
     private int FindLvByKey(int lListKey) {
-      return Rows[General.IDToKey(lListKey)].Index;
+      return Rows[DG.Utils.Conversion.General.IDToKey(lListKey)].Index;
     }
 
     /// <summary>

@@ -19,6 +19,14 @@ namespace DG.Utils.UI
             lvcLoadRow = 4,
             lvcIndexByID = 5,
             lvcGetID = 6,
+            // Spellings callers use.
+            Add = lvcAdd, COLVC_ADD = lvcAdd, COLVC_MSG_ADDCOLTOINDEX = lvcAdd,
+            LVAddUpdate = lvcUpdate, COLVC_LOADROW = lvcUpdate, COLVC_MSG_LOADROW = lvcUpdate,
+            Remove = lvcRemove, COLVC_INSERT = lvcRemove, COLVC_MSG_REMOVEROW = lvcRemove,
+            Init = lvcLoadHeaderRow, COLVC_INIT = lvcLoadHeaderRow, COLVC_MSG_LIST_INIT = lvcLoadHeaderRow,
+            LVAdd = lvcLoadRow, COLVC_ADDROW = lvcLoadRow, COLVC_MSG_ADDROW = lvcLoadRow,
+            IndexByID = lvcIndexByID, COLVC_GET_INDEX_BY_ID = lvcIndexByID,
+            GetID = lvcGetID, COLVC_GET_ID = lvcGetID,
         }
     }
 }

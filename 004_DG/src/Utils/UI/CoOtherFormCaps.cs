@@ -47,6 +47,15 @@ namespace DG.Utils.UI
             ofcNotSet = 0,      // still need to define eOtherFormCapsSource
             ofcList,
             ofcLookup,
+            // Spellings callers use.
+            ListDialog = ofcList,
+            LookupCtrl = ofcLookup,
+        }
+
+        /// <summary>Where a form cap applies, as the lookup helper tests it (same bits as enmFormCapsAppliesTo).</summary>
+        [FlagsAttribute] public enum eAppliesTo
+        {
+            LookupCtrl = 0x4,
         }
 
         // Enumerated constants for OtherFormCaps
@@ -58,6 +67,17 @@ namespace DG.Utils.UI
             Toolbar = 0x1,
             ContextMenu = 0x2,
             LookupMenu = 0x4,
+            // Spellings callers use: toolbar, right-click (list) menu, or all three.
+            alToolbar = Toolbar,
+            fcatToolbarCheckedItem = Toolbar,
+            enmFormCapsAppliesToGlobal = Toolbar,
+            Entities = Toolbar,
+            alRightClicklistMenu = ContextMenu,
+            fcRecordSelected = ContextMenu,
+            enmFormCapsAppliesToSelectedItems = ContextMenu,
+            enmFormCapsAppliesToSpecificItem = ContextMenu,
+            Searches = Toolbar | ContextMenu,
+            alAll = Toolbar | ContextMenu | LookupMenu,
         }
 
         private List<CoOtherFormCap> m_col;

@@ -147,7 +147,7 @@ namespace DG.Utils.UI
 
         public virtual int Add(DGFormBase frmParent, bool bMultiAdd, params object[] args)
         {
-            CheckSecuredObjects(Core.CO_RIGHTS_ENUM.Create);
+            CheckSecuredObjects(DG.DB.Utils.Core.CO_RIGHTS_ENUM.Create);
             OpenDialog(frmParent, Basic.IDNull, DialogOpenMode.Add, bMultiAdd);
             return _iIDLastAdded;
         }
@@ -155,13 +155,13 @@ namespace DG.Utils.UI
         /// <returns>True when the record was saved.</returns>
         public virtual bool Edit(DGFormBase frmParent, int iID)
         {
-            CheckSecuredObjects(Core.CO_RIGHTS_ENUM.Update);
+            CheckSecuredObjects(DG.DB.Utils.Core.CO_RIGHTS_ENUM.Update);
             return OpenDialog(frmParent, iID, DialogOpenMode.Edit, false);
         }
 
         public virtual void View(DGFormBase frmParent, int iID)
         {
-            CheckSecuredObjects(Core.CO_RIGHTS_ENUM.READ);
+            CheckSecuredObjects(DG.DB.Utils.Core.CO_RIGHTS_ENUM.READ);
             OpenDialog(frmParent, iID, DialogOpenMode.View, false);
         }
 
@@ -169,7 +169,7 @@ namespace DG.Utils.UI
         /// <returns>The ID of the new record, or IDNull.</returns>
         public virtual int Copy(DGFormBase frmParent, int iID)
         {
-            CheckSecuredObjects(Core.CO_RIGHTS_ENUM.Create);
+            CheckSecuredObjects(DG.DB.Utils.Core.CO_RIGHTS_ENUM.Create);
             OpenDialog(frmParent, iID, DialogOpenMode.CopyMode, false);
             return _iIDLastAdded;
         }
@@ -177,7 +177,7 @@ namespace DG.Utils.UI
         /// <returns>True when the record was deleted.</returns>
         public virtual bool Delete(DGFormBase frmParent, int iID)
         {
-            CheckSecuredObjects(Core.CO_RIGHTS_ENUM.Delete);
+            CheckSecuredObjects(DG.DB.Utils.Core.CO_RIGHTS_ENUM.Delete);
             _frmParent = frmParent;
             _iID = iID;
             _enmOpenMode = DialogOpenMode.OPEN_DELETE_MODAL;
@@ -213,11 +213,11 @@ namespace DG.Utils.UI
 
         #endregion
 
-        private void CheckSecuredObjects(Core.CO_RIGHTS_ENUM enmRights)
+        private void CheckSecuredObjects(DG.DB.Utils.Core.CO_RIGHTS_ENUM enmRights)
         {
             foreach (string sObject in SecuredObjectGet())
             {
-                Core.CheckRights(sObject, enmRights);
+                DG.DB.Utils.Core.CheckRights(sObject, enmRights);
             }
         }
 

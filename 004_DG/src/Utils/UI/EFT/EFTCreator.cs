@@ -105,7 +105,7 @@ namespace DG.Utils.UI.EFT
                     UpdatePreNoteVendors();
                     UpdateLastBatchNumber();
                 }
-                else if(ErrMod.DisplayQuestion("The EFT file was created successfully at " + _strFileLocation + _strFileName + ".\r\n" + "\r\n" + "Do you want to post the payments and send the email notifications?") == ErrMod.DGDialogButton.dbCancel)
+                else if(ErrMod.DisplayQuestion("The EFT file was created successfully at " + _strFileLocation + _strFileName + ".\r\n" + "\r\n" + "Do you want to post the payments and send the email notifications?") == ErrMod.DGDialogButton.dbYes)
                 {
                     UpdatePreNoteVendors();
                     UpdateLastBatchNumber();
@@ -209,7 +209,7 @@ namespace DG.Utils.UI.EFT
                     _eftFileWriter.WriteLine("101" +
                                             PadLeft(_rs.FieldValueString("EFTDestination"), 10, " ") +
                                             PadLeft(_rs.FieldValueString("EFTOrigin"), 10, " ") +
-                                            DateTime.Now.ToString("yyMMddHHMM") +
+                                            DateTime.Now.ToString("yyMMddHHmm") +
                                             _strFileID +
                                             "094101" +
                                             PadRight(_rs.FieldValueString("EFTDestinationName"), 23, " ") +
@@ -299,7 +299,7 @@ namespace DG.Utils.UI.EFT
                                     CustomerPaymentReference = _rs.FieldValueString("Name"),
                                     DebitSortCode = _strTraceNumber,
                                     DebitAccountNumber = _strAccountNumber,
-                                    PaymentAmount = Convert.ToDecimal(_rs.FieldValueCurrency("CheckAmount")),
+                                    PaymentAmount = Convert.ToDecimal((decimal)_rs.FieldValueCurrency("CheckAmount")),
                                     DatePaymentToArrive = dtEffectiveDate,
                                     TargetSortCode = strRoutingNumber,
                                     TargetAccountNumber = strAccountNumber,
@@ -314,7 +314,7 @@ namespace DG.Utils.UI.EFT
                                       _rs.FieldValueString("Code") +
                                       sRoutingNumber +
                                       PadRight(strAccountNumber, 17, " ") +
-                                      FormatAmount(Convert.ToDecimal(_rs.FieldValueCurrency("CheckAmount")), 10) +
+                                      FormatAmount(Convert.ToDecimal((decimal)_rs.FieldValueCurrency("CheckAmount")), 10) +
                                       PadRight(_rs.FieldValueInt("VendorID").ToString(), 15, " ") +
                                       PadRight(_rs.FieldValueString("Name"), 22, " ") +
                                       "  0" +
@@ -555,7 +555,7 @@ namespace DG.Utils.UI.EFT
 
                 if (!bSendNow)
                 {
-                    if (ErrMod.DisplayQuestion("Would you like to save this message as a text file in the EFT folder?") == ErrMod.DGDialogButton.dbCancel)
+                    if (ErrMod.DisplayQuestion("Would you like to save this message as a text file in the EFT folder?") == ErrMod.DGDialogButton.dbYes)
                     {
                         var sw = new StreamWriter(new FileStream(_strFileLocation + _strFileName.Replace(".eft", "") + CheckID.ToString() + ".txt", FileMode.CreateNew));
                         sw.WriteLine("To: " + Convert.ToString(_colEmails[idx].ToAddress).Trim());

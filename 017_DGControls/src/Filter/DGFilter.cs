@@ -1,0 +1,141 @@
+using System;
+using System.Globalization;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using DG.DB.Utils;
+
+namespace DG.Controls.Filter
+{
+    /// <summary>
+    /// The filter of a list: rows of "field relation value(s)" joined by And/Or, kept as the state XML
+    /// the filter rows write (&lt;filter&gt;&lt;row&gt;&lt;field value alias/&gt;&lt;relation value datatype/&gt;
+    /// &lt;values from to/&gt;&lt;logic value/&gt;&lt;/row&gt;...), and turned into the WHERE condition of the
+    /// list's query. The text shown is a summary of the conditions.
+    /// </summary>
+    public class DGFilter : UserControl
+    {
+        private readonly Label lblSummary;
+        private XmlDocument _docState = NewState();
+
+        public DGFilter()
+        {
+            lblSummary = new Label { Name = "lblSummary", Dock = DockStyle.Fill, AutoEllipsis = true };
+            Controls.Add(lblSummary);
+            Height = 24;
+        }
+
+        /// <summary>The name of the saved filter in use ("" for none).</summary>
+        public string FilterName { get; set; } = string.Empty;
+
+        private static XmlDocument NewState()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<filter/>");
+            return doc;
+        }
+
+        public void SetStateXML(string sXML)
+        {
+            XmlDocument doc = NewState();
+            if (!string.IsNullOrEmpty(sXML))
+            {
+                doc.LoadXml(sXML);
+            }
+            _docState = doc;
+            XmlAttribute attName = doc.DocumentElement.Attributes["name"];
+            FilterName = attName == null ? string.Empty : attName.Value;
+            lblSummary.Text = GetWhere(out bool _);
+        }
+
+        public string GetStateXML()
+        {
+            if (FilterName != "")
+            {
+                _docState.DocumentElement.SetAttribute("name", FilterName);
+            }
+            return _docState.OuterXml;
+        }
+
+        /// <summary>Removes every condition.</summary>
+        public void Clear()
+        {
+            _docState = NewState();
+            FilterName = string.Empty;
+            lblSummary.Text = string.Empty;
+        }
+
+        /// <summary>The condition (without WHERE) of the filter's rows; "" for no filter.</summary>
+        public string GetWhere(out bool bUseExtendedFrom)
+        {
+            bUseExtendedFrom = false;
+            StringBuilder sb = new StringBuilder();
+            string sPendingLogic = string.Empty;
+            foreach (XmlElement elRow in _docState.DocumentElement.SelectNodes("row"))
+            {
+                XmlElement elField = (XmlElement)elRow.SelectSingleNode("field");
+                XmlElement elRelation = (XmlElement)elRow.SelectSingleNode("relation");
+                XmlElement elValues = (XmlElement)elRow.SelectSingleNode("values");
+                XmlElement elLogic = (XmlElement)elRow.SelectSingleNode("logic");
+                string sLogic = elLogic == null ? string.Empty : elLogic.GetAttribute("value").Trim();
+                if (elField == null || elRelation == null)
+                {
+                    // A logic-only row holds a bracket.
+                    if (sLogic == "(" || sLogic == ")")
+                    {
+                        if (sLogic == "(" && sb.Length > 0) sb.Append(" " + (sPendingLogic == "" ? "AND" : sPendingLogic) + " ");
+                        sb.Append(sLogic);
+                        sPendingLogic = sLogic == ")" ? "" : "(";
+                    }
+                    continue;
+                }
+                string sColumn = elField.GetAttribute("alias");
+                if (sColumn == "") sColumn = elField.GetAttribute("value");
+                string sCondition = Condition(sColumn, elRelation.GetAttribute("value"), elRelation.GetAttribute("datatype"),
+                    elValues == null ? "" : elValues.GetAttribute("from"), elValues == null ? "" : elValues.GetAttribute("to"));
+                if (sb.Length > 0 && sPendingLogic != "(")
+                {
+                    sb.Append(" " + (sPendingLogic == "" ? "AND" : sPendingLogic) + " ");
+                }
+                sb.Append(sCondition);
+                sPendingLogic = sLogic.ToUpperInvariant() == "OR" ? "OR" : "AND";
+            }
+            return sb.ToString();
+        }
+
+        private static string Value(string sValue, string sDataType)
+        {
+            switch (sDataType.ToUpperInvariant())
+            {
+                case "INTEGER":
+                case "MONEY":
+                case "PERCENT":
+                    return double.Parse(sValue, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+                case "BOOLEAN":
+                    return sValue == "1" || sValue.Equals("true", StringComparison.OrdinalIgnoreCase) ? "1" : "0";
+                default:
+                    return Basic.SQLQuotedString(sValue);
+            }
+        }
+
+        private static string Condition(string sColumn, string sRelation, string sDataType, string sFrom, string sTo)
+        {
+            string sLike = sFrom;
+            switch (sRelation.ToUpperInvariant())
+            {
+                case "CONTAI": return sColumn + " LIKE " + Basic.SQLQuotedString("%" + sLike + "%");
+                case "DOESNO": return sColumn + " NOT LIKE " + Basic.SQLQuotedString("%" + sLike + "%");
+                case "BEGWTH": return sColumn + " LIKE " + Basic.SQLQuotedString(sLike + "%");
+                case "ENDWTH": return sColumn + " LIKE " + Basic.SQLQuotedString("%" + sLike);
+                case "DBEGWTH": return sColumn + " NOT LIKE " + Basic.SQLQuotedString(sLike + "%");
+                case "DENDWTH": return sColumn + " NOT LIKE " + Basic.SQLQuotedString("%" + sLike);
+                case "GRTTHN": return sColumn + " > " + Value(sFrom, sDataType);
+                case "LSSTHN": return sColumn + " < " + Value(sFrom, sDataType);
+                case "NOTEQU": return sColumn + " <> " + Value(sFrom, sDataType);
+                case "INRNG": return sColumn + " BETWEEN " + Value(sFrom, sDataType) + " AND " + Value(sTo, sDataType);
+                case "NOTINRNG": return sColumn + " NOT BETWEEN " + Value(sFrom, sDataType) + " AND " + Value(sTo, sDataType);
+                default: return sColumn + " = " + Value(sFrom, sDataType);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace seller.importexport.vendorconnector.com.fenrara.vc {
+    
+    
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://vc.fenrara.com/vendorconnector/")]
+    public partial class CodeReference {
+        public StringValue Code;
+    }
+}

@@ -1,0 +1,12 @@
+namespace seller.importexport.vendorconnector.com.fenrara.vc {
+    
+    
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://vc.fenrara.com/vendorconnector/")]
+    public partial class ShippingCarrier {
+        public string Vendor;
+        public string ShipViaCode;
+        public string Carrier;
+    }
+}

@@ -1,0 +1,11 @@
+namespace seller.importexport.vendorconnector.com.fenrara.vc {
+    
+    
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://vc.fenrara.com/vendorconnector/")]
+    public partial class StringValue {
+        public bool Valid;
+        public string Value;
+    }
+}

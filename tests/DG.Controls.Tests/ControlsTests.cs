@@ -1,0 +1,345 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using DG.Controls;
+using DG.Controls.CustomLists;
+using DG.DB;
+using DG.DB.Utils.ControlBL;
+using DG.Utils;
+using DG.Utils.UI.EFT;
+using Xunit;
+
+namespace DG.Controls.Tests
+{
+    /// <summary>The controls and 004's helpers on the seeded company database (database/company/017_controls.sql).</summary>
+    public class ControlsTests
+    {
+        static ControlsTests()
+        {
+            Connection.OpenConnection();
+        }
+
+        private static T OnForm<T>(T ctl, Form frm = null) where T : Control
+        {
+            frm = frm ?? new Form { Width = 600, Height = 400 };
+            ctl.Dock = DockStyle.Fill;
+            frm.Controls.Add(ctl);
+            frm.Show();
+            Application.DoEvents();
+            return ctl;
+        }
+
+        /// <summary>Answers the next modal dialog of type TForm with fnAnswer once it is shown.</summary>
+        private static Timer Answer<TForm>(Action<TForm> fnAnswer) where TForm : Form
+        {
+            Timer tmr = new Timer { Interval = 100 };
+            tmr.Tick += (s, e) =>
+            {
+                TForm frm = Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
+                if (frm != null)
+                {
+                    tmr.Stop();
+                    fnAnswer(frm);
+                }
+            };
+            tmr.Start();
+            return tmr;
+        }
+
+        [Fact]
+        public void DBCustomVList_pages_the_rows_of_a_list_definition_from_the_server()
+        {
+            DBCustomVList lst = OnForm(new DBCustomVList());
+            lst.DataCursorType = ScrollableDataTypes.ServerScrolling;
+            lst.SetListInfo(new CoListDialog("AP_VENDORS"));
+            lst.Refresh();
+
+            Assert.Equal(60, lst.VirtualListSize);
+            Assert.Equal(new[] { "Number", "Name", "City" }, lst.Columns.Select(c => c.Text).ToArray());
+            Assert.Equal("V0001", lst.GetFieldText(0, 0));
+            Assert.Equal("Vendor 0060", lst.GetFieldText(59, 1));
+            Assert.Equal(60, lst.GetRowID(59));
+
+            lst.Sort(0, enmSortDirection.Descending);
+            Assert.Equal("V0060", lst.GetFieldText(0, 0));
+            lst.FindForm().Close();
+        }
+
+        [Fact]
+        public void DBCustomVList_narrows_the_definition_query_by_its_where_text()
+        {
+            DBCustomVList lst = OnForm(new DBCustomVList());
+            lst.SetListInfo(new CoListDialog("AP_VENDORS"));
+            lst.SetQueryWhere("WHERE v.City = 'Springfield'", false);
+            lst.Refresh();
+
+            Assert.Equal(1, lst.VirtualListSize);
+            Assert.Equal("Acme Paper Supply", lst.GetFieldText(0, 1));
+            lst.FindForm().Close();
+        }
+
+        [Fact]
+        public void DBCustomList_loads_the_whole_result_of_a_definition()
+        {
+            DBCustomList lst = OnForm(new DBCustomList());
+            lst.SetListInfo(new CoListDialog("AP_VENDORS"));
+            lst.Refresh();
+
+            Assert.Equal(60, lst.Rows.Count);
+            ListRow row = lst.Rows.First(r => (int)r.Tag == 2);
+            Assert.Equal("Bravo Toner Co", row.Fields[1].Text);
+            lst.FindForm().Close();
+        }
+
+        [Fact]
+        public void CustomList_sorts_a_number_column_by_value()
+        {
+            CustomList lst = OnForm(new CustomList());
+            lst.ColumnAdd("Item");
+            lst.ColumnAdd("Qty", 60, enmSortTypes.lvSortNumber);
+            foreach (var r in new[] { Tuple.Create("a", 10), Tuple.Create("b", 9), Tuple.Create("c", 100) })
+            {
+                lst.RowAdd(r.Item1);
+                lst.FieldAdd(r.Item1);
+                lst.FieldAdd(r.Item2);
+                lst.RowCommit();
+            }
+            lst.Sort(1, enmSortDirection.Ascending);
+
+            Assert.Equal(new[] { "9", "10", "100" }, lst.Rows.Select(r => r.Fields[1].Text).ToArray());
+            lst.FindForm().Close();
+        }
+
+        [Fact]
+        public void DGLookup_resolves_a_vendor_by_id_and_by_typed_code()
+        {
+            DGLookup lkp = OnForm(new DGLookup());
+            lkp.SetControlType(new CoLookupCtrlType("AP_VENDOR"));
+
+            lkp.ID = 2;
+            Assert.Equal("V0002", lkp.CodeField);
+            Assert.Equal("Bravo Toner Co", lkp.DescriptionField);
+
+            lkp.TextSearch("V0003");
+            Assert.Equal(3, lkp.ID);
+            lkp.FindForm().Close();
+        }
+
+        [Fact]
+        public void DGDateTimePicker_asks_before_taking_a_date_outside_the_safe_range()
+        {
+            DGDateTimePicker dtp = OnForm(new DGDateTimePicker());
+            dtp.SetDatePickerValue(DG.DB.Utils.Basic.DateNull);
+            Assert.Equal(DG.DB.Utils.General.GetServerDate().Date, dtp.Value.Date);
+
+            dtp.SetAutoSafeRangeValidation();
+            dtp.Value = DateTime.Now.AddYears(2);
+            dtp.Checked = true;
+            using (Answer<frmOvrMessage>(f => f.DialogResult = DialogResult.No))
+                Assert.False(dtp.Validate());
+            Assert.True(dtp.SafeRangeValidationEnabled);
+
+            using (Answer<frmOvrMessage>(f => { f.Override = true; f.DialogResult = DialogResult.Yes; }))
+                Assert.True(dtp.Validate());
+            Assert.False(dtp.SafeRangeValidationEnabled);
+
+            dtp.SetAutoSafeRangeValidation();
+            dtp.Value = DateTime.Now.AddDays(3);
+            Assert.True(dtp.Validate());
+            dtp.FindForm().Close();
+        }
+
+        public class frmFlsProbe : Form
+        {
+        }
+
+        [Fact]
+        public void Field_level_security_hides_or_disables_by_the_users_group_rights()
+        {
+            foreach (string s in new[] {
+                "DELETE FROM SHInterfaceObjects WHERE InterfaceObjectID = 9017",
+                "DELETE FROM SHGroupDialogRights WHERE InterfaceObjectID = 9017",
+                "DELETE FROM CoUserGroups WHERE UserID = 'flsuser'",
+                "INSERT INTO SHInterfaceObjects (InterfaceObjectID, ResourceStringID, FormName, IsFieldLevelSecurityEnabled) VALUES (9017, 'FlsProbe', 'frmFlsProbe', 1)",
+                "INSERT INTO CoUserGroups (UserID, GroupID) VALUES ('flsuser', 'CLERKS')",
+                "INSERT INTO SHGroupDialogRights (GroupID, InterfaceObjectID, Rights) VALUES ('CLERKS', 9017, 1)" })
+                Connection.Execute(s);
+            DG.Environment.Common.AppUserName = "flsuser";
+
+            frmFlsProbe frm = new frmFlsProbe();
+            DGButton cmdView = new DGButton { RightToView = 1, RightToModify = 2 };
+            DGCheckBox chkHidden = new DGCheckBox { RightToView = 4, RightToModify = 8 };
+            DGLabel lblFree = new DGLabel { RightToView = 0, RightToModify = 0 };
+            frm.Controls.AddRange(new Control[] { cmdView, chkHidden, lblFree });
+            frm.Show();
+            Application.DoEvents();
+
+            Assert.True(cmdView.Visible);
+            Assert.False(cmdView.Enabled);
+            Assert.False(chkHidden.Visible);
+            Assert.True(lblFree.Visible && lblFree.Enabled);
+            frm.Close();
+        }
+
+        #region EFT
+        private static string NewFolder()
+        {
+            string s = Path.Combine(Path.GetTempPath(), "eft-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(s);
+            return s;
+        }
+
+        private static void ResetEFT()
+        {
+            Connection.Execute("UPDATE CoRegValues SET Value = '' WHERE Name = 'EFTLastBatchNumber'");
+            Connection.Execute("UPDATE APVendors SET PendingPrenote = 1, ActivePrenoteDate = NULL WHERE VendorID = 3");
+        }
+
+        private static List<int> CreateFile(EFTCreator eft, string sFolder, ErrMod.DGDialogButton answer)
+        {
+            ErrMod.QuestionRelayEventHandler h = (q, t) => answer;
+            ErrMod.MessageRelayEventHandler m = (s, t) => { };
+            ErrMod.QuestionRelay += h;
+            ErrMod.MessageRelay += m;
+            try
+            {
+                return eft.CreateEFTFile(1, "c.CheckID", DateTime.Today, DateTime.Today.AddDays(1), sFolder);
+            }
+            finally
+            {
+                ErrMod.QuestionRelay -= h;
+                ErrMod.MessageRelay -= m;
+            }
+        }
+
+        [Fact]
+        public void EFTCreator_writes_a_NACHA_file_of_the_EFT_checks_and_posts_on_yes()
+        {
+            ResetEFT();
+            string sFolder = NewFolder();
+            EFTCreator eft = new EFTCreator();
+            List<int> ids = CreateFile(eft, sFolder, ErrMod.DGDialogButton.ddbYes);
+
+            Assert.Equal(new[] { 101, 102 }, ids.ToArray());
+            string sFile = Directory.GetFiles(sFolder, "*.eft").Single();
+            Assert.Equal(DateTime.Now.ToString("yyyyMMdd") + "-0-0.eft", Path.GetFileName(sFile));
+            string[] lines = File.ReadAllLines(sFile);
+            Assert.StartsWith("101 021000021123456789", lines[0]);
+            Assert.Equal(DateTime.Now.ToString("yyMMddHH"), lines[0].Substring(23, 8));
+            Assert.StartsWith("5200CONTOSO DEALER", lines[1]);
+            // detail: credit code, routing (with check digit), account, amount in cents, vendor ID, name
+            Assert.Equal("622111000025123456789        0000155000" + "1              Acme Paper Supply     ", lines[2].Substring(0, 78));
+            Assert.Equal("6221110000259876543210000041025", lines[3].Substring(0, 38).Replace(" ", ""));
+            // the pending prenote of vendor 3: zero amount, prenote code
+            Assert.StartsWith("6231110000254012345678       0000000000", lines[4]);
+            Assert.StartsWith("8200000003", lines[5]);
+            Assert.StartsWith("9000001", lines[6]);
+            Assert.Equal(0, lines.Length % 10);
+
+            Assert.Equal(DateTime.Now.ToString("yyyyMMdd") + "-0", Connection.GetSingleDBValueString("SELECT Value FROM CoRegValues WHERE Name = 'EFTLastBatchNumber'"));
+            Assert.False(Connection.GetSingleDBValueBool("SELECT PendingPrenote FROM APVendors WHERE VendorID = 3"));
+            Assert.Equal(DateTime.Today.AddDays(10), Connection.GetSingleDBValueDateTime("SELECT ActivePrenoteDate FROM APVendors WHERE VendorID = 3"));
+
+            // a second file the same day gets the next file ID
+            CreateFile(new EFTCreator(), sFolder, ErrMod.DGDialogButton.ddbYes);
+            Assert.Contains(DateTime.Now.ToString("yyyyMMdd") + "-1-0.eft", Directory.GetFiles(sFolder).Select(Path.GetFileName));
+        }
+
+        [Fact]
+        public void EFTCreator_answered_no_posts_nothing()
+        {
+            ResetEFT();
+            List<int> ids = CreateFile(new EFTCreator(), NewFolder(), ErrMod.DGDialogButton.ddbNo);
+
+            Assert.Empty(ids);
+            Assert.Equal("", Connection.GetSingleDBValueString("SELECT Value FROM CoRegValues WHERE Name = 'EFTLastBatchNumber'"));
+            Assert.True(Connection.GetSingleDBValueBool("SELECT PendingPrenote FROM APVendors WHERE VendorID = 3"));
+        }
+
+        [Fact]
+        public void EFTCreator_mails_the_payment_notice_through_the_pickup_folder()
+        {
+            ResetEFT();
+            EFTCreator eft = new EFTCreator();
+            CreateFile(eft, NewFolder(), ErrMod.DGDialogButton.ddbYes);
+            string sPickup = Path.GetFullPath(System.Configuration.ConfigurationManager.AppSettings["SMTPPickupDirectory"]);
+            string[] before = Directory.Exists(sPickup) ? Directory.GetFiles(sPickup) : new string[0];
+
+            eft.SendEmail(101);
+
+            string sMail = File.ReadAllText(Directory.GetFiles(sPickup).Except(before).Single());
+            Assert.Contains("ap@acme.example", sMail);
+            Assert.Contains("Subject: EFT Payment", sMail);
+            Assert.Contains("account ending in 789", sMail);
+            Assert.Contains("INV-882", sMail);
+        }
+        #endregion
+
+        #region CustomBoundList
+        public class Meter : ICoCollectable
+        {
+            public string Name;
+        }
+
+        public class Meters : ICoCollection<Meter>
+        {
+            public readonly List<Meter> Items = new List<Meter>();
+            public int Count { get { return Items.Count; } }
+            public Meter this[int i] { get { return Items[i]; } }
+            public void ChangeKey(string sOldKey, string sNewKey) { }
+        }
+
+        public class MeterForm : Form, CustomBoundList<Meter>.ICustomBoundListEvents
+        {
+            public Meters Col = new Meters();
+            public CustomBoundList<Meter> Lst = new CustomBoundList<Meter>();
+
+            public void OnLoadRow(object sender, CustomBoundList<Meter>.ListSyncEventArgs args)
+            {
+                Lst.RowAdd(args.CurrentKey);
+                Lst.FieldAdd(args.CurrentObject.Name);
+                Lst.RowCommit();
+            }
+            public void OnUpdateRow(object sender, CustomBoundList<Meter>.ListSyncEventArgs args)
+            {
+                Lst.Rows[args.CurrentKey].Fields[0].Text = args.CurrentObject.Name;
+            }
+            public int OnGetID(object sender, CustomBoundList<Meter>.ListSyncEventArgs args) { return Col.Items.IndexOf(args.CurrentObject); }
+            public int OnAddRow(object sender, CustomBoundList<Meter>.ListSyncEventArgs args)
+            {
+                Col.Items.Add(args.CurrentObject);
+                return Col.Count - 1;
+            }
+            public void OnLoadHeaderRow(object sender, CustomBoundList<Meter>.ListSyncEventArgs args) { }
+            public int OnRemoveRow(object sender, CustomBoundList<Meter>.ListSyncEventArgs args) { return 0; }
+            public int OnIndexByID(object sender, CustomBoundList<Meter>.ListSyncEventArgs args) { return 0; }
+        }
+
+        [Fact]
+        public void CustomBoundList_keeps_the_collection_and_the_rows_in_step()
+        {
+            MeterForm frm = new MeterForm();
+            frm.Col.Items.Add(new Meter { Name = "Black" });
+            frm.Col.Items.Add(new Meter { Name = "Color" });
+            frm.Lst.ColumnAdd("Meter");
+            OnForm(frm.Lst, frm);
+            frm.Lst.Init(frm, frm.Col);
+            frm.Lst.LoadView();
+            Assert.Equal(new[] { "Black", "Color" }, frm.Lst.Rows.Select(r => r.Fields[0].Text).ToArray());
+
+            // the form's AddRow handler adds the object to the collection; the new row maps to it
+            Meter oScan = new Meter { Name = "Scan" };
+            Assert.Equal(2, frm.Lst.Add(oScan));
+            Assert.Same(oScan, frm.Lst.SelectedObject());
+            Assert.Equal(3, frm.Lst.Rows.Count);
+
+            oScan.Name = "Scans";
+            frm.Lst.Update(2);
+            Assert.Contains("Scans", frm.Lst.Rows.Select(r => r.Fields[0].Text));
+            frm.Close();
+        }
+        #endregion
+    }
+}
