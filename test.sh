@@ -16,6 +16,8 @@ database/load
 
 shopt -s nullglob
 tests=("$BIN"/*.Tests.dll)
+# The test settings name port 3307; another EA_DB_PORT is written into the built copies.
+[ "$EA_DB_PORT" = 3307 ] || sed -i "s/\"DBPort\" value=\"[0-9]*\"/\"DBPort\" value=\"$EA_DB_PORT\"/" "$BIN"/*.Tests.dll.config
 passed=0 failed=0 skipped=0
 if [ ${#tests[@]} -gt 0 ]; then
     pkgs="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')"

@@ -31,7 +31,6 @@ namespace DG.DB
         public Command() { }
         public Command(string sProcedure) { SetProcedure(sProcedure); }
 
-        public string ProcedureName { get { return _procedure; } }
 
         public void SetProcedure(string sProcedure) { _procedure = sProcedure; _params.Clear(); }
         public void SetProcedure(string sProcedure, int iParamCount) { SetProcedure(sProcedure); }
@@ -74,8 +73,6 @@ namespace DG.DB
         public void AddDate(string sName, DateTime dtValue) { Add(sName, Utils.Basic.IsDateNull(dtValue) ? (object)DBNull.Value : dtValue.Date, DbType.DateTime, 0, ParameterDirection.Input); }
         public void AddDateTime(string sName, DateTime dtValue) { Add(sName, Utils.Basic.IsDateNull(dtValue) ? (object)DBNull.Value : dtValue, DbType.DateTime, 0, ParameterDirection.Input); }
         public void AddDateTime(string sName, DateTime dtValue, ParameterDirection dir) { Add(sName, Utils.Basic.IsDateNull(dtValue) ? (object)DBNull.Value : dtValue, DbType.DateTime, 0, dir); }
-        public void AddBinary(string sName, byte[] bValue) { Add(sName, bValue, DbType.Binary, 0, ParameterDirection.Input); }
-        public void AddNull(string sName) { Add(sName, DBNull.Value, DbType.String, 0, ParameterDirection.Input); }
 
         private Param Find(string sName)
         {
@@ -85,17 +82,9 @@ namespace DG.DB
             return p;
         }
 
-        public object ParameterValue(string sName) { return Find(sName).Value; }
         public string ParameterString(string sName) { return Results.ToStr(Find(sName).Value); }
         public string NZParameterString(string sName) { return Results.ToStr(Find(sName).Value); }
         public int ParameterInt(string sName) { return Results.ToInt(Find(sName).Value); }
-        public int NZParameterInt(string sName) { return Results.ToInt(Find(sName).Value); }
-        public int ParameterID(string sName) { return Results.ToInt(Find(sName).Value); }
-        public bool ParameterBool(string sName) { return Results.ToBool(Find(sName).Value); }
-        public double ParameterDouble(string sName) { return Results.ToDouble(Find(sName).Value); }
-        public currency ParameterCurrency(string sName) { return new currency(Results.ToDecimal(Find(sName).Value)); }
-        public DateTime ParameterDateTime(string sName) { return Results.ToDate(Find(sName).Value); }
-        public bool ParameterIsNull(string sName) { return Results.IsNull(Find(sName).Value); }
         #endregion
 
         #region Execution

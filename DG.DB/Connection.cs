@@ -25,10 +25,19 @@ namespace DG.DB
     public class Connection
     {
         #region Settings
+        // Read once: on Mono the first use of System.Web (a SOAP client proxy, for one) replaces the
+        // configuration system, after which the program's appSettings read as empty.
+        private static System.Collections.Specialized.NameValueCollection s_settings;
+
         internal static string Setting(string sKey, string sDefault)
         {
             string s = null;
-            try { s = ConfigurationManager.AppSettings[sKey]; } catch { }
+            try
+            {
+                if (s_settings == null) s_settings = new System.Collections.Specialized.NameValueCollection(ConfigurationManager.AppSettings);
+                s = s_settings[sKey];
+            }
+            catch { }
             return string.IsNullOrEmpty(s) ? sDefault : s;
         }
 
@@ -294,7 +303,6 @@ namespace DG.DB
             if (bStarted) { RollbackTrans(sName); bStarted = false; }
         }
 
-        public static bool InTransaction { get { return Current._tx != null; } }
         #endregion
 
         #region Execution core
@@ -447,8 +455,6 @@ namespace DG.DB
         /// <summary>Runs an insert/update/delete built by SQLStatement; for an insert with bReturnID gives the new identity.</summary>
         public static int ExecuteStatement(SQLStatement stmt, SQLStatement.StatementType type, bool bReturnID)
         {
-            if (type == SQLStatement.StatementType.SQL)
-                return ExecuteSQLString(stmt.Where);
             if (type == SQLStatement.StatementType.Insert && bReturnID)
             {
                 // One batch: SCOPE_IDENTITY() sees the insert only within it.
@@ -518,10 +524,7 @@ namespace DG.DB
         public static bool GetSingleDBValueNZBool(string sSQL) { return Results.ToBool(GetSingleDBValue(sSQL)); }
         public static bool GetSingleDBValueNZBool(string sField, string sTable, string sWhere) { return GetSingleDBValueNZBool(SingleSQL(sField, sTable, sWhere)); }
 
-        public static double GetSingleDBValueDouble(string sSQL) { return Results.ToDouble(GetSingleDBValue(sSQL)); }
-        public static double GetSingleDBValueDouble(string sField, string sTable, string sWhere) { return GetSingleDBValueDouble(SingleSQL(sField, sTable, sWhere)); }
         public static DateTime GetSingleDBValueDateTime(string sSQL) { return Results.ToDate(GetSingleDBValue(sSQL)); }
-        public static DateTime GetSingleDBValueDateTime(string sField, string sTable, string sWhere) { return GetSingleDBValueDateTime(SingleSQL(sField, sTable, sWhere)); }
 
         /// <summary>Reads a binary column and gives it as a hex string ("" when null).</summary>
         public static string LoadBinaryToHex(string sSQL)

@@ -91,7 +91,6 @@ namespace DG.DB
         public void MoveTo(int iIndex) { _row = iIndex; }
         public int RecordCount() { ResultSet s = Set; return s == null ? 0 : s.Rows.Count; }
         public int ColumnCount() { ResultSet s = Set; return s == null ? 0 : s.Names.Length; }
-        public int CurrentRecord { get { return _row; } }
 
         /// <summary>Moves to the next result set; false when there is none.</summary>
         public bool NextResults()
@@ -133,7 +132,6 @@ namespace DG.DB
         public string FieldName(int i) { return Set.Names[i]; }
         public Type FieldType(int i) { return Set.Types[i]; }
         public Type ColumnType(int i) { return Set.Types[i]; }
-        public bool FieldExists(string sField) { ResultSet s = Set; return s != null && Array.FindIndex(s.Names, n => string.Equals(n, sField, StringComparison.OrdinalIgnoreCase)) >= 0; }
         #endregion
 
         #region Conversions
@@ -207,8 +205,6 @@ namespace DG.DB
         public double NZFieldValueDouble(string sField) { return ToDouble(FieldValue(sField)); }
         public double NZFieldValueDouble(int i) { return ToDouble(FieldValue(i)); }
 
-        public decimal FieldValueDecimal(string sField) { return ToDecimal(FieldValue(sField)); }
-        public decimal NZFieldValueDecimal(string sField) { return ToDecimal(FieldValue(sField)); }
 
         public currency FieldValueCurrency(string sField) { return new currency(ToDecimal(FieldValue(sField))); }
         public currency FieldValueCurrency(int i) { return new currency(ToDecimal(FieldValue(i))); }
@@ -220,23 +216,15 @@ namespace DG.DB
         public DateTime NZFieldValueDateTime(string sField) { return ToDate(FieldValue(sField)); }
         public DateTime NZFieldValueDateTime(int i) { return ToDate(FieldValue(i)); }
 
-        public byte[] FieldValueBinary(string sField) { return FieldValue(sField) as byte[]; }
 
-        /// <summary>The value as display text: dates without a zero time, money with two decimals, bits as Yes/No-free True/False.</summary>
-        public string ForceFieldValueStringFormatted(string sField) { return Format(FieldValue(sField), null); }
-        public string ForceFieldValueStringFormatted(int i) { return Format(FieldValue(i), null); }
-        public string ForceFieldValueStringFormatted(int i, string sFormatHint) { return Format(FieldValue(i), sFormatHint); }
+        /// <summary>The value as display text: dates without a zero time part, decimals (money) with two places.</summary>
+        public string ForceFieldValueStringFormatted(string sField) { return Format(FieldValue(sField)); }
+        public string ForceFieldValueStringFormatted(int i) { return Format(FieldValue(i)); }
         public string ForceFieldValueStringFormatted(int i, DG.Common.Utils.Format.DataFormatHint hint) { object o = FieldValue(i); return IsNull(o) ? "" : DG.Common.Utils.Format.ObjectToString(o, hint); }
-        public string ForceFieldValueStringFormatted(string sField, string sFormatHint) { return Format(FieldValue(sField), sFormatHint); }
 
-        private static string Format(object o, string sHint)
+        private static string Format(object o)
         {
             if (IsNull(o)) return "";
-            if (!string.IsNullOrEmpty(sHint))
-            {
-                var f = o as IFormattable;
-                if (f != null) { try { return f.ToString(sHint, CultureInfo.CurrentCulture); } catch (FormatException) { } }
-            }
             if (o is DateTime)
             {
                 DateTime d = (DateTime)o;

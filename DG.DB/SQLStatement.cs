@@ -17,8 +17,7 @@ namespace DG.DB
         {
             Insert = 1, INSERT = 1, SQL_INSERT = 1, coInsert = 1, kSTInsert = 1, stInsert = 1, cInsert = 1,
             Update = 2, UPDATE = 2, SQL_UPDATE = 2, coUpdate = 2, kSTUpdate = 2, stUpdate = 2, cUpdate = 2,
-            Delete = 3, DELETE = 3, SQL_DELETE = 3, coDelete = 3, kSTDelete = 3, stDelete = 3, cDelete = 3,
-            SQL = 4
+            Delete = 3, DELETE = 3, SQL_DELETE = 3, coDelete = 3, kSTDelete = 3, stDelete = 3, cDelete = 3
         }
 
         private string _table;
@@ -49,17 +48,12 @@ namespace DG.DB
 
         public void addString(string sCol, string sValue) { Set(sCol, sValue ?? "", DbType.String); }
         public void addString(string sCol, string sValue, int iMaxLength) { Set(sCol, SQLString.Truncate(sValue, iMaxLength), DbType.String); }
-        public void addZNString(string sCol, string sValue) { Set(sCol, string.IsNullOrEmpty(sValue) ? (object)DBNull.Value : sValue, DbType.String); }
-        public void addZNString(string sCol, string sValue, int iMaxLength) { addZNString(sCol, SQLString.Truncate(sValue, iMaxLength)); }
         public void addInt(string sCol, int iValue) { Set(sCol, iValue, DbType.Int32); }
         public void addInt(string sCol, int? iValue) { Set(sCol, iValue.HasValue ? (object)iValue.Value : DBNull.Value, DbType.Int32); }
-        public void addLong(string sCol, long lValue) { Set(sCol, lValue, DbType.Int64); }
         public void addZNInt(string sCol, int iValue) { Set(sCol, iValue == 0 ? (object)DBNull.Value : iValue, DbType.Int32); }
         public void addID(string sCol, int iValue) { Set(sCol, iValue == Utils.Basic.IDNull ? (object)DBNull.Value : iValue, DbType.Int32); }
         public void addBool(string sCol, bool bValue) { Set(sCol, bValue, DbType.Boolean); }
         public void addDouble(string sCol, double dValue) { Set(sCol, dValue, DbType.Double); }
-        public void addZNDouble(string sCol, double dValue) { Set(sCol, dValue == 0 ? (object)DBNull.Value : dValue, DbType.Double); }
-        public void addDecimal(string sCol, decimal dValue) { Set(sCol, dValue, DbType.Decimal); }
         public void addCurrency(string sCol, currency cValue) { Set(sCol, (decimal)cValue, DbType.Decimal); }
         public void addCurrency(string sCol, decimal dValue) { Set(sCol, dValue, DbType.Decimal); }
         public void addDate(string sCol, DateTime dtValue) { Set(sCol, Utils.Basic.IsDateNull(dtValue) ? (object)DBNull.Value : dtValue.Date, DbType.DateTime); }
@@ -67,7 +61,6 @@ namespace DG.DB
         public void addZNDate(string sCol, DateTime dtValue) { addDateTime(sCol, dtValue); }
         public void addZNDateTime(string sCol, DateTime dtValue) { addDateTime(sCol, dtValue); }
         public void addBinary(string sCol, byte[] bValue) { Set(sCol, bValue, DbType.Binary); }
-        public void addNull(string sCol) { Set(sCol, DBNull.Value, null); }
         /// <summary>A column set to SQL text as it stands (an expression such as GETDATE() or Col + 1).</summary>
         public void addPreparedString(string sCol, string sSQL) { Put(sCol, new SQLString.Value { Data = sSQL ?? "", Prepared = true }); }
         #endregion
@@ -88,12 +81,6 @@ namespace DG.DB
             return s;
         }
 
-        public string getDeleteStatement()
-        {
-            string s = "DELETE FROM " + _table;
-            if (!_where.IsEmpty) s += " WHERE " + _where.getSQLString();
-            return s;
-        }
 
         public override string ToString() { return getUpdateStatement(); }
         #endregion

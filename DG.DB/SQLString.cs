@@ -65,23 +65,20 @@ namespace DG.DB
 
         public void addString(string sName, string sValue) { Set(sName, sValue ?? "", DbType.String); }
         public void addString(string sName, string sValue, int iMaxLength) { Set(sName, Truncate(sValue, iMaxLength), DbType.String); }
-        public void addZNString(string sName, string sValue) { Set(sName, string.IsNullOrEmpty(sValue) ? (object)DBNull.Value : sValue, DbType.String); }
         public void addInt(string sName, int iValue) { Set(sName, iValue, DbType.Int32); }
         public void addInt(string sName, int? iValue) { Set(sName, iValue.HasValue ? (object)iValue.Value : DBNull.Value, DbType.Int32); }
-        public void addLong(string sName, long lValue) { Set(sName, lValue, DbType.Int64); }
         public void addZNInt(string sName, int iValue) { Set(sName, iValue == 0 ? (object)DBNull.Value : iValue, DbType.Int32); }
         /// <summary>An ID: Basic.IDNull (0) is stored as NULL.</summary>
         public void addID(string sName, int iValue) { Set(sName, iValue == Utils.Basic.IDNull ? (object)DBNull.Value : iValue, DbType.Int32); }
         public void addBool(string sName, bool bValue) { Set(sName, bValue, DbType.Boolean); }
         public void addDouble(string sName, double dValue) { Set(sName, dValue, DbType.Double); }
-        public void addDecimal(string sName, decimal dValue) { Set(sName, dValue, DbType.Decimal); }
         public void addCurrency(string sName, currency cValue) { Set(sName, (decimal)cValue, DbType.Decimal); }
         public void addCurrency(string sName, decimal dValue) { Set(sName, dValue, DbType.Decimal); }
         public void addDate(string sName, DateTime dtValue) { Set(sName, Utils.Basic.IsDateNull(dtValue) ? (object)DBNull.Value : dtValue.Date, DbType.DateTime); }
         public void addDateTime(string sName, DateTime dtValue) { Set(sName, Utils.Basic.IsDateNull(dtValue) ? (object)DBNull.Value : dtValue, DbType.DateTime); }
         public void addZNDate(string sName, DateTime dtValue) { addDateTime(sName, dtValue); }
         public void addBinary(string sName, byte[] bValue) { Set(sName, bValue, DbType.Binary); }
-        public void addNull(string sName) { Set(sName, DBNull.Value, null); }
+        internal void addNull(string sName) { Set(sName, DBNull.Value, null); }
         /// <summary>Puts SQL text in the placeholder's place as it stands.</summary>
         public void addPreparedString(string sName, string sSQL) { _values[Key(sName)] = new Value { Data = sSQL ?? "", Prepared = true }; }
 

@@ -77,7 +77,7 @@ namespace RPF
                     Stmt.Reset("RPObjects");
                     Stmt.addString("ObjectName", ObjectName);
                     Stmt.addInt("ObjectTypeID", ObjectTypeID);
-                    Stmt.Where.Append("ObjectID = @ObjectID");
+                    Stmt.Where.Append("ObjectID = [@ObjectID]");
                     Stmt.Where.addInt("@ObjectID", _lngObjectID);
                     Connection.ExecuteStatement(Stmt, SQLStatement.StatementType.stUpdate, false);
                 }

@@ -215,7 +215,7 @@ namespace RPF
 
 						// The user is asked only when detail rows already exist. If they answer
 						// no, the type stays as it was.
-						if(this._objDetails.Count > 0)
+						if(this.Details.Count > 0)
 						{
 							if(DG.Utils.ErrMod.DisplayQuestion("Are you sure you want to change the filter type?") != DG.Utils.ErrMod.DGDialogButton.ddbYes) return; //ask to ensure they want to change if there are options being used
 						}

@@ -4,7 +4,7 @@ using DG;
 using DG.Exceptions;
 using DG.DB.Utils;
 using DG.Utils;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.Utils.UI;
 using DG.Utils.Obsolete;
 using DG.DB;
@@ -33,10 +33,11 @@ namespace RPF
 			{
                 ICoReport objReport = null;
                 CoRPReportDirect objDirectOpenReport = new CoRPReportDirect();
+                _strFilename = RptFileName;
 
                 if (this.Init(strReportID, oRPRunSettings))
                 {
-                    objDirectOpenReport.Init(_objReport.ReportName, "", _objReport);
+                    objDirectOpenReport.Init(_objReport.ReportName, _strFilename, _objReport);
                     objReport = objDirectOpenReport;
                 }
                 return objReport;
@@ -132,8 +133,7 @@ namespace RPF
             string strReportIDSuffix = String.Empty;
             strReportIDSuffix = strReportID;
 
-            // _strFilename starts empty and is never assigned elsewhere in this class, so this
-            // lookup only runs once a filename has been set.
+            // A file name given to OpenReport is replaced by the one stored for the report.
             if (_strFilename.Length > 0)
             {
                 // A row matches by exact ReportName, or by the same name when Custom = 1; both

@@ -12,7 +12,7 @@ using System.Diagnostics;
 
 using DG;
 using DG.Utils;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.Utils.UI;
 using DG.Utils.Obsolete;
 using DG.DB;

@@ -781,13 +781,9 @@ namespace RPF
             }
         }
 
-        /// <summary>
-        /// The bShowPrintDialog argument is not passed on. This overload always asks for the
-        /// dialog.
-        /// </summary>
         public void ServiceInvoice(object frmParent, int lInvoiceID, string strInvoiceWhere, CoRPReportDirect.ReportDestination enmDestination, ref string strFilename, bool bDontResetPrinterSettings, bool bShowPrintDialog)
         {
-            this.ServiceInvoice(frmParent, lInvoiceID, strInvoiceWhere, enmDestination, ref strFilename, bDontResetPrinterSettings, true, this.GetPrintSCInvoiceDetailSetting());
+            this.ServiceInvoice(frmParent, lInvoiceID, strInvoiceWhere, enmDestination, ref strFilename, bDontResetPrinterSettings, bShowPrintDialog, this.GetPrintSCInvoiceDetailSetting());
         }
 
         public void ServiceInvoice(object frmParent, int lInvoiceID, string strInvoiceWhere, CoRPReportDirect.ReportDestination enmDestination, ref string strFilename, bool bDontResetPrinterSettings)

@@ -46,7 +46,7 @@ namespace eaAddIns
         {
             // Only files ending in "Addin.dll" in the executable's own folder are scanned.
             // Subfolders are not searched.
-            foreach (var path in Directory.EnumerateFiles(GetAddinsPath(), "*Addin.dll"))
+            foreach (var path in System.IO.Directory.EnumerateFiles(GetAddinsPath(), "*Addin.dll"))
             {
                 RegisterAssemblyIfAddin(path);
             }
@@ -55,7 +55,7 @@ namespace eaAddIns
         private string GetAddinsPath()
         {
             // This is the folder of the entry executable, not the working directory.
-            return Directory.GetParent(Assembly.GetEntryAssembly().Location).FullName;
+            return System.IO.Directory.GetParent(Assembly.GetEntryAssembly().Location).FullName;
         }
 
         private void RegisterAssemblyIfAddin(string path)

@@ -9,6 +9,12 @@ namespace DG.Resources
     /// </summary>
     public static class Global
     {
+        /// <summary>A container whose layout can be switched off while it is filled (DGTableLayoutPanel).</summary>
+        public interface IDGLayoutControl
+        {
+            void EnableLayout(bool bEnable);
+        }
+
         private static string _sCultureName;
         private static readonly HashSet<Control> _setLocalizing = new HashSet<Control>();
 

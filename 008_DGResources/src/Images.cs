@@ -11,6 +11,7 @@ namespace DG.Resources
     public static class Images
     {
         private static readonly ImageList _imlShared = new ImageList();
+        private static Icon _icoBlank;
 
         /// <summary>The image sKey of sForm (a blank 16x16 placeholder).</summary>
         public static Image ImageGet(string sForm, string sKey)
@@ -21,8 +22,13 @@ namespace DG.Resources
         /// <summary>The icon sKey of sForm (a blank 32x32 placeholder).</summary>
         public static Icon IconGet(string sForm, string sKey)
         {
-            using (Bitmap bmp = new Bitmap(32, 32))
-                return Icon.FromHandle(bmp.GetHicon());
+            lock (_imlShared)
+            {
+                if (_icoBlank == null)
+                    using (Bitmap bmp = new Bitmap(32, 32))
+                        _icoBlank = Icon.FromHandle(bmp.GetHicon());
+                return _icoBlank;
+            }
         }
 
         /// <summary>The image list sKey of sForm: one shared list (empty: the pictures are not part of the code).</summary>

@@ -29,7 +29,7 @@ namespace DG.EA.UI
             mnuHelpAbout = new ToolStripMenuItem("&About") { Name = "mnuHelpAbout" };
             mnuHelp = new ToolStripMenuItem("&Help", null, mnuHelpAbout) { Name = "mnuHelp" };
             mnuMain = new MenuStrip { Name = "mnuMain" };
-            mnuMain.Items.AddRange(new ToolStripItem[] { mnuFile, mnuHelp });
+            mnuMain.Items.AddRange(new ToolStripItem[] { mnuFile, CoListDialogGroupsMenu.CreateMenu(this), mnuHelp });
 
             stsCompany = new ToolStripStatusLabel { Name = "stsCompany" };
             stsDatabase = new ToolStripStatusLabel { Name = "stsDatabase" };

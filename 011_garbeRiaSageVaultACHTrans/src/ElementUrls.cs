@@ -1,4 +1,3 @@
-using System.Configuration;
 
 namespace garbeRia
 {
@@ -7,9 +6,9 @@ namespace garbeRia
     /// </summary>
     public class ElementUrls
     {
-        public string TransactionURL { get { return ConfigurationManager.AppSettings["ElementTransactionURL"]; } }
-        public string HostedPaymentsURL { get { return ConfigurationManager.AppSettings["ElementHostedPaymentsURL"]; } }
-        public string ServiceURL { get { return ConfigurationManager.AppSettings["ElementServiceURL"]; } }
-        public string ReportingURL { get { return ConfigurationManager.AppSettings["ElementReportingURL"]; } }
+        public string TransactionURL { get { return AppSettings.Get("ElementTransactionURL"); } }
+        public string HostedPaymentsURL { get { return AppSettings.Get("ElementHostedPaymentsURL"); } }
+        public string ServiceURL { get { return AppSettings.Get("ElementServiceURL"); } }
+        public string ReportingURL { get { return AppSettings.Get("ElementReportingURL"); } }
     }
 }

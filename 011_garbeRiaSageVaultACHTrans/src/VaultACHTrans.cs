@@ -1,4 +1,3 @@
-using System.Configuration;
 using System.Data;
 using System.Web.Services;
 using System.Web.Services.Description;
@@ -18,7 +17,7 @@ namespace garbeRia.SageVaultACHTrans
 
         public VaultACHTrans()
         {
-            string sUrl = ConfigurationManager.AppSettings["SageVaultACHTransURL"];
+            string sUrl = AppSettings.Get("SageVaultACHTransURL");
             if (!string.IsNullOrEmpty(sUrl)) this.Url = sUrl;
         }
 

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Drawing.Design;
 
-using DG.Resources.Global;
+using static DG.Resources.Global;
 
 namespace DG.Controls
 {

@@ -296,7 +296,10 @@ namespace DG.Controls
         {
             // This throws if GetState cannot be found on Control, and the result is cast straight
             // to bool.
-            return (bool)typeof(Control).GetMethod("GetState", System.Reflection.BindingFlags.NonPublic | BindingFlags.Instance).Invoke(oControl, new object[] { 2 });
+            System.Reflection.MethodInfo miGetState = typeof(Control).GetMethod("GetState", System.Reflection.BindingFlags.NonPublic | BindingFlags.Instance);
+            if (miGetState == null) // Mono keeps the control's own visible state in a field
+                return (bool)typeof(Control).GetField("is_visible", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oControl);
+            return (bool)miGetState.Invoke(oControl, new object[] { 2 });
         }
 
         /// <summary>

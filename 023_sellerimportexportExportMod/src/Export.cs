@@ -81,6 +81,7 @@ namespace seller.importexport.ExportMod
                 // counts as a failed transmission.
                 if (orderresult != null && orderresult.Reference != null && orderresult.Reference.SellerReference != null && orderresult.Reference.SellerReference.Length > 0)
                 {
+                    orderrepository.ConfirmOrder(Convert.ToString(iPOID), orderresult.Reference.SellerReference);
                     orderrepository.SetPOState(Convert.ToString(iPOID), PSNCommunicationState.TransmissionSucceeded);
                     sResult = "Hooray!";
                     return true;
@@ -119,6 +120,8 @@ namespace seller.importexport.ExportMod
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
+
+                Configure(sConnectString, exportmoduleid: iExportModuleID);
 
                 string sResult = "";
                 if (ExportPONoUI(iPOID, ref sResult))

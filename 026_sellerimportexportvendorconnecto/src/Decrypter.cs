@@ -103,7 +103,7 @@ namespace seller.importexport.vendorconnector.eautomate
         }        
         internal static String Crypt(String s, Boolean bEncrypt)
         {
-                return SimpleCrypt(1, s, UnMangle(TOOL), bEncrypt);
+                return SimpleCrypt(1, s, DG.Common.Utils.Encryption.Legacy.UnMangle(TOOL), bEncrypt);
         }
         internal static string DecryptConnectionString(string strCS)
         {
@@ -115,7 +115,7 @@ namespace seller.importexport.vendorconnector.eautomate
                 start = strCS.IndexOf(";password=<<") + ";password=<<".Length;
                 end = strCS.IndexOf(">>;", start);
                 strRep = strCS.Substring(start, end - start);
-                strCS = strCS.Replace("<<" + strRep + ">>", SimpleCrypt(1, strRep, UnMangle(TOOL), false));
+                strCS = strCS.Replace("<<" + strRep + ">>", SimpleCrypt(1, strRep, DG.Common.Utils.Encryption.Legacy.UnMangle(TOOL), false));
                 return strCS;
             }
             catch (System.Exception)

@@ -96,5 +96,17 @@ namespace DG.Common.Utils
                     return sNumber;
             }
         }
+
+        /// <summary>A number with digit grouping and iDecimals decimals ("1,234" for 1234.4 and 0).</summary>
+        public static string DoubleToString(double dValue, int iDecimals)
+        {
+            return dValue.ToString("N" + Math.Max(0, iDecimals), CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>A date and time in the ISO 8601 form "2026-03-14T14:05:00" (what browsers read as local time).</summary>
+        public static string DateToStringRFC8601(DateTime dtValue)
+        {
+            return dtValue.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -26,7 +26,6 @@ namespace DG.DB.Utils
         public static string GetSQLDateOnlyString(DateTime dt) { return dt.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); }
         public static string GetSQLDateString(DateTime dt) { return dt.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
         public static string SQLQuotedDateOnlyString(DateTime dt) { return "'" + GetSQLDateOnlyString(dt) + "'"; }
-        public static string SQLQuotedDateString(DateTime dt) { return "'" + GetSQLDateString(dt) + "'"; }
         public static string GetSQLDecimalString(decimal d) { return d.ToString(CultureInfo.InvariantCulture); }
         public static string GetSQLDecimalString(double d) { return d.ToString("R", CultureInfo.InvariantCulture); }
     }

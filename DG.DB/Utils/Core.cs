@@ -17,7 +17,7 @@ namespace DG.DB.Utils
         public enum REG_SUBKEY_ENUM
         {
             CO_CONFIG = 1, COMPANY = 1, cCORE = 1, Settings_General = 1, ServiceCore = 1,
-            CO_CONFIG_EAGENT = 2, REG_E_AGENT = 2, eAgent = 2,
+            CO_CONFIG_EAGENT = 2, REG_E_AGENT = 2, eAgent = 2, REG_SUBKEY_SMTP = 2,
             RSK_ADDINS = 3, EA_ADDINS = 3, eAddIns = 3,
             INVOICING = 4,
             APVOUCHER_KEY = 5, AP = 5,
@@ -30,7 +30,6 @@ namespace DG.DB.Utils
             REG_METER_ESTIMATES = 12,
             REG_GLOBAL = 13, EA = 13,
             LOCAL_MACHINE = 14, Local = 14,
-            REG_SUBKEY_SMTP = 15,
             REG_SUBKEY_ENUM_PLATFORM = 16,
             Settings_LocIDav = 17,
             POLICIES = 18,
@@ -87,7 +86,6 @@ namespace DG.DB.Utils
                 case REG_SUBKEY_ENUM.REG_METER_ESTIMATES: return @"Config\Meter Estimates";
                 case REG_SUBKEY_ENUM.REG_GLOBAL: return "Global";
                 case REG_SUBKEY_ENUM.LOCAL_MACHINE: return "Local";
-                case REG_SUBKEY_ENUM.REG_SUBKEY_SMTP: return @"Config\SMTP";
                 case REG_SUBKEY_ENUM.REG_SUBKEY_ENUM_PLATFORM: return "Platform";
                 case REG_SUBKEY_ENUM.Settings_LocIDav: return @"Settings\LocIDav";
                 case REG_SUBKEY_ENUM.POLICIES: return "Policies";
@@ -145,7 +143,7 @@ namespace DG.DB.Utils
             st.addString("SubKey", sSubKey ?? "");
             st.addString("Name", sName ?? "");
             st.addString("Type", sType);
-            if (sValue == null) st.addNull("Value"); else st.addString("Value", sValue);
+            if (sValue != null) st.addString("Value", sValue);
             Connection.ExecuteStatement(st, SQLStatement.StatementType.Insert, false);
         }
 
@@ -166,7 +164,6 @@ namespace DG.DB.Utils
         public static void SetRegValueEZString(REG_SUBKEY_ENUM eSubKey, string sName, string sValue) { SetRegValue(0, SubKey(eSubKey), sName, "S", sValue ?? ""); }
         public static void SetRegValueEZInt(REG_SUBKEY_ENUM eSubKey, string sName, int iValue) { SetRegValue(0, SubKey(eSubKey), sName, "I", iValue); }
         public static void SetRegValueEZBool(REG_SUBKEY_ENUM eSubKey, string sName, bool bValue) { SetRegValue(0, SubKey(eSubKey), sName, "B", bValue); }
-        public static void SetRegValueEZDouble(REG_SUBKEY_ENUM eSubKey, string sName, double dValue) { SetRegValue(0, SubKey(eSubKey), sName, "D", dValue); }
 
         /// <summary>Makes a registry key (a key row with an empty name) under a subkey; sKey is a path below it.</summary>
         public static void InsertRegKey(REG_SUBKEY_ENUM eParent, string sKey)
@@ -321,10 +318,14 @@ namespace DG.DB.Utils
             return iRights;
         }
 
-        /// <summary>True when the user (the program's user when none is given) holds every bit of the right on the object.</summary>
+        /// <summary>
+        /// True when the user (the program's user when none is given) holds every bit of the right on the object.
+        /// The Admin user holds every right (its rights cannot be edited).
+        /// </summary>
         public static bool HasRights(string sObject, CO_RIGHTS_ENUM eRights, string sUser)
         {
             if (string.IsNullOrEmpty(sUser)) sUser = DG.Environment.Common.AppUserName;
+            if (string.Equals(sUser, "Admin", StringComparison.OrdinalIgnoreCase)) return true;
             int iHeld = Cache.Rights(sUser ?? "", sObject);
             return (iHeld & (int)eRights) == (int)eRights;
         }

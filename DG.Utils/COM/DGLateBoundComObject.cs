@@ -69,7 +69,7 @@ namespace DG.Utils.COM
         private object Invoke(string sName, BindingFlags flags, object[] oArgs)
         {
             if (_oObject == null)
-                throw new InvalidOperationException("The COM object " + sName + " was asked of does not exist.");
+                throw new InvalidOperationException("There is no COM object to ask for " + sName + ".");
             object o = _oObject is DGLateBoundComObject ? ((DGLateBoundComObject)_oObject).InternalObject : _oObject;
             try
             {
@@ -113,7 +113,7 @@ namespace DG.Utils.COM
                     return t;
             }
             string sDir = AppDomain.CurrentDomain.BaseDirectory;
-            foreach (string sFile in Directory.GetFiles(sDir, "*.dll"))
+            foreach (string sFile in System.IO.Directory.GetFiles(sDir, "*.dll"))
             {
                 try
                 {

@@ -11,6 +11,12 @@ namespace DG.Utils.Conversion
         /// <summary>The prefix that makes an ID a key: keys of list rows must not be plain numbers.</summary>
         public const string KEY_PREFIX = "K";
 
+        /// <summary>What a list shows for a value that is not there (a zero count, an empty date).</summary>
+        public const string Dashes = "--";
+
+        /// <summary>US English, for values written and read in one fixed format whatever the host's culture.</summary>
+        public static readonly CultureInfo enUSCulture = new CultureInfo("en-US");
+
         /// <summary>The list-row key of an ID ("K123").</summary>
         public static string IDToKey(int lID)
         {
@@ -71,7 +77,7 @@ namespace DG.Utils.Conversion
         public static string ZeroToDashes(DateTime dtValue, bool bIncludeTime)
         {
             if (dtValue <= new DateTime(1900, 1, 1))
-                return "--";
+                return Dashes;
             return bIncludeTime ? dtValue.ToShortDateString() + " " + dtValue.ToShortTimeString() : dtValue.ToShortDateString();
         }
     }

@@ -98,12 +98,13 @@ END //
 DELIMITER ;
 
 -- The list dialogs of the list definitions themselves, shown in the main window's "Lists" group.
+-- Columns are named as their headers (an export matches them by name; the first is the row ID).
 INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, ColumnString) VALUES
  ('CO_LISTDIALOGTYPES', 'List Dialogs',
-  'SELECT t.DialogTypeID, t.DialogType, t.DialogTitle, t.InterfaceObjectID',
+  'SELECT t.DialogTypeID AS ID, t.DialogType AS [Dialog Type], t.DialogTitle AS Title, t.InterfaceObjectID AS Form',
   'FROM ListDialogTypes t', 'Dialog Type,0,Title,0,Form,1'),
  ('CO_LISTDIALOGGROUPS', 'List Dialog Groups',
-  'SELECT g.GroupID, g.GroupName, (SELECT COUNT(*) FROM ListDialogGroupDetails d WHERE d.GroupID = g.GroupID) AS Dialogs',
+  'SELECT g.GroupID AS ID, g.GroupName AS [Group], (SELECT COUNT(*) FROM ListDialogGroupDetails d WHERE d.GroupID = g.GroupID) AS Dialogs',
   'FROM ListDialogGroups g', 'Group,0,Dialogs,1');
 
 INSERT INTO ListDialogGroups (GroupName, AdditionalWhereDesc) VALUES ('Lists', '');

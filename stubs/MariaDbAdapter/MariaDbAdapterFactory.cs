@@ -75,7 +75,13 @@ namespace MariaDbAdapter
         public override void ChangeDatabase(string databaseName) { Inner.ChangeDatabase(databaseName); }
         public override void Close() { Inner.Close(); }
 
-        public override void Open() { Inner.Open(); }
+        public override void Open()
+        {
+            Inner.Open();
+            // A pooled session keeps the database a ChangeDatabase left it on: go back to the one asked for.
+            string sDb = new MySqlConnectionStringBuilder(Inner.ConnectionString).Database;
+            if (!string.IsNullOrEmpty(sDb)) Inner.ChangeDatabase(sDb);
+        }
 
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {

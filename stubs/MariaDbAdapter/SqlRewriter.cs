@@ -10,7 +10,8 @@ namespace MariaDbAdapter
     /// Rewrites T-SQL text into MariaDB's dialect, token by token (string literals and comments are left alone):
     /// TOP n → LIMIT n, ISNULL( → IFNULL(, GETDATE() → NOW(), LEN( → CHAR_LENGTH(, DATEADD/DATEDIFF →
     /// TIMESTAMPADD/TIMESTAMPDIFF, CONVERT(type, x) → CAST(x AS type) (and CAST to types MariaDB lacks: BIT, MONEY, ...),
-    /// '+' beside a string literal → '||' (concatenation), DELETE t → DELETE FROM t, SCOPE_IDENTITY()/@@IDENTITY → LAST_INSERT_ID(),
+    /// '+' beside a string literal → '||' (concatenation), DELETE t → DELETE FROM t, UPDATE a SET .. FROM t a JOIN .. →
+    /// UPDATE t a JOIN .. SET .., table hints WITH (NOLOCK) dropped, ';' between statements written one after another, SCOPE_IDENTITY()/@@IDENTITY → LAST_INSERT_ID(),
     /// EXEC p args → CALL p(args), db..t / db.dbo.t → db.t, dbo.t → t, SELECT alias = expr → SELECT expr AS alias,
     /// and a backslash in a string literal doubled (SQL Server takes it as it stands).
     /// </summary>
@@ -68,6 +69,11 @@ namespace MariaDbAdapter
         public static string Rewrite(string sql)
         {
             if (string.IsNullOrEmpty(sql)) return sql;
+            // IF NOT EXISTS (SELECT * FROM syscolumns WHERE Name = 'c' AND object_id('t') = id) ALTER TABLE t ADD c ...
+            // → ALTER TABLE t ADD COLUMN IF NOT EXISTS c ...
+            sql = System.Text.RegularExpressions.Regex.Replace(sql,
+                @"^\s*IF\s+NOT\s+EXISTS\s*\(\s*SELECT\s+\*\s+FROM\s+syscolumns\s+WHERE\s+Name\s*=\s*'(\w+)'\s+AND\s+object_id\s*\(\s*'[^']*'\s*\)\s*=\s*id\s*\)\s*ALTER\s+TABLE\s+(\S+)\s+ADD\s+\1\b",
+                "ALTER TABLE $2 ADD COLUMN IF NOT EXISTS $1", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             var t = Tokenize(sql);
             Names(t);
             return Emit(t, 0, t.Count);
@@ -137,6 +143,9 @@ namespace MariaDbAdapter
             {"minute","MINUTE"},{"mi","MINUTE"},{"n","MINUTE"},{"second","SECOND"},{"ss","SECOND"},{"s","SECOND"},{"millisecond","MICROSECOND"},{"ms","MICROSECOND"}
         };
 
+        private static readonly HashSet<string> s_hints = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        { "NOLOCK", "READPAST", "ROWLOCK", "UPDLOCK", "HOLDLOCK", "READUNCOMMITTED", "READCOMMITTED", "XLOCK", "TABLOCK", "TABLOCKX", "PAGLOCK", "NOWAIT", "SERIALIZABLE" };
+
         private static string CastType(string sType)
         {
             string s = sType.Trim(); string u = s.ToUpperInvariant();
@@ -177,6 +186,7 @@ namespace MariaDbAdapter
             var scopes = new Stack<Scope>();
             scopes.Push(new Scope { Depth = 0 });
             int depth = 0;
+            bool stmtOpen = false;
             Action closeItem = () =>
             {
                 Scope s = scopes.Peek();
@@ -200,7 +210,7 @@ namespace MariaDbAdapter
                 {
                     if (tk.Text == "(") { depth++; sb.Append(tk.Text); scopes.Push(new Scope { Depth = depth }); continue; }
                     if (tk.Text == ")") { closeScope(); if (scopes.Count > 1) scopes.Pop(); depth--; sb.Append(tk.Text); continue; }
-                    if (tk.Text == ";") { closeScope(); sb.Append(tk.Text); continue; }
+                    if (tk.Text == ";") { closeScope(); sb.Append(tk.Text); if (depth == 0) stmtOpen = false; continue; }
                     if (tk.Text == "," && sc.SelectList) { closeItem(); sb.Append(tk.Text); SelectItem(t, ref i, end, sc, sb); continue; }
                     // String concatenation: '+' next to a string literal.
                     if (tk.Text == "+" && (Prev(t, i, start) == K.Str || (Next(t, i + 1, end) < end && t[Next(t, i + 1, end)].Kind == K.Str)))
@@ -208,6 +218,8 @@ namespace MariaDbAdapter
                     sb.Append(tk.Text); continue;
                 }
                 // SQL Server takes a backslash in a literal as it stands; MariaDB reads it as an escape.
+                // MariaDB takes "--" as a comment only when a blank follows it.
+                if (tk.Kind == K.Comment && tk.Text.StartsWith("--")) { sb.Append("-- ").Append(tk.Text.Substring(2)); continue; }
                 if (tk.Kind == K.Str) { sb.Append(tk.Text.Replace(@"\", @"\\")); continue; }
                 if (tk.Kind == K.Var && tk.Text.Equals("@@IDENTITY", StringComparison.OrdinalIgnoreCase)) { sb.Append("LAST_INSERT_ID()"); continue; }
                 if (tk.Kind == K.Var && tk.Text.Equals("@@SERVERNAME", StringComparison.OrdinalIgnoreCase)) { sb.Append("@@hostname"); continue; }
@@ -216,7 +228,7 @@ namespace MariaDbAdapter
                 string w = tk.Text.ToUpperInvariant();
                 int nx = Next(t, i + 1, end);
                 bool call = nx < end && t[nx].Is("(");
-                if (w == "FROM" && sc.SelectList) { closeItem(); sc.SelectList = false; sb.Append(tk.Text); continue; }
+                if ((w == "FROM" || w == "WHERE" || w == "GROUP" || w == "ORDER" || w == "HAVING" || w == "UNION") && sc.SelectList) { closeItem(); sc.SelectList = false; sb.Append(tk.Text); continue; }
                 if (w == "SELECT")
                 {
                     sb.Append(tk.Text);
@@ -239,6 +251,43 @@ namespace MariaDbAdapter
                     SelectItem(t, ref i, end, sc, sb);
                     continue;
                 }
+                // T-SQL runs statements written one after another; MariaDB wants ';' between them.
+                if (depth == 0 && stmtOpen && (w == "DELETE" || w == "INSERT" || w == "UPDATE" || w == "EXEC" || w == "EXECUTE"))
+                {
+                    closeScope();
+                    int k = sb.Length;
+                    while (k > 0 && char.IsWhiteSpace(sb[k - 1])) k--;
+                    sb.Insert(k, ";");
+                }
+                stmtOpen = depth == 0 || stmtOpen;
+                // Table hints WITH (NOLOCK), WITH (READPAST), ...: dropped.
+                if (w == "WITH" && call)
+                {
+                    int c = Close(t, nx, end);
+                    bool hints = c > nx + 1;
+                    for (int k = nx + 1; k < c; k++)
+                        if (!(t[k].Kind == K.Ws || t[k].Is(",") || (t[k].Kind == K.Word && s_hints.Contains(t[k].Text)))) hints = false;
+                    if (hints) { i = c; continue; }
+                }
+                // UPDATE a SET ... FROM t a JOIN ... WHERE ... → UPDATE t a JOIN ... SET ... WHERE ...
+                if (w == "UPDATE")
+                {
+                    int set = -1, from = -1, stop = end, d = 0;
+                    for (int k = i + 1; k < end && stop == end; k++)
+                    {
+                        if (t[k].Is("(")) d++;
+                        else if (t[k].Is(")")) { if (--d < 0) stop = k; }
+                        else if (d == 0 && t[k].Is(";")) stop = k;
+                        else if (d == 0 && set < 0 && t[k].Is("SET")) set = k;
+                        else if (d == 0 && set >= 0 && from < 0 && t[k].Is("FROM")) from = k;
+                        else if (d == 0 && from >= 0 && t[k].Is("WHERE")) stop = k;
+                    }
+                    if (set > 0 && from > set)
+                    {
+                        sb.Append("UPDATE ").Append(Emit(t, from + 1, stop).Trim()).Append(" SET ").Append(Emit(t, set + 1, from).Trim()).Append(" ");
+                        i = stop - 1; continue;
+                    }
+                }
                 // DELETE t WHERE ... → DELETE FROM t WHERE ... (T-SQL's FROM is optional).
                 if (w == "DELETE" && nx < end && t[nx].IsName && !t[nx].Is("FROM"))
                 {
@@ -251,11 +300,10 @@ namespace MariaDbAdapter
                 {
                     int k = nx; var name = new StringBuilder(t[k].Text);
                     while (k + 2 < end && t[k + 1].Is(".") && t[k + 2].IsName) { name.Append(".").Append(t[k + 2].Text); k += 2; }
-                    // The call's arguments end at ';' or at the next EXEC of a batch (T-SQL needs no separator).
+                    // The call's arguments end at ';' or at the next EXEC of a batch.
                     int stop = k + 1; while (stop < end && !t[stop].Is(";") && !t[stop].Is("EXEC") && !t[stop].Is("EXECUTE")) stop++;
                     string args = Emit(t, k + 1, stop).Trim();
                     sb.Append("CALL ").Append(name).Append("(").Append(args).Append(")");
-                    if (stop < end && !t[stop].Is(";")) sb.Append(";\n");
                     i = stop - 1; continue;
                 }
                 if (call)

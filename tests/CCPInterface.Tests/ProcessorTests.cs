@@ -113,7 +113,8 @@ namespace CCPInterface.Tests
                             Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible);
                             if (f == null) return;
                             if (iNext < answers.Length && f.Name == answers[iNext].Item1) { answers[iNext++].Item2(f); return; }
-                            oFault = oFault ?? new Exception("Unexpected window " + f.Name + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                            var fiText = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                            oFault = oFault ?? new Exception("Unexpected window " + f.Name + ": " + (fiText == null ? f.Text : fiText.GetValue(f)));
                             f.Close();
                         }
                         catch (Exception ex) { oFault = ex; }
@@ -200,26 +201,15 @@ namespace CCPInterface.Tests
 
         private string Reg(string sName)
         {
-            return Connection.GetSingleDBValueNZString("SELECT Value FROM CoSystem..CoCompanyRegValues WHERE CompanyID = '" + _sCompany + "' AND Name = '" + sName + "'");
+            SQLString sql = new SQLString("SELECT Value FROM CoSystem..CoCompanyRegValues WHERE CompanyID = [@Co] AND Name = [@Name]");
+            sql.addString("@Co", _sCompany);
+            sql.addString("@Name", sName);
+            return Connection.GetSingleDBValueNZString(sql);
         }
 
         #endregion
 
         #region jobs
-
-        [Fact]
-        public void Dbg()
-        {
-            string a = "" + System.Configuration.ConfigurationManager.AppSettings.Count;
-            Results res;
-            Connection.ExecuteSQLStringWithRs(new SQLString("SELECT * FROM CoSystem..CoCompanyRegValues"), out res);
-            a += " " + System.Configuration.ConfigurationManager.AppSettings.Count;
-            while (res.HasMoreRecords()) { res.NZFieldValueString("Name"); res.MoveNext(); }
-            a += " " + System.Configuration.ConfigurationManager.AppSettings.Count;
-            Connection.CloseResults(res);
-            a += " " + System.Configuration.ConfigurationManager.AppSettings.Count;
-            System.IO.File.WriteAllText("/tmp/p14/dbg.txt", a);
-        }
 
         [Fact]
         public void ShowSettings_SavesTheWorldpayAccountAndShowsItAgain()
@@ -372,6 +362,7 @@ namespace CCPInterface.Tests
                 Ctl(f, "txtMerchantKey").Text = Gateways.MerchantKey;
                 ((Button)Ctl(f, "cmdOK")).PerformClick();
             })));
+            Assert.Equal(Gateways.MerchantID, Reg(_sCompany + "_SageMerchantID"));
             Assert.NotEqual(Gateways.MerchantKey, Reg(_sCompany + "_SageMerchantKey"));
 
             Processor p2 = NewProcessor(Processor.enmVaultSystems.Sage);

@@ -10,15 +10,25 @@ using DG.DB.Utils.ControlBL;
 using DG.Utils;
 using DG.Utils.UI.EFT;
 using Xunit;
+using Directory = System.IO.Directory;
 
 namespace DG.Controls.Tests
 {
     /// <summary>The controls and 004's helpers on the seeded company database (database/company/017_controls.sql).</summary>
     public class ControlsTests
     {
+        private static readonly List<Exception> _lstControlErrors = new List<Exception>();
+
         static ControlsTests()
         {
             Connection.OpenConnection();
+            // The controls report their errors here (no message box in a test).
+            DGControlErrors.Errors += (s, ex) => { lock (_lstControlErrors) _lstControlErrors.Add(ex); Console.WriteLine("control error: " + ex); };
+        }
+
+        public ControlsTests()
+        {
+            lock (_lstControlErrors) _lstControlErrors.Clear();
         }
 
         private static T OnForm<T>(T ctl, Form frm = null) where T : Control

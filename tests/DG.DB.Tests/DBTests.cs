@@ -100,9 +100,9 @@ namespace DG.DB.Tests
             Assert.True(rs.FieldValueBool("Flag"));
             Assert.Equal("xy", rs.FieldValueString("Wrapped"));
 
-            Connection.Execute("DELETE EATest.dbo.DBTestRows WHERE Name IS NULL");
+            Connection.Execute("DELETE " + Connection.DefaultCompanyDatabase + ".dbo.DBTestRows WHERE Name IS NULL");
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM DBTestRows"));
-            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM CoSystem..CoCompanies WHERE CompanyID = 'EATest'"));
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM CoSystem..CoCompanies WHERE DBName = " + Basic.SQLQuotedString(Connection.DefaultCompanyDatabase)));
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM CoSystem.dbo.CoDBTypes WHERE DBTypeID = 2"));
             Assert.True(General.GetServerDate() > new DateTime(2020, 1, 1));
             Assert.True(Connection.GetResults("SELECT Active, COUNT(*) AS N FROM CoUsers GROUP BY Active", out rs));
@@ -165,6 +165,26 @@ namespace DG.DB.Tests
             Assert.True(Core.HasRights("DBTestObject", Core.CO_RIGHTS_ENUM.CO_READ_WRITE, "dbtest3"));
             Assert.False(Core.HasRights("DBTestObject", Core.CO_RIGHTS_ENUM.coCanInsert, "dbtest3"));
             Assert.Throws<DG.Exceptions.InformationalException>(() => Core.CheckRights("DBTestObject", Core.CO_RIGHTS_ENUM.READ, "nobody"));
+            Assert.True(Core.HasRights("DBTestObject", Core.CO_RIGHTS_ENUM.DELETE, "admin"));
+        }
+
+        [Fact]
+        public void ProtectedData_MatchesTheStoredHash_AndLocksAfterThreeFailures()
+        {
+            // Stored as the seed rows store it: SHA2(salt + password) written by the database.
+            Connection.Execute("DELETE FROM ProtectedData WHERE Name = 'dbtest4'");
+            Connection.Execute("DELETE FROM ProtectedDataFailures WHERE Name = 'dbtest4'");
+            Connection.Execute("INSERT INTO ProtectedData (Category, Name, Salt, Hash) VALUES (1, 'dbtest4', 's1', SHA2(CONCAT('s1', 'pw'), 256))");
+            var pd = DGProtectedData.Instance;
+            var ctx = DGProtectedData.ParseContext("test");
+            var stored = pd.Get(DGProtectedDataValue.enmCategory.UserPass, "dbtest4");
+
+            Assert.True(pd.TestValue(ctx, "dbtest4", stored, "pw"));
+            Assert.False(pd.TestValue(ctx, "dbtest4", stored, "PW"));
+            Assert.False(pd.TestValue(ctx, "dbtest4", stored, "x"));
+            Assert.False(pd.TestValue(ctx, "dbtest4", stored, "y"));
+            Assert.False(pd.TestValue(ctx, "dbtest4", stored, "pw"));   // locked now
+            Assert.False(pd.TestValue(ctx, "nobody", null, ""));
         }
     }
 }

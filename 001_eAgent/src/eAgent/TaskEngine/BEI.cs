@@ -4,7 +4,6 @@ namespace eAgent.TaskEngine
 	using System.IO;
 	using System.ServiceModel;
 	using DG.EA.BL;
-	using DG.EA.Extensions.AddictiveItems;
 	using DG.DB;
 	using DG.DB.Utils;
 	using DG.Environment;
@@ -81,6 +80,7 @@ namespace eAgent.TaskEngine
 			string strReport9 = string.Empty;
 			string strReport10 = string.Empty;
 			string strReport11 = string.Empty;
+			string strReport12 = string.Empty;
 			// One timestamp is shared by every file in a run, so all files from the same run carry
 			// the same stamp. Each file name is "<Company> <stamp> <KIND>", and the folder path is
 			// prepended when the file is created.
@@ -101,7 +101,7 @@ namespace eAgent.TaskEngine
 			// CreateDirectory.
 			try
 			{
-				Directory.CreateDirectory(strFolderName);
+				System.IO.Directory.CreateDirectory(strFolderName);
 			}
 			catch { };
 
@@ -550,10 +550,8 @@ namespace eAgent.TaskEngine
 				if (DG.DB.Connection.ExecuteCommandWithRs(cmdCmd, out oRS))
 				{
 					bDatafound = true;
-					// This reuses strReport1, so when FixShip produces a file the mail lists
-					// FIXSHIP in place of the FIXSERV name.
-					strReport1 = DG.Environment.Common.Company + " " + strTimeStamp + " FIXSHIP";
-					oOut = File.CreateText(strFolderName + strReport1);
+					strReport12 = DG.Environment.Common.Company + " " + strTimeStamp + " FIXSHIP";
+					oOut = File.CreateText(strFolderName + strReport12);
 				}
 
 				while (oRS.HasMoreRecords())

@@ -10,7 +10,6 @@ using DG.Environment;
 using DG.Exceptions;
 using DG.Resources;
 using DG.Utils;
-using DG.WinControls;
 using TaskUtils;
 
 namespace eAgent.TaskEngine {

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 
 using DG.Exceptions;
-using DG.CLI;
 
 using DG.DB;
 using DG.DB.Utils;

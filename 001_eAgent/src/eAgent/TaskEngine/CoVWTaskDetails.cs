@@ -1,11 +1,9 @@
 using System;
-using DG.cshEXCOM;
 
 using DG.Exceptions;
 using DG.Utils;
 using DG.DB;
 using DG.DB.Utils;
-using DG.CLI;
 
 using DG.Environment;
 

@@ -3,17 +3,10 @@ using System.Text;
 using DG.DB;
 using DG.DB.Utils;
 using DG.Utils;
-using DG.Web.HTML;
 using DG.Resources;
 using DG.EA.BL;
 using System.Collections.Specialized;
-using DG.Diagnostics;
 using DG.Environment;
-using Html = DG.Web.HTML.HtmlUtils;	//for base controls
-using NRT = DG.Web.HTML.NativeRenderingTemplate;	//for base controls
-using DG.EA.ResourceUtils;
-using DG.EA.HTML;
-using EPi = DG.EA.Parameter.Interface;
 using DB = DG.DB;
 
 
@@ -213,7 +206,7 @@ namespace eAgent.TaskEngine
 
         #region Custom parameter rendering/capture - mechanism for rendering and capturing the calculation method
         //Task Param step 1 - render out HTML
-        public override int RenderCustomParam(CoVWTask task, CoVWTaskDetail param, DG.EA.Parameter.Interface.IParamHelper helper, HtmlUtils.HTMLFragment fragHTML, StringBuilder sbScript)
+        public override int RenderCustomParam(CoVWTask task, CoVWTaskDetail param, IParamHelper helper, HtmlUtils.HTMLFragment fragHTML, StringBuilder sbScript)
         {
             // The radio values 0, 1 and 2 are the CalculationMethod codes that CaptureCustomParam
             // stores.
@@ -282,7 +275,7 @@ DG.page.registerPostInitFunction('PostInitCalculationMethod', function(){
         }
 
         //Task Param step 2 - capture the form value
-        public override void CaptureCustomParam(CoVWTask task, CoVWTaskDetail param, EPi.IParamHelper helper, NameValueCollection Form)
+        public override void CaptureCustomParam(CoVWTask task, CoVWTaskDetail param, IParamHelper helper, NameValueCollection Form)
         {
             String sValue = Form[helper.GetParamKey(param)];
             // An empty field stores 0, the date method. A non-numeric value makes int.Parse throw.

@@ -1,5 +1,4 @@
 using System.Text;
-using DG.Diagnostics;
 using DG.EA.BL;
 
 
@@ -117,7 +116,7 @@ namespace eAgent.TaskEngine
             /// </summary>
             public HTMLFragment AppendElementValue(string sElementValue)
             {
-                _sb.Append(DG.Web.HTML.XSLUtils.HtmlEncode(sElementValue));
+                _sb.Append(XSLUtils.HtmlEncode(sElementValue));
                 return this;
             }
 
@@ -128,7 +127,7 @@ namespace eAgent.TaskEngine
             {
                 // The value is attribute-filtered and then HTML-encoded, so the & of a &#39; it
                 // produced is encoded a second time.
-                _sb.Replace(sSearch, DG.Web.HTML.XSLUtils.HtmlEncode(HtmlUtils.FilterAttributeValue(sValue)));
+                _sb.Replace(sSearch, XSLUtils.HtmlEncode(HtmlUtils.FilterAttributeValue(sValue)));
                 return this;
             }            
             
@@ -137,7 +136,7 @@ namespace eAgent.TaskEngine
             /// </summary>
             public HTMLFragment SetElementValue(string sSearch, string sValue)
             {
-                _sb.Replace(sSearch, DG.Web.HTML.XSLUtils.HtmlEncode( sValue));
+                _sb.Replace(sSearch, XSLUtils.HtmlEncode( sValue));
                 return this;
             }
 

@@ -58,6 +58,27 @@ namespace eAgent.TaskEngine
         public const int TASKFILTER_opGT = 3;
         public const int TASKFILTER_opEQ = 4;
         public const int TASKFILTER_opNEQ = 5;
+
+        /// <summary>SHDocumentQueue.TypeID: the kind of document queued.</summary>
+        public enum DOCQ_TYPE
+        {
+            SalesInvoice = 1,
+            SalesQuote = 2,
+            SalesOrder = 3,
+            ServiceInvoice = 4,
+            ContractInvoice = 5,
+            MiscChargeInvoice = 6,
+            CustomerStatement = 7,
+            ContractProposal = 8,
+            PurchaseOrder = 9
+        }
+
+        /// <summary>SHDocSendMethods.DocSendMethodID: how a queued document was sent.</summary>
+        public enum DOCQ_SENT_METHOD
+        {
+            Email = 2,
+            Fax = 3
+        }
             
         //Specific parameter name constants
         public class Obsolete

@@ -2,11 +2,8 @@ using System;
 using DG.DB;
 using DG.Resources;
 using DG.Utils;
-using DG.WinControls;
 using DG.Environment;
-using DG.WinControls.Valid;
 using TaskUtils;
-using TaskUtils.ParamControls;
 
 namespace eAgent.TaskEngine {
     #region (Implementation) TaskUIParameterDefinition: Base implementation for cross project extensibility

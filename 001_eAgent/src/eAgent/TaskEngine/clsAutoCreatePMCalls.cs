@@ -1,5 +1,4 @@
 using System;
-using CoVWTask = eAgent.VWTask.VWTask;
 using DGDBU = DG.DB.Utils;
 using DG.DB;
 

@@ -112,7 +112,7 @@ namespace eAgent.TaskEngine
 			strMsg = strMsg.Replace("<!NUMOFCALLS!>", iCounter.ToString());
 			// The mail is sent even when no rows came back, and the header then reads "0
 			// contracts".
-			TaskEngine.TaskUtils.SendEMail(Convert.ToString(task.Settings["Email"].ParamValueString), task.TaskName, strMsg, true);
+			TaskUtils.SendEMail(Convert.ToString(task.Settings["Email"].ParamValueString), task.TaskName, strMsg, true);
 		}
 	}
 }

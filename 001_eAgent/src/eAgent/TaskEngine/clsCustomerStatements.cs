@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using DG.Environment;
 using DG.DB;
-using DG.Utils.Strings;
 using DG.Utils;
 using DG.Utils.Validation;
 

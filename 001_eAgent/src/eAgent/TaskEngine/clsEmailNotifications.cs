@@ -68,7 +68,7 @@ namespace eAgent.TaskEngine
                 // agent.
                 if (strEmailFrom.Length == 0)
                 {
-                    strEmailFrom = Utils.Core.GetRegValueEZString(Utils.Core.REG_SUBKEY_ENUM.REG_E_AGENT, "SenderAddress");
+                    strEmailFrom = DG.DB.Utils.Core.GetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.REG_E_AGENT, "SenderAddress");
                 }
 
                 // build sql to get records to send email to customer

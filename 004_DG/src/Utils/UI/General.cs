@@ -151,5 +151,24 @@ namespace DG.Utils.UI
                 // we're already logging something in the event log, so don't bubble up an error about our error
             }
         }
+
+        /// <summary>Registers (or unregisters) a .NET assembly's classes for COM; errors shown when bShowErrors, else thrown.</summary>
+        public static bool RegisterAssembly(string sFilename, bool bRegister, bool bShowErrors)
+        {
+            try
+            {
+                var oAssembly = System.Reflection.Assembly.LoadFrom(sFilename);
+                var oServices = new System.Runtime.InteropServices.RegistrationServices();
+                return bRegister ? oServices.RegisterAssembly(oAssembly, System.Runtime.InteropServices.AssemblyRegistrationFlags.SetCodeBase)
+                                 : oServices.UnregisterAssembly(oAssembly);
+            }
+            catch (Exception ex)
+            {
+                if (!bShowErrors)
+                    throw;
+                DGMessagebox.Show(ex.Message, Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return false;
+            }
+        }
     }
 }

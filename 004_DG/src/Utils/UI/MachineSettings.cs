@@ -95,7 +95,7 @@ namespace DG.Utils.UI
                 }
                 elRoot.AppendChild(elKey);
             }
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            System.IO.Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             doc.Save(FilePath);
         }
 

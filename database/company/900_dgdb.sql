@@ -1,6 +1,6 @@
 -- DG.DB.Utils (Core, DGProtectedData): counters, rights, record check-out, saved list filters, protected values,
--- GL account protection, and the registry procedure Co_GetRegValue. Tables others share are created only when
--- absent; parts that need more columns add them with ALTER TABLE ... ADD COLUMN IF NOT EXISTS.
+-- GL account protection, and the registry procedure Co_GetRegValue. Loaded after the parts' files: a table a part
+-- already made keeps its definition and gains only the columns read here (ADD COLUMN IF NOT EXISTS).
 
 -- Core.GetCounter: the last number given per table and column.
 CREATE TABLE IF NOT EXISTS CoCounters (
@@ -17,27 +17,27 @@ CREATE TABLE IF NOT EXISTS CoSecuredObjects (
     ObjectName VARCHAR(128) NOT NULL UNIQUE,
     Description VARCHAR(255) NULL
 );
-CREATE TABLE IF NOT EXISTS CoGroups (
-    GroupID VARCHAR(50) NOT NULL PRIMARY KEY,
-    GroupName VARCHAR(100) NULL
-);
+ALTER TABLE CoSecuredObjects ADD COLUMN IF NOT EXISTS ObjectName VARCHAR(128) NULL;
 CREATE TABLE IF NOT EXISTS CoUserGroups (
     UserID VARCHAR(50) NOT NULL,
     GroupID VARCHAR(50) NOT NULL,
     PRIMARY KEY (UserID, GroupID)
 );
+ALTER TABLE CoUserGroups ADD COLUMN IF NOT EXISTS UserID VARCHAR(50) NULL, ADD COLUMN IF NOT EXISTS GroupID VARCHAR(50) NULL;
 CREATE TABLE IF NOT EXISTS CoGroupPermissions (
     GroupID VARCHAR(50) NOT NULL,
     SecuredObjectID INT NOT NULL,
     Rights INT NOT NULL DEFAULT 0,
     PRIMARY KEY (GroupID, SecuredObjectID)
 );
+ALTER TABLE CoGroupPermissions ADD COLUMN IF NOT EXISTS GroupID VARCHAR(50) NULL, ADD COLUMN IF NOT EXISTS SecuredObjectID INT NULL, ADD COLUMN IF NOT EXISTS Rights INT NULL;
 CREATE TABLE IF NOT EXISTS CoUserPermissions (
     UserID VARCHAR(50) NOT NULL,
     SecuredObjectID INT NOT NULL,
     Rights INT NOT NULL DEFAULT 0,
     PRIMARY KEY (UserID, SecuredObjectID)
 );
+ALTER TABLE CoUserPermissions ADD COLUMN IF NOT EXISTS UserID VARCHAR(50) NULL, ADD COLUMN IF NOT EXISTS SecuredObjectID INT NULL, ADD COLUMN IF NOT EXISTS Rights INT NULL;
 
 -- Core.CheckOut / CheckIn: records held by a user (TableID: Core.CHECKEDOUT_ENUM / CO_TABLE_ENUM).
 CREATE TABLE IF NOT EXISTS CoCheckedOut (
@@ -73,16 +73,19 @@ CREATE TABLE IF NOT EXISTS ProtectedDataFailures (
     FailDate DATETIME NOT NULL,
     EnabledAfter DATETIME NOT NULL
 );
+ALTER TABLE ProtectedDataFailures ADD COLUMN IF NOT EXISTS FailDate DATETIME NULL, ADD COLUMN IF NOT EXISTS EnabledAfter DATETIME NULL;
 
 -- Core.CoGLAcctProtection: the account types a table's GL account column accepts.
 CREATE TABLE IF NOT EXISTS GLAccountTypes (
     AccountTypeID INT NOT NULL PRIMARY KEY,
     AccountType VARCHAR(50) NOT NULL
 );
+ALTER TABLE GLAccountTypes ADD COLUMN IF NOT EXISTS AccountType VARCHAR(50) NULL;
 CREATE TABLE IF NOT EXISTS GLAccounts (
     GLAccountID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     AccountTypeID INT NULL
 );
+ALTER TABLE GLAccounts ADD COLUMN IF NOT EXISTS AccountTypeID INT NULL;
 CREATE TABLE IF NOT EXISTS GLAcctProtections (
     TableName VARCHAR(128) NOT NULL,
     ColumnName VARCHAR(128) NOT NULL,

@@ -1,0 +1,13 @@
+namespace RPF
+{
+	/// <summary>Ledger reports.</summary>
+	public class rptGL
+	{
+		/// <summary>The recurring journal entries posted by the last run (bPosted) or due to post.</summary>
+		public void PostRecurringEntryReport(object frmParent, bool bPosted, CoRPReportDirect.ReportDestination enmDestination, ref string strFilename)
+		{
+			CoRPRun.Run(frmParent, "GLRpts", "GLRecurringEntries", r => { CoRPRun.Set(r, "@vb_Posted", bPosted); CoRPRun.Set(r, "CompanyName", DG.Environment.Common.CompanyName); },
+				null, enmDestination, ref strFilename, "Recurring Journal Entries", false, null);
+		}
+	}
+}

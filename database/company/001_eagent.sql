@@ -1,0 +1,548 @@
+-- 001_eAgent (task engine): the task tables, the registry of task types and their settings, and the tables and
+-- procedures the query-and-mail tasks read and write.
+
+-- ---------------------------------------------------------------------------------------------------------
+-- Tasks
+CREATE TABLE VWTaskCategories (
+    TaskCategoryID INT NOT NULL PRIMARY KEY,
+    Category VARCHAR(50) NOT NULL
+);
+CREATE TABLE VWTaskTypes (
+    TaskTypeID INT NOT NULL PRIMARY KEY,
+    TaskType VARCHAR(100) NOT NULL,
+    ClassName VARCHAR(200) NOT NULL,
+    TaskCategoryID INT NOT NULL,
+    Description VARCHAR(500) NULL
+);
+CREATE TABLE VWTaskParamTypes (
+    ParamTypeID INT NOT NULL PRIMARY KEY,
+    ParamType VARCHAR(20) NOT NULL
+);
+CREATE TABLE VWTaskTypeParams (
+    ParamID INT NOT NULL PRIMARY KEY,
+    TaskTypeID INT NOT NULL,
+    Name VARCHAR(50) NOT NULL,
+    DisplayKey VARCHAR(100) NOT NULL,
+    ParamTypeID INT NOT NULL,
+    DefaultValue TEXT NULL,
+    TabGroup VARCHAR(50) NULL,
+    [Group] VARCHAR(50) NULL,
+    Ordinal FLOAT NOT NULL DEFAULT 0,
+    Indentation INT NOT NULL DEFAULT 0,
+    DependsOnParamID INT NULL,
+    DependencyType VARCHAR(50) NULL,
+    Tag VARCHAR(100) NULL,
+    Required BIT NOT NULL DEFAULT 0
+);
+CREATE TABLE VWTasks (
+    TaskID INT NOT NULL PRIMARY KEY,
+    TaskTypeID INT NOT NULL,
+    TaskName VARCHAR(100) NOT NULL,
+    TaskClass VARCHAR(200) NULL,
+    AssignedEngine VARCHAR(100) NULL,
+    AssignedUser VARCHAR(50) NULL,
+    Enabled BIT NOT NULL DEFAULT 0,
+    StartDate DATETIME NULL,
+    EndDate DATETIME NULL,
+    NextDate DATETIME NULL,
+    LastDate DATETIME NULL,
+    LastFailDate DATETIME NULL,
+    Seconds INT NOT NULL DEFAULT 0,
+    Minutes INT NOT NULL DEFAULT 0,
+    Hours INT NOT NULL DEFAULT 0,
+    Days INT NOT NULL DEFAULT 0,
+    Weeks INT NOT NULL DEFAULT 0,
+    Months INT NOT NULL DEFAULT 0,
+    LastDayOfMonth INT NOT NULL DEFAULT 0,
+    DaysOfWeek INT NOT NULL DEFAULT 0,
+    ExeCount INT NOT NULL DEFAULT 0,
+    ExeMax INT NOT NULL DEFAULT 0,
+    TaskStatus VARCHAR(20) NULL,
+    StatusDetails TEXT NULL,
+    CreatorID VARCHAR(50) NULL,
+    UpdatorID VARCHAR(50) NULL,
+    CreateDate DATETIME NULL DEFAULT CURRENT_TIMESTAMP,
+    LastUpdate DATETIME NULL
+);
+CREATE TABLE VWTaskDetails (
+    TaskID INT NOT NULL,
+    DetailID INT NOT NULL
+);
+CREATE TABLE VWTaskDetailsEx (
+    TaskID INT NOT NULL,
+    DetailID INT NOT NULL,
+    ParamID INT NOT NULL,
+    ParamValue TEXT NULL,
+    CreatorID VARCHAR(50) NULL,
+    UpdatorID VARCHAR(50) NULL,
+    CreateDate DATETIME NULL,
+    LastUpdate DATETIME NULL,
+    PRIMARY KEY (TaskID, DetailID)
+);
+-- The ID tables (history of what a task has already reported) made for each task.
+CREATE TABLE VWTaskTables (
+    TaskID INT NOT NULL,
+    InternalID VARCHAR(50) NOT NULL,
+    TableName VARCHAR(128) NOT NULL,
+    PRIMARY KEY (TaskID, InternalID)
+);
+CREATE TABLE IF NOT EXISTS CoCounters (TableName VARCHAR(128) NOT NULL, ColumnName VARCHAR(128) NOT NULL, Counter INT NOT NULL, PRIMARY KEY (TableName, ColumnName));
+
+INSERT INTO VWTaskCategories (TaskCategoryID, Category) VALUES
+    (1, 'DecreasingCosts'), (2, 'ManagingCash'), (3, 'IncreasingSales'), (4, 'EmitIt');
+
+-- The names of TaskUIParamTypes (CustInterfaces.cs), in its order.
+INSERT INTO VWTaskParamTypes (ParamTypeID, ParamType) VALUES
+    (1, 'LABEL'), (2, 'TEXT'), (3, 'TEXTAREA'), (4, 'CHECK'), (5, 'EMAIL'), (6, 'DECIMAL'), (7, 'INTEGER'), (8, 'CURRENCY'),
+    (9, 'PERCENT'), (10, 'IDFILTER'), (11, 'ID'), (12, 'PRINTERS'), (13, 'FAXGROUP'), (14, 'DATE'), (15, 'DATERANGE'),
+    (16, 'DROPLIST'), (17, 'RADIOGROUP'), (18, 'RADIO'), (19, 'PASSWORD'), (20, 'FILE'), (21, 'HIDDEN'), (22, 'CUSTOM');
+
+-- The task types (the registry of jobs): ClassName "AutoTask.<class>" or "<namespace>.<class>", created by reflection.
+INSERT INTO VWTaskTypes (TaskTypeID, TaskType, ClassName, TaskCategoryID, Description) VALUES
+    (5, 'InventoryWatch', 'AutoTask.InventoryWatch', 1, 'Mails the items whose quantity fell below their minimum.'),
+    (6, 'CustomerHoldStatus', 'AutoTask.CustomerHoldStatus', 2, 'Puts customers over their credit limit or past due on hold, and takes them off.'),
+    (7, 'InvCollectionsReminder', 'AutoTask.InvCollectionsReminder', 2, 'Mails the large invoices coming due.'),
+    (8, 'WarrantyExpirationNotice', 'AutoTask.WarrantyExpirationNotice', 3, 'Mails the equipment whose warranty is about to end.'),
+    (9, 'ContractExpirationNotice', 'AutoTask.ContractExpirationNotice', 3, 'Mails the contracts about to expire.'),
+    (15, 'clsAutoCreatePMCalls', 'AutoTask.clsAutoCreatePMCalls', 1, 'Creates the preventive maintenance calls that are due.'),
+    (16, 'AutoTerminateContracts', 'AutoTask.clsAutoTerminateContracts', 1, 'Terminates the contracts that expired.'),
+    (17, 'clsContractItemUsageAlert', 'AutoTask.clsContractItemUsageAlert', 1, 'Mails the contract items used more than expected.'),
+    (18, 'clsCustomerStatements', 'AutoTask.clsCustomerStatements', 1, 'Queues customer statements.'),
+    (23, 'clsEmailNotifications', 'AutoTask.clsEmailNotifications', 1, 'Sends the queued e-mail notifications.'),
+    (25, 'BEI', 'AutoTask.BEI', 1, 'Writes the BEI export files.'),
+    (29, 'ContractInvoiceUpload', 'DGIEmitIt.EmitItContractInvoiceUpload', 4, 'Writes the EmitIt contract invoice and meter files.');
+
+-- The settings of each task type (ParamTypeID as above).
+INSERT INTO VWTaskTypeParams (ParamID, TaskTypeID, Name, DisplayKey, ParamTypeID, DefaultValue, TabGroup, [Group], Ordinal, Tag) VALUES
+    (501, 5, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (502, 5, 'CalculationMethod', 'CalculationMethod', 16, '0', 'General', 'A', 2, NULL),
+    (601, 6, 'SelectCredit', 'SelectCredit', 4, '1', 'General', 'A', 1, NULL),
+    (602, 6, 'LimitPercent', 'LimitPercent', 6, '1', 'General', 'A', 2, NULL),
+    (603, 6, 'SelectPastDue', 'SelectPastDue', 4, '0', 'General', 'A', 3, NULL),
+    (604, 6, 'DaysOverDue', 'DaysOverDue', 7, '30', 'General', 'A', 4, NULL),
+    (605, 6, 'SelectOffHold', 'SelectOffHold', 4, '1', 'General', 'A', 5, NULL),
+    (606, 6, 'ExcludeAmountBelow', 'ExcludeAmountBelow', 8, '0', 'General', 'A', 6, NULL),
+    (607, 6, 'SelectEMail', 'SelectEMail', 4, '1', 'General', 'B', 1, NULL),
+    (608, 6, 'Recipient', 'Recipient', 5, '', 'General', 'B', 2, NULL),
+    (701, 7, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (702, 7, 'Amount', 'Amount', 8, '1000', 'General', 'A', 2, NULL),
+    (703, 7, 'TimeOffsetDays', 'TimeOffsetDays', 7, '7', 'General', 'A', 3, NULL),
+    (801, 8, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (802, 8, 'CalculationMethod', 'CalculationMethod', 17, '0', 'General', 'A', 2, NULL),
+    (803, 8, 'DaysTillExpiration', 'DaysTillExpiration', 7, '30', 'General', 'A', 3, NULL),
+    (804, 8, 'PercentOfExpiration', 'PercentOfExpiration', 9, '0.9', 'General', 'A', 4, NULL),
+    (901, 9, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (902, 9, 'CalculationMethod', 'CalculationMethod', 22, '0', 'General', 'A', 2, NULL),
+    (903, 9, 'DaysTillExpiration', 'DaysTillExpiration', 7, '30', 'General', 'A', 3, NULL),
+    (904, 9, 'PercentOfExpiration', 'PercentOfExpiration', 9, '0.9', 'General', 'A', 4, NULL),
+    (905, 9, 'BillCodeFilterState', 'BillCodeFilterState', 10, '', 'Filters', 'A', 1, 'SCBillCodes'),
+    (906, 9, 'ContractTypeFilterState', 'ContractTypeFilterState', 10, '', 'Filters', 'A', 2, 'SCContractTypes'),
+    (1501, 15, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (1502, 15, 'TestMode', 'TestMode', 4, '0', 'General', 'A', 2, NULL),
+    (1503, 15, 'CreatePMByMeter', 'CreatePMByMeter', 4, '1', 'General', 'A', 3, NULL),
+    (1504, 15, 'PercentComplete', 'PercentComplete', 9, '0.9', 'General', 'A', 4, NULL),
+    (1505, 15, 'CreatePMByDueDate', 'CreatePMByDueDate', 4, '1', 'General', 'A', 5, NULL),
+    (1506, 15, 'AllDates', 'AllDates', 4, '0', 'General', 'A', 6, NULL),
+    (1507, 15, 'WithInDays', 'WithInDays', 7, '7', 'General', 'A', 7, NULL),
+    (1508, 15, 'CallTypeID', 'CallTypeID', 11, '0', 'Call', 'A', 1, 'SCCallTypes'),
+    (1509, 15, 'UseTechFromEquip', 'UseTechFromEquip', 4, '1', 'Call', 'A', 2, NULL),
+    (1510, 15, 'TechID', 'TechID', 11, '0', 'Call', 'A', 3, 'SHAgents'),
+    (1511, 15, 'OnHoldCode', 'OnHoldCode', 11, '0', 'Call', 'A', 4, 'SCOnHoldCodes'),
+    (1512, 15, 'Description', 'Description', 2, 'Preventive maintenance', 'Call', 'A', 5, NULL),
+    (1513, 15, 'Caller', 'Caller', 2, 'e-Agent', 'Call', 'A', 6, NULL),
+    (1514, 15, 'CustomerFilterState', 'CustomerFilterState', 10, '', 'Filters', 'A', 1, 'ARCustomers'),
+    (1515, 15, 'ContractFilterState', 'ContractFilterState', 10, '', 'Filters', 'A', 2, 'SCContracts'),
+    (1516, 15, 'EquipmentFilterState', 'EquipmentFilterState', 10, '', 'Filters', 'A', 3, 'SCEquipments'),
+    (1517, 15, 'TerritoryFilterState', 'TerritoryFilterState', 10, '', 'Filters', 'A', 4, 'SCTerritories'),
+    (1601, 16, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (1602, 16, 'TestMode', 'TestMode', 4, '0', 'General', 'A', 2, NULL),
+    (1603, 16, 'WithInDays', 'WithInDays', 7, '0', 'General', 'A', 3, NULL),
+    (1604, 16, 'TerminationCodeID', 'TerminationCodeID', 11, '0', 'General', 'A', 4, 'SCTerminationCodes'),
+    (1605, 16, 'ContractFilterState', 'ContractFilterState', 10, '', 'Filters', 'A', 1, 'SCContracts'),
+    (1701, 17, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (1702, 17, 'Quantity', 'Quantity', 6, '1', 'General', 'A', 2, NULL),
+    (1703, 17, 'Percent', 'Percent', 9, '100', 'General', 'A', 3, NULL),
+    (1704, 17, 'Direction', 'Direction', 4, '1', 'General', 'A', 4, NULL),
+    (1801, 18, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (1802, 18, 'AutoApprove', 'AutoApprove', 4, '0', 'General', 'A', 2, NULL),
+    (1803, 18, 'UseMinBalance', 'UseMinBalance', 4, '0', 'General', 'A', 3, NULL),
+    (1804, 18, 'MinBalance', 'MinBalance', 8, '0', 'General', 'A', 4, NULL),
+    (1805, 18, 'UseMinDaysPastDue', 'UseMinDaysPastDue', 4, '0', 'General', 'A', 5, NULL),
+    (1806, 18, 'MinDaysPastDue', 'MinDaysPastDue', 7, '0', 'General', 'A', 6, NULL),
+    (1807, 18, 'IncZeroBalances', 'IncZeroBalances', 4, '0', 'General', 'A', 7, NULL),
+    (1808, 18, 'IncDebitBalances', 'IncDebitBalances', 4, '1', 'General', 'A', 8, NULL),
+    (1809, 18, 'IncCreditBalances', 'IncCreditBalances', 4, '0', 'General', 'A', 9, NULL),
+    (1810, 18, 'IncNonStatementCustomers', 'IncNonStatementCustomers', 4, '0', 'General', 'A', 10, NULL),
+    (1811, 18, 'CustomerFilterState', 'CustomerFilterState', 10, '', 'Filters', 'A', 1, 'ARCustomers'),
+    (2301, 23, 'EmailFromAddress', 'EmailFromAddress', 5, '', 'General', 'A', 1, NULL),
+    (2302, 23, 'EmailCCAddress', 'EmailCCAddress', 5, '', 'General', 'A', 2, NULL),
+    (2303, 23, 'UseEmailDelay', 'UseEmailDelay', 4, '0', 'General', 'A', 3, NULL),
+    (2304, 23, 'EmailDelay', 'EmailDelay', 7, '0', 'General', 'A', 4, NULL),
+    (2501, 25, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (2502, 25, 'Month', 'Month', 18, '0', 'General', 'A', 2, NULL),
+    (2503, 25, 'PreviousMonth', 'PreviousMonth', 18, '1', 'General', 'A', 3, NULL),
+    (2504, 25, 'DateRange', 'DateRange', 15, '', 'General', 'A', 4, NULL),
+    (2505, 25, 'FixBilling', 'FixBilling', 4, '0', 'General', 'B', 1, NULL),
+    (2506, 25, 'FixTech', 'FixTech', 4, '0', 'General', 'B', 2, NULL),
+    (2507, 25, 'FixAddr', 'FixAddr', 4, '0', 'General', 'B', 3, NULL),
+    (2508, 25, 'FixShip', 'FixShip', 4, '0', 'General', 'B', 4, NULL),
+    (2509, 25, 'CustomerFilterState', 'CustomerFilterState', 10, '', 'Filters', 'A', 1, 'ARCustomers'),
+    (2510, 25, 'EquipmentFilterState', 'EquipmentFilterState', 10, '', 'Filters', 'A', 2, 'SCEquipments'),
+    (2511, 25, 'BranchFilterState', 'BranchFilterState', 10, '', 'Filters', 'A', 3, 'GLBranches'),
+    (2512, 25, 'ItemFilterState', 'ItemFilterState', 10, '', 'Filters', 'A', 4, 'ICItems'),
+    (2901, 29, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (2902, 29, 'Brand', 'Brand', 2, '', 'General', 'A', 2, NULL),
+    (2903, 29, 'StartDate', 'StartDate', 14, '', 'General', 'A', 3, NULL),
+    (2904, 29, 'BillGroupID', 'BillGroupID', 11, '0', 'General', 'A', 4, 'SCBillGroups'),
+    (2905, 29, 'UseBillToID', 'UseBillToID', 4, '0', 'General', 'A', 5, NULL),
+    (2906, 29, 'BillToID', 'BillToID', 11, '0', 'General', 'A', 6, 'ARCustomers'),
+    (2907, 29, 'SuccessMsg', 'SuccessMsg', 3, '', 'General', 'A', 7, NULL);
+
+-- ---------------------------------------------------------------------------------------------------------
+-- Business tables the tasks read and write (only their columns the tasks use).
+CREATE TABLE IF NOT EXISTS ARCustomers (CustomerID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE ARCustomers
+    ADD COLUMN IF NOT EXISTS CustomerNumber VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS CustomerName VARCHAR(100) NULL,
+    ADD COLUMN IF NOT EXISTS Phone1 VARCHAR(30) NULL,
+    ADD COLUMN IF NOT EXISTS CreditLimit DECIMAL(19,4) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS OnHold BIT NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS StatementCustomer BIT NOT NULL DEFAULT 1,
+    ADD COLUMN IF NOT EXISTS Active BIT NOT NULL DEFAULT 1;
+
+CREATE TABLE IF NOT EXISTS SHTransactionTypes (TransactionTypeID INT NOT NULL PRIMARY KEY, TransactionType VARCHAR(50) NULL);
+CREATE TABLE IF NOT EXISTS SHTerms (TermID INT NOT NULL PRIMARY KEY, Description VARCHAR(50) NULL);
+CREATE TABLE IF NOT EXISTS ARInvoices (InvoiceID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE ARInvoices
+    ADD COLUMN IF NOT EXISTS InvoiceNumber VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS Type CHAR(1) NOT NULL DEFAULT 'I',
+    ADD COLUMN IF NOT EXISTS TransactionTypeID INT NULL,
+    ADD COLUMN IF NOT EXISTS BillToID INT NULL,
+    ADD COLUMN IF NOT EXISTS TermID INT NULL,
+    ADD COLUMN IF NOT EXISTS [Date] DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS DueDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS Total DECIMAL(19,4) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS Due DECIMAL(19,4) NOT NULL DEFAULT 0;
+
+CREATE TABLE IF NOT EXISTS ICItems (ItemID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE ICItems
+    ADD COLUMN IF NOT EXISTS Item VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS Description VARCHAR(255) NULL,
+    ADD COLUMN IF NOT EXISTS ModelID INT NULL,
+    ADD COLUMN IF NOT EXISTS Active BIT NOT NULL DEFAULT 1;
+CREATE TABLE IF NOT EXISTS ICWarehouses (WarehouseID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE ICWarehouses
+    ADD COLUMN IF NOT EXISTS Description VARCHAR(100) NULL,
+    ADD COLUMN IF NOT EXISTS Active BIT NOT NULL DEFAULT 1;
+CREATE TABLE IF NOT EXISTS ICItemWarehouses (ItemWarehouseID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE ICItemWarehouses
+    ADD COLUMN IF NOT EXISTS ItemID INT NOT NULL,
+    ADD COLUMN IF NOT EXISTS WarehouseID INT NOT NULL,
+    ADD COLUMN IF NOT EXISTS StockingCodeID INT NOT NULL DEFAULT 1,
+    ADD COLUMN IF NOT EXISTS StandardQty DECIMAL(19,4) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS Allocated DECIMAL(19,4) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS TransferAllocated DECIMAL(19,4) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS Ordered DECIMAL(19,4) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS TransferOrdered DECIMAL(19,4) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS StockMin DECIMAL(19,4) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS StockMax DECIMAL(19,4) NOT NULL DEFAULT 0;
+CREATE TABLE IF NOT EXISTS ICModels (ModelID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE ICModels
+    ADD COLUMN IF NOT EXISTS Model VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS Description VARCHAR(100) NULL;
+
+CREATE TABLE IF NOT EXISTS SCEquipments (EquipmentID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE SCEquipments
+    ADD COLUMN IF NOT EXISTS EquipmentNumber VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS CustomerID INT NULL,
+    ADD COLUMN IF NOT EXISTS ItemID INT NULL,
+    ADD COLUMN IF NOT EXISTS ContractID INT NULL,
+    ADD COLUMN IF NOT EXISTS SerialNumber VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS WarrantyDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS TechnicianID INT NULL,
+    ADD COLUMN IF NOT EXISTS PMDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS PMCopies DECIMAL(19,4) NULL,
+    ADD COLUMN IF NOT EXISTS DecisionMaker VARCHAR(100) NULL,
+    ADD COLUMN IF NOT EXISTS DecisionMakerPhone VARCHAR(30) NULL,
+    ADD COLUMN IF NOT EXISTS Active BIT NOT NULL DEFAULT 1;
+CREATE TABLE IF NOT EXISTS MTMeterTypes (MeterTypeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, MeterType VARCHAR(50) NULL);
+CREATE TABLE IF NOT EXISTS MTMeters (MeterID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE MTMeters
+    ADD COLUMN IF NOT EXISTS EquipmentID INT NULL,
+    ADD COLUMN IF NOT EXISTS MeterTypeID INT NULL,
+    ADD COLUMN IF NOT EXISTS WarrantyClicks DECIMAL(19,4) NULL;
+CREATE TABLE IF NOT EXISTS MTMeterReadingGroups (MeterReadingGroupID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, ReadingDate DATETIME NULL);
+CREATE TABLE IF NOT EXISTS MTMeterReadings (MeterReadingID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE MTMeterReadings
+    ADD COLUMN IF NOT EXISTS MeterID INT NULL,
+    ADD COLUMN IF NOT EXISTS MeterReadingGroupID INT NULL,
+    ADD COLUMN IF NOT EXISTS Display DECIMAL(19,4) NULL,
+    ADD COLUMN IF NOT EXISTS IsValid BIT NOT NULL DEFAULT 1;
+
+CREATE TABLE IF NOT EXISTS SCContracts (ContractID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE SCContracts
+    ADD COLUMN IF NOT EXISTS ContractNumber VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS CustomerID INT NULL,
+    ADD COLUMN IF NOT EXISTS BillCodeID INT NULL,
+    ADD COLUMN IF NOT EXISTS ContractTypeID INT NULL,
+    ADD COLUMN IF NOT EXISTS ExpDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS ExpCopies DECIMAL(19,4) NULL,
+    ADD COLUMN IF NOT EXISTS TerminationCodeID INT NULL,
+    ADD COLUMN IF NOT EXISTS TerminatedDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS Active BIT NOT NULL DEFAULT 1;
+CREATE TABLE IF NOT EXISTS SCContractItems (ContractItemID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE SCContractItems
+    ADD COLUMN IF NOT EXISTS ContractID INT NOT NULL,
+    ADD COLUMN IF NOT EXISTS ItemID INT NOT NULL,
+    ADD COLUMN IF NOT EXISTS QtyUsed DECIMAL(19,4) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS YieldCopies DECIMAL(19,4) NOT NULL DEFAULT 0;
+CREATE TABLE IF NOT EXISTS SCCallTypes (CallTypeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, Description VARCHAR(50) NULL);
+CREATE TABLE IF NOT EXISTS SCCalls (CallID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE SCCalls
+    ADD COLUMN IF NOT EXISTS CallNumber VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS CustomerID INT NULL,
+    ADD COLUMN IF NOT EXISTS EquipmentID INT NULL,
+    ADD COLUMN IF NOT EXISTS ContractID INT NULL,
+    ADD COLUMN IF NOT EXISTS CallTypeID INT NULL,
+    ADD COLUMN IF NOT EXISTS TechnicianID INT NULL,
+    ADD COLUMN IF NOT EXISTS OnHoldCodeID INT NULL,
+    ADD COLUMN IF NOT EXISTS Description VARCHAR(255) NULL,
+    ADD COLUMN IF NOT EXISTS Caller VARCHAR(100) NULL,
+    ADD COLUMN IF NOT EXISTS Status CHAR(1) NOT NULL DEFAULT 'P',
+    ADD COLUMN IF NOT EXISTS ReqDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS IsPM BIT NOT NULL DEFAULT 0;
+
+-- Queued documents (customer statements, invoices, ...) and queued e-mail notifications.
+CREATE TABLE IF NOT EXISTS SHDocumentQueue (DocumentQueueID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE SHDocumentQueue
+    ADD COLUMN IF NOT EXISTS Approved BIT NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS TypeID INT NOT NULL,
+    ADD COLUMN IF NOT EXISTS Reference VARCHAR(100) NULL,
+    ADD COLUMN IF NOT EXISTS DocumentID INT NULL,
+    ADD COLUMN IF NOT EXISTS ContactID INT NULL,
+    ADD COLUMN IF NOT EXISTS DocSendMethodID INT NULL,
+    ADD COLUMN IF NOT EXISTS Address VARCHAR(255) NULL,
+    ADD COLUMN IF NOT EXISTS CustomerID INT NULL,
+    ADD COLUMN IF NOT EXISTS BranchID INT NULL,
+    ADD COLUMN IF NOT EXISTS Error VARCHAR(255) NULL,
+    ADD COLUMN IF NOT EXISTS CreatorID VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS UpdatorID VARCHAR(50) NULL;
+CREATE TABLE IF NOT EXISTS SHNotifications (
+    NotificationID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    SendTo VARCHAR(500) NOT NULL,
+    SendCC VARCHAR(500) NULL,
+    Subject VARCHAR(255) NULL,
+    Message TEXT NULL,
+    IsHTML BIT NOT NULL DEFAULT 0,
+    Sent BIT NOT NULL DEFAULT 0,
+    SendFailedCount INT NOT NULL DEFAULT 0,
+    SendError VARCHAR(255) NULL
+);
+
+DELIMITER //
+
+-- The condition of a filter setting as the tasks pass it ("<DialogType>,<0|1>, <condition>"; "" for none).
+CREATE OR REPLACE FUNCTION agnt_FilterCondition(vs_Filter TEXT) RETURNS TEXT DETERMINISTIC
+BEGIN
+    IF vs_Filter IS NULL OR TRIM(vs_Filter) = '' THEN RETURN ''; END IF;
+    RETURN TRIM(SUBSTRING(vs_Filter, CHAR_LENGTH(SUBSTRING_INDEX(vs_Filter, ',', 2)) + 2));
+END //
+
+-- " AND <column> IN (SELECT <key> FROM <table> WHERE <condition>)" for a filter setting, "" for none.
+CREATE OR REPLACE FUNCTION agnt_FilterIn(vs_Column VARCHAR(100), vs_Table VARCHAR(100), vs_Key VARCHAR(100), vs_Filter TEXT) RETURNS TEXT DETERMINISTIC
+BEGIN
+    DECLARE s TEXT DEFAULT agnt_FilterCondition(vs_Filter);
+    IF s = '' THEN RETURN ''; END IF;
+    RETURN CONCAT(' AND ', vs_Column, ' IN (SELECT ', vs_Key, ' FROM ', vs_Table, ' WHERE ', s, ')');
+END //
+
+-- Customers whose hold status should change: ShouldBe 1 (should go on hold: balance over the credit limit
+-- times the percent, unlimited credit (< 0) excepted, or a balance past due more than the given days) and,
+-- with vi_OffHold, ShouldBe 0 (on hold but neither holds). A balance below vm_ExcAmtBelow never puts a
+-- customer on hold. The rows to take off hold come first.
+CREATE OR REPLACE PROCEDURE agnt_ARCustomerOnHold(IN vd_Date DATETIME, IN vi_PastDue BIT, IN vi_DaysOverDue INT, IN vi_OverCredit BIT,
+    IN vi_CreditPercent DOUBLE, IN vi_OffHold BIT, IN vm_ExcAmtBelow DECIMAL(19,4))
+BEGIN
+    SELECT x.* FROM (
+        SELECT c.CustomerID, c.CustomerNumber, c.CustomerName, c.CreditLimit, c.OnHold, b.Balance, b.PastDue,
+            CASE WHEN b.Balance >= vm_ExcAmtBelow
+                  AND ((vi_OverCredit = 1 AND c.CreditLimit >= 0 AND b.Balance > c.CreditLimit * vi_CreditPercent)
+                       OR (vi_PastDue = 1 AND b.PastDue > 0)) THEN 1 ELSE 0 END AS ShouldBe
+        FROM ARCustomers c
+        INNER JOIN (SELECT c2.CustomerID, IFNULL(SUM(i.Due), 0) AS Balance,
+                        IFNULL(SUM(CASE WHEN i.DueDate < DATE_SUB(vd_Date, INTERVAL vi_DaysOverDue DAY) THEN i.Due ELSE 0 END), 0) AS PastDue
+                    FROM ARCustomers c2 LEFT JOIN ARInvoices i ON i.BillToID = c2.CustomerID AND i.Due > 0
+                    GROUP BY c2.CustomerID) b ON b.CustomerID = c.CustomerID
+        WHERE c.Active = 1) x
+    WHERE (x.ShouldBe = 1 AND x.OnHold = 0) OR (vi_OffHold = 1 AND x.ShouldBe = 0 AND x.OnHold = 1)
+    ORDER BY x.ShouldBe, x.CustomerNumber;
+END //
+
+-- The equipment of active contracts about to expire: by date (vi_MonitorMethod 0: ExpDate within vi_DaysBeforeExp
+-- days), by copies (1: the copies made on the contract's equipment reached vd_PercentComplete of ExpCopies) or
+-- either (2). One row per piece of equipment, ordered by contract.
+CREATE OR REPLACE PROCEDURE agnt_ContractExpNotice(IN vi_MonitorMethod INT, IN vi_DaysBeforeExp INT, IN vd_PercentComplete DOUBLE,
+    IN vs_BillCodeWhere TEXT, IN vs_ContractTypeWhere TEXT)
+BEGIN
+    DECLARE sByDate TEXT DEFAULT CONCAT('(k.ExpDate IS NOT NULL AND k.ExpDate <= DATE_ADD(CURDATE(), INTERVAL ', vi_DaysBeforeExp, ' DAY))');
+    DECLARE sByCopies TEXT DEFAULT CONCAT('(k.ExpCopies > 0 AND a.AccumCopies / k.ExpCopies >= ', vd_PercentComplete, ')');
+    SET @agnt_sql = CONCAT(
+        'SELECT k.ContractID, c.CustomerName, c.CustomerNumber, k.ContractNumber, e.EquipmentNumber, e.SerialNumber, i.Description AS DESCRIPTION,
+                k.ExpDate, k.ExpCopies, a.AccumCopies, e.DecisionMaker, e.DecisionMakerPhone
+         FROM SCContracts k
+         INNER JOIN ARCustomers c ON c.CustomerID = k.CustomerID
+         LEFT JOIN SCEquipments e ON e.ContractID = k.ContractID
+         LEFT JOIN ICItems i ON i.ItemID = e.ItemID
+         INNER JOIN (SELECT k2.ContractID, IFNULL(SUM(r.Copies), 0) AS AccumCopies FROM SCContracts k2
+                     LEFT JOIN SCEquipments e2 ON e2.ContractID = k2.ContractID
+                     LEFT JOIN (SELECT m.EquipmentID, MAX(mr.Display) AS Copies FROM MTMeters m
+                                INNER JOIN MTMeterReadings mr ON mr.MeterID = m.MeterID AND mr.IsValid = 1 GROUP BY m.MeterID, m.EquipmentID) r
+                            ON r.EquipmentID = e2.EquipmentID
+                     GROUP BY k2.ContractID) a ON a.ContractID = k.ContractID
+         WHERE k.Active = 1 AND ',
+        CASE vi_MonitorMethod WHEN 0 THEN sByDate WHEN 1 THEN sByCopies ELSE CONCAT('(', sByDate, ' OR ', sByCopies, ')') END,
+        agnt_FilterIn('k.BillCodeID', 'SCBillCodes', 'BillCodeID', vs_BillCodeWhere),
+        agnt_FilterIn('k.ContractTypeID', 'SCContractTypes', 'ContractTypeID', vs_ContractTypeWhere),
+        ' ORDER BY k.ContractID, e.EquipmentNumber');
+    EXECUTE IMMEDIATE @agnt_sql;
+END //
+
+-- Terminates the active contracts whose expiration date falls within vi_WithInDays days from today (or is past),
+-- with the termination code; vb_AuditMode only lists them. Returns the contracts.
+CREATE OR REPLACE PROCEDURE agnt_SCAutoTerminateContracts(IN vi_WithInDays INT, IN vb_AuditMode BIT, IN vi_TerminationCodeID INT, IN vs_ContractWhere TEXT)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmpTerminate;
+    SET @agnt_sql = CONCAT(
+        'CREATE TEMPORARY TABLE tmpTerminate AS
+         SELECT k.ContractID, k.ContractNumber, c.CustomerNumber, c.CustomerName, k.ExpDate, k.ExpCopies,
+                (SELECT IFNULL(SUM(r.Copies), 0) FROM SCEquipments e
+                 INNER JOIN (SELECT m.EquipmentID, MAX(mr.Display) AS Copies FROM MTMeters m
+                             INNER JOIN MTMeterReadings mr ON mr.MeterID = m.MeterID AND mr.IsValid = 1 GROUP BY m.MeterID, m.EquipmentID) r
+                        ON r.EquipmentID = e.EquipmentID
+                 WHERE e.ContractID = k.ContractID) AS CurrentCopies
+         FROM SCContracts k INNER JOIN ARCustomers c ON c.CustomerID = k.CustomerID
+         WHERE k.Active = 1 AND k.ExpDate IS NOT NULL AND k.ExpDate <= DATE_ADD(CURDATE(), INTERVAL ', vi_WithInDays, ' DAY)',
+        agnt_FilterIn('k.ContractID', 'SCContracts', 'ContractID', vs_ContractWhere));
+    EXECUTE IMMEDIATE @agnt_sql;
+    IF vb_AuditMode = 0 THEN
+        UPDATE SCContracts k INNER JOIN tmpTerminate t ON t.ContractID = k.ContractID
+        SET k.Active = 0, k.TerminationCodeID = NULLIF(vi_TerminationCodeID, 0), k.TerminatedDate = NOW();
+    END IF;
+    SELECT * FROM tmpTerminate ORDER BY ContractNumber;
+    DROP TEMPORARY TABLE tmpTerminate;
+END //
+
+-- Creates a PM call for each active piece of equipment on an active contract that is due: by meter (the copies
+-- since... reached vd_PercentComplete of its PM copies) or by date (PMDate within vi_WithInDays days; with
+-- vb_AllDates also those long past). Equipment with an open PM call is skipped. vb_TestMode only lists the calls.
+-- Returns the equipment with Created and the new call's number.
+CREATE OR REPLACE PROCEDURE agnt_CreatePMCalls(IN vb_ByMeter BIT, IN vb_ByDueDate BIT, IN vb_AllDates BIT, IN vd_PercentComplete DOUBLE,
+    IN vi_WithInDays INT, IN vi_DefaultCallType INT, IN vi_DefaultTech INT, IN vi_DefaultOnHoldCode INT, IN vs_DefaultDescription VARCHAR(255),
+    IN vs_DefaultCaller VARCHAR(100), IN vb_TestMode BIT, IN vs_Customer_Where TEXT, IN vs_Contract_Where TEXT, IN vs_Equipment_Where TEXT,
+    IN vs_Territory_Where TEXT)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmpPM;
+    SET @agnt_sql = CONCAT(
+        'CREATE TEMPORARY TABLE tmpPM AS
+         SELECT e.EquipmentID, e.CustomerID, e.ContractID, e.TechnicianID, e.EquipmentNumber, c.CustomerNumber, c.CustomerName,
+                IFNULL(mo.Model, '''') AS Model, CAST('''' AS CHAR(50)) AS CallNumber, 0 AS Created
+         FROM SCEquipments e
+         INNER JOIN ARCustomers c ON c.CustomerID = e.CustomerID
+         INNER JOIN SCContracts k ON k.ContractID = e.ContractID AND k.Active = 1
+         LEFT JOIN ICItems i ON i.ItemID = e.ItemID
+         LEFT JOIN ICModels mo ON mo.ModelID = i.ModelID
+         WHERE e.Active = 1
+           AND NOT EXISTS (SELECT 1 FROM SCCalls o WHERE o.EquipmentID = e.EquipmentID AND o.IsPM = 1 AND o.Status IN (''P'',''S'',''D''))
+           AND ((', vb_ByDueDate + 0, ' = 1 AND e.PMDate IS NOT NULL AND e.PMDate <= DATE_ADD(CURDATE(), INTERVAL ', vi_WithInDays, ' DAY)
+                 AND (', vb_AllDates + 0, ' = 1 OR e.PMDate >= DATE_SUB(CURDATE(), INTERVAL ', vi_WithInDays, ' DAY)))
+             OR (', vb_ByMeter + 0, ' = 1 AND e.PMCopies > 0 AND (SELECT IFNULL(MAX(mr.Display), 0) FROM MTMeters m
+                 INNER JOIN MTMeterReadings mr ON mr.MeterID = m.MeterID AND mr.IsValid = 1 WHERE m.EquipmentID = e.EquipmentID)
+                 >= e.PMCopies * ', vd_PercentComplete, '))',
+        agnt_FilterIn('e.CustomerID', 'ARCustomers', 'CustomerID', vs_Customer_Where),
+        agnt_FilterIn('e.ContractID', 'SCContracts', 'ContractID', vs_Contract_Where),
+        agnt_FilterIn('e.EquipmentID', 'SCEquipments', 'EquipmentID', vs_Equipment_Where),
+        agnt_FilterIn('e.TerritoryID', 'SCTerritories', 'TerritoryID', vs_Territory_Where));
+    EXECUTE IMMEDIATE @agnt_sql;
+    IF vb_TestMode = 0 THEN
+        BEGIN
+            DECLARE iEquipmentID INT;
+            DECLARE iCallID INT;
+            DECLARE bDone INT DEFAULT 0;
+            DECLARE cur CURSOR FOR SELECT EquipmentID FROM tmpPM ORDER BY EquipmentID;
+            DECLARE CONTINUE HANDLER FOR NOT FOUND SET bDone = 1;
+            OPEN cur;
+            lp: LOOP
+                FETCH cur INTO iEquipmentID;
+                IF bDone = 1 THEN LEAVE lp; END IF;
+                INSERT INTO SCCalls (CustomerID, EquipmentID, ContractID, CallTypeID, TechnicianID, OnHoldCodeID, Description, Caller, Status, ReqDate, IsPM)
+                SELECT CustomerID, EquipmentID, ContractID, NULLIF(vi_DefaultCallType, 0),
+                       CASE WHEN vi_DefaultTech = 0 THEN TechnicianID ELSE vi_DefaultTech END, NULLIF(vi_DefaultOnHoldCode, 0),
+                       vs_DefaultDescription, vs_DefaultCaller, 'P', NOW(), 1
+                FROM tmpPM WHERE EquipmentID = iEquipmentID;
+                SET iCallID = LAST_INSERT_ID();
+                UPDATE SCCalls SET CallNumber = CONCAT('PM', iCallID) WHERE CallID = iCallID;
+                UPDATE tmpPM SET CallNumber = CONCAT('PM', iCallID), Created = 1 WHERE EquipmentID = iEquipmentID;
+            END LOOP;
+            CLOSE cur;
+        END;
+    END IF;
+    SELECT * FROM tmpPM ORDER BY CustomerNumber, EquipmentNumber;
+    DROP TEMPORARY TABLE tmpPM;
+END //
+
+-- Contract items used past expectation: the quantity used is at least vi_MinUsage and the copies made on the
+-- contract's equipment are below (vb_Direction 1) or above (0) vd_Percent of the copies the used quantity should
+-- yield (QtyUsed * YieldCopies).
+CREATE OR REPLACE PROCEDURE SC_ContractItemUsageAlert(IN vi_MinUsage INT, IN vd_Percent DOUBLE, IN vb_Direction BIT)
+BEGIN
+    SELECT x.*, CASE WHEN x.ExpectedCopies > 0 THEN x.ActualCopies / x.ExpectedCopies ELSE 0 END AS PercentOfExpected, 0 AS IncludesSubs
+    FROM (
+        SELECT c.CustomerName, c.CustomerNumber, k.ContractNumber, i.Item, i.Description, ci.QtyUsed,
+               ci.QtyUsed * ci.YieldCopies AS ExpectedCopies,
+               (SELECT IFNULL(SUM(r.Copies), 0) FROM SCEquipments e
+                INNER JOIN (SELECT m.EquipmentID, MAX(mr.Display) AS Copies FROM MTMeters m
+                            INNER JOIN MTMeterReadings mr ON mr.MeterID = m.MeterID AND mr.IsValid = 1 GROUP BY m.MeterID, m.EquipmentID) r
+                       ON r.EquipmentID = e.EquipmentID
+                WHERE e.ContractID = k.ContractID) AS ActualCopies
+        FROM SCContractItems ci
+        INNER JOIN SCContracts k ON k.ContractID = ci.ContractID AND k.Active = 1
+        INNER JOIN ARCustomers c ON c.CustomerID = k.CustomerID
+        INNER JOIN ICItems i ON i.ItemID = ci.ItemID
+        WHERE ci.QtyUsed >= vi_MinUsage) x
+    WHERE x.ExpectedCopies > 0
+      AND ((vb_Direction = 1 AND x.ActualCopies < x.ExpectedCopies * vd_Percent)
+        OR (vb_Direction = 0 AND x.ActualCopies > x.ExpectedCopies * vd_Percent))
+    ORDER BY x.CustomerName, x.ContractNumber, x.Item;
+END //
+
+-- Queues a statement (SHDocumentQueue, TypeID 7) for each active customer whose balance passes the choices:
+-- zero, debit and credit balances, a minimum balance, a minimum of days past due, statement customers only
+-- unless vb_IncludeNonStatementCustomers. Returns the number queued in ri_DocsQueued.
+CREATE OR REPLACE PROCEDURE agnt_ARCustomerStatements(IN vb_AutoApprove BIT, IN vb_UseMinBalance BIT, IN vs_MinBalance VARCHAR(50),
+    IN vb_UseMinDaysPastDue BIT, IN vs_MinDaysPastDue VARCHAR(50), IN vb_IncludeZeroBalance BIT, IN vb_IncludeDebitBalance BIT,
+    IN vb_IncludeCreditBalance BIT, IN vb_IncludeNonStatementCustomers BIT, IN vs_UserID VARCHAR(10), OUT ri_DocsQueued INT,
+    IN vs_CustomerWhere TEXT)
+BEGIN
+    DECLARE mMin DECIMAL(19,4) DEFAULT CAST(IFNULL(NULLIF(TRIM(vs_MinBalance), ''), '0') AS DECIMAL(19,4));
+    DECLARE iMinDays INT DEFAULT CAST(IFNULL(NULLIF(TRIM(vs_MinDaysPastDue), ''), '0') AS INT);
+    DROP TEMPORARY TABLE IF EXISTS tmpStatements;
+    SET @agnt_sql = CONCAT(
+        'CREATE TEMPORARY TABLE tmpStatements AS
+         SELECT c.CustomerID, c.CustomerNumber, IFNULL(SUM(i.Due), 0) AS Balance,
+                IFNULL(MAX(CASE WHEN i.Due > 0 THEN DATEDIFF(CURDATE(), i.DueDate) END), 0) AS DaysPastDue
+         FROM ARCustomers c LEFT JOIN ARInvoices i ON i.BillToID = c.CustomerID
+         WHERE c.Active = 1 AND (c.StatementCustomer = 1 OR ', vb_IncludeNonStatementCustomers + 0, ' = 1)',
+        agnt_FilterIn('c.CustomerID', 'ARCustomers', 'CustomerID', vs_CustomerWhere),
+        ' GROUP BY c.CustomerID, c.CustomerNumber');
+    EXECUTE IMMEDIATE @agnt_sql;
+    INSERT INTO SHDocumentQueue (Approved, TypeID, Reference, DocumentID, CustomerID, CreatorID, UpdatorID)
+    SELECT vb_AutoApprove, 7, CONCAT('Statement ', t.CustomerNumber), t.CustomerID, t.CustomerID, vs_UserID, vs_UserID
+    FROM tmpStatements t
+    WHERE ((t.Balance = 0 AND vb_IncludeZeroBalance = 1) OR (t.Balance > 0 AND vb_IncludeDebitBalance = 1) OR (t.Balance < 0 AND vb_IncludeCreditBalance = 1))
+      AND (vb_UseMinBalance = 0 OR t.Balance >= mMin)
+      AND (vb_UseMinDaysPastDue = 0 OR t.DaysPastDue >= iMinDays);
+    SET ri_DocsQueued = ROW_COUNT();
+    DROP TEMPORARY TABLE tmpStatements;
+END //
+
+DELIMITER ;

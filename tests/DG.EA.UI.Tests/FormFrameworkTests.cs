@@ -1,0 +1,228 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DG.Controls;
+using DG.DB;
+using DG.EA.UI;
+using DG.Utils;
+using DG.Utils.UI;
+using Xunit;
+using static DG.Utils.Consts;
+
+namespace DG.EA.UI.Tests
+{
+    /// <summary>A form with lookups, as the entity forms of the screens are (form ID 990002).</summary>
+    internal class frmTestLookups : DGFormBase, IFormEx, INavKeyEvents
+    {
+        public DGLookup lkupGroup = new DGLookup { Name = "lkupGroup" };
+        public DGCalc calcAmount = new DGCalc { Name = "calcAmount" };
+        public TextBox txtName = new TextBox { Name = "txtName" };
+        public Button cmdOK = new Button { Name = "cmdOK" };
+        public Keys LastNavKey = Keys.None;
+        private clsFormEXInterface _oFormEx;
+
+        public frmTestLookups()
+        {
+            Name = "frmTestLookups";
+            // The text box comes first in the tab order, so it has the focus when the form opens.
+            txtName.TabIndex = 0;
+            lkupGroup.TabIndex = 1;
+            calcAmount.TabIndex = 2;
+            Controls.AddRange(new Control[] { txtName, lkupGroup, calcAmount, cmdOK });
+        }
+
+        public clsFormEXInterface Ex
+        {
+            get
+            {
+                if (_oFormEx == null)
+                {
+                    _oFormEx = new clsFormEXInterface();
+                    _oFormEx.Init(990002);
+                }
+                return _oFormEx;
+            }
+        }
+
+        public void NavKeyUp(object sender, KeyEventArgs e) { LastNavKey = e.KeyCode; }
+
+        // As the screens do when they end: the lookups helper keeps the filters the user chose.
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _oFormEx != null)
+            {
+                _oFormEx.Clear();
+                _oFormEx = null;
+            }
+            base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>The form framework: the entity form cycle, lookups with their filters and init parameters, dirty check, settings.</summary>
+    public class FormFrameworkTests
+    {
+        static FormFrameworkTests()
+        {
+            FormManager.AddAlternateFormFactory(new TestFormFactory());
+        }
+
+        // Other tests may leave the connection on another database.
+        public FormFrameworkTests()
+        {
+            Connection.OpenConnection(null, Connection.DefaultCompanyDatabase, null, null);
+            DG.Environment.Common.AppUserName = "tester";
+        }
+
+        [Fact]
+        public void Add_with_Apply_saves_each_record_and_returns_the_last_one_added()
+        {
+            Connection.Execute("DELETE FROM ListDialogGroups WHERE GroupName LIKE 'LDT multi%'");
+            frmTestGroupEdit.NewName = "LDT multi";
+            frmTestGroupEdit.Applies = 2;
+            int iID = DG.DB.Utils.Basic.IDNull;
+            FormsUI.Run(() =>
+            {
+                DGFormEntity frm = (DGFormEntity)FormManager.GetForm(990001);
+                iID = frm.Add(null, true);
+                FormManager.FormUnload(frm);
+            }, iStep => true);
+            frmTestGroupEdit.Applies = 0;
+
+            string[] asNames = Enumerable.Range(0, 3).Select(i => Convert.ToString(Connection.GetSingleDBValue(
+                "SELECT COUNT(*) FROM ListDialogGroups WHERE GroupName = '" + (i < 2 ? "LDT multi-" + i : "LDT multi") + "'"))).ToArray();
+            int iLast = FormsUI.Int("SELECT GroupID FROM ListDialogGroups WHERE GroupName = 'LDT multi'");
+            Connection.Execute("DELETE FROM ListDialogGroups WHERE GroupName LIKE 'LDT multi%'");
+
+            // Each Apply saved a new record (the form started again on a blank one), then OK saved the last.
+            Assert.Equal(new[] { "1", "1", "1" }, asNames);
+            Assert.Equal(iLast, iID);
+        }
+
+        [Fact]
+        public void Lookup_takes_its_filters_for_the_form_and_the_default_value_passed_in()
+        {
+            Connection.Execute("DELETE FROM LookupCtrlTypes WHERE Type = 'LDT_GROUP_LOOKUP'");
+            // Its rows are edited by the test's group form (990001); a lookup without a form has no menu.
+            Connection.Execute("INSERT INTO LookupCtrlTypes (Type, SQLSelect, SQLFrom, ColumnString, InterfaceObjectID) VALUES " +
+                "('LDT_GROUP_LOOKUP', 'SELECT g.GroupID, g.GroupName', 'FROM ListDialogGroups g', 'Group,0', 990001)");
+            Connection.Execute("DELETE FROM LookupCtrlTypeFormFilters WHERE TypeFilterID IN (SELECT TypeFilterID FROM LookupCtrlTypeFilters WHERE Type = 'LDT_GROUP_LOOKUP')");
+            Connection.Execute("DELETE FROM LookupCtrlTypeFilters WHERE Type = 'LDT_GROUP_LOOKUP'");
+            Connection.Execute("INSERT INTO LookupCtrlTypeFilters (Type, FilterName, DisplayName, FilterString, SortOrder) VALUES " +
+                "('LDT_GROUP_LOOKUP', 'ListsOnly', 'Lists only', 'g.GroupName = ''Lists''', 1), " +
+                "('LDT_GROUP_LOOKUP', 'ThisForm', 'On this form', 'g.GroupID > 0', 2), " +
+                "('LDT_GROUP_LOOKUP', 'OtherForm', 'On another form', 'g.GroupID < 0', 3)");
+            Connection.Execute("INSERT INTO LookupCtrlTypeFormFilters (TypeFilterID, FormID, LookupName) " +
+                "SELECT TypeFilterID, CASE FilterName WHEN 'ThisForm' THEN 990002 ELSE 990003 END, 'lkupGroup' FROM LookupCtrlTypeFilters " +
+                "WHERE Type = 'LDT_GROUP_LOOKUP' AND FilterName <> 'ListsOnly'");
+            int iGroup = FormsUI.Int("SELECT GroupID FROM ListDialogGroups WHERE GroupName = 'Lists'");
+            // The filter a user picks is remembered per form and lookup; start with none remembered.
+            const string FILTER_KEY = "Lookup\\frmTestLookups\\lkupGroup\\LDT_GROUP_LOOKUP\\Filters\\";
+            MachineSettings.SetValues(FILTER_KEY, new[] { new System.Collections.Generic.KeyValuePair<string, string>("Default Filter", "") });
+            int iID = -1;
+            string[] asFilters = null;
+            string sFilter = null, sConstraint = null;
+            FormsUI.Run(() =>
+            {
+                using (frmTestLookups f = new frmTestLookups())
+                {
+                    f.Ex.OpenMode = DialogOpenMode.Add;
+                    f.Ex.InitParams.Add_DefaultValue_LookupType("lkupGroup", iGroup);
+                    f.Ex.LookupsHelper.Init(f);
+                    f.Ex.LookupsHelper.AddLookupControl(f.lkupGroup, "LDT_GROUP_LOOKUP", true);
+                    f.Ex.LookupsHelper.DoPostFormLoadFinalSetUp();
+                    f.ShowDialog();
+                }
+            }, iStep =>
+            {
+                frmTestLookups f = Application.OpenForms.OfType<frmTestLookups>().Single();
+                iID = f.lkupGroup.ID;
+                CoLookupHelper oHelper = f.Ex.LookupsHelper["lkupGroup"];
+                asFilters = Enumerable.Range(0, oHelper.Filters.Count).Select(i => oHelper.Filters[i].FilterName).ToArray();
+                // The user picks a filter on the lookup's menu.
+                typeof(DGLookup).GetMethod("MenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(f.lkupGroup, new object[] { new MenuItem { Name = "ListsOnly" }, EventArgs.Empty });
+                sFilter = oHelper.CurrentFilterName;
+                sConstraint = (string)typeof(DGLookup).GetField("_sConstraint", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.lkupGroup);
+                f.Close();
+                return true;
+            });
+
+            Assert.Equal(iGroup, iID);
+            Assert.Equal(new[] { "ListsOnly", "ThisForm" }, asFilters);
+            Assert.Equal("ListsOnly", sFilter);
+            Assert.Equal(" AND (g.GroupName = 'Lists')", sConstraint);
+            Assert.Equal("ListsOnly", MachineSettings.GetValue(FILTER_KEY, "Default Filter"));
+        }
+
+        [Fact]
+        public void Dirty_check_compares_a_copy_with_its_first_state_while_add_and_edit_are_always_dirty()
+        {
+            using (frmTestLookups f = new frmTestLookups())
+            {
+                DirtyFormCheck oCheck = new DirtyFormCheck();
+                oCheck.Init(f, f.cmdOK);
+                f.txtName.Text = "first";
+                oCheck.DirtyStateReset(DialogOpenMode.eCopyAdd);
+                bool bOKAfterCopy = f.cmdOK.Enabled;
+                bool bDirtyUnchanged = oCheck.CheckForDirty();
+                f.txtName.Text = "second";
+                bool bDirtyChanged = oCheck.CheckForDirty();
+                oCheck.DirtyStateReset(DialogOpenMode.eEdit);
+
+                Assert.False(bOKAfterCopy);
+                Assert.False(bDirtyUnchanged);
+                Assert.True(bDirtyChanged);
+                Assert.True(f.cmdOK.Enabled);
+                Assert.True(oCheck.CheckForDirty());
+            }
+        }
+
+        [Fact]
+        public void Calculator_passes_its_keys_to_a_form_that_takes_navigation_keys()
+        {
+            using (frmTestLookups f = new frmTestLookups())
+            {
+                f.Ex.LookupsHelper.Init(f);
+                f.Ex.LookupsHelper.AddCalc(f.calcAmount);
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(f.calcAmount, new object[] { new KeyEventArgs(Keys.PageDown) });
+
+                Assert.Equal(Keys.PageDown, f.LastNavKey);
+            }
+        }
+
+        [Fact]
+        public void Init_parameters_keep_one_entry_per_control_and_give_the_require_flag()
+        {
+            clsFormInitParams oParams = new clsFormInitParams();
+            oParams.Add("lkupCustomer", 1, 1, 5, "", -1);
+            oParams.Add("lkupCustomer", 1, 1, 6, "", -1);
+            oParams.Add("", 1, 3, 4, "", -1);
+
+            Assert.Equal(2, oParams.Count);
+            Assert.Equal(6, oParams[0].Value);
+            Assert.Equal(4, oParams.RequireFlag);
+        }
+
+        [Fact]
+        public void Machine_settings_give_back_values_of_the_type_the_setting_was_added_with()
+        {
+            string sKey = "FormFrameworkTests\\" + Guid.NewGuid().ToString("N");
+            AuProperties oSaved = new AuProperties();
+            oSaved.AddInt("Copies", 3);
+            oSaved.AddBool("PrintDetail", true);
+            MachineSettings.WriteSettings(sKey, oSaved);
+
+            AuProperties oRead = new AuProperties();
+            oRead.AddInt("Copies", 1);
+            oRead.AddBool("PrintDetail", false);
+            oRead.AddString("Printer", "default");
+            MachineSettings.ReadSettings(sKey, oRead);
+
+            Assert.Equal(3, (int)oRead.Property("Copies").Value);
+            Assert.True(oRead.ValueBool("PrintDetail"));
+            Assert.Equal("default", oRead.ValueString("Printer"));
+        }
+    }
+}

@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DG.DB;
+using DG.DB.Utils;
+using Microsoft.Win32;
+using Xunit;
+
+namespace RPF.Tests
+{
+    public class RPFTests
+    {
+        static RPFTests()
+        {
+            Setup.Open();
+            Connection.Execute("DELETE FROM SCInvoices WHERE InvoiceID IN (5001, 5002)");
+            Connection.Execute("INSERT INTO SCInvoices (InvoiceID, InvoiceNumber, InvoiceDate, Amount) VALUES (5001, 'SI-5001', '2026-03-02', 120.5), (5002, 'SI-5002', '2026-03-03', 80)");
+            Connection.Execute("DELETE FROM SCContracts WHERE ContractID = 5001");
+            Connection.Execute("INSERT INTO SCContracts (ContractID, ReportDefinitionGroupID) VALUES (5001, 1)");
+            Connection.Execute("DELETE FROM ARInvoices WHERE InvoiceID = 5001");
+            Connection.Execute("INSERT INTO ARInvoices (InvoiceID, ContractID) VALUES (5001, 5001)");
+        }
+
+        public RPFTests()
+        {
+            Setup.Open();
+        }
+
+        private static string Param(string sText, string sName)
+        {
+            string sLine = sText.Split('\n').Select(s => s.TrimEnd('\r')).FirstOrDefault(s => s.StartsWith("  " + sName + " = "));
+            Assert.True(sLine != null, sName + " is not in the output");
+            return sLine.Substring(sName.Length + 5);
+        }
+
+        [Fact]
+        public void ServiceInvoice_ToDisk_WritesTheInvoiceItsIDSelects_WithANewPrintID()
+        {
+            int iPrintID = Core.GetRegValueEZInt(Core.REG_SUBKEY_ENUM.Settings_LocIDav, "PrintID");
+            CoReportRPF rptRPF = new CoReportRPF();
+            rptRPF.InitService();
+            string sFile = "";
+            rptRPF.SC.ServiceInvoice(null, 5001, "", CoRPReportDirect.ReportDestination.DestinationDisk, ref sFile, false, false, true);
+
+            Assert.EndsWith(".pdf", sFile);
+            string sText = Setup.Text(sFile);
+            Assert.StartsWith("Report: SCServiceInvoiceSummary", sText);
+            Assert.Equal("InvoiceID = 5001", Param(sText, "@vs_Invoice_Where").Trim());
+            Assert.Equal("True", Param(sText, "ShowDetails"));
+            Assert.Equal((iPrintID + 1).ToString(), Param(sText, "@vi_PrintID"));
+            Assert.Contains("SI-5001", sText);
+            Assert.DoesNotContain("SI-5002", sText);
+        }
+
+        [Fact]
+        public void ContractInvoiceDefinition_ToDisk_GivesTheDefinitionsValuesAndTheInvoiceFilter()
+        {
+            CoReportRPF rptRPF = new CoReportRPF();
+            rptRPF.InitService();
+            string sFile = "";
+            rptRPF.SC.ContractInvoiceDefinition(null, 5001, 1, DG.Utils.Consts.ReportExportFormatType.CrystalRTFFormat, 0, "", CoRPReportDirect.ReportDestination.Disk, ref sFile, true, false, true);
+
+            Assert.EndsWith(".rtf", sFile);
+            string sText = Setup.Text(sFile);
+            Assert.StartsWith("Report: SCContractInvoice", sText);
+            Assert.Equal("1", Param(sText, "ShowMeterDetail"));
+            Assert.Equal("Thank you for your business", Param(sText, "InvoiceMessage"));
+            Assert.Equal("WHERE a.InvoiceID = 5001", Param(sText, "@vs_Where").Trim());
+            Assert.Equal("0", Param(sText, "@vb_Proposal"));
+        }
+
+        [Fact]
+        public void ContractPrebillAudit_ToFile_KeepsTheCallersName()
+        {
+            DG.Environment.Common.AppUserName = "Admin";
+            string sFile = Path.Combine(Path.GetTempPath(), "AccrualAudit_" + Guid.NewGuid().ToString("N") + ".pdf");
+            new CoReportRPF().SC.ContractPrebillAudit(null, CoRPReportDirect.ReportDestination.File, ref sFile);
+
+            string sText = Setup.Text(sFile);
+            Assert.Equal("Contoso Copiers", Param(sText, "CompanyName"));
+            Assert.Equal("Admin", Param(sText, "Operator"));
+        }
+
+        [Fact]
+        public void CallTicket_ToDisk_ReadsTheCall()
+        {
+            Connection.Execute("DELETE FROM SCCalls WHERE CallID = 5001");
+            Connection.Execute("INSERT INTO SCCalls (CallID, CallNumber, Description) VALUES (5001, 'C-5001', 'Paper jam in tray 2')");
+            string sFile = "";
+            new rptSC().CallTicket(null, 5001, CoRPReportDirect.ReportDestination.Disk, ref sFile);
+
+            string sText = Setup.Text(sFile);
+            Assert.Equal("5001", Param(sText, "@v_iCallID"));
+            Assert.Contains("C-5001\tPaper jam in tray 2", sText);
+        }
+
+        [Fact]
+        public void InitService_WritesTheCompanyDSN_AndDropsOnesUnusedFor30Days()
+        {
+            const string LAST_USED = @"SOFTWARE\FenraRa Inc\NET\e-automate\ODBC Last Used";
+            using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(LAST_USED))
+            {
+                rk.SetValue("OldCo_", DateTime.Now.AddDays(-40).ToString());
+                rk.SetValue("RecentCo_", DateTime.Now.AddDays(-5).ToString());
+            }
+            Registry.CurrentUser.CreateSubKey(@"SOFTWARE\ODBC\ODBC.INI\OldCo_").Close();
+            Registry.CurrentUser.CreateSubKey(@"SOFTWARE\ODBC\ODBC.INI\RecentCo_").Close();
+
+            new CoReportRPF().InitService();
+
+            string sKey = DG.Environment.Common.CompanyDatabase + "_";
+            using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\ODBC\ODBC.INI\" + sKey))
+            {
+                Assert.Equal(DG.Environment.Common.CompanyDatabase, rk.GetValue("Database"));
+                Assert.Equal("No", rk.GetValue("Trusted_Connection"));
+            }
+            Assert.Null(Registry.CurrentUser.OpenSubKey(@"SOFTWARE\ODBC\ODBC.INI\OldCo_"));
+            Assert.NotNull(Registry.CurrentUser.OpenSubKey(@"SOFTWARE\ODBC\ODBC.INI\RecentCo_"));
+            using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(LAST_USED))
+            {
+                Assert.Null(rk.GetValue("OldCo_"));
+                Assert.NotNull(rk.GetValue(sKey));
+            }
+        }
+
+        [Fact]
+        public void OpenReport_FindsTheFile_AndPrintsToTheSelectedPrinterAndCopies()
+        {
+            CoReportRPF rptRPF = new CoReportRPF();
+            rptRPF.InitService();
+            CoRPReportDirect rpt = rptRPF.OpenReport("SCAuthorizationLetter.rpt");
+            Assert.Equal(2, rpt.Parameters.Count);
+            Assert.Null(rptRPF.OpenReport("NoSuchReport.rpt"));
+
+            string sPrinter = "Front Desk " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            rptRPF.SelectPrinter(sPrinter);
+            rptRPF.Copies = 2;
+            string sFile = "";
+            // As the document queue prints: no dialog (the seven-argument overload passes that on).
+            rptRPF.SC.ServiceInvoice(null, 5002, "", CoRPReportDirect.ReportDestination.Printer, ref sFile, false, false);
+
+            string[] aJobs = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "CrystalPrinter", sPrinter));
+            Assert.Equal(2, aJobs.Length);
+            Assert.Contains("SI-5002", Setup.Text(aJobs[0]));
+            Assert.Equal(string.Empty, CoMain.g_strPrinter);
+            Assert.Equal(1, CoMain.g_intCopies);
+        }
+
+        [Fact]
+        public void ReportExists_CustomCopyWinsWhenTheCustomFolderIsChecked_AndAMissingFileNamesTheFolders()
+        {
+            Directory.CreateDirectory(Setup.CustomPath);
+            File.WriteAllText(Path.Combine(Setup.CustomPath, "SCCall.rpt"), "");
+            Core.SetRegValueEZBool(Core.REG_SUBKEY_ENUM.Settings_General, "ChkCustReportsFolder", true);
+            CoMain.ClearCache();
+            try
+            {
+                string sFile = "SCCall.rpt";
+                Assert.True(new clsReportHelper().ReportExists(ref sFile, false));
+                Assert.Equal(Setup.CustomPath + "\\SCCall.rpt", sFile);
+                sFile = "SCQAuditReport.rpt";
+                Assert.True(new clsReportHelper().ReportExists(ref sFile, false));
+                Assert.Equal(Setup.ReportsPath + "\\SCQAuditReport.rpt", sFile);
+
+                string sMsg = "";
+                Assert.Throws<DG.Exceptions.InformationalException>(() => new clsReportHelper().GetPath("Missing.rpt", false, ref sMsg));
+                Assert.Contains(Setup.ReportsPath, sMsg);
+                Assert.Contains(Setup.CustomPath, sMsg);
+            }
+            finally
+            {
+                Core.SetRegValueEZBool(Core.REG_SUBKEY_ENUM.Settings_General, "ChkCustReportsFolder", false);
+                CoMain.ClearCache();
+            }
+        }
+
+        [Fact]
+        public void PrintOut_APCheck_UsesTheCheckPrinterAndAtLeastOneCopy()
+        {
+            string sPrinter = "Checks " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            DG.Utils.AuProperties oProps = new DG.Utils.AuProperties();
+            oProps.AddString("AP_CheckPrinter", sPrinter);
+            oProps.AddInt("AP_CheckCopies", 0);
+            DG.Utils.UI.MachineSettings.WriteSettings("Printers", oProps);
+
+            CoRPReportDirect rpt = new CoReportRPF().OpenReport("SCAuthorizationLetter.rpt");
+            rpt.Parameters.Item("@vi_WorkOrderID").Value = 77;
+            Assert.True(new clsReportHelper().PrintOut_APCheck(rpt));
+
+            string[] aJobs = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "CrystalPrinter", sPrinter));
+            Assert.Single(aJobs);
+            Assert.Contains("@vi_WorkOrderID = 77", Setup.Text(aJobs[0]));
+        }
+
+        [Fact]
+        public void ToolbarHelper_HidesTheLabels_AndTheMenuTogglesThemBack()
+        {
+            using (Form frm = new Form())
+            {
+                ToolStrip tb = new ToolStrip();
+                tb.Items.Add("Print");
+                tb.Items.Add("Export");
+                frm.Controls.Add(tb);
+                ToolbarHelper oHelper = new ToolbarHelper();
+                oHelper.Init(frm, tb, false);
+                Assert.Equal(new[] { "", "" }, tb.Items.Cast<ToolStripItem>().Select(i => i.Text));
+
+                oHelper.MenuClicked();
+                Assert.True(oHelper.IsTextShown());
+                Assert.Equal(new[] { "Print", "Export" }, tb.Items.Cast<ToolStripItem>().Select(i => i.Text));
+                oHelper.MenuClicked();
+                Assert.Equal(new[] { "", "" }, tb.Items.Cast<ToolStripItem>().Select(i => i.Text));
+            }
+        }
+
+        [Fact]
+        public void CrystalInstallHelper_FindsTheRuntime_AndRetriesOnlyLoadFailures()
+        {
+            Assert.True(CrystalInstallHelper.CrystalIsInstalled);
+            Assert.True(CrystalInstallHelper.TryCrystalInstall(null));
+            Assert.True(CrystalInstallHelper.HandleCrystalException(null, new FileNotFoundException("CrystalDecisions.Shared")));
+            Assert.Throws<InvalidOperationException>(() => CrystalInstallHelper.HandleCrystalException(null, new InvalidOperationException("x")));
+            Assert.Equal(".pdf", new CoReportRPF().GetExportFileExtension());
+        }
+
+        [Fact]
+        public void Preload_ClosesItself_AndOpensTheBlankReportOnAWorker()
+        {
+            CoMain.ClearCache();
+            Setup.RunUI(() => Application.Run(new frmPreload()), () => true);
+            System.Reflection.FieldInfo fi = typeof(CoMain).GetField("_colReportFiles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            DateTime dtEnd = DateTime.Now.AddSeconds(20);
+            while (fi.GetValue(null) == null && DateTime.Now < dtEnd) System.Threading.Thread.Sleep(100);
+            Assert.Contains("blank.rpt", (List<string>)fi.GetValue(null));
+        }
+    }
+}

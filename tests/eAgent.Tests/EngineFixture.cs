@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using DG.DB;
+using eAgent.TaskEngine;
+using Xunit;
+
+namespace eAgent.Tests
+{
+    /// <summary>
+    /// Shared setup: the company database of tests/App.config (loaded by database/load), the e-Agent user,
+    /// and helpers to make a task through CoVWTask, run it through the engine and read the mail it wrote.
+    /// </summary>
+    public class EngineFixture
+    {
+        public string Company { get { return Connection.DefaultCompanyDatabase; } }
+        public string MailDir { get; private set; }
+
+        public EngineFixture()
+        {
+            DG.Environment.Common.AppUserName = "Admin";
+            Connection.OpenConnection(Connection.DefaultServer, Connection.DefaultCompanyDatabase, Connection.DefaultUser, Connection.DefaultPassword);
+            DG.Environment.Common.CompanyDatabase = Connection.DefaultCompanyDatabase;
+            DG.Environment.Common.Company = Connection.DefaultCompanyDatabase;
+            MailDir = Path.GetFullPath(ConfigurationManager.AppSettings["SMTPPickupDirectory"]);
+            Directory.CreateDirectory(MailDir);
+        }
+
+        /// <summary>A new task of the type, with the settings given as name/value pairs, saved (an unscheduled task).</summary>
+        public CoVWTask NewTask(int iTaskTypeID, string sName, params string[] settings)
+        {
+            CoVWTask task = new CoVWTask();
+            task.LoadNew(iTaskTypeID);
+            task.TaskName = sName + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            task.Enabled = true;
+            for (int i = 0; i < settings.Length; i += 2)
+                task.Settings.AddOrUpdateString(settings[i], settings[i + 1]);
+            task.Save();
+            return task;
+        }
+
+        /// <summary>Runs the task through the engine's ExecuteTask; returns "" or the failure.</summary>
+        public string Run(CoVWTask task)
+        {
+            return TaskEngine.TaskEngine.Instance.ExecuteTask("", Company, task.TaskID);
+        }
+
+        /// <summary>The text of the mails written with this subject (the task's name).</summary>
+        public List<string> Mails(string sSubject)
+        {
+            return Directory.GetFiles(MailDir, "*.eml").Select(File.ReadAllText)
+                .Where(s => s.Contains("Subject: " + sSubject)).ToList();
+        }
+
+        /// <summary>The body of the only mail with this subject, quoted-printable undone.</summary>
+        public string Mail(string sSubject)
+        {
+            List<string> mails = Mails(sSubject);
+            Assert.Single(mails);
+            string s = mails[0];
+            s = s.Substring(s.IndexOf("\r\n\r\n") + 4).Replace("=\r\n", "");
+            return System.Text.RegularExpressions.Regex.Replace(s, "=([0-9A-F]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
+        }
+
+        public int Exec(string sSQL) { return Connection.Execute(sSQL); }
+        public object Value(string sSQL) { return Connection.GetSingleDBValue(sSQL); }
+    }
+
+    [CollectionDefinition("engine")]
+    public class EngineCollection : ICollectionFixture<EngineFixture> { }
+}
