@@ -6,7 +6,9 @@
 //   DBPort             port, appended as "host,port" when the server carries none (optional).
 //   DBCompanyDatabase  the company database (default "EATest").
 //   DBSystemDatabase   the system database (default "CoSystem").
-//   DBUser, DBPassword SQL login used when a caller passes none; empty user = Integrated Security.
+//   DBUser, DBPassword the SQL login of this machine: when set, every connection uses it (the product's own SQL
+//                      logins and their stored passwords do not exist here); unset: the caller's login, or
+//                      Integrated Security when none.
 // Connection strings are built SQL Server style: Data Source=host[,port];Initial Catalog=db;User ID=..;Password=..
 using System;
 using System.Collections.Generic;
@@ -116,9 +118,8 @@ namespace DG.DB
         {
             sServer = string.IsNullOrEmpty(sServer) ? (_server ?? DefaultServer) : sServer;
             sDatabase = string.IsNullOrEmpty(sDatabase) ? (_database ?? DefaultCompanyDatabase) : sDatabase;
-            sUser = string.IsNullOrEmpty(sUser) ? (_user ?? DefaultUser) : sUser;
-            sPassword = sPassword ?? _password ?? DefaultPassword;
-            if (string.IsNullOrEmpty(sPassword) && sUser == DefaultUser) sPassword = DefaultPassword;
+            if (DefaultUser.Length > 0) { sUser = DefaultUser; sPassword = DefaultPassword; }   // the login this machine has
+            else { sUser = string.IsNullOrEmpty(sUser) ? (_user ?? "") : sUser; sPassword = sPassword ?? _password ?? ""; }
             sApp = string.IsNullOrEmpty(sApp) ? (_app ?? "DG") : sApp;
             if (sServer.IndexOf(',') < 0 && Setting("DBPort", "").Length > 0) sServer += "," + Setting("DBPort", "");
             var b = new DbConnectionStringBuilder();
@@ -152,8 +153,8 @@ namespace DG.DB
             _cn = cn;
             _server = string.IsNullOrEmpty(sServer) ? DefaultServer : sServer;
             _database = cn.Database;
-            _user = string.IsNullOrEmpty(sUser) ? DefaultUser : sUser;
-            _password = sPassword ?? (_user == DefaultUser ? DefaultPassword : "");
+            _user = sUser;
+            _password = sPassword;
             _app = sApp;
         }
 
@@ -193,7 +194,7 @@ namespace DG.DB
         /// <summary>Opens the connection named by the settings (server, company database, user).</summary>
         public static bool OpenConnection()
         {
-            return OpenConnection(null, null, null, null, null);
+            return OpenConnection(DefaultServer, DefaultCompanyDatabase, DefaultUser, DefaultPassword, null);
         }
 
         /// <summary>Records the server and login for connections opened later (worker threads, contexts).</summary>
@@ -306,11 +307,6 @@ namespace DG.DB
         #endregion
 
         #region Execution core
-        internal static int RunNonQuery(DbCommand cmd)
-        {
-            return cmd.ExecuteNonQuery();
-        }
-
         internal static Results RunResults(Func<Connection, DbCommand> make)
         {
             Connection c = Current;

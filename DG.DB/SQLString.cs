@@ -109,7 +109,7 @@ namespace DG.DB
             if (o == null || o is DBNull) return "NULL";
             if (o is string) return "'" + ((string)o).Replace("'", "''") + "'";
             if (o is bool) return (bool)o ? "1" : "0";
-            if (o is DateTime) return "'" + ((DateTime)o).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+            if (o is DateTime) return "'" + ((DateTime)o).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
             if (o is byte[]) return "0x" + BitConverter.ToString((byte[])o).Replace("-", "");
             return Convert.ToString(o, CultureInfo.InvariantCulture);
         }

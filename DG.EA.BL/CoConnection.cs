@@ -12,5 +12,16 @@ namespace DG.EA.BL
         private readonly CoARConnection _ar = new CoARConnection();
         /// <summary>Accounts receivable.</summary>
         public CoARConnection AR { get { return _ar; } }
+
+        private readonly CoICConnection _ic = new CoICConnection();
+        /// <summary>Inventory.</summary>
+        public CoICConnection IC { get { return _ic; } }
+
+        /// <summary>Called once the company database is open, before the module objects are used.</summary>
+        public void InitOpen()
+        {
+            if (!DG.DB.Connection.IsOpen())
+                throw new System.InvalidOperationException("The company database is not open.");
+        }
     }
 }

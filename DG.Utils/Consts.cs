@@ -115,6 +115,12 @@ namespace DG.Utils
             mscFormOtherFormCaps = 2048, mscFormAttachments = 4096,
         }
 
+        /// <summary>Which consumption taxes the company reports (registry eAddIns "ConsumptionTaxType").</summary>
+        public enum TaxConsumptionTypes
+        {
+            NoConsumptionTax = 0, SalesTax = 1, VAT = 2, Both = 3,
+        }
+
         /// <summary>Check groups of lookup menu items: the filters share one group, so one at a time is checked.</summary>
         public enum AddMenuItemMaskEnum
         {

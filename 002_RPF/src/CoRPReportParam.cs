@@ -686,11 +686,11 @@ namespace RPF
 				//set created copies of all details so that next time they save it will save as a custom report,
 				public void SetAsCopy()
 				{
-					this._lngReportParamID = DG.DB.Utils.Basic.IDNull;
 					for(int i = 0; i < this.Details.Count; i++)
 					{
 						this._objDetails[i].SetAsCopy();
 					}
+					this._lngReportParamID = DG.DB.Utils.Basic.IDNull;
 				}
 
 				#endregion

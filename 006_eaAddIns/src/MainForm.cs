@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.IO;
 using System.Reflection;
-using DG.CollectionsAndArrays;
 using DG.EA.UI;
 using DG.Environment;
 using DG.DB.Utils;
@@ -16,7 +15,9 @@ using DG.Utils.Threading;
 using DG.Utils.UI;
 using DG.Utils;
 using solvoFen;
+#if EADMIN // 020_eadmin (frmSecurity) is not in the build yet
 using eaUserManagement;
+#endif
 
 namespace eaAddIns
 {
@@ -237,6 +238,7 @@ namespace eaAddIns
 
 
 
+#if EADMIN // 020_eadmin.frmSecurity, not in the build yet
                     case "eaUserManagement":
 
                         if (DG.DB.Utils.Core.HasRights("CoUsers", DG.DB.Utils.Core.CO_RIGHTS_ENUM.VIEW))
@@ -258,6 +260,8 @@ namespace eaAddIns
                             DG.Utils.UI.DGMessagebox.Show(this, "You do not have sufficient rights to use this feature.  Your need View rights to System Users", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
 
+#endif
+#if ANALYTICS // frmAnalyticsAdmin is missing
                     case "Analytics":
                         if (DG.DB.Utils.Core.HasRights("SA", DG.DB.Utils.Core.CO_RIGHTS_ENUM.CREATE))
                         {
@@ -275,6 +279,8 @@ namespace eaAddIns
                         else
                             DG.Utils.UI.DGMessagebox.Show(this, "You do not have sufficient rights to use this feature.  Your need Create rights to System Admin", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
+#endif
+#if USFLEETTRACKING // USFleetTracking.frmUSFleetTrackingMap is missing
                     // This name is never put in the combo box, so this case is reached only when a
                     // caller passes it directly.
                     case "USFleetTracking":
@@ -297,6 +303,8 @@ namespace eaAddIns
                             DG.Utils.UI.DGMessagebox.Show(this, "You do not have sufficient rights to use this feature.  Your need View rights to Service Calls", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
 
+#endif
+#if CCVAULTTOOL // CCVaultTool.frmCCVaultCharge is missing
                     case "CCVaultTool":
                         if (DG.DB.Utils.Core.HasRights("ARCustomers", DG.DB.Utils.Core.CO_RIGHTS_ENUM.VIEW, DG.Environment.Common.AppUserName))
                         {
@@ -316,6 +324,8 @@ namespace eaAddIns
                             DG.Utils.UI.DGMessagebox.Show(this, "You do not have sufficient rights to use this feature.  Your need View rights to Service Calls", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
 
+#endif
+#if SCCONTRACTAMORTIZATIONS // frmSCContractAccrualAmortizationEdit is missing
                     case "SCContractAmortizations":
                         if (DG.DB.Utils.Core.HasRights("SCContracts", DG.DB.Utils.Core.CO_RIGHTS_ENUM.APPROVE, DG.Environment.Common.AppUserName))
                         {
@@ -336,6 +346,7 @@ namespace eaAddIns
                         else
                             DG.Utils.UI.DGMessagebox.Show(this, "You do not have sufficient rights to use this feature.  Your need View rights to Service Calls", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
+#endif
                     case "SCCallProcedures":
                         if (DG.DB.Utils.Core.HasRights("SCCalls", DG.DB.Utils.Core.CO_RIGHTS_ENUM.VIEW, DG.Environment.Common.AppUserName))
                         {
@@ -410,6 +421,7 @@ namespace eaAddIns
                             DGMessagebox.Show(this, "The license to use this feature has not been acquired.  Contact your account manager to purchase a license at sales@vendor.example.", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
 
+#if SIFIMPORT // SifImport.frmSIFMain is missing
                     // This case, ItemCatalogImport, AccessoryTransfer and PSNImport open without
                     // any rights or licence check.
                     case "SIFImportTool":
@@ -427,6 +439,8 @@ namespace eaAddIns
                         }
                         break;
 
+#endif
+#if ITEMCATALOGIMPORT // screen of a later issue
                     case "ItemCatalogImport":
                         {
                             eaAddIns.ItemCatalogImport.frmItemCatalogImport frmSif = new eaAddIns.ItemCatalogImport.frmItemCatalogImport();
@@ -441,6 +455,7 @@ namespace eaAddIns
                             }
                         }
                         break;
+#endif
                     case "ICWarehouseSequencingRules":
 
                         if (DG.DB.Utils.Core.HasRights("ICWarehouseSequencingRules", DG.DB.Utils.Core.CO_RIGHTS_ENUM.VIEW, DG.Environment.Common.AppUserName))
@@ -498,6 +513,7 @@ namespace eaAddIns
                             FormManager.FormUnload(frmAccTran);
                             frmAccTran = null;
                         break;
+#if PSNIMPORT // screen of a later issue
                     case "PSNImport":
                         {
                             eaAddIns.PSNImport.frmPSNImportMain frmPSN = new eaAddIns.PSNImport.frmPSNImportMain();
@@ -512,6 +528,7 @@ namespace eaAddIns
                             }
                         }
                         break;
+#endif
                 }
             }
             return bMainMenu;

@@ -144,6 +144,7 @@ namespace eaAddIns
                 // where they are left null, capability lookups for that ID return 0.
                 switch (iFormID)
                 {
+#if SCQCONTRACTS // quoted-contract screens of a later issue (100007 frmSCQContractStatusEdit is missing)
                     case 100001:
                         cFormReference.NewInstance = ()=> {return new frmSCQContractEdit(); };
                         cFormReference.GetFormCaps = frmSCQContractEdit.GetFormCaps;
@@ -177,6 +178,8 @@ namespace eaAddIns
                     case 100006:
                         cFormReference.NewInstance = () => { return new frmSCQContractMeterEdit(); };
                         break;
+#endif
+#if GLBUDGETS // GL budget screens of a later issue (frmGLBudgetDetailEdit is missing)
                     case 100010:
                         cFormReference.NewInstance = () => { return new frmGLBudgetEdit(); };
                         cFormReference.GetFormCaps = frmGLBudgetEdit.GetFormCaps;
@@ -189,18 +192,24 @@ namespace eaAddIns
                         cFormReference.GetFormCapsEx = frmGLBudgetDetailEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
+#endif
+#if SALESTAX // sales tax screens of a later issue
                     case 100015:
                         cFormReference.NewInstance = () => { return new frmAPQVoucherEdit(); };
                         cFormReference.GetFormCaps = frmAPQVoucherEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmAPQVoucherEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
+#endif
+#if SIFIMPORT // SIF import screens of a later issue
                     case 100017:
                         cFormReference.NewInstance = () => { return new SifImport.frmEditManCode(); };
                         cFormReference.GetFormCaps = SifImport.frmEditManCode.GetFormCaps;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
 
+#endif
+#if WAREHOUSESEQ // warehouse sequencing screens of a later issue
                     //Warehouses
                     case 100013:
                         cFormReference.NewInstance = () => { return new frmICWarehouseSequencingRuleEdit(); };
@@ -216,6 +225,7 @@ namespace eaAddIns
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
 
+#endif
                     //AccTransfer
                     case 100018:
                         cFormReference.NewInstance = () => { return new frmAccTransferWarehouses(); };
@@ -223,6 +233,7 @@ namespace eaAddIns
                         cFormReference.GetFormCapsEx = frmAccTransferWarehouses.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
+#if ACCTRANSFERS // frmAccTransfers needs CoICTransfer, of a later issue
                     case 100019:
                         cFormReference.NewInstance = () => { return new frmAccTransfers(); };
                         cFormReference.GetFormCaps = frmAccTransfers.GetFormCaps;
@@ -231,6 +242,7 @@ namespace eaAddIns
                         break;
                     
 
+#endif
                     // Unrecognised IDs return null and are not cached, so each later request goes
                     // through the switch again.
                     default:

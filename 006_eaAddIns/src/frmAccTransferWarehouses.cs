@@ -2,6 +2,7 @@ using System;
 using DG.DB.Utils;
 using DG.DB;
 using DG.Utils;
+using static DG.Utils.Consts;
 using DG.Utils.UI;
 using DG.Resources;
 using DG.EA.UI;

@@ -5,7 +5,7 @@ using DG.DB.Utils;
 using DG.EA.UI;
 using DG.Resources;
 using DG.Utils;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.Utils.UI;
 
 namespace eaAddIns

@@ -16,6 +16,7 @@ namespace DG.Resources
         Middle = 0, Next = 0, Append = 0, AddFrom = 0, Suffix = 0, UsePrefix = 0, GetTitleContent = 0,
         OP_FORM_BASE = 0, NoFieldName = 0, License = 0, Slug = 0, Subst = 0, NoReplace = 0, NonTerminating = 0,
         dgLocBtn = 0, Brackets = 0, BE = 0, AccessKey = 0, Accelerator = 0, AMP = 0, amp = 0, AMPEND = 0,
+        Lower = 0, LOWER = 0, Upper = 0,
 
         /// <summary>Removes the access-key ampersand ("&amp;Save" gives "Save").</summary>
         StripAmpersand = 0x1, RemoveAmpersand = 0x1, STRIP_AMPERSAND = 0x1, NoAccelerator = 0x1,
@@ -34,12 +35,6 @@ namespace DG.Resources
         /// <summary>Makes the first letter a capital.</summary>
         UPPER_FIRST = 0x10, capitalize = 0x10, INITIAL_CAP = 0x10, ucFirstCharacter = 0x10, FirstCapOnly = 0x10,
         ForceTextCap = 0x10,
-
-        /// <summary>All lower case.</summary>
-        Lower = 0x20, LOWER = 0x20,
-
-        /// <summary>All upper case.</summary>
-        Upper = 0x40,
 
         /// <summary>Removes blanks around the text.</summary>
         dgLocTrim = 0x80, Shortened = 0x80, Gridize = 0x80,

@@ -193,10 +193,6 @@ namespace DG.Resources
                 s = Regex.Replace(s, "(?<=[a-z0-9])(?=[A-Z])", " ");
             if ((enmOps & Ops.dgLocTrim) != 0)
                 s = s.Trim();
-            if ((enmOps & Ops.Lower) != 0)
-                s = s.ToLower();
-            if ((enmOps & Ops.Upper) != 0)
-                s = s.ToUpper();
             if ((enmOps & Ops.UPPER_FIRST) != 0 && s.Length > 0)
                 s = char.ToUpper(s[0]) + s.Substring(1);
             if ((enmOps & Ops.NoColon) != 0)

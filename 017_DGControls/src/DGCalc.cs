@@ -1840,10 +1840,9 @@ namespace DG.Controls
                         sFormat = "0." + new string('#', 15);
                         break;
                     default:
-                        // One extra decimal place is written beyond DecimalPlaces, and TryParse
-                        // then rounds it away. For example, 1.23456 with 2 places is written as
-                        // "1.235" and ends up as 1.24.
-                        sFormat = "0." + new string('#', this._iDecimalPlaces + 1);
+                        // The value is written unrounded, and TryParse then rounds it once to
+                        // DecimalPlaces: 1.23456 with 2 places ends up as 1.23.
+                        sFormat = "0." + new string('#', 15);
                         break;
                 }
 

@@ -491,7 +491,7 @@ namespace DG.Controls
         {
             // This check lets iItem equal Items.Count through, which then throws on the indexer
             // below.
-            if ((Items.Count < iItem) || (Items.Count == 0))
+            if ((Items.Count <= iItem) || (Items.Count == 0))
                 return -1;
 
             if (dtEndTime <= dtBeginTime)
@@ -927,10 +927,11 @@ namespace DG.Controls
             {
                 Rectangle rc = base.DisplayRectangle;
 
-                if (_hsc.Visible)
+                // Mono's layout asks for this while the constructor is still adding the scrollbars.
+                if (_hsc != null && _hsc.Visible)
                     rc.Height -= _hsc.Height;
 
-                if (_vsc.Visible)
+                if (_vsc != null && _vsc.Visible)
                     rc.Width -= _vsc.Width;
 
                 return rc;

@@ -12,20 +12,15 @@ namespace DG.Controls
     partial class DGTextboxBase
     {
 
-        [DllImport("user32.dll", EntryPoint = "CreateCaret", SetLastError = true)]
-        static extern bool CreateCaret(IntPtr hWnd, IntPtr hBmp, int w, int h);
+        static bool CreateCaret(IntPtr hWnd, IntPtr hBmp, int w, int h) { return User32Calls.CreateCaret(hWnd, hBmp, w, h); }
 
-        [DllImport("user32.dll", EntryPoint = "SetCaretPos", SetLastError = true)]
-        static extern bool SetCaretPos(int x, int y);
+        static bool SetCaretPos(int x, int y) { return User32Calls.SetCaretPos(x, y); }
 
-        [DllImport("user32.dll", EntryPoint = "ShowCaret", SetLastError = true)]
-        static extern bool ShowCaret(IntPtr hWnd);
+        static bool ShowCaret(IntPtr hWnd) { return User32Calls.ShowCaret(hWnd); }
 
-        [DllImport("user32.dll", EntryPoint = "DestroyCaret", SetLastError = true)]
-        static extern bool DestroyCaret();
+        static bool DestroyCaret() { return User32Calls.DestroyCaret(); }
 
-        [DllImport("user32.dll")]
-        static extern short GetKeyState(int nVirtKey);
+        static short GetKeyState(int nVirtKey) { return User32Calls.GetKeyState(nVirtKey); }
 
         private int _iSelectHome = -1;
 

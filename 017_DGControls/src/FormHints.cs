@@ -356,11 +356,9 @@ namespace DG.Controls
         {
             public const int WM_GETDLGCODE = 0x0087;
 
-            [DllImport("user32.dll", EntryPoint="GetDCEx")]
-            public static extern IntPtr GetDCEx(IntPtr hwnd, IntPtr hrgnclip, uint fdwOptions);
+            public static IntPtr GetDCEx(IntPtr hwnd, IntPtr hrgnclip, uint fdwOptions) { return User32Calls.GetDCEx(hwnd, hrgnclip, fdwOptions); }
 
-            [DllImport("user32.dll", EntryPoint="ReleaseDC")]
-            public static extern int ReleaseDC(IntPtr hwnd, IntPtr hDC);
+            public static int ReleaseDC(IntPtr hwnd, IntPtr hDC) { return User32Calls.ReleaseDC(hwnd, hDC); }
 
             public User32()
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
-using System.Data.SqlClient;
+using DG.DB.SqlClient;
 using System.Windows.Forms;
 using DG.Utils.LBI;
 

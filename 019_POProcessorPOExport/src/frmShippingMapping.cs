@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
+using DG.DB.SqlClient;
 using System.Windows.Forms;
 
 namespace POProcessorPOExport
@@ -469,9 +469,9 @@ namespace POProcessorPOExport
 
 		private void cmdCancel_Click(object sender, System.EventArgs e)
 		{
-			// Hiding a modal form ends ShowDialog. Nothing is written, so edits to the list are
+			// Closing a modal form ends ShowDialog. Nothing is written, so edits to the list are
 			// dropped.
-			this.Hide();
+			this.Close();
 		}
 		
 		private void cmdOK_Click(object sender, System.EventArgs e)
@@ -480,7 +480,7 @@ namespace POProcessorPOExport
 			if (ValidateList())
 			{
 				SaveList();
-				this.Hide();
+				this.Close();
 			}
 		}
 		

@@ -1,5 +1,5 @@
 using System;
-using System.Data.SqlClient;
+using DG.DB.SqlClient;
 using System.Windows.Forms;
 
 namespace POProcessorPOExport
@@ -210,8 +210,8 @@ namespace POProcessorPOExport
 
         private void cmdCancel_Click(object sender, EventArgs e)
         {
-            // Hide keeps the instance alive. Edits to the list are not written to the database.
-            this.Hide();
+            // Closing a modal form keeps the instance alive. Edits to the list are not written to the database.
+            this.Close();
         }
 
         private void cmdOK_Click(object sender, EventArgs e)
@@ -221,7 +221,7 @@ namespace POProcessorPOExport
             {
                 this.SaveList();
 
-                this.Hide();
+                this.Close();
             }
         }
 

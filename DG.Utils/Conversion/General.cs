@@ -80,5 +80,11 @@ namespace DG.Utils.Conversion
                 return Dashes;
             return bIncludeTime ? dtValue.ToShortDateString() + " " + dtValue.ToShortTimeString() : dtValue.ToShortDateString();
         }
+
+        /// <summary>A date and time in the ISO 8601 form "2026-03-14T14:05:00" (see DG.Common.Utils.Format).</summary>
+        public static string DateToStringRFC8601(DateTime dtValue)
+        {
+            return DG.Common.Utils.Format.DateToStringRFC8601(dtValue);
+        }
     }
 }

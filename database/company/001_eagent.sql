@@ -99,6 +99,8 @@ INSERT INTO VWTaskParamTypes (ParamTypeID, ParamType) VALUES
 
 -- The task types (the registry of jobs): ClassName "AutoTask.<class>" or "<namespace>.<class>", created by reflection.
 INSERT INTO VWTaskTypes (TaskTypeID, TaskType, ClassName, TaskCategoryID, Description) VALUES
+    (1, 'PastDueServiceCallAlert', 'AutoTask.PastDueServiceCallAlert', 1, 'Mails the open service calls past their due time.'),
+    (4, 'clsTestFax', 'AutoTask.clsTestFax', 1, 'Sends the test faxes asked for from the e-Agent console.'),
     (5, 'InventoryWatch', 'AutoTask.InventoryWatch', 1, 'Mails the items whose quantity fell below their minimum.'),
     (6, 'CustomerHoldStatus', 'AutoTask.CustomerHoldStatus', 2, 'Puts customers over their credit limit or past due on hold, and takes them off.'),
     (7, 'InvCollectionsReminder', 'AutoTask.InvCollectionsReminder', 2, 'Mails the large invoices coming due.'),
@@ -114,6 +116,14 @@ INSERT INTO VWTaskTypes (TaskTypeID, TaskType, ClassName, TaskCategoryID, Descri
 
 -- The settings of each task type (ParamTypeID as above).
 INSERT INTO VWTaskTypeParams (ParamID, TaskTypeID, Name, DisplayKey, ParamTypeID, DefaultValue, TabGroup, [Group], Ordinal, Tag) VALUES
+    (101, 1, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (102, 1, 'TimeOffsetHours', 'TimeOffsetHours', 7, '0', 'General', 'A', 2, NULL),
+    (103, 1, 'TimeOffsetMins', 'TimeOffsetMins', 7, '30', 'General', 'A', 3, NULL),
+    (104, 1, 'TimeOffsetMinutes', 'TimeOffsetMinutes', 21, '30', 'General', 'A', 4, NULL),
+    (401, 4, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (402, 4, 'FaxSettings', 'FaxSettings', 13, '', 'General', 'A', 2, NULL),
+    (403, 4, 'TestFaxFile', 'TestFaxFile', 20, '', 'General', 'A', 3, NULL),
+    (404, 4, 'TestFaxFileLong', 'TestFaxFileLong', 20, '', 'General', 'A', 4, NULL),
     (501, 5, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
     (502, 5, 'CalculationMethod', 'CalculationMethod', 16, '0', 'General', 'A', 2, NULL),
     (601, 6, 'SelectCredit', 'SelectCredit', 4, '1', 'General', 'A', 1, NULL),
@@ -546,3 +556,368 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------------------
+-- EmitIt contract invoice upload: the billed contract invoices and meters of a billing group, posted for
+-- transmission to the leasing company, and the transmissions (files) made.
+ALTER TABLE SCContracts
+    ADD COLUMN IF NOT EXISTS BillingGroupID INT NULL,
+    ADD COLUMN IF NOT EXISTS AccountSchedule VARCHAR(50) NULL;
+ALTER TABLE ARInvoices ADD COLUMN IF NOT EXISTS ContractID INT NULL;
+CREATE TABLE IF NOT EXISTS DGIEmitItInvoice (
+    RecordID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    InvoiceID INT NOT NULL,
+    EquipmentID INT NULL,
+    BillingGroupID INT NULL,
+    SerialNumber VARCHAR(50) NULL,
+    ModelNumber VARCHAR(50) NULL,
+    InvoiceNumber VARCHAR(50) NULL,
+    CoverageBeginDate DATETIME NULL,
+    CoverageEndDate DATETIME NULL,
+    BaseServiceCharge DECIMAL(19,4) NULL,
+    TotalBaseServiceCharge DECIMAL(19,4) NULL,
+    AccountSchedule VARCHAR(50) NULL,
+    MeterReading DECIMAL(19,4) NULL,
+    TransmissionID INT NULL,
+    CreatorID VARCHAR(50) NULL
+);
+CREATE TABLE IF NOT EXISTS DGIEmitItMeter (
+    RecordID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    InvoiceID INT NOT NULL,
+    EquipmentID INT NULL,
+    BillingGroupID INT NULL,
+    SerialNumber VARCHAR(50) NULL,
+    ModelNumber VARCHAR(50) NULL,
+    InvoiceNumber VARCHAR(50) NULL,
+    MeterType VARCHAR(50) NULL,
+    MeterDate DATETIME NULL,
+    MeterReading DECIMAL(19,4) NULL,
+    MeterCredits DECIMAL(19,4) NOT NULL DEFAULT 0,
+    TotalOverageCharges DECIMAL(19,4) NOT NULL DEFAULT 0,
+    CoverageEndDate DATETIME NULL,
+    AccountSchedule VARCHAR(50) NULL,
+    SourceReference VARCHAR(50) NULL,
+    MeterSource VARCHAR(50) NULL,
+    TransmissionID INT NULL,
+    CreatorID VARCHAR(50) NULL
+);
+CREATE TABLE IF NOT EXISTS DGIEmitItTransfer (
+    TransmissionID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    TransmissionDate DATETIME NULL,
+    RecordCount INT NULL,
+    Status VARCHAR(20) NULL,
+    FileName VARCHAR(255) NULL,
+    TaskID INT NULL,
+    CreatorID VARCHAR(50) NULL
+);
+
+DELIMITER //
+
+-- Posts the contract invoices of the billing group dated from vd_StartDate (of one bill-to customer, when
+-- given) that are not posted yet: one invoice record per piece of equipment of the contract (the invoice total
+-- shared among them) and one meter record per meter with its last valid reading up to the invoice date.
+CREATE OR REPLACE PROCEDURE DGI_PostBillingRecords(IN vi_BillToID INT, IN vi_BillGroupID INT, IN vs_UserID VARCHAR(16), IN vd_StartDate DATETIME)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmpEmitInv;
+    CREATE TEMPORARY TABLE tmpEmitInv AS
+    SELECT inv.InvoiceID, inv.InvoiceNumber, inv.[Date], inv.DueDate, inv.Total, k.ContractID, k.BillingGroupID, k.AccountSchedule, k.ExpDate,
+           (SELECT COUNT(*) FROM SCEquipments e WHERE e.ContractID = k.ContractID) AS Units
+    FROM ARInvoices inv INNER JOIN SCContracts k ON k.ContractID = inv.ContractID
+    WHERE k.BillingGroupID = vi_BillGroupID AND inv.[Date] >= vd_StartDate
+      AND (IFNULL(vi_BillToID, 0) = 0 OR inv.BillToID = vi_BillToID)
+      AND NOT EXISTS (SELECT 1 FROM DGIEmitItInvoice d WHERE d.InvoiceID = inv.InvoiceID);
+    INSERT INTO DGIEmitItInvoice (InvoiceID, EquipmentID, BillingGroupID, SerialNumber, ModelNumber, InvoiceNumber, CoverageBeginDate,
+        CoverageEndDate, BaseServiceCharge, TotalBaseServiceCharge, AccountSchedule, CreatorID)
+    SELECT t.InvoiceID, e.EquipmentID, t.BillingGroupID, e.SerialNumber, IFNULL(mo.Model, ''), t.InvoiceNumber, t.[Date], t.DueDate,
+           ROUND(t.Total / t.Units, 2), t.Total, IFNULL(t.AccountSchedule, ''), vs_UserID
+    FROM tmpEmitInv t INNER JOIN SCEquipments e ON e.ContractID = t.ContractID
+    LEFT JOIN ICItems i ON i.ItemID = e.ItemID LEFT JOIN ICModels mo ON mo.ModelID = i.ModelID;
+    INSERT INTO DGIEmitItMeter (InvoiceID, EquipmentID, BillingGroupID, SerialNumber, ModelNumber, InvoiceNumber, MeterType, MeterDate,
+        MeterReading, CoverageEndDate, AccountSchedule, CreatorID)
+    SELECT t.InvoiceID, e.EquipmentID, t.BillingGroupID, e.SerialNumber, IFNULL(mo.Model, ''), t.InvoiceNumber, IFNULL(mt.MeterType, ''),
+           g.ReadingDate, mr.Display, t.DueDate, IFNULL(t.AccountSchedule, ''), vs_UserID
+    FROM tmpEmitInv t INNER JOIN SCEquipments e ON e.ContractID = t.ContractID
+    INNER JOIN MTMeters m ON m.EquipmentID = e.EquipmentID
+    LEFT JOIN MTMeterTypes mt ON mt.MeterTypeID = m.MeterTypeID
+    LEFT JOIN ICItems i ON i.ItemID = e.ItemID LEFT JOIN ICModels mo ON mo.ModelID = i.ModelID
+    INNER JOIN MTMeterReadings mr ON mr.MeterReadingID = (SELECT mr2.MeterReadingID FROM MTMeterReadings mr2
+        INNER JOIN MTMeterReadingGroups g2 ON g2.MeterReadingGroupID = mr2.MeterReadingGroupID
+        WHERE mr2.MeterID = m.MeterID AND mr2.IsValid = 1 AND g2.ReadingDate <= t.[Date] ORDER BY g2.ReadingDate DESC LIMIT 1)
+    INNER JOIN MTMeterReadingGroups g ON g.MeterReadingGroupID = mr.MeterReadingGroupID;
+    DROP TEMPORARY TABLE tmpEmitInv;
+END //
+
+-- The posted meter records of the billing group (of one bill-to customer, when given) not yet transmitted.
+CREATE OR REPLACE PROCEDURE Emit_GetUSBankEmitIt(IN vi_BillToID INT, IN vi_BillGroupID INT, IN vi_TransmissionID INT, IN vs_LeasingCompany VARCHAR(50))
+BEGIN
+    SELECT m.* FROM DGIEmitItMeter m INNER JOIN ARInvoices inv ON inv.InvoiceID = m.InvoiceID
+    WHERE m.BillingGroupID = vi_BillGroupID AND m.TransmissionID IS NULL
+      AND (IFNULL(vi_BillToID, 0) = 0 OR inv.BillToID = vi_BillToID)
+    ORDER BY m.InvoiceNumber, m.SerialNumber, m.MeterType;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------------------
+-- BEI export: the service calls completed in a period (parts, labour, meters), the machine population and the
+-- parts stock, as the manufacturer's pipe-delimited files.
+ALTER TABLE SCCalls
+    ADD COLUMN IF NOT EXISTS BranchID INT NULL,
+    ADD COLUMN IF NOT EXISTS DispatchDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS ArrivalDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS CompletionDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS ProblemCode VARCHAR(20) NULL,
+    ADD COLUMN IF NOT EXISTS LocationCode VARCHAR(20) NULL,
+    ADD COLUMN IF NOT EXISTS ReasonCode VARCHAR(20) NULL,
+    ADD COLUMN IF NOT EXISTS CorrectionCode VARCHAR(20) NULL,
+    ADD COLUMN IF NOT EXISTS MeterReading DECIMAL(19,4) NULL,
+    ADD COLUMN IF NOT EXISTS MilesDriven DECIMAL(19,4) NULL;
+CREATE TABLE IF NOT EXISTS SCCallParts (CallPartID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, CallID INT NOT NULL, ItemID INT NOT NULL,
+    Quantity DECIMAL(19,4) NOT NULL DEFAULT 0, Cost DECIMAL(19,4) NOT NULL DEFAULT 0, AddSub CHAR(1) NOT NULL DEFAULT 'A');
+CREATE TABLE IF NOT EXISTS SCCallLabor (CallLaborID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, CallID INT NOT NULL, TechnicianID INT NULL,
+    ActivityCode VARCHAR(20) NULL, Assist BIT NOT NULL DEFAULT 0, DispatchDate DATETIME NULL, ArrivalDate DATETIME NULL,
+    DepartureDate DATETIME NULL, InterruptHours DECIMAL(9,2) NOT NULL DEFAULT 0, Mileage DECIMAL(9,2) NOT NULL DEFAULT 0);
+ALTER TABLE SCEquipments
+    ADD COLUMN IF NOT EXISTS ParentEquipmentID INT NULL,
+    ADD COLUMN IF NOT EXISTS InstallDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS InitialMeter DECIMAL(19,4) NULL,
+    ADD COLUMN IF NOT EXISTS Status VARCHAR(20) NULL,
+    ADD COLUMN IF NOT EXISTS TerritoryID INT NULL;
+ALTER TABLE MTMeterReadings ADD COLUMN IF NOT EXISTS CallID INT NULL;
+ALTER TABLE MTMeterTypes
+    ADD COLUMN IF NOT EXISTS Description VARCHAR(100) NULL,
+    ADD COLUMN IF NOT EXISTS Active BIT NOT NULL DEFAULT 1;
+ALTER TABLE ICItems
+    ADD COLUMN IF NOT EXISTS Category VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS AvgCost DECIMAL(19,4) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS CreateDate DATETIME NULL;
+ALTER TABLE ICWarehouses ADD COLUMN IF NOT EXISTS Warehouse VARCHAR(50) NULL;
+ALTER TABLE ARCustomers
+    ADD COLUMN IF NOT EXISTS Address VARCHAR(255) NULL,
+    ADD COLUMN IF NOT EXISTS City VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS State VARCHAR(20) NULL,
+    ADD COLUMN IF NOT EXISTS Zip VARCHAR(20) NULL;
+CREATE TABLE IF NOT EXISTS SHAgents (AgentID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE SHAgents ADD COLUMN IF NOT EXISTS AgentNumber VARCHAR(20) NULL;
+CREATE TABLE IF NOT EXISTS GLBranches (BranchID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE GLBranches ADD COLUMN IF NOT EXISTS Branch VARCHAR(20) NULL;
+
+DELIMITER //
+
+-- tmpBEICalls: the calls completed from vd_FromDate to vd_ToDate of the filtered customers, equipment and branches.
+CREATE OR REPLACE PROCEDURE agnt_BEICalls(IN vs_Customer_Where TEXT, IN vs_Equipment_Where TEXT, IN vs_Branch_Where TEXT,
+    IN vd_FromDate DATETIME, IN vd_ToDate DATETIME)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmpBEICalls;
+    SET @agnt_sql = CONCAT('CREATE TEMPORARY TABLE tmpBEICalls AS SELECT c.CallID FROM SCCalls c WHERE c.CompletionDate BETWEEN ',
+        QUOTE(vd_FromDate), ' AND ', QUOTE(vd_ToDate),
+        agnt_FilterIn('c.CustomerID', 'ARCustomers', 'CustomerID', vs_Customer_Where),
+        agnt_FilterIn('c.EquipmentID', 'SCEquipments', 'EquipmentID', vs_Equipment_Where),
+        agnt_FilterIn('c.BranchID', 'GLBranches', 'BranchID', vs_Branch_Where));
+    EXECUTE IMMEDIATE @agnt_sql;
+END //
+
+-- Parts used on the calls.
+CREATE OR REPLACE PROCEDURE agnt_FIXPARLA(IN vs_Customer_Where TEXT, IN vs_Equipment_Where TEXT, IN vs_Branch_Where TEXT,
+    IN vd_FromDate DATETIME, IN vd_ToDate DATETIME, IN vs_Parts_Where TEXT)
+BEGIN
+    CALL agnt_BEICalls(vs_Customer_Where, vs_Equipment_Where, vs_Branch_Where, vd_FromDate, vd_ToDate);
+    SET @agnt_sql = CONCAT('SELECT i.Item, i.Description AS DESCRIPTION, p.AddSub, p.Quantity AS QuantityUsed, c.CallNumber AS callidnumber,
+            IFNULL(mo.Model, '''') AS ModelNumber, e.SerialNumber, DATE_FORMAT(e.InstallDate, ''%m/%d/%y'') AS InstallationDate,
+            c.MeterReading, p.Quantity * p.Cost AS PartsCost, cu.CustomerNumber AS ShipToNumber
+        FROM tmpBEICalls t INNER JOIN SCCalls c ON c.CallID = t.CallID
+        INNER JOIN SCCallParts p ON p.CallID = c.CallID INNER JOIN ICItems i ON i.ItemID = p.ItemID
+        LEFT JOIN SCEquipments e ON e.EquipmentID = c.EquipmentID LEFT JOIN ICItems ei ON ei.ItemID = e.ItemID
+        LEFT JOIN ICModels mo ON mo.ModelID = ei.ModelID LEFT JOIN ARCustomers cu ON cu.CustomerID = c.CustomerID
+        WHERE 1 = 1', agnt_FilterIn('p.ItemID', 'ICItems', 'ItemID', vs_Parts_Where), ' ORDER BY c.CallNumber, i.Item');
+    EXECUTE IMMEDIATE @agnt_sql;
+END //
+
+-- The machines (active equipment) of the filtered customers and equipment, with their last call.
+CREATE OR REPLACE PROCEDURE agnt_FIXSERL(IN vs_Customer_Where TEXT, IN vs_Equipment_Where TEXT, IN vs_Branch_Where TEXT,
+    IN vd_FromDate DATETIME, IN vd_ToDate DATETIME)
+BEGIN
+    SET @agnt_sql = CONCAT('SELECT e.SerialNumber, i.Description AS MachineDesc, e.InitialMeter AS IntialMeterReading,
+            DATE_FORMAT(e.InstallDate, ''%m/%d/%y'') AS DateSold, IFNULL(mo.Model, '''') AS Model, '''' AS SourceCode,
+            lc.MeterReading AS MtrReadingLastCall, lc.CompletionDate AS PrevCallDate, cu.CustomerNumber AS ShipToNumber,
+            CASE WHEN k.Active = 1 THEN ''C'' ELSE ''T'' END AS ProgramType, i.Item AS ProductCode, '''' AS SalesRepNumber,
+            '''' AS CharacteristicCode, cu.Zip AS ZipCode, '''' AS SICNumber, e.EquipmentNumber, a.AgentNumber AS TechnicianNumber,
+            IFNULL(e.Status, '''') AS EquipStatus, CASE WHEN k.Active = 1 THEN 1 ELSE 0 END AS IsUnderContract, '''' AS BranchNumber,
+            cu.CustomerNumber AS BillToNumber, '''' AS CustomerType, '''' AS Territory
+        FROM SCEquipments e INNER JOIN ARCustomers cu ON cu.CustomerID = e.CustomerID
+        LEFT JOIN ICItems i ON i.ItemID = e.ItemID LEFT JOIN ICModels mo ON mo.ModelID = i.ModelID
+        LEFT JOIN SCContracts k ON k.ContractID = e.ContractID LEFT JOIN SHAgents a ON a.AgentID = e.TechnicianID
+        LEFT JOIN SCCalls lc ON lc.CallID = (SELECT c.CallID FROM SCCalls c WHERE c.EquipmentID = e.EquipmentID AND c.CompletionDate IS NOT NULL
+            ORDER BY c.CompletionDate DESC LIMIT 1)
+        WHERE e.Active = 1 AND e.ParentEquipmentID IS NULL',
+        agnt_FilterIn('e.CustomerID', 'ARCustomers', 'CustomerID', vs_Customer_Where),
+        agnt_FilterIn('e.EquipmentID', 'SCEquipments', 'EquipmentID', vs_Equipment_Where), ' ORDER BY e.SerialNumber');
+    EXECUTE IMMEDIATE @agnt_sql;
+END //
+
+-- Accessories and the machines they are installed on.
+CREATE OR REPLACE PROCEDURE agnt_FIXLINK(IN vs_Customer_Where TEXT, IN vs_Equipment_Where TEXT, IN vs_Branch_Where TEXT,
+    IN vd_FromDate DATETIME, IN vd_ToDate DATETIME)
+BEGIN
+    SET @agnt_sql = CONCAT('SELECT IFNULL(amo.Model, '''') AS AccModelNumber, a.SerialNumber AS AccSerialNumber,
+            DATE_FORMAT(a.InstallDate, ''%m/%d/%y'') AS AccInstallDate, h.InitialMeter AS HostInstallMeterRead, ai.Description AS AccDesc,
+            IFNULL(hmo.Model, '''') AS HostModelNumber, h.SerialNumber AS HostSerialNumber
+        FROM SCEquipments a INNER JOIN SCEquipments h ON h.EquipmentID = a.ParentEquipmentID
+        LEFT JOIN ICItems ai ON ai.ItemID = a.ItemID LEFT JOIN ICModels amo ON amo.ModelID = ai.ModelID
+        LEFT JOIN ICItems hi ON hi.ItemID = h.ItemID LEFT JOIN ICModels hmo ON hmo.ModelID = hi.ModelID
+        WHERE a.Active = 1',
+        agnt_FilterIn('h.CustomerID', 'ARCustomers', 'CustomerID', vs_Customer_Where),
+        agnt_FilterIn('h.EquipmentID', 'SCEquipments', 'EquipmentID', vs_Equipment_Where), ' ORDER BY h.SerialNumber, a.SerialNumber');
+    EXECUTE IMMEDIATE @agnt_sql;
+END //
+
+-- The calls: times, codes, meters and the response time in hours.
+CREATE OR REPLACE PROCEDURE agnt_FIXSERV(IN vs_Customer_Where TEXT, IN vs_Equipment_Where TEXT, IN vs_Branch_Where TEXT,
+    IN vd_FromDate DATETIME, IN vd_ToDate DATETIME)
+BEGIN
+    CALL agnt_BEICalls(vs_Customer_Where, vs_Equipment_Where, vs_Branch_Where, vd_FromDate, vd_ToDate);
+    SELECT c.CallNumber AS callidnumber, IFNULL(mo.Model, '') AS Model, e.SerialNumber, DATE_FORMAT(c.ReqDate, '%m/%d/%y') AS CallDate,
+           DATE_FORMAT(c.ReqDate, '%H%i') AS CallTime, '' AS CustomerTime, DATE_FORMAT(c.ArrivalDate, '%H%i') AS ArrivalTime,
+           DATE_FORMAT(c.CompletionDate, '%H%i') AS CompletionTime, IFNULL(ct.Description, '') AS CallType, c.ProblemCode, c.LocationCode,
+           c.ReasonCode, c.CorrectionCode, IFNULL(DATE_FORMAT(c.DispatchDate, '%m/%d/%y'), '') AS DispatchDate,
+           DATE_FORMAT(c.DispatchDate, '%H%i') AS DispatchTime, DATE_FORMAT(c.CompletionDate, '%m/%d/%y') AS CompletionDate,
+           c.MeterReading, pc.MeterReading AS MeterPrevCall, DATE_FORMAT(pc.CompletionDate, '%m/%d/%y') AS PrevCallDate, c.Status,
+           a.AgentNumber AS TechnicianNumber, IFNULL(b.Branch, '') AS BranchNumber, c.MilesDriven,
+           TIMESTAMPDIFF(MINUTE, c.ReqDate, c.ArrivalDate) / 60 AS ResponseTime
+    FROM tmpBEICalls t INNER JOIN SCCalls c ON c.CallID = t.CallID
+    LEFT JOIN SCEquipments e ON e.EquipmentID = c.EquipmentID LEFT JOIN ICItems i ON i.ItemID = e.ItemID
+    LEFT JOIN ICModels mo ON mo.ModelID = i.ModelID LEFT JOIN SCCallTypes ct ON ct.CallTypeID = c.CallTypeID
+    LEFT JOIN SHAgents a ON a.AgentID = c.TechnicianID LEFT JOIN GLBranches b ON b.BranchID = c.BranchID
+    LEFT JOIN SCCalls pc ON pc.CallID = (SELECT p.CallID FROM SCCalls p WHERE p.EquipmentID = c.EquipmentID AND p.CompletionDate < c.CompletionDate
+        ORDER BY p.CompletionDate DESC LIMIT 1)
+    ORDER BY c.CallNumber;
+END //
+
+-- The meter readings taken on the calls.
+CREATE OR REPLACE PROCEDURE agnt_BEIupdmeter(IN vs_Customer_Where TEXT, IN vs_Branch_Where TEXT, IN vd_FromDate DATETIME, IN vd_ToDate DATETIME)
+BEGIN
+    CALL agnt_BEICalls(vs_Customer_Where, '', vs_Branch_Where, vd_FromDate, vd_ToDate);
+    SELECT c.CallNumber AS callidnumber, IFNULL(mo.Model, '') AS ModelNumber, e.SerialNumber, c.CompletionDate, IFNULL(mt.MeterType, '') AS MeterType,
+           mr.Display AS MeterReading
+    FROM tmpBEICalls t INNER JOIN SCCalls c ON c.CallID = t.CallID
+    INNER JOIN MTMeterReadings mr ON mr.CallID = c.CallID AND mr.IsValid = 1 INNER JOIN MTMeters m ON m.MeterID = mr.MeterID
+    LEFT JOIN MTMeterTypes mt ON mt.MeterTypeID = m.MeterTypeID
+    LEFT JOIN SCEquipments e ON e.EquipmentID = c.EquipmentID LEFT JOIN ICItems i ON i.ItemID = e.ItemID LEFT JOIN ICModels mo ON mo.ModelID = i.ModelID
+    ORDER BY c.CallNumber, mt.MeterType;
+END //
+
+-- The parts in stock (of the items created by vd_ToDate): one row per item and warehouse, with the item's totals.
+CREATE OR REPLACE PROCEDURE agnt_BEIupdploc(IN vs_Branch_Where TEXT, IN vd_ToDate DATETIME)
+BEGIN
+    SELECT i.ItemID, i.Item AS ItemNumber, i.Description AS DESCRIPTION, IFNULL(i.Category, '') AS Category, i.AvgCost,
+           IFNULL(DATE_FORMAT(i.CreateDate, '%m/%d/%y'), '') AS RecordCreationDate,
+           (SELECT SUM(x.StandardQty) FROM ICItemWarehouses x WHERE x.ItemID = i.ItemID AND x.StandardQty > 0) AS TotalQty,
+           (SELECT COUNT(*) FROM ICItemWarehouses x WHERE x.ItemID = i.ItemID AND x.StandardQty > 0) AS WarehouseCount,
+           IFNULL(w.Warehouse, w.Description) AS Warehouse, iw.StandardQty AS WarehouseQty
+    FROM ICItems i INNER JOIN ICItemWarehouses iw ON iw.ItemID = i.ItemID AND iw.StandardQty > 0
+    INNER JOIN ICWarehouses w ON w.WarehouseID = iw.WarehouseID
+    WHERE i.Active = 1 AND (i.CreateDate IS NULL OR i.CreateDate <= vd_ToDate)
+    ORDER BY i.ItemID, w.WarehouseID;
+END //
+
+-- Meter readings (billing reads) of the period.
+CREATE OR REPLACE PROCEDURE agnt_FIXBILLING(IN vs_Customer_Where TEXT, IN vs_Equipment_Where TEXT, IN vs_Branch_Where TEXT,
+    IN vd_FromDate DATETIME, IN vd_ToDate DATETIME)
+BEGIN
+    SET @agnt_sql = CONCAT('SELECT IFNULL(mo.Model, '''') AS Modelnumber, e.SerialNumber, DATE_FORMAT(g.ReadingDate, ''%m/%d/%y'') AS Date,
+            IFNULL(mt.MeterType, '''') AS MeterType, mr.Display AS MeterReading
+        FROM MTMeterReadings mr INNER JOIN MTMeterReadingGroups g ON g.MeterReadingGroupID = mr.MeterReadingGroupID
+        INNER JOIN MTMeters m ON m.MeterID = mr.MeterID INNER JOIN SCEquipments e ON e.EquipmentID = m.EquipmentID
+        LEFT JOIN MTMeterTypes mt ON mt.MeterTypeID = m.MeterTypeID
+        LEFT JOIN ICItems i ON i.ItemID = e.ItemID LEFT JOIN ICModels mo ON mo.ModelID = i.ModelID
+        WHERE mr.IsValid = 1 AND g.ReadingDate BETWEEN ', QUOTE(vd_FromDate), ' AND ', QUOTE(vd_ToDate),
+        agnt_FilterIn('e.CustomerID', 'ARCustomers', 'CustomerID', vs_Customer_Where),
+        agnt_FilterIn('e.EquipmentID', 'SCEquipments', 'EquipmentID', vs_Equipment_Where), ' ORDER BY e.SerialNumber, g.ReadingDate');
+    EXECUTE IMMEDIATE @agnt_sql;
+END //
+
+-- The technicians and the models they serviced up to vd_ToDate.
+CREATE OR REPLACE PROCEDURE agnt_FIXTECH(IN vs_Branch_Where TEXT, IN vd_ToDate DATETIME)
+BEGIN
+    CALL agnt_BEICalls('', '', vs_Branch_Where, '1900-01-01', vd_ToDate);
+    SELECT DISTINCT a.AgentNumber AS TechnicianNumber, IFNULL(b.Branch, '') AS BranchNumber, IFNULL(mo.Model, '') AS ModelNumber
+    FROM tmpBEICalls t INNER JOIN SCCalls c ON c.CallID = t.CallID INNER JOIN SHAgents a ON a.AgentID = c.TechnicianID
+    LEFT JOIN GLBranches b ON b.BranchID = c.BranchID LEFT JOIN SCEquipments e ON e.EquipmentID = c.EquipmentID
+    LEFT JOIN ICItems i ON i.ItemID = e.ItemID LEFT JOIN ICModels mo ON mo.ModelID = i.ModelID
+    ORDER BY 1, 3;
+END //
+
+-- The addresses of the customers served up to vd_ToDate.
+CREATE OR REPLACE PROCEDURE agnt_FIXADDR(IN vs_Branch_Where TEXT, IN vd_ToDate DATETIME)
+BEGIN
+    CALL agnt_BEICalls('', '', vs_Branch_Where, '1900-01-01', vd_ToDate);
+    SELECT DISTINCT cu.CustomerNumber, IFNULL(cu.Address, '') AS Address, IFNULL(cu.City, '') AS City, IFNULL(cu.State, '') AS State, IFNULL(cu.Zip, '') AS Zip
+    FROM tmpBEICalls t INNER JOIN SCCalls c ON c.CallID = t.CallID INNER JOIN ARCustomers cu ON cu.CustomerID = c.CustomerID
+    ORDER BY cu.CustomerNumber;
+END //
+
+-- Parts shipped to customers on the calls of the period.
+CREATE OR REPLACE PROCEDURE agnt_FIXSHIP(IN vs_Customer_Where TEXT, IN vs_Equipment_Where TEXT, IN vs_Branch_Where TEXT,
+    IN vd_FromDate DATETIME, IN vd_ToDate DATETIME)
+BEGIN
+    CALL agnt_BEICalls(vs_Customer_Where, vs_Equipment_Where, vs_Branch_Where, vd_FromDate, vd_ToDate);
+    SELECT c.CompletionDate AS Date, i.Item, IFNULL(i.Category, '') AS ItemCategory, '' AS SCCategory, i.Description,
+           p.Quantity AS ShipQuantity, p.Quantity * p.Cost AS ShipAmount, cu.CustomerNumber AS ShipToCust, cu.CustomerName AS Customer
+    FROM tmpBEICalls t INNER JOIN SCCalls c ON c.CallID = t.CallID INNER JOIN SCCallParts p ON p.CallID = c.CallID
+    INNER JOIN ICItems i ON i.ItemID = p.ItemID INNER JOIN ARCustomers cu ON cu.CustomerID = c.CustomerID
+    ORDER BY c.CompletionDate, i.Item;
+END //
+
+-- The labour on the calls.
+CREATE OR REPLACE PROCEDURE agnt_FIXLABOR(IN vs_Customer_Where TEXT, IN vs_Equipment_Where TEXT, IN vs_Branch_Where TEXT,
+    IN vd_FromDate DATETIME, IN vd_ToDate DATETIME)
+BEGIN
+    CALL agnt_BEICalls(vs_Customer_Where, vs_Equipment_Where, vs_Branch_Where, vd_FromDate, vd_ToDate);
+    SELECT c.CallNumber AS callidnumber, IFNULL(mo.Model, '') AS Model, e.SerialNumber, IFNULL(l.ActivityCode, '') AS ActivityCode, l.Assist,
+           DATE_FORMAT(l.DispatchDate, '%m/%d/%y') AS DispatchDate, a.AgentNumber AS TechnicianNumber, DATE_FORMAT(l.DispatchDate, '%H%i') AS DispatchTime,
+           DATE_FORMAT(l.ArrivalDate, '%H%i') AS ArrivalTime, DATE_FORMAT(l.DepartureDate, '%H%i') AS DepartureTime,
+           CAST(l.InterruptHours AS CHAR) AS InterruptHours, CAST(l.Mileage AS CHAR) AS Mileage
+    FROM tmpBEICalls t INNER JOIN SCCalls c ON c.CallID = t.CallID INNER JOIN SCCallLabor l ON l.CallID = c.CallID
+    LEFT JOIN SHAgents a ON a.AgentID = l.TechnicianID LEFT JOIN SCEquipments e ON e.EquipmentID = c.EquipmentID
+    LEFT JOIN ICItems i ON i.ItemID = e.ItemID LEFT JOIN ICModels mo ON mo.ModelID = i.ModelID
+    ORDER BY c.CallNumber, l.CallLaborID;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------------------
+-- Inventory requests (tech bin request) and the further layouts of a report definition group (e-info invoices).
+CREATE TABLE IF NOT EXISTS ICRequests (RequestID INT NOT NULL PRIMARY KEY, RequestNumber VARCHAR(20) NULL, AgentID INT NULL, BranchID INT NULL,
+    TransDate DATETIME NULL, ReqDate DATETIME NULL, Description VARCHAR(255) NULL, Remarks TEXT NULL);
+CREATE TABLE IF NOT EXISTS ICRequestDetails (RequestDetailID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, RequestID INT NOT NULL, ItemID INT NOT NULL,
+    Quantity DECIMAL(19,4) NOT NULL DEFAULT 0, UM VARCHAR(20) NULL, WarehouseID INT NULL, BinID INT NULL,
+    Transfered DECIMAL(19,4) NOT NULL DEFAULT 0, Canceled DECIMAL(19,4) NOT NULL DEFAULT 0,
+    TransferOrdered DECIMAL(19,4) NOT NULL DEFAULT 0, PurchaseOrdered DECIMAL(19,4) NOT NULL DEFAULT 0);
+CREATE TABLE IF NOT EXISTS RPReportDefinitionGroupDetails (ReportDefinitionGroupID INT NOT NULL, ReportDefinitionID INT NOT NULL,
+    CrystalExportFormatID INT NOT NULL DEFAULT 0, Ordinal INT NOT NULL DEFAULT 0, PRIMARY KEY (ReportDefinitionGroupID, ReportDefinitionID));
+CREATE TABLE IF NOT EXISTS SCProposals (ProposalID INT NOT NULL PRIMARY KEY, ReportDefinitionGroupID INT NULL);
+ALTER TABLE SCContracts ADD COLUMN IF NOT EXISTS ReportDefinitionGroupID INT NULL;
+
+-- ---------------------------------------------------------------------------------------------------------
+-- Past-due service call alert and test fax.
+ALTER TABLE SCCalls
+    ADD COLUMN IF NOT EXISTS PriorityID INT NULL,
+    ADD COLUMN IF NOT EXISTS EquipModelID INT NULL,
+    ADD COLUMN IF NOT EXISTS AddressStreet VARCHAR(255) NULL,
+    ADD COLUMN IF NOT EXISTS AddressCity VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS AddressState VARCHAR(20) NULL,
+    ADD COLUMN IF NOT EXISTS AddressZip VARCHAR(20) NULL;
+ALTER TABLE SCEquipments ADD COLUMN IF NOT EXISTS ModelID INT NULL;
+ALTER TABLE ICModels ADD COLUMN IF NOT EXISTS MakeID INT NULL;
+ALTER TABLE SHAgents ADD COLUMN IF NOT EXISTS PrefFullName VARCHAR(100) NULL;
+CREATE TABLE IF NOT EXISTS ICMakes (MakeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, Description VARCHAR(100) NULL);
+CREATE TABLE IF NOT EXISTS SCTerritories (TerritoryID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, Description VARCHAR(100) NULL);
+CREATE TABLE IF NOT EXISTS SCPriorities (PriorityID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, Description VARCHAR(50) NULL);
+CREATE TABLE IF NOT EXISTS SCCallStatusTypes (Type CHAR(1) NOT NULL PRIMARY KEY, Description VARCHAR(50) NULL);
+INSERT IGNORE INTO SCCallStatusTypes (Type, Description) VALUES ('P', 'Pending'), ('S', 'Scheduled'), ('D', 'Dispatched'), ('C', 'Completed');
+-- Test faxes asked for from the e-Agent console (FaxType 1 short, 2 long), sent by the test fax task.
+CREATE TABLE IF NOT EXISTS VWTestFaxQueue (FaxQueueID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, FaxNumber VARCHAR(50) NOT NULL,
+    FaxType INT NOT NULL DEFAULT 1, CreatorID VARCHAR(50) NULL, CreateDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP);
+-- The lists the contract expiration notice's filters choose from.
+CREATE TABLE IF NOT EXISTS SCContractTypes (ContractTypeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, Description VARCHAR(50) NULL);
+CREATE TABLE IF NOT EXISTS SCBillCodes (BillCodeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, Description VARCHAR(50) NULL);

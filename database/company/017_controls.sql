@@ -149,7 +149,8 @@ INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, SQLFro
 INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, ProcName, IsProcType, ColumnString) VALUES
  ('AP_EFT_CHECKS', 'EFT Checks', 'ApGetEFTChecks', '', 'ApGetEFTChecks', 1, 'Check,1,Vendor,0,Amount,1');
 INSERT INTO LookupCtrlTypes (Type, SQLSelect, SQLFrom, StaticBaseConstraints, SelectionConstraints, SearchCriteria, `Grouping`, ColumnString)
-VALUES ('AP_VENDOR', 'SELECT v.VendorID, v.VendorNumber, v.VendorName', 'FROM APVendors v', '', '', '', '', 'Number,0,Name,0');
+VALUES ('AP_VENDOR', 'SELECT v.VendorID, v.VendorNumber, v.VendorName', 'FROM APVendors v', '', '', '', '', 'Number,0,Name,0'),
+ ('AP_VENDOR_NUMBER', 'SELECT v.VendorNumber, v.VendorName', 'FROM APVendors v', '', '', '', '', 'Name,0');
 
 -- The EFT checks list as a procedure list: (0, sort list, extra WHERE) as DBCustomVList passes them.
 DELIMITER //
@@ -158,3 +159,37 @@ BEGIN
     SELECT c.CheckID, c.CheckID AS CheckNo, c.Name, c.Amount FROM APChecks c WHERE c.EFT = 1 ORDER BY c.CheckID;
 END //
 DELIMITER ;
+
+-- sys.objects and OBJECT_ID as SQL Server has them, for the tables of the current database
+-- (DGDBDropdown asks whether CtrlDBDropdownTypes exists before it reads LookupCtrlTypes).
+CREATE DATABASE IF NOT EXISTS sys;
+CREATE OR REPLACE SQL SECURITY INVOKER VIEW sys.objects AS
+    SELECT CRC32(LOWER(TABLE_NAME)) AS object_id, TABLE_NAME AS name, 'U' AS type
+    FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE();
+DELIMITER //
+CREATE FUNCTION OBJECT_ID(vs_Name VARCHAR(300)) RETURNS BIGINT READS SQL DATA
+BEGIN
+    DECLARE s VARCHAR(300) DEFAULT LOWER(SUBSTRING_INDEX(REPLACE(REPLACE(vs_Name, '[', ''), ']', ''), '.', -1));
+    IF EXISTS (SELECT 1 FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND LOWER(TABLE_NAME) = s) THEN
+        RETURN CRC32(s);
+    END IF;
+    RETURN NULL;
+END //
+DELIMITER ;
+
+-- The columns a list dialog can be filtered on (CoListDialogFilterSet, the filter rows of DGFilter).
+CREATE TABLE IF NOT EXISTS ListDialogFilterColumns (
+    DialogType VARCHAR(100) NOT NULL,
+    ColumnKey VARCHAR(100) NOT NULL,
+    DisplayName VARCHAR(100) NOT NULL DEFAULT '',
+    SQLAlias VARCHAR(200) NOT NULL DEFAULT '',
+    DataType VARCHAR(20) NOT NULL DEFAULT 'TEXT',
+    UseExtendedFrom BIT NOT NULL DEFAULT 0,
+    SortOrder INT NOT NULL DEFAULT 0,
+    PRIMARY KEY (DialogType, ColumnKey)
+);
+INSERT INTO ListDialogFilterColumns (DialogType, ColumnKey, DisplayName, SQLAlias, DataType, SortOrder) VALUES
+ ('AP_VENDORS', 'VendorNumber', 'Number', 'v.VendorNumber', 'TEXT', 1),
+ ('AP_VENDORS', 'VendorName', 'Name', 'v.VendorName', 'TEXT', 2),
+ ('AP_VENDORS', 'City', 'City', 'v.City', 'TEXT', 3),
+ ('AP_VENDORS', 'VendorID', 'Vendor ID', 'v.VendorID', 'INTEGER', 4);

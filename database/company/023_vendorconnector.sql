@@ -1,10 +1,10 @@
 -- 019 POProcessorPOExport and 023-026 seller.importexport (the VendorConnector export/import module).
 --
--- The code names the module's procedures and staging tables with the SQL Server schema "vendorexport"
--- (vendorexport.Order_Get, vendorexport.StagedShippingReceipts, ...). Here that schema is the database
--- `vendorexport`: its tables and procedures live there, and the company tables the procedures read are
--- seen from it as views, made at load time for the company database being loaded (@CompanyDB).
--- dbo.WS_POUpdateSent lives in the company database. Procedure parameters keep the names the code
+-- The code names the module's procedures and tables with the SQL Server schema "vendorexport". Its
+-- procedures (vendorexport.Order_Get, ...) are the procedures vendorexport_Order_Get, ... of the company
+-- database (MariaDbAdapter calls schema.proc as schema_proc); its tables (vendorexport.mapping_vendorseller,
+-- vendorexport.StagedShippingReceipts, ...), which SQL text also names, are in the database `vendorexport`,
+-- one for the server. dbo.WS_POUpdateSent is WS_POUpdateSent. Procedure parameters keep the names the code
 -- binds (without '@'); inside the procedures every column is qualified so that no parameter hides it.
 
 -- Company tables and columns the module reads (shared ones are created only when absent).
@@ -110,28 +110,15 @@ BEGIN
 END //
 DELIMITER ;
 
--- The schema vendorexport.
-DROP DATABASE IF EXISTS vendorexport;
-CREATE DATABASE vendorexport;
-
-SET @vx_db = IFNULL(@CompanyDB, DATABASE());
-EXECUTE IMMEDIATE CONCAT('CREATE VIEW vendorexport.APVendors AS SELECT * FROM `', @vx_db, '`.APVendors');
-EXECUTE IMMEDIATE CONCAT('CREATE VIEW vendorexport.SHShipMethods AS SELECT * FROM `', @vx_db, '`.SHShipMethods');
-EXECUTE IMMEDIATE CONCAT('CREATE VIEW vendorexport.GLBranches AS SELECT * FROM `', @vx_db, '`.GLBranches');
-EXECUTE IMMEDIATE CONCAT('CREATE VIEW vendorexport.SHAgents AS SELECT * FROM `', @vx_db, '`.SHAgents');
-EXECUTE IMMEDIATE CONCAT('CREATE VIEW vendorexport.ICItems AS SELECT * FROM `', @vx_db, '`.ICItems');
-EXECUTE IMMEDIATE CONCAT('CREATE VIEW vendorexport.ICItemVendors AS SELECT * FROM `', @vx_db, '`.ICItemVendors');
-EXECUTE IMMEDIATE CONCAT('CREATE VIEW vendorexport.POOrders AS SELECT * FROM `', @vx_db, '`.POOrders');
-EXECUTE IMMEDIATE CONCAT('CREATE VIEW vendorexport.POOrderDetails AS SELECT * FROM `', @vx_db, '`.POOrderDetails');
-
-USE vendorexport;
+-- The schema vendorexport's tables.
+CREATE DATABASE IF NOT EXISTS vendorexport;
 
 -- Company vendor -> VendorConnector vendor (seller), and company ship method -> vendor ship method.
-CREATE TABLE mapping_vendorseller (
+CREATE TABLE IF NOT EXISTS vendorexport.mapping_vendorseller (
     VendorID INT NOT NULL,
     SellerId VARCHAR(100) NOT NULL
 );
-CREATE TABLE mapping_shipmethod (
+CREATE TABLE IF NOT EXISTS vendorexport.mapping_shipmethod (
     ShipMethodID INT NOT NULL,
     Vendor VARCHAR(100) NOT NULL,
     Carrier VARCHAR(100) NOT NULL,
@@ -139,7 +126,7 @@ CREATE TABLE mapping_shipmethod (
 );
 
 -- The module's VendorConnector settings, one row per export module.
-CREATE TABLE configuration (
+CREATE TABLE IF NOT EXISTS vendorexport.configuration (
     ExportModuleId INT NOT NULL PRIMARY KEY,
     VendorConnectorUrl VARCHAR(255) NOT NULL,
     DealerAuthToken VARCHAR(100) NOT NULL,
@@ -149,33 +136,33 @@ CREATE TABLE configuration (
 );
 
 -- Shipping receipts and invoices pulled from the vendors, waiting to become PO receipts and AP vouchers.
-CREATE TABLE StagedShippingReceipts (
+CREATE TABLE IF NOT EXISTS vendorexport.StagedShippingReceipts (
     Id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     SellerId VARCHAR(100) NOT NULL,
     Number VARCHAR(50) NOT NULL,
     Date DATETIME NOT NULL,
     PoNumber VARCHAR(50) NOT NULL
 );
-CREATE TABLE StagedShippingReceiptItems (
+CREATE TABLE IF NOT EXISTS vendorexport.StagedShippingReceiptItems (
     Id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     ShippingReceiptId INT NOT NULL,
     ItemNumber VARCHAR(50) NOT NULL,
     Quantity INT NOT NULL,
     QtyReceived INT NOT NULL DEFAULT 0
 );
-CREATE TABLE stagedinvoices (
+CREATE TABLE IF NOT EXISTS vendorexport.stagedinvoices (
     Id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     SellerId VARCHAR(100) NOT NULL,
     Number VARCHAR(50) NOT NULL,
     Date DATETIME NOT NULL
 );
-CREATE TABLE stagedinvoicetaxdetails (
+CREATE TABLE IF NOT EXISTS vendorexport.stagedinvoicetaxdetails (
     Id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     InvoiceId INT NOT NULL,
     TaxCode VARCHAR(20) NOT NULL,
     Amount DECIMAL(19,4) NOT NULL
 );
-CREATE TABLE stagedinvoiceitems (
+CREATE TABLE IF NOT EXISTS vendorexport.stagedinvoiceitems (
     Id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     InvoiceId INT NOT NULL,
     PoNumber VARCHAR(50) NOT NULL,
@@ -194,7 +181,7 @@ DELIMITER //
 -- e-mail and phone are the purchaser's), the consumer and ship-to are the PO's ship-to. Items are
 -- ordered by the each under the vendor's item number; the ship method goes out as the vendor's
 -- ship-via code where it is mapped.
-CREATE PROCEDURE Order_Get(IN orderid INT)
+CREATE PROCEDURE vendorexport_Order_Get(IN orderid INT)
 BEGIN
     SELECT p.POID, IFNULL(p.PONumber, '') AS PONumber, IFNULL(p.SONumber, '') AS BuyerSONumber,
            IFNULL(b.BranchNameExternal, '') AS BillToName, IFNULL(b.Address, '') AS BillToAddress,
@@ -233,157 +220,157 @@ BEGIN
     LEFT JOIN GLBranches b ON b.BranchID = p.RemitBranchID
     LEFT JOIN SHAgents a ON a.AgentID = p.PurchaserID
     LEFT JOIN SHShipMethods s ON s.ShipMethodID = p.ShipMethodID
-    LEFT JOIN mapping_vendorseller mv ON mv.VendorID = p.VendorID
-    LEFT JOIN mapping_shipmethod ms ON ms.ShipMethodID = p.ShipMethodID AND ms.Vendor = mv.SellerId
+    LEFT JOIN vendorexport.mapping_vendorseller mv ON mv.VendorID = p.VendorID
+    LEFT JOIN vendorexport.mapping_shipmethod ms ON ms.ShipMethodID = p.ShipMethodID AND ms.Vendor = mv.SellerId
     WHERE p.POID = orderid
     ORDER BY d.DetailID;
 END //
 
-CREATE PROCEDURE Order_Set_State(IN orderid INT, IN state INT)
+CREATE PROCEDURE vendorexport_Order_Set_State(IN orderid INT, IN state INT)
 BEGIN
     UPDATE POOrders p SET p.CommunicationStateID = state WHERE p.POID = orderid;
 END //
 
-CREATE PROCEDURE Seller_Get_ByPoid(IN poid INT)
+CREATE PROCEDURE vendorexport_Seller_Get_ByPoid(IN poid INT)
 BEGIN
     SELECT m.SellerId AS seller_id
-    FROM POOrders p INNER JOIN mapping_vendorseller m ON m.VendorID = p.VendorID
+    FROM POOrders p INNER JOIN vendorexport.mapping_vendorseller m ON m.VendorID = p.VendorID
     WHERE p.POID = poid;
 END //
 
-CREATE PROCEDURE Seller_Get_ByVendorid(IN vendorid INT)
+CREATE PROCEDURE vendorexport_Seller_Get_ByVendorid(IN vendorid INT)
 BEGIN
-    SELECT m.SellerId AS seller_id FROM mapping_vendorseller m WHERE m.VendorID = vendorid;
+    SELECT m.SellerId AS seller_id FROM vendorexport.mapping_vendorseller m WHERE m.VendorID = vendorid;
 END //
 
 -- The items bought from the vendors mapped to a seller, under the vendor's item number.
-CREATE PROCEDURE Item_Get_All(IN sellerid VARCHAR(100))
+CREATE PROCEDURE vendorexport_Item_Get_All(IN sellerid VARCHAR(100))
 BEGIN
     SELECT iv.mfgNumber AS item_id, 'EA' AS item_unit, CAST(1 AS INT) AS item_unitquantity, 'Each' AS item_unitdescription,
            i.ItemID AS item_dbid, IFNULL(i.Item, '') AS item_name
-    FROM mapping_vendorseller m
+    FROM vendorexport.mapping_vendorseller m
     INNER JOIN ICItemVendors iv ON iv.VendorID = m.VendorID
     INNER JOIN ICItems i ON i.ItemID = iv.ItemID
     WHERE m.SellerId = sellerid AND iv.mfgNumber IS NOT NULL
     ORDER BY i.ItemID;
 END //
 
-CREATE PROCEDURE Item_Get(IN itemid INT, IN sellerid VARCHAR(100))
+CREATE PROCEDURE vendorexport_Item_Get(IN itemid INT, IN sellerid VARCHAR(100))
 BEGIN
     SELECT iv.mfgNumber AS item_id, 'EA' AS item_unit, CAST(1 AS INT) AS item_unitquantity, 'Each' AS item_unitdescription,
            i.ItemID AS item_dbid, IFNULL(i.Item, '') AS item_name
-    FROM mapping_vendorseller m
+    FROM vendorexport.mapping_vendorseller m
     INNER JOIN ICItemVendors iv ON iv.VendorID = m.VendorID
     INNER JOIN ICItems i ON i.ItemID = iv.ItemID
     WHERE m.SellerId = sellerid AND i.ItemID = itemid AND iv.mfgNumber IS NOT NULL;
 END //
 
 -- The company vendors that use this export module.
-CREATE PROCEDURE ErpVendor_Get(IN exportmoduleid INT)
+CREATE PROCEDURE vendorexport_ErpVendor_Get(IN exportmoduleid INT)
 BEGIN
     SELECT v.VendorID AS vendor_id, IFNULL(v.VendorNumber, '') AS vendor_name, IFNULL(v.VendorName, '') AS vendor_description
     FROM APVendors v WHERE v.ExportModuleId = exportmoduleid ORDER BY v.VendorNumber;
 END //
 
-CREATE PROCEDURE VendorMapping_Get()
+CREATE PROCEDURE vendorexport_VendorMapping_Get()
 BEGIN
     SELECT v.VendorID AS vendor_id, IFNULL(v.VendorNumber, '') AS vendor_name, IFNULL(v.VendorName, '') AS vendor_description,
            m.SellerId AS seller_id
-    FROM mapping_vendorseller m INNER JOIN APVendors v ON v.VendorID = m.VendorID
+    FROM vendorexport.mapping_vendorseller m INNER JOIN APVendors v ON v.VendorID = m.VendorID
     ORDER BY v.VendorNumber;
 END //
 
-CREATE PROCEDURE VendorMapping_Save(IN eautomateVendorid INT, IN poProcessorVendor VARCHAR(100))
+CREATE PROCEDURE vendorexport_VendorMapping_Save(IN eautomateVendorid INT, IN poProcessorVendor VARCHAR(100))
 BEGIN
-    INSERT INTO mapping_vendorseller (VendorID, SellerId) VALUES (eautomateVendorid, poProcessorVendor);
+    INSERT INTO vendorexport.mapping_vendorseller (VendorID, SellerId) VALUES (eautomateVendorid, poProcessorVendor);
 END //
 
-CREATE PROCEDURE VendorMapping_Reset()
+CREATE PROCEDURE vendorexport_VendorMapping_Reset()
 BEGIN
-    DELETE FROM mapping_vendorseller;
+    DELETE FROM vendorexport.mapping_vendorseller;
 END //
 
-CREATE PROCEDURE ErpShipmethod_Get()
+CREATE PROCEDURE vendorexport_ErpShipmethod_Get()
 BEGIN
     SELECT s.ShipMethodID AS shipmethod_id, IFNULL(s.ShipMethod, '') AS shipmethod_name, IFNULL(s.Description, '') AS shipmethod_description
     FROM SHShipMethods s ORDER BY s.ShipMethod;
 END //
 
-CREATE PROCEDURE ShipmethodMapping_Get()
+CREATE PROCEDURE vendorexport_ShipmethodMapping_Get()
 BEGIN
     SELECT s.ShipMethodID AS shipmethod_id, IFNULL(s.ShipMethod, '') AS shipmethod_name, IFNULL(s.Description, '') AS shipmethod_description,
            m.Vendor AS vendorshipmethod_vendor, m.Carrier AS vendorshipmethod_carrier, m.ShipVia AS vendorshipmethod_shipvia
-    FROM mapping_shipmethod m INNER JOIN SHShipMethods s ON s.ShipMethodID = m.ShipMethodID
+    FROM vendorexport.mapping_shipmethod m INNER JOIN SHShipMethods s ON s.ShipMethodID = m.ShipMethodID
     ORDER BY s.ShipMethod, m.Vendor;
 END //
 
-CREATE PROCEDURE ShipmethodMapping_Save(IN eautomateShipMethodID INT, IN poProcessorVendor VARCHAR(100), IN poProcessorCarrier VARCHAR(100), IN poProcessorShipVia VARCHAR(50))
+CREATE PROCEDURE vendorexport_ShipmethodMapping_Save(IN eautomateShipMethodID INT, IN poProcessorVendor VARCHAR(100), IN poProcessorCarrier VARCHAR(100), IN poProcessorShipVia VARCHAR(50))
 BEGIN
-    INSERT INTO mapping_shipmethod (ShipMethodID, Vendor, Carrier, ShipVia)
+    INSERT INTO vendorexport.mapping_shipmethod (ShipMethodID, Vendor, Carrier, ShipVia)
     VALUES (eautomateShipMethodID, poProcessorVendor, IFNULL(poProcessorCarrier, ''), IFNULL(poProcessorShipVia, ''));
 END //
 
-CREATE PROCEDURE ShipmethodMapping_Reset()
+CREATE PROCEDURE vendorexport_ShipmethodMapping_Reset()
 BEGIN
-    DELETE FROM mapping_shipmethod;
+    DELETE FROM vendorexport.mapping_shipmethod;
 END //
 
 -- Stages a receipt's order and returns its id, or NULL when that receipt of that order is already staged.
-CREATE PROCEDURE ShippingReceipt_Save_Header(IN vendor VARCHAR(100), IN shippingreceiptnumber VARCHAR(50), IN shippingreceiptdate DATETIME, IN ponumber VARCHAR(50))
+CREATE PROCEDURE vendorexport_ShippingReceipt_Save_Header(IN vendor VARCHAR(100), IN shippingreceiptnumber VARCHAR(50), IN shippingreceiptdate DATETIME, IN ponumber VARCHAR(50))
 BEGIN
-    IF EXISTS (SELECT 1 FROM StagedShippingReceipts r
+    IF EXISTS (SELECT 1 FROM vendorexport.StagedShippingReceipts r
                WHERE r.SellerId = vendor AND r.Number = shippingreceiptnumber AND r.PoNumber = ponumber) THEN
         SELECT NULL AS Id;
     ELSE
-        INSERT INTO StagedShippingReceipts (SellerId, Number, Date, PoNumber) VALUES (vendor, shippingreceiptnumber, shippingreceiptdate, ponumber);
-        SELECT r.Id FROM StagedShippingReceipts r WHERE r.Id = LAST_INSERT_ID();
+        INSERT INTO vendorexport.StagedShippingReceipts (SellerId, Number, Date, PoNumber) VALUES (vendor, shippingreceiptnumber, shippingreceiptdate, ponumber);
+        SELECT r.Id FROM vendorexport.StagedShippingReceipts r WHERE r.Id = LAST_INSERT_ID();
     END IF;
 END //
 
-CREATE PROCEDURE ShippingReceipt_Save_Item(IN shippingreceiptid INT, IN itemnumber VARCHAR(50), IN quantity DECIMAL(19,4))
+CREATE PROCEDURE vendorexport_ShippingReceipt_Save_Item(IN shippingreceiptid INT, IN itemnumber VARCHAR(50), IN quantity DECIMAL(19,4))
 BEGIN
-    INSERT INTO StagedShippingReceiptItems (ShippingReceiptId, ItemNumber, Quantity) VALUES (shippingreceiptid, itemnumber, quantity);
+    INSERT INTO vendorexport.StagedShippingReceiptItems (ShippingReceiptId, ItemNumber, Quantity) VALUES (shippingreceiptid, itemnumber, quantity);
 END //
 
 -- Stages an invoice and returns its id, or NULL when the seller's invoice is already staged.
-CREATE PROCEDURE Invoice_Save_Header(IN seller VARCHAR(100), IN invoicenumber VARCHAR(50), IN invoicedate DATETIME)
+CREATE PROCEDURE vendorexport_Invoice_Save_Header(IN seller VARCHAR(100), IN invoicenumber VARCHAR(50), IN invoicedate DATETIME)
 BEGIN
-    IF EXISTS (SELECT 1 FROM stagedinvoices i WHERE i.SellerId = seller AND i.Number = invoicenumber) THEN
+    IF EXISTS (SELECT 1 FROM vendorexport.stagedinvoices i WHERE i.SellerId = seller AND i.Number = invoicenumber) THEN
         SELECT NULL AS Id;
     ELSE
-        INSERT INTO stagedinvoices (SellerId, Number, Date) VALUES (seller, invoicenumber, invoicedate);
-        SELECT i.Id FROM stagedinvoices i WHERE i.Id = LAST_INSERT_ID();
+        INSERT INTO vendorexport.stagedinvoices (SellerId, Number, Date) VALUES (seller, invoicenumber, invoicedate);
+        SELECT i.Id FROM vendorexport.stagedinvoices i WHERE i.Id = LAST_INSERT_ID();
     END IF;
 END //
 
-CREATE PROCEDURE Invoice_Save_Tax(IN invoiceid INT, IN taxcode VARCHAR(20), IN amount DECIMAL(19,4))
+CREATE PROCEDURE vendorexport_Invoice_Save_Tax(IN invoiceid INT, IN taxcode VARCHAR(20), IN amount DECIMAL(19,4))
 BEGIN
-    INSERT INTO stagedinvoicetaxdetails (InvoiceId, TaxCode, Amount) VALUES (invoiceid, taxcode, amount);
+    INSERT INTO vendorexport.stagedinvoicetaxdetails (InvoiceId, TaxCode, Amount) VALUES (invoiceid, taxcode, amount);
 END //
 
-CREATE PROCEDURE Invoice_Save_Item(IN invoiceid INT, IN ponumber VARCHAR(50), IN linenumber INT, IN itemnumber VARCHAR(50), IN description VARCHAR(255),
+CREATE PROCEDURE vendorexport_Invoice_Save_Item(IN invoiceid INT, IN ponumber VARCHAR(50), IN linenumber INT, IN itemnumber VARCHAR(50), IN description VARCHAR(255),
                                    IN quantity DECIMAL(19,4), IN unitcost DECIMAL(19,4), IN freight DECIMAL(19,4), IN taxcode VARCHAR(20))
 BEGIN
-    INSERT INTO stagedinvoiceitems (InvoiceId, PoNumber, LineNumber, ItemNumber, Description, Quantity, UnitCost, Freight, TaxCode)
+    INSERT INTO vendorexport.stagedinvoiceitems (InvoiceId, PoNumber, LineNumber, ItemNumber, Description, Quantity, UnitCost, Freight, TaxCode)
     VALUES (invoiceid, ponumber, linenumber, itemnumber, description, quantity, unitcost, freight, taxcode);
 END //
 
-CREATE PROCEDURE Configuration_Get(IN exportmoduleid INT)
+CREATE PROCEDURE vendorexport_Configuration_Get(IN exportmoduleid INT)
 BEGIN
     SELECT c.VendorConnectorUrl, c.DealerAuthToken, c.DealerPassKey, c.DefaultFreightItem, c.DefaultMiscItem
-    FROM configuration c WHERE c.ExportModuleId = exportmoduleid;
+    FROM vendorexport.configuration c WHERE c.ExportModuleId = exportmoduleid;
 END //
 
-CREATE PROCEDURE Configuration_Save(IN exportmoduleid INT, IN vendorconnectorurl VARCHAR(255), IN dealerauthtoken VARCHAR(100),
+CREATE PROCEDURE vendorexport_Configuration_Save(IN exportmoduleid INT, IN vendorconnectorurl VARCHAR(255), IN dealerauthtoken VARCHAR(100),
                                     IN dealerpasskey VARCHAR(100), IN defaultfreightitem VARCHAR(50), IN defaultmiscitem VARCHAR(50))
 BEGIN
-    DELETE FROM configuration WHERE configuration.ExportModuleId = exportmoduleid;
-    INSERT INTO configuration (ExportModuleId, VendorConnectorUrl, DealerAuthToken, DealerPassKey, DefaultFreightItem, DefaultMiscItem)
+    DELETE FROM vendorexport.configuration WHERE vendorexport.configuration.ExportModuleId = exportmoduleid;
+    INSERT INTO vendorexport.configuration (ExportModuleId, VendorConnectorUrl, DealerAuthToken, DealerPassKey, DefaultFreightItem, DefaultMiscItem)
     VALUES (exportmoduleid, vendorconnectorurl, dealerauthtoken, dealerpasskey, defaultfreightitem, defaultmiscitem);
 END //
 
-CREATE PROCEDURE Configuration_Reset(IN exportmoduleid INT)
+CREATE PROCEDURE vendorexport_Configuration_Reset(IN exportmoduleid INT)
 BEGIN
-    DELETE FROM configuration WHERE configuration.ExportModuleId = exportmoduleid;
+    DELETE FROM vendorexport.configuration WHERE vendorexport.configuration.ExportModuleId = exportmoduleid;
 END //
 DELIMITER ;

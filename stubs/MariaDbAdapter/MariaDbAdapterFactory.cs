@@ -132,7 +132,10 @@ namespace MariaDbAdapter
             set { _tx = (MariaDbTransaction)value; Inner.Transaction = _tx == null ? null : _tx.Inner; }
         }
 
-        /// <summary>Puts the rewritten text on the inner command; a procedure name loses its "dbo." part.</summary>
+        /// <summary>
+        /// Puts the rewritten text on the inner command; a procedure name loses its "dbo." part, and a procedure of
+        /// another schema (schema.proc) is the procedure schema_proc of the current database.
+        /// </summary>
         private void Rewrite()
         {
             if (Inner.CommandType == CommandType.StoredProcedure)
@@ -141,7 +144,17 @@ namespace MariaDbAdapter
                 int i = s.LastIndexOf(".dbo.", StringComparison.OrdinalIgnoreCase);
                 if (i >= 0) s = s.Substring(0, i) + "." + s.Substring(i + 5);
                 else if (s.StartsWith("dbo.", StringComparison.OrdinalIgnoreCase)) s = s.Substring(4);
+                else if (s.IndexOf('.') > 0 && s.IndexOf('.') == s.LastIndexOf('.')) s = s.Replace('.', '_');
                 Inner.CommandText = s;
+                // A SQL Server procedure parameter with a default may be left out; MariaDB has no defaults: send NULL.
+                var probe = new MySqlCommand(s, Inner.Connection) { CommandType = CommandType.StoredProcedure, Transaction = Inner.Transaction };
+                MySqlCommandBuilder.DeriveParameters(probe);
+                foreach (MySqlParameter dp in probe.Parameters)
+                {
+                    string n = dp.ParameterName.TrimStart('@', '?');
+                    if (dp.Direction == ParameterDirection.ReturnValue || Inner.Parameters.Contains(n) || Inner.Parameters.Contains("@" + n)) continue;
+                    Inner.Parameters.Add(new MySqlParameter("@" + n, DBNull.Value) { Direction = dp.Direction });
+                }
             }
             else Inner.CommandText = SqlRewriter.Rewrite(_text);
         }

@@ -218,8 +218,8 @@ namespace MariaDbAdapter
                     sb.Append(tk.Text); continue;
                 }
                 // SQL Server takes a backslash in a literal as it stands; MariaDB reads it as an escape.
-                // MariaDB takes "--" as a comment only when a blank follows it.
-                if (tk.Kind == K.Comment && tk.Text.StartsWith("--")) { sb.Append("-- ").Append(tk.Text.Substring(2)); continue; }
+                // MariaDB takes "--" as a comment only when a blank follows it; as /* */ nothing added after it is lost.
+                if (tk.Kind == K.Comment && tk.Text.StartsWith("--")) { sb.Append("/*").Append(tk.Text.Substring(2).Replace("*/", "* /")).Append("*/"); continue; }
                 if (tk.Kind == K.Str) { sb.Append(tk.Text.Replace(@"\", @"\\")); continue; }
                 if (tk.Kind == K.Var && tk.Text.Equals("@@IDENTITY", StringComparison.OrdinalIgnoreCase)) { sb.Append("LAST_INSERT_ID()"); continue; }
                 if (tk.Kind == K.Var && tk.Text.Equals("@@SERVERNAME", StringComparison.OrdinalIgnoreCase)) { sb.Append("@@hostname"); continue; }
@@ -280,7 +280,7 @@ namespace MariaDbAdapter
                         else if (d == 0 && t[k].Is(";")) stop = k;
                         else if (d == 0 && set < 0 && t[k].Is("SET")) set = k;
                         else if (d == 0 && set >= 0 && from < 0 && t[k].Is("FROM")) from = k;
-                        else if (d == 0 && from >= 0 && t[k].Is("WHERE")) stop = k;
+                        else if (d == 0 && (t[k].Is("WHERE") || t[k].Is("DELETE") || t[k].Is("INSERT") || t[k].Is("UPDATE") || t[k].Is("EXEC"))) stop = k;
                     }
                     if (set > 0 && from > set)
                     {
@@ -353,6 +353,9 @@ namespace MariaDbAdapter
                                 string ty = Raw(t, a[0][0], a[0][1]), x = Emit(t, a[1][0], a[1][1]).Trim();
                                 string fmt = a.Count == 3 ? DateStyle(Raw(t, a[2][0], a[2][1])) : null;
                                 if (fmt != null) sb.Append("DATE_FORMAT(" + x + ", '" + fmt + "')");
+                                // A date text in SQL Server's default (us_english) form mm/dd/yyyy converts too.
+                                else if (ty.Trim().Equals("DATETIME", StringComparison.OrdinalIgnoreCase) || ty.Trim().Equals("DATE", StringComparison.OrdinalIgnoreCase))
+                                    sb.Append("COALESCE(STR_TO_DATE(" + x + ", '%m/%d/%Y'), CAST(" + x + " AS " + CastType(ty) + "))");
                                 else sb.Append("CAST(" + x + " AS " + CastType(ty) + ")");
                                 i = c; continue;
                             }

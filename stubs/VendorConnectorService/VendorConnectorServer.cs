@@ -178,7 +178,8 @@ namespace VendorConnectorService
                 new XAttribute("PONumber", (string)order.Element(Ns + "PONumber") ?? ""),
                 new XAttribute("Placed", XmlConvert.ToString(DateTime.Now, XmlDateTimeSerializationMode.Local)), order));
             _store.Save(_storeFile);
-            return new[] { new XElement(Ns + "OrderNumber", number), new XElement(Ns + "Error", "") };
+            // An accepted order carries no Error element.
+            return new[] { new XElement(Ns + "OrderNumber", number) };
         }
 
         /// <summary>The vendor's receipts or invoices dated from..to, as PurchaseReceiptAndVoucher.</summary>

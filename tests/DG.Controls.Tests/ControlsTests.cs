@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using System.Drawing;
 using System.Windows.Forms;
 using DG.Controls;
 using DG.Controls.CustomLists;
@@ -91,6 +92,80 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void Filter_rows_edit_a_saved_filter_that_narrows_the_list()
+        {
+            CoListDialogFilterSet oSet = new CoListDialogFilterSet();
+            oSet.Load("AP_VENDORS");
+            DG.Controls.Filter.DGFilter flt = OnForm(new DG.Controls.Filter.DGFilter());
+            flt.SetStateXML("<filter>" +
+                "<row><field value=\"City\" alias=\"v.City\"/><relation value=\"EQUINT\" datatype=\"TEXT\"/><values from=\"Springfield\" to=\"\"/><logic value=\"OR\"/></row>" +
+                "<row><field value=\"VendorID\" alias=\"v.VendorID\"/><relation value=\"GRTTHN\" datatype=\"INTEGER\"/><values from=\"58\" to=\"\"/><logic value=\"\"/></row>" +
+                "</filter>");
+            flt.InitFilterSet(oSet);
+
+            // the rows write the state back as they show it
+            string sState = flt.GetStateXML();
+            bool bFromEx;
+            string sWhere = oSet.CreateWhereStatementFromXML(sState, out bFromEx);
+
+            DBCustomVList lst = OnForm(new DBCustomVList());
+            lst.SetListInfo(new CoListDialog("AP_VENDORS"));
+            lst.SetQueryWhere("WHERE " + sWhere, bFromEx);
+            lst.Refresh();
+            Assert.Equal(new[] { 1, 59, 60 }, Enumerable.Range(0, lst.VirtualListSize).Select(i => lst.GetRowID(i)).ToArray());
+            flt.FindForm().Close();
+            lst.FindForm().Close();
+        }
+
+        [Fact]
+        public void An_old_WHERE_text_filter_converts_to_filter_rows_with_the_same_result()
+        {
+#pragma warning disable 618
+            string sXml = DG.Controls.Filter.FilterObsoleteQueryHelper.GetXMLFromWhereStatement("AP_VENDORS",
+                "WHERE v.City = 'Springfield' OR v.VendorID BETWEEN 59 AND 70 OR v.VendorName LIKE 'Bravo%'", false);
+#pragma warning restore 618
+            CoListDialogFilterSet oSet = new CoListDialogFilterSet();
+            oSet.Load("AP_VENDORS");
+            bool bFromEx;
+            string sWhere = oSet.CreateWhereStatementFromXML(sXml, out bFromEx);
+
+            DBCustomVList lst = OnForm(new DBCustomVList());
+            lst.SetListInfo(new CoListDialog("AP_VENDORS"));
+            lst.SetQueryWhere("WHERE " + sWhere, bFromEx);
+            lst.Refresh();
+            Assert.Equal(new[] { 1, 2, 59, 60 }, Enumerable.Range(0, lst.VirtualListSize).Select(i => lst.GetRowID(i)).ToArray());
+            lst.FindForm().Close();
+        }
+
+        [Fact]
+        public void DBCustomVList_finds_a_row_of_a_long_list_by_counting_the_rows_ahead_of_it()
+        {
+            Connection.Execute("CREATE TABLE IF NOT EXISTS ListTestNumbers (ID INT NOT NULL PRIMARY KEY)");
+            Connection.Execute("INSERT IGNORE INTO ListTestNumbers (ID) SELECT seq FROM seq_1_to_2000");
+            CoListDialog oDlg = new CoListDialog();
+            oDlg.InitQueryValues("SELECT n.ID, n.ID AS Num", "FROM ListTestNumbers n", "", "", "Num,1");
+            DBCustomVList lst = OnForm(new DBCustomVList());
+            lst.DataCursorType = ScrollableDataTypes.ServerScrolling;
+            lst.SetListInfo(oDlg);
+            lst.Refresh();
+            Assert.Equal(2000, lst.VirtualListSize);
+
+            lst.Refresh(1700);
+            Assert.Equal(1700, lst.GetSelectedID());
+
+            lst.Sort(0, enmSortDirection.Descending);
+            lst.Refresh(1700);
+            Assert.Equal(1700, lst.GetSelectedID());
+            Assert.Equal("1700", lst.GetFieldText(300, 0));
+
+            lst.Sort(0, enmSortDirection.Ascending);
+            lst.Refresh(1700);
+            Assert.Equal(1700, lst.GetSelectedID());
+            Assert.Equal("1700", lst.GetFieldText(1699, 0));
+            lst.FindForm().Close();
+        }
+
+        [Fact]
         public void DBCustomList_loads_the_whole_result_of_a_definition()
         {
             DBCustomList lst = OnForm(new DBCustomList());
@@ -123,6 +198,97 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void DBCustomVList_runs_a_procedure_definition_with_its_parameters()
+        {
+            DBCustomVList lst = OnForm(new DBCustomVList());
+            lst.SetListInfo(new CoListDialog("AP_EFT_CHECKS"));
+            lst.ProcParams.addString("@WHERE", "");
+            lst.Refresh();
+
+            Assert.Equal(2, lst.VirtualListSize);
+            Assert.Equal("Bravo Toner Co", lst.GetFieldText(1, 1));
+            Assert.Equal(102, lst.GetRowID(1));
+            lst.FindForm().Close();
+        }
+
+        [Fact]
+        public void DGCalc_rounds_the_value_once_to_its_decimal_places()
+        {
+            DGCalc cal = OnForm(new DGCalc());
+            cal.TextFormat = DGCalc.DGCalcNumericFormat.DECIMAL;
+            cal.DecimalPlaces = 2;
+
+            cal.NumericValue = 1.23456;
+            Assert.Equal(1.23, cal.NumericValue, 6);
+            cal.NumericValue = 2.675;
+            Assert.Equal(2.68, cal.NumericValue, 6);
+            cal.FindForm().Close();
+        }
+
+        [Fact]
+        public void ComboBoxHelper_selects_the_first_item_of_the_typed_prefix()
+        {
+            ComboBox cbo = OnForm(new DGComboBox { DropDownStyle = ComboBoxStyle.DropDownList });
+            cbo.Items.AddRange(new object[] { "Apple", "Apricot", "Banana" });
+            DG.Utils.UI.ComboBoxHelper helper = new DG.Utils.UI.ComboBoxHelper { Client = cbo, TimeLimit = 60000 };
+
+            helper.KeyPress('a');
+            Assert.Equal("Apple", cbo.SelectedItem);
+            helper.KeyPress('p');
+            helper.KeyPress('r');
+            Assert.Equal("Apricot", cbo.SelectedItem);
+            cbo.FindForm().Close();
+        }
+
+        [Fact]
+        public void DGDispatchDayView_books_calls_on_a_technicians_row()
+        {
+            DGDispatchDayView dv = OnForm(new DGDispatchDayView());
+            dv.SetDate(DateTime.Today);
+            Assert.Equal(1, dv.Add(7, "Tech Seven", 7));
+            Assert.Equal(1, dv.AddSubItem(0, DateTime.Today.AddHours(9), DateTime.Today.AddHours(10), "PM call", 1, 5001, 7));
+            Assert.Equal(2, dv.AddSubItemByName("Tech Seven", DateTime.Today.AddHours(11), DateTime.Today.AddHours(12), "Repair", 1, 5002, 7));
+            // no row 1, an end before the start
+            Assert.Equal(-1, dv.AddSubItem(1, DateTime.Today.AddHours(9), DateTime.Today.AddHours(10), "x", 1, 5003, 7));
+            Assert.Equal(-1, dv.AddSubItem(0, DateTime.Today.AddHours(10), DateTime.Today.AddHours(9), "x", 1, 5004, 7));
+            dv.SetSelectedCall(5002);
+            Assert.Equal(5002, dv.GetSelectedCallID());
+            dv.FindForm().Close();
+        }
+
+        [Fact]
+        public void DBCustomVList_refresh_selects_the_row_of_the_given_id()
+        {
+            DBCustomVList lst = OnForm(new DBCustomVList());
+            lst.SetListInfo(new CoListDialog("AP_VENDORS"));
+            lst.Refresh();
+            lst.Refresh(42);
+            Assert.Equal(42, lst.GetSelectedID());
+            lst.FindForm().Close();
+        }
+
+        [Fact]
+        public void CoOtherFormCaps_gives_lookups_only_the_actions_that_are_not_list_only()
+        {
+            DG.Utils.UI.CoOtherFormCaps capsList = new DG.Utils.UI.CoOtherFormCaps();
+            DG.Utils.UI.CoOtherFormCaps capsLookup = new DG.Utils.UI.CoOtherFormCaps();
+            // New, Edit, Delete, Copy, View, Merge
+            DG.Utils.UI.CoOtherFormCaps.AssignFormCapsByMask(1 | 2 | 4 | 8 | 32 | 64, capsList, DG.Utils.UI.CoOtherFormCaps.eOtherFormCapsSource.ListDialog);
+            DG.Utils.UI.CoOtherFormCaps.AssignFormCapsByMask(1 | 2 | 4 | 8 | 32 | 64, capsLookup, DG.Utils.UI.CoOtherFormCaps.eOtherFormCapsSource.LookupCtrl);
+
+            Assert.Equal(new[] { "New", "Edit", "Delete", "Merge", "Copy", "View" }, Enumerable.Range(0, capsList.Count).Select(i => capsList[i].FormCap).ToArray());
+            Assert.Equal(new[] { "New", "Edit", "View" }, Enumerable.Range(0, capsLookup.Count).Select(i => capsLookup[i].FormCap).ToArray());
+            Assert.True((capsLookup[0].AppliesTo & DG.Utils.UI.CoOtherFormCaps.enmFormCapsAppliesTo.LookupMenu) != 0);
+        }
+
+        [Fact]
+        public void Fonts_come_from_the_embedded_font_files()
+        {
+            using (Font f = DG.Resources.Fonts.EmbeddedFont("Noto Mono", 12))
+                Assert.Equal("Noto Mono", f.FontFamily.Name);
+        }
+
+        [Fact]
         public void DGLookup_resolves_a_vendor_by_id_and_by_typed_code()
         {
             DGLookup lkp = OnForm(new DGLookup());
@@ -135,6 +301,19 @@ namespace DG.Controls.Tests
             lkp.TextSearch("V0003");
             Assert.Equal(3, lkp.ID);
             lkp.FindForm().Close();
+        }
+
+        [Fact]
+        public void DGDBDropdown_takes_a_value_the_type_query_finds()
+        {
+            DGDBDropdown dd = OnForm(new DGDBDropdown());
+            dd.SetControlType("AP_VENDOR_NUMBER");
+
+            dd.SelectedValue = "V0003";
+            Assert.Equal("V0003", dd.SelectedValue);
+            dd.SelectedValue = "X999";
+            Assert.Equal("", dd.SelectedValue);
+            dd.FindForm().Close();
         }
 
         [Fact]
@@ -240,8 +419,8 @@ namespace DG.Controls.Tests
             Assert.Equal(DateTime.Now.ToString("yyMMddHH"), lines[0].Substring(23, 8));
             Assert.StartsWith("5200CONTOSO DEALER", lines[1]);
             // detail: credit code, routing (with check digit), account, amount in cents, vendor ID, name
-            Assert.Equal("622111000025123456789        0000155000" + "1              Acme Paper Supply     ", lines[2].Substring(0, 78));
-            Assert.Equal("6221110000259876543210000041025", lines[3].Substring(0, 38).Replace(" ", ""));
+            Assert.Equal("622111000025123456789        0000155000" + "1              Acme Paper Supply     ", lines[2].Substring(0, 76));
+            Assert.Equal("6221110000259876543210000041025", lines[3].Substring(0, 39).Replace(" ", ""));
             // the pending prenote of vendor 3: zero amount, prenote code
             Assert.StartsWith("6231110000254012345678       0000000000", lines[4]);
             Assert.StartsWith("8200000003", lines[5]);
@@ -255,6 +434,30 @@ namespace DG.Controls.Tests
             // a second file the same day gets the next file ID
             CreateFile(new EFTCreator(), sFolder, ErrMod.DGDialogButton.ddbYes);
             Assert.Contains(DateTime.Now.ToString("yyyyMMdd") + "-1-0.eft", Directory.GetFiles(sFolder).Select(Path.GetFileName));
+        }
+
+        [Fact]
+        public void EFTCreator_writes_UK_payment_lines_when_the_format_setting_is_UK()
+        {
+            ResetEFT();
+            Connection.Execute("UPDATE CoRegValues SET Value = 'UK' WHERE Name = 'EFTFormat'");
+            try
+            {
+                string sFolder = NewFolder();
+                CreateFile(new EFTCreator(), sFolder, ErrMod.DGDialogButton.ddbYes);
+                string[] lines = File.ReadAllLines(Directory.GetFiles(sFolder, "*.eft").Single());
+
+                Assert.Equal(2, lines.Length);
+                string[] f = lines[0].Split(',');
+                Assert.Equal(10, f.Length);
+                Assert.Equal(new[] { "01", "Acme Paper Supply" }, f.Take(2).ToArray());
+                Assert.Equal(new[] { "1550.00", DateTime.Today.AddDays(1).ToString("ddMMyyyy") }, f.Skip(4).Take(2).ToArray());
+                Assert.Equal(new[] { "23456789", "Acme Paper Supply" }, f.Skip(7).Take(2).ToArray());
+            }
+            finally
+            {
+                Connection.Execute("UPDATE CoRegValues SET Value = 'NACHA' WHERE Name = 'EFTFormat'");
+            }
         }
 
         [Fact]

@@ -100,14 +100,28 @@ namespace DG.DB.Tests
             Assert.True(rs.FieldValueBool("Flag"));
             Assert.Equal("xy", rs.FieldValueString("Wrapped"));
 
-            Connection.Execute("DELETE " + Connection.DefaultCompanyDatabase + ".dbo.DBTestRows WHERE Name IS NULL");
-            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM DBTestRows"));
+            // Two statements without ';', an optional FROM left out, UPDATE ... FROM with a table hint, a comment.
+            Connection.Execute("UPDATE r SET r.Name = 'u' FROM DBTestRows r WITH (NOLOCK) WHERE r.Name = 'b' --no blank\n" +
+                "DELETE " + Connection.DefaultCompanyDatabase + ".dbo.DBTestRows WHERE Name IS NULL");
+            Assert.Equal("u", Connection.GetSingleDBValueString("SELECT Name FROM DBTestRows"));
+            Core.SetRegValueEZString(Core.REG_SUBKEY_ENUM.CO_CONFIG, "DBTestExec", "e");
+            Assert.Equal("e", Connection.GetSingleDBValueString("EXEC Co_GetRegValue 0, 'Config', 'DBTestExec', @t, @v; SELECT @v"));
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM CoSystem..CoCompanies WHERE DBName = " + Basic.SQLQuotedString(Connection.DefaultCompanyDatabase)));
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM CoSystem.dbo.CoDBTypes WHERE DBTypeID = 2"));
             Assert.True(General.GetServerDate() > new DateTime(2020, 1, 1));
             Assert.True(Connection.GetResults("SELECT Active, COUNT(*) AS N FROM CoUsers GROUP BY Active", out rs));
             Assert.IsType<bool>(rs.FieldValue("Active"));
             Assert.IsType<int>(rs.FieldValue("N"));
+        }
+
+        [Fact]
+        public void Open_GoesToTheDatabaseAskedFor_AfterAnEarlierChangeDatabase()
+        {
+            Connection.OpenConnection(null, Connection.DefaultSystemDatabase, null, null);
+            Assert.Equal(Connection.DefaultSystemDatabase, Connection.ChangeDatabase(Connection.DefaultCompanyDatabase), StringComparer.OrdinalIgnoreCase);
+            Connection.CloseConnection();
+            Connection.OpenConnection(null, Connection.DefaultSystemDatabase, null, null);
+            Assert.True(Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM CoCompanies") > 0);   // CoSystem's own table
         }
 
         [Fact]
@@ -122,6 +136,21 @@ namespace DG.DB.Tests
             Connection.CommitTrans("inner", ref bInner);
             Connection.RollbackTrans("outer", bOuter);
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM DBTestRows"));
+        }
+
+        [Fact]
+        public void DBThread_WorkerHasItsOwnConnection()
+        {
+            bool bStarted = false;
+            Connection.BeginTrans("main", ref bStarted);
+            Connection.Execute("INSERT INTO DBTestRows (Name) VALUES ('uncommitted')");
+            int iSeen = -1;
+            var t = DBThread.CreateWorkerThread("count", () => { iSeen = Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM DBTestRows"); });
+            t.Start();
+            Assert.True(t.IsDead(30000));
+            Connection.RollbackTrans("main", bStarted);
+            Assert.Equal(0, iSeen);   // the main connection's open transaction is not the worker's
+            Assert.True(Connection.IsOpen());
         }
 
         [Fact]
@@ -142,6 +171,12 @@ namespace DG.DB.Tests
             cmd.AddString("@rs_Value", "", 255, Command.ParameterDirection.Output);
             Connection.ExecuteCommand(cmd);
             Assert.Equal("42", cmd.NZParameterString("@rs_Value"));
+            cmd.SetProcedure("Co_GetRegValue");   // parameters left out take NULL, as SQL Server defaults
+            cmd.AddString("@vs_SubKey", @"Config\AddIns");
+            cmd.AddString("@vs_Name", "DBTestInt");
+            cmd.AddString("@rs_Value", "", 255, Command.ParameterDirection.Output);
+            Connection.ExecuteCommand(cmd);
+            Assert.Equal("42", cmd.ParameterString("@rs_Value"));
 
             Assert.Equal("1", Core.GetRegCounterEZ(Core.REG_SUBKEY_ENUM.POLICIES, "DBTestCounter" + Guid.NewGuid().ToString("N").Substring(0, 8)));
             Connection.Execute("INSERT INTO DBTestRows (ID, Name) VALUES (7, 'c')");
@@ -160,7 +195,9 @@ namespace DG.DB.Tests
             Connection.Execute("DELETE FROM CoUserGroups WHERE UserID = 'dbtest3'");
             Connection.Execute("INSERT INTO CoUserGroups (UserID, GroupID) VALUES ('dbtest3', 'DBTestGroup')");
             Connection.Execute("DELETE FROM CoGroupPermissions WHERE GroupID = 'DBTestGroup'");
-            Connection.Execute("INSERT INTO CoGroupPermissions (GroupID, SecuredObjectID, Rights) VALUES ('DBTestGroup', " + iID + ", 5)");
+            var ins = new SQLString("INSERT INTO CoGroupPermissions (GroupID, SecuredObjectID, Rights) VALUES ('DBTestGroup', [@ID], 5)");
+            ins.addInt("@ID", iID);
+            Connection.ExecuteSQLString(ins);
 
             Assert.True(Core.HasRights("DBTestObject", Core.CO_RIGHTS_ENUM.CO_READ_WRITE, "dbtest3"));
             Assert.False(Core.HasRights("DBTestObject", Core.CO_RIGHTS_ENUM.coCanInsert, "dbtest3"));

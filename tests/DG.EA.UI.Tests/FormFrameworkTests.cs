@@ -59,6 +59,67 @@ namespace DG.EA.UI.Tests
         }
     }
 
+    /// <summary>A child dialog editing the items (strings) of a parent's list.</summary>
+    internal class frmTestChild : DGFormEntityChild
+    {
+        public System.Collections.Generic.List<string> Items;
+        public TextBox txtItem = new TextBox { Name = "txtItem" };
+
+        public frmTestChild() { Controls.Add(txtItem); }
+
+        public void Init(System.Collections.Generic.List<string> colItems, int iIndex)
+        {
+            Items = colItems;
+            _iDetailIndex = iIndex;
+            ObjectToScreen();
+        }
+
+        public int DetailIndex { get { return _iDetailIndex; } }
+
+        protected override void ObjectToScreen() { txtItem.Text = _iDetailIndex == INDEX_INVALID ? "" : Items[_iDetailIndex]; }
+
+        protected override bool ScreenToObject(out object oUpdatedObject)
+        {
+            oUpdatedObject = txtItem.Text;
+            return txtItem.Text != "";
+        }
+
+        public bool Post() { return ScreenValidateAndPost(); }
+    }
+
+    /// <summary>The parent: keeps the items, shown in reverse order.</summary>
+    internal class TestNavParent : IDGFormEntityNavParent
+    {
+        public System.Collections.Generic.List<string> Items = new System.Collections.Generic.List<string> { "a", "b", "c" };
+
+        public void frmDGFormEntityNavParent_ChildObjectAdd(object sender, DGFormEntityChild.ChildObjectAddArgs args)
+        {
+            Items.Add((string)args.oNewObj);
+            args.Index = Items.Count - 1;
+        }
+
+        public void frmDGFormEntityNavParent_ChildObjectChanged(object sender, DGFormEntityChild.ChildObjectChangedArgs args)
+        {
+            Items[args.Index] = (string)args.oChangedObj;
+        }
+
+        public void frmDGFormEntityNavParent_SetNextChildIndex(object sender, DGFormEntityChild.SetNextChildIndexArgs args)
+        {
+            args.NextIndex = args.CurIndex > 0 ? args.CurIndex - 1 : INDEX_INVALID;
+            args.NavIndex = Items.Count - 1 - args.NextIndex;
+            args.NavTotal = Items.Count;
+        }
+
+        public void frmDGFormEntityNavParent_SetPreviousChildIndex(object sender, DGFormEntityChild.SetPreviousChildIndexArgs args)
+        {
+            args.PrevIndex = args.CurIndex < Items.Count - 1 ? args.CurIndex + 1 : INDEX_INVALID;
+            args.NavIndex = Items.Count - 1 - args.PrevIndex;
+            args.NavTotal = Items.Count;
+        }
+
+        public void frmDGFormEntityNavParent_SetCurrentChildIndex(object sender, DGFormEntityChild.SetCurrentChildIndexArgs args) { }
+    }
+
     /// <summary>The form framework: the entity form cycle, lookups with their filters and init parameters, dirty check, settings.</summary>
     public class FormFrameworkTests
     {
@@ -153,6 +214,35 @@ namespace DG.EA.UI.Tests
             Assert.Equal("ListsOnly", sFilter);
             Assert.Equal(" AND (g.GroupName = 'Lists')", sConstraint);
             Assert.Equal("ListsOnly", MachineSettings.GetValue(FILTER_KEY, "Default Filter"));
+        }
+
+        [Fact]
+        public void Child_dialog_posts_new_and_changed_items_to_its_parent_and_moves_in_the_parents_order()
+        {
+            TestNavParent oParent = new TestNavParent();
+            using (frmTestChild f = new frmTestChild())
+            {
+                f.NavHookUpHelper(oParent);
+                f.Init(oParent.Items, INDEX_INVALID);
+                f.txtItem.Text = "d";
+                Assert.True(f.Post());
+                int iAdded = f.DetailIndex;
+
+                f.Init(oParent.Items, 1);
+                f.txtItem.Text = "B";
+                bool bMoved = f.NavigateNext();
+
+                Assert.Equal(3, iAdded);
+                Assert.True(bMoved);
+                Assert.Equal(new[] { "a", "B", "c", "d" }, oParent.Items);
+                // The parent lists the items in reverse, so "next" after index 1 is index 0.
+                Assert.Equal(0, f.DetailIndex);
+                Assert.Equal("a", f.txtItem.Text);
+                Assert.Equal(3, f.NavIndex);
+                f.txtItem.Text = "";
+                Assert.False(f.NavigateNext());
+                Assert.Equal(0, f.DetailIndex);
+            }
         }
 
         [Fact]

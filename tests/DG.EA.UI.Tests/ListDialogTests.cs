@@ -11,14 +11,57 @@ using Xunit;
 
 namespace DG.EA.UI.Tests
 {
-    /// <summary>Runs a form on its own UI thread and steps through it with a timer.</summary>
+    /// <summary>Runs a form on the tests' UI thread and steps through it with a timer.</summary>
     internal static class FormsUI
     {
-        /// <summary>fnRun shows the form (modally); fnStep(n) runs every 200 ms until it returns true.</summary>
+        // Errors the screens report (ErrMod) fail the test instead of waiting in a message box.
+        private static readonly System.Collections.Generic.List<Exception> s_colErrors = new System.Collections.Generic.List<Exception>();
+
+        // Without a handler Mono ends every form on an error in a window procedure. libgdiplus under
+        // Xvfb now and then fails to paint a background when forms of several test threads come and go;
+        // such paint errors are left out, any other error fails the test.
+        private static void OnThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+            if (e.Exception.Message.Contains("GDI+ status")) return;
+            lock (s_colErrors) s_colErrors.Add(e.Exception);
+        }
+
+        static FormsUI()
+        {
+            DG.Utils.ErrMod.Error += args => { lock (s_colErrors) s_colErrors.Add(args.Exception ?? new Exception(args.Message)); };
+        }
+
+        // One UI thread serves every test (Mono's WinForms does not take forms of many threads well).
+        private static Thread s_thread;
+        private static Control s_ctlInvoke;
+
+        private static Control UIThread()
+        {
+            if (s_thread == null || !s_thread.IsAlive)
+            {
+                ManualResetEvent evtReady = new ManualResetEvent(false);
+                s_thread = new Thread(() =>
+                {
+                    Application.ThreadException += OnThreadException;
+                    s_ctlInvoke = new Control();
+                    s_ctlInvoke.CreateControl();
+                    evtReady.Set();
+                    Application.Run();
+                });
+                s_thread.IsBackground = true;
+                s_thread.SetApartmentState(ApartmentState.STA);
+                s_thread.Start();
+                evtReady.WaitOne();
+            }
+            return s_ctlInvoke;
+        }
+
+        /// <summary>fnRun shows the form; fnStep(n) runs every 200 ms until it returns true.</summary>
         public static void Run(Action fnRun, Func<int, bool> fnStep)
         {
             Exception oFault = null;
-            Thread t = new Thread(() =>
+            ManualResetEvent evtDone = new ManualResetEvent(false);
+            UIThread().BeginInvoke((Action)(() =>
             {
                 int iStep = 0;
                 bool bInStep = false;
@@ -34,12 +77,19 @@ namespace DG.EA.UI.Tests
                     };
                     tmr.Start();
                     try { fnRun(); } catch (Exception ex) { oFault = oFault ?? ex; }
+                    // A form shown modeless: its steps run here.
+                    while (tmr.Enabled) { Application.DoEvents(); Thread.Sleep(20); }
                 }
-            });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-            Assert.True(t.Join(TimeSpan.FromSeconds(90)), "the form did not close");
+                evtDone.Set();
+            }));
+            Assert.True(evtDone.WaitOne(TimeSpan.FromSeconds(90)), "the form did not close");
             if (oFault != null) throw new Exception("UI step failed", oFault);
+            lock (s_colErrors)
+            {
+                Exception[] aErrors = s_colErrors.ToArray();
+                s_colErrors.Clear();
+                if (aErrors.Length > 0) throw new AggregateException("the screen reported errors", aErrors);
+            }
         }
 
         /// <summary>Clicks a toolbar button as the mouse does (the toolbar reports the click).</summary>
@@ -158,11 +208,9 @@ namespace DG.EA.UI.Tests
             string[] asGroups = null;
             FormsUI.Run(() =>
             {
-                using (frmListModalEz f = new frmListModalEz())
-                {
-                    f.Init(null, "CO_LISTDIALOGGROUPS", "");
-                    f.ShowDialog();
-                }
+                frmListModalEz f = new frmListModalEz();
+                f.Init(null, "CO_LISTDIALOGGROUPS", "");
+                f.Show();
             }, iStep =>
             {
                 frmListModalEz f = Application.OpenForms.OfType<frmListModalEz>().Single();
@@ -178,6 +226,7 @@ namespace DG.EA.UI.Tests
                 }
                 iAfter = f.EntityList.VirtualListSize;
                 FormsUI.Click(f.tbEditControls, "Close");
+                f.Dispose();
                 return true;
             });
             Connection.Execute("DELETE FROM ListDialogGroups WHERE GroupName = 'LDT refresh'");
@@ -196,6 +245,7 @@ namespace DG.EA.UI.Tests
             Connection.Execute("DELETE FROM ListDialogTypes WHERE DialogType = 'LDT_GROUPS_EDIT'");
             Connection.Execute("INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, ColumnString, InterfaceObjectID) " +
                 "SELECT 'LDT_GROUPS_EDIT', 'Groups', SQLSelect, SQLFrom, ColumnString, 990001 FROM ListDialogTypes WHERE DialogType = 'CO_LISTDIALOGGROUPS'");
+            Connection.Execute("DELETE FROM ListDialogGroups WHERE GroupName IN ('LDT before', 'LDT after')");
             Connection.Execute("INSERT INTO ListDialogGroups (GroupName) VALUES ('LDT before')");
             int iID = FormsUI.Int("SELECT MAX(GroupID) FROM ListDialogGroups WHERE GroupName = 'LDT before'");
             frmTestGroupEdit.NewName = "LDT after";
@@ -204,11 +254,9 @@ namespace DG.EA.UI.Tests
             string sShown = null;
             FormsUI.Run(() =>
             {
-                using (frmListModalEz f = new frmListModalEz())
-                {
-                    f.Init(null, "LDT_GROUPS_EDIT", "");
-                    f.ShowDialog();
-                }
+                frmListModalEz f = new frmListModalEz();
+                f.Init(null, "LDT_GROUPS_EDIT", "");
+                f.Show();
             }, iStep =>
             {
                 frmListModalEz f = Application.OpenForms.OfType<frmListModalEz>().Single();
@@ -217,6 +265,7 @@ namespace DG.EA.UI.Tests
                 FormsUI.Click(f.tbEditControls, "Edit");
                 sShown = f.EntityList.GetSelectedColumnText(0);
                 FormsUI.Click(f.tbEditControls, "Close");
+                f.Dispose();
                 return true;
             });
             string sSaved = Convert.ToString(Connection.GetSingleDBValue("SELECT GroupName FROM ListDialogGroups WHERE GroupID = " + iID));
@@ -235,16 +284,15 @@ namespace DG.EA.UI.Tests
             int iGroups = FormsUI.Int("SELECT COUNT(*) FROM ListDialogGroups");
             FormsUI.Run(() =>
             {
-                using (frmListModalEz f = new frmListModalEz())
-                {
-                    f.Init(null, "CO_LISTDIALOGGROUPS", "", "g.GroupName = 'Lists'");
-                    f.ShowDialog();
-                }
+                frmListModalEz f = new frmListModalEz();
+                f.Init(null, "CO_LISTDIALOGGROUPS", "", "g.GroupName = 'Lists'");
+                f.Show();
             }, iStep =>
             {
                 frmListModalEz f = Application.OpenForms.OfType<frmListModalEz>().Single();
                 FormsUI.Click(f.tbEditControls, "Export");
                 FormsUI.Click(f.tbEditControls, "Close");
+                f.Dispose();
                 return true;
             });
 
@@ -279,12 +327,16 @@ namespace DG.EA.UI.Tests
 
             CoListModalDialogTypes col = new CoListModalDialogTypes();
             col.load("LDT group");
+            bool bListed = CoListDialogGroupsMenu.GetGroupNames().Contains("LDT group");
+            Connection.Execute("DELETE FROM ListDialogGroupDetails WHERE GroupID = " + iGroup);
+            Connection.Execute("DELETE FROM ListDialogGroups WHERE GroupID = " + iGroup);
+            Connection.Execute("DELETE FROM CoSecuredObjects WHERE ObjectName = 'LDTSecured'");
 
             Assert.Equal(2, col.Count);
             Assert.Equal("List Dialogs", col[0].DialogTitle);
             Assert.Equal("Zeta groups", col[1].DialogTitle);
             Assert.Equal("g.GroupID > 0", col[1].AdditionalWhere);
-            Assert.Contains(CoListDialogGroupsMenu.GetGroupNames(), s => s == "LDT group");
+            Assert.True(bListed);
         }
 
         [Fact]

@@ -132,7 +132,7 @@ namespace RPF.Tests
             rptRPF.InitService();
             CoRPReportDirect rpt = rptRPF.OpenReport("SCAuthorizationLetter.rpt");
             Assert.Equal(2, rpt.Parameters.Count);
-            Assert.Null(rptRPF.OpenReport("NoSuchReport.rpt"));
+            Assert.Throws<DG.Exceptions.InformationalException>(() => rptRPF.OpenReport("NoSuchReport.rpt"));
 
             string sPrinter = "Front Desk " + Guid.NewGuid().ToString("N").Substring(0, 6);
             rptRPF.SelectPrinter(sPrinter);

@@ -46,7 +46,7 @@ namespace RPF.Tests
             Assert.Equal("CallID > 0", rpt.Parameters.Item("@vs_CallWhere").Value);
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM RPUserReportParamDetails d INNER JOIN RPUserReportParams p ON p.UserReportParamID = d.UserReportParamID " +
                 "INNER JOIN RPUserReports u ON u.UserReportID = p.UserReportID WHERE u.ReportUser = 'Admin' AND u.ReportID = " + ReportID("RPFTest Open")));
-            Assert.Null(new CoReportFactory().OpenReport("RPFTest Nowhere"));
+            Assert.Throws<ApplicationException>(() => new CoReportFactory().OpenReport("RPFTest Nowhere"));
         }
 
         [Fact]
@@ -85,6 +85,7 @@ namespace RPF.Tests
         {
             MakeReport("RPFTest New");
             Connection.Execute("EXEC RP_DeleteReport " + ReportID("RPFTest New"));
+            MakeReport("RPFTest Existing");
             string sError = null;
             DG.Utils.ErrMod.DGErrorEventHandler fnError = e => sError = e.Message;
             DG.Utils.ErrMod.Error += fnError;
@@ -94,7 +95,7 @@ namespace RPF.Tests
                 {
                     frmReportEdit frm = Setup.OpenForm<frmReportEdit>();
                     if (frm == null) return false;
-                    frm.txtReportName.Text = "RPFTest Open";
+                    frm.txtReportName.Text = "RPFTest Existing";
                     frm.cmdOK.PerformClick();
                     Assert.Contains("already exists", sError);
                     frm.txtReportName.Text = "RPFTest New";

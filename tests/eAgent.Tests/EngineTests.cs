@@ -48,7 +48,8 @@ namespace eAgent.Tests
                 Assert.True(after.NextDate > DateTime.Now && after.NextDate < DateTime.Now.AddDays(1));
                 Assert.Equal("IDLE", after.TaskStatus);
                 Assert.Contains("ENGINE-LOW", f.Mail(daily.TaskName));
-                Assert.Equal(0, Convert.ToInt32(f.Value("SELECT ExeCount FROM VWTasks WHERE TaskID = " + manual.TaskID + " AND LastDate IS NOT NULL")) - 1);
+                // The unscheduled task ran only when asked.
+                Assert.Equal(1, Convert.ToInt32(f.Value("SELECT ExeCount FROM VWTasks WHERE TaskID = " + manual.TaskID)));
             }
             finally
             {

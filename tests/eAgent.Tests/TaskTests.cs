@@ -193,5 +193,100 @@ namespace eAgent.Tests
             Assert.Equal(1, Convert.ToInt32(f.Value("SELECT Sent FROM SHNotifications WHERE Subject = '" + sSubject + "'")));
             Assert.Equal(1, Convert.ToInt32(f.Value("SELECT SendFailedCount FROM SHNotifications WHERE Subject = 'Broken " + sSubject + "'")));
         }
+    
+
+        [Fact]
+        public void EmitItUpload_PostsBillingAndWritesInvoiceAndMeterFiles()
+        {
+            Contract(9951, "NULL", "NULL", 12345);
+            f.Exec("UPDATE SCContracts SET BillingGroupID = 95, AccountSchedule = 'SCHED-1' WHERE ContractID = 9951");
+            f.Exec("INSERT INTO ARInvoices (InvoiceID, InvoiceNumber, BillToID, ContractID, Date, DueDate, Total, Due) VALUES (9951, 'EMIT-1', 9951, 9951, DATE_ADD(CURDATE(), INTERVAL 1 DAY), DATE_ADD(CURDATE(), INTERVAL 30 DAY), 120, 120)");
+            CoVWTask task = f.NewTask(29, "EmitIt", "Email", "billing@contoso.example", "Brand", "GALC", "BillGroupID", "95",
+                "StartDate", DateTime.Today.ToString("yyyy-MM-dd"), "SuccessMsg", "1");
+
+            Assert.Equal("", f.Run(task));
+
+            string sQueue = System.IO.Path.Combine(DG.Environment.Common.ExecutingAppPath, "Queue", "GALC");
+            int iInv = Convert.ToInt32(f.Value("SELECT TransmissionID FROM DGIEmitItInvoice WHERE InvoiceID = 9951"));
+            int iMtr = Convert.ToInt32(f.Value("SELECT TransmissionID FROM DGIEmitItMeter WHERE InvoiceID = 9951"));
+            string sInv = System.IO.File.ReadAllText(System.IO.Path.Combine(sQueue, "galc_eau_inv_" + DG.Environment.Common.Company + "_" + iInv));
+            string sMtr = System.IO.File.ReadAllText(System.IO.Path.Combine(sQueue, "galc_eau_mtr_" + DG.Environment.Common.Company + "_" + iMtr));
+            Assert.StartsWith("S9951,,,EMIT-1,", sInv);
+            Assert.Contains(",120.00,SCHED-1", sInv);
+            Assert.Contains(",12345,0,,SCHED-1", sMtr);
+            Assert.Equal(1, Convert.ToInt32(f.Value("SELECT RecordCount FROM DGIEmitItTransfer WHERE TransmissionID = " + iInv)));
+            Assert.Contains("galc_eau_inv_" + DG.Environment.Common.Company + "_" + iInv + " and galc_eau_mtr_", f.Mail(task.TaskName));
+        }
+    
+
+        [Fact]
+        public void BEIExport_WritesCallFilesAndMailsTheirNames()
+        {
+            Contract(9961, "NULL", "NULL", 500);
+            f.Exec("INSERT INTO ICModels (ModelID, Model) VALUES (9961, 'BEI-MODEL')");
+            f.Exec("UPDATE ICItems SET ModelID = 9961 WHERE ItemID = 9961");
+            f.Exec("INSERT INTO ICItems (ItemID, Item, Description) VALUES (9962, 'BEI-PART', 'Fuser')");
+            f.Exec("INSERT INTO SHAgents (AgentID, AgentNumber) VALUES (9961, 'T-9961')");
+            f.Exec("INSERT INTO SCCalls (CallID, CallNumber, CustomerID, EquipmentID, TechnicianID, Status, ReqDate, ArrivalDate, CompletionDate, MeterReading) VALUES " +
+                   "(9961, 'BEI-CALL', 9961, 9961, 9961, 'C', DATE_SUB(NOW(), INTERVAL 50 HOUR), DATE_SUB(NOW(), INTERVAL 48 HOUR), DATE_SUB(NOW(), INTERVAL 47 HOUR), 500)");
+            f.Exec("INSERT INTO SCCallParts (CallID, ItemID, Quantity, Cost) VALUES (9961, 9962, 2, 12.5)");
+            CoVWTask task = f.NewTask(25, "BEI", "Email", "service@contoso.example", "Month", "1", "PreviousMonth", "0", "FixShip", "1");
+
+            Assert.Equal("", f.Run(task));
+
+            string sDir = System.IO.Path.Combine(DG.Environment.Common.ExecutingAppPath, "BEI");
+            Func<string, string> newest = s => System.Linq.Enumerable.Last(System.Linq.Enumerable.OrderBy(System.IO.Directory.GetFiles(sDir, "* " + s), System.IO.File.GetLastWriteTime));
+            Assert.Contains("|BEI-CALL|BEI-MODEL|S9961|", System.IO.File.ReadAllText(newest("FIXSERV")));
+            Assert.Contains("BEI-PART|Fuser|A|2|BEI-CALL|BEI-MODEL|S9961|", System.IO.File.ReadAllText(newest("FIXPARLA")));
+            Assert.Contains("|BEI-PART|", System.IO.File.ReadAllText(newest("FIXSHIP")));
+            // The mail names the FIXSERV file, also when the FIXSHIP export ran after it.
+            Assert.Contains("'" + System.IO.Path.GetFileName(newest("FIXSERV")) + "'", f.Mail(task.TaskName));
+        }
+    
+
+        [Fact]
+        public void PastDueCallAlert_MailsOpenCallsPastTheirOffset()
+        {
+            f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName) VALUES (9971, 'PD-A', 'Waiting Co')");
+            f.Exec("INSERT INTO SHAgents (AgentID, PrefFullName) VALUES (9971, 'Tess Tech')");
+            f.Exec("INSERT INTO SCCallTypes (CallTypeID, Description) VALUES (9971, 'Repair')");
+            f.Exec("INSERT INTO SCPriorities (PriorityID, Description) VALUES (9971, 'High')");
+            f.Exec("INSERT INTO SCCalls (CallNumber, CustomerID, TechnicianID, CallTypeID, PriorityID, Status, ReqDate, Description) VALUES " +
+                   "('PD-LATE', 9971, 9971, 9971, 9971, 'D', DATE_SUB(NOW(), INTERVAL 3 HOUR), 'Jammed'), " +
+                   "('PD-FRESH', 9971, 9971, 9971, 9971, 'P', DATE_SUB(NOW(), INTERVAL 30 MINUTE), 'Noisy'), " +
+                   "('PD-DONE', 9971, 9971, 9971, 9971, 'C', DATE_SUB(NOW(), INTERVAL 5 HOUR), 'Fixed')");
+            // 2 hours and 15 minutes are saved as the one offset of 135 minutes.
+            CoVWTask task = f.NewTask(1, "PastDue", "Email", "dispatch@contoso.example", "TimeOffsetHours", "2", "TimeOffsetMins", "15");
+
+            Assert.Equal("", f.Run(task));
+
+            Assert.Equal(135, task.Settings["TimeOffsetMinutes"].ParamValueInt);
+            string mail = f.Mail(task.TaskName);
+            Assert.Contains("<td>PD-LATE</td><td>Dispatched</td><td>Waiting Co</td>", mail);
+            Assert.DoesNotContain("PD-FRESH", mail);
+            Assert.DoesNotContain("PD-DONE", mail);
+        }
+
+        [Fact]
+        public void TestFax_FaxesQueuedRequestsThroughTheFaxServer()
+        {
+            CoVWTask task = f.NewTask(4, "TestFax", "Email", "admin@contoso.example", "TestFaxFile", "short.txt");
+            task.Settings["FaxSettings"].ParamValueMultipleSet("FaxApplication", "MSFax");
+            task.Save();
+            string sFile = task.Settings["TestFaxFile"].ParamValueFilePath;
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(sFile));
+            System.IO.File.WriteAllText(sFile, "e-Agent test fax");
+            f.Exec("INSERT INTO VWTestFaxQueue (FaxNumber, FaxType, CreatorID) VALUES ('555-0197', 1, 'Admin')");
+            f.Exec("INSERT INTO VWTestFaxQueue (FaxNumber, FaxType, CreatorID, CreateDate) VALUES ('555-0198', 1, 'Admin', DATE_SUB(NOW(), INTERVAL 2 HOUR))");
+
+            Assert.Equal("", f.Run(task));
+
+            string sOutbox = System.Configuration.ConfigurationManager.AppSettings["FaxServerOutbox"] ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "FaxServer", "Outbox");
+            Assert.Contains(System.IO.Directory.GetFiles(sOutbox, "*.fax.txt"), j => System.IO.File.ReadAllText(j).Contains("FaxNumber=5550197"));
+            Assert.Equal(0, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM VWTestFaxQueue WHERE FaxNumber IN ('555-0197', '555-0198')")));
+            string mail = f.Mail(task.TaskName);
+            Assert.Contains("1 test fax has been faxed", mail);
+            Assert.Contains("1 test fax failed", mail);
+        }
     }
 }

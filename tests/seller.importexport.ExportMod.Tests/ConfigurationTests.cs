@@ -126,7 +126,7 @@ namespace VendorConnector.Tests
                 On("frmMain", f => Host.Click(f, "cmdReset")),
                 On("frmMain", f => Host.Click(f, "cmdClose")));
 
-            Assert.Contains(lstBoxes, x => x.Contains("Reset the dealer credentials"));
+            Assert.Contains(lstBoxes, x => x.EndsWith("Reset Configuration"));
             Assert.Equal(0L, Convert.ToInt64(Host.Value("SELECT COUNT(*) FROM vendorexport.configuration")));
             Assert.Equal(0L, Convert.ToInt64(Host.Value("SELECT COUNT(*) FROM vendorexport.mapping_vendorseller")));
             Assert.Equal(0L, Convert.ToInt64(Host.Value("SELECT COUNT(*) FROM vendorexport.mapping_shipmethod")));
@@ -142,7 +142,7 @@ namespace VendorConnector.Tests
             Host.RunUI(() => bExported = ExportMod.GetExportModExport(Host.MODULE).ExportPO(Host.ConnectString, Host.ModuleID, 2303), () => true, lstBoxes);
 
             Assert.True(bExported, string.Join("\n", lstBoxes));
-            Assert.Contains(lstBoxes, x => x.Contains("PO successfully exported."));
+            Assert.Equal(new[] { "OKPO Exported" }, lstBoxes);
             Assert.Equal(2, Convert.ToInt32(Host.Value("SELECT CommunicationStateID FROM POOrders WHERE POID = 2303")));
         }
     }

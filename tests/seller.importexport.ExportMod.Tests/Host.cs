@@ -100,6 +100,7 @@ namespace VendorConnector.Tests
             ).Save(StoreFile);
             Uri url = new Uri(VendorConnectorUrl);
             s_server = new VendorConnectorService.VendorConnectorServer(url.GetLeftPart(UriPartial.Authority) + "/", StoreFile);
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => File.Delete(StoreFile);
         }
 
         /// <summary>
@@ -148,7 +149,7 @@ namespace VendorConnector.Tests
 
         /// <summary>
         /// Runs fnRun on an STA thread; every 200 ms fnStep runs there too (until it returns true) and
-        /// any message box is answered with its first button (its text is collected in lstBoxes).
+        /// any message box is answered with its first button (its buttons and caption are collected in lstBoxes).
         /// </summary>
         internal static void RunUI(Action fnRun, Func<bool> fnStep, System.Collections.Generic.List<string> lstBoxes)
         {

@@ -10,7 +10,7 @@ using net = eAgent.TaskEngine.net;
 
 using DG.DB.Utils;
 using DG.DB;
-using DG.DB.Connection;
+using static DG.DB.Connection;
 using DG.EA.BL;
 using DG.EA.BL.CoDBUtilities;
 

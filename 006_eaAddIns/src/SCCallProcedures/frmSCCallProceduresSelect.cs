@@ -51,8 +51,8 @@ namespace eaAddIns.SCCallProcedures
 		{
 			_iCallID = iCallID;
 			// When args are given they must hold the customer, equipment and model IDs in that
-			// order. Fewer than three elements throws.
-			if (args != null && args.Length > 0)
+			// order.
+			if (args != null && args.Length > 2)
 			{
 				_iCustomerID = Convert.ToInt32(args[0]);
 				_iEquipmentID = Convert.ToInt32(args[1]);

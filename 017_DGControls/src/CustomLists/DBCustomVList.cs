@@ -1101,8 +1101,8 @@ namespace DG.Controls.CustomLists
                     _prs.oQuery.fromPart.EndIndex - _prs.oQuery.fromPart.StartIndex);
                 
                 string sWhereAnd;
-                // This assumes a SortDirection value of 0 means descending, so rows ahead of the
-                // target hold smaller values; otherwise they hold larger ones.
+                // SortDirection value 0 is Ascending, so rows ahead of the target hold smaller
+                // values; otherwise they hold larger ones.
                 string sGreaterLess = ((int)this._SortDirection == 0) ? "<" : ">";
                 string sDistinct = "";
 

@@ -1,15 +1,18 @@
 namespace DG.Controls.CustomLists
 {
-    /// <summary>Sort direction of a list; the aliases are the spellings callers use.</summary>
+    /// <summary>
+    /// Sort direction of a list; the aliases are the spellings callers use. Ascending is 0, as
+    /// DBCustomVList's row search by ID counts on.
+    /// </summary>
     public enum enmSortDirection
     {
-        None = 0,
-        sortNone = 0,
-        Unsorted = 0,
-        Ascending = 1,
-        ascending = 1,
-        lvAscending = 1,
-        Descending = 2,
-        lvDescending = 2
+        Ascending = 0,
+        ascending = 0,
+        lvAscending = 0,
+        Descending = 1,
+        lvDescending = 1,
+        None = 2,
+        sortNone = 2,
+        Unsorted = 2
     }
 }

@@ -50,7 +50,7 @@ namespace eaAddInLauncher {
 
         // Client DLL Use Pattern
         public static bool ShowScreen(int nSourceFormID, int iAddInID, string sAddIn, int iSourceRecordID, string[] MiscArgs) {
-            return eaAddIns.CoAddIn.ShowScreen(nSourceFormID, iAddInID, sAddIn, iSourceRecordID, MiscArgs: MiscArgs);
+            return eaAddIns.CoAddIn.ShowScreen(nSourceFormID, iAddInID, sAddIn, iSourceRecordID, "", false, MiscArgs);
         }
 
         // Handles the launcher exe use pattern
@@ -76,12 +76,11 @@ namespace eaAddInLauncher {
                 // command line arguments as it assumes that the first argument is actually the application.
                 // It appears debugging isn't taking that into account somehow.
                 if (sCommandLine.Contains(".exe")) {
-                    // For an unquoted path, this skips ".exe " plus one more character before
-                    // trimming. Otherwise it skips ".exe" and the character after it, which is the
-                    // closing quote of a quoted path.
+                    // For an unquoted path, this skips ".exe " before trimming. Otherwise it skips
+                    // ".exe" and the character after it, which is the closing quote of a quoted path.
                     if (sCommandLine.Contains(".exe ")) {
                         // Debugging in VS
-                        sCommandLine = sCommandLine.Substring(sCommandLine.IndexOf(".exe ") + 6).Trim();
+                        sCommandLine = sCommandLine.Substring(sCommandLine.IndexOf(".exe ") + 5).Trim();
                     } else {
                         // Debugging in VS without command lines at all
                         sCommandLine = sCommandLine.Substring(sCommandLine.IndexOf(".exe") + 5).Trim();

@@ -53,6 +53,8 @@ namespace eAgent.TaskEngine
         #region Start and stop
         public static int Main(string[] args)
         {
+            // The engine's log (registration, task failures) on the console.
+            System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.ConsoleTraceListener());
             TaskEngine engine = Instance;
             engine.Start();
             Console.WriteLine("Task engine listening on " + engine.ServiceUri + " (Enter or end of input stops it).");
@@ -75,7 +77,9 @@ namespace eAgent.TaskEngine
         {
             _host = new ServiceHost(this, new Uri(ServiceUri));
             _host.AddServiceEndpoint(typeof(ITaskEngine), new BasicHttpBinding(), "");
-            _host.Open();
+            // Mono's ServiceHost leaves a completed ambient TransactionScope on the thread that opens or closes
+            // it, which breaks that thread's later database connections: both happen on a thread of their own.
+            OnOwnThread(() => _host.Open());
             if (string.IsNullOrEmpty(_settings.Get("TaskEngineAvailableUri")))
                 _settings.Set("TaskEngineAvailableUri", ServiceUri);
             _controller.Init(this, _settings);
@@ -86,7 +90,16 @@ namespace eAgent.TaskEngine
         {
             _scheduler.Stop();
             _controller.ShutDown();
-            if (_host != null) { try { _host.Close(); } catch { _host.Abort(); } _host = null; }
+            if (_host != null) { ServiceHost host = _host; OnOwnThread(() => { try { host.Close(); } catch { host.Abort(); } }); _host = null; }
+        }
+
+        private static void OnOwnThread(Action work)
+        {
+            Exception error = null;
+            Thread t = new Thread(() => { try { work(); } catch (Exception ex) { error = ex; } });
+            t.Start();
+            t.Join();
+            if (error != null) throw error;
         }
         #endregion
 
@@ -192,11 +205,14 @@ namespace eAgent.TaskEngine
             }
         }
 
-        /// <summary>The due tasks of the open company that this engine (or any engine) is assigned, each run once.</summary>
+        /// <summary>
+        /// The due tasks of the open company assigned to this engine (its machine name or remote key) or to the
+        /// built-in engine (BUILTIN, or no engine), each run once.
+        /// </summary>
         internal int RunDueTasks(DateTime dtNow)
         {
             List<int> ids = new List<int>();
-            SQLString sql = new SQLString("SELECT TaskID FROM VWTasks WHERE Enabled = 1 AND (AssignedEngine IS NULL OR AssignedEngine = '' OR AssignedEngine = [@Engine] OR AssignedEngine = [@EngineRemote]) ORDER BY TaskID");
+            SQLString sql = new SQLString("SELECT TaskID FROM VWTasks WHERE Enabled = 1 AND (AssignedEngine IS NULL OR AssignedEngine IN ('', 'BUILTIN', [@Engine], [@EngineRemote])) ORDER BY TaskID");
             sql.addString("Engine", System.Environment.MachineName);
             sql.addString("EngineRemote", System.Environment.MachineName + "_r");
             Results rs;

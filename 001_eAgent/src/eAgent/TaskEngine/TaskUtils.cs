@@ -96,6 +96,15 @@ namespace eAgent.TaskEngine
         }
         #endregion
 
+        #region Reports
+        /// <summary>Throws when the Crystal Reports runtime the report tasks print with is missing and can't be installed.</summary>
+        public static void CrystalRequire()
+        {
+            if (!RPF.CrystalInstallHelper.TrySilentCrystalInstall())
+                throw new DG.Exceptions.GeneralException("This task needs the Crystal Reports runtime, which is not installed.");
+        }
+        #endregion
+
         #region Safe names
         /// <summary>The name with every character that can't stand in a file name replaced by '_'.</summary>
         public static string GetSafeFilename(string sName)

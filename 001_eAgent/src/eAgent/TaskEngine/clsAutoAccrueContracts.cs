@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using CoVWTask = eAgent.VWTask.VWTask;
 using DG.DB;
 using Xsl = System.Xml.Xsl;
 using System.Data;

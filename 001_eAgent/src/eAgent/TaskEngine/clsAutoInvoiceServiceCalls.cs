@@ -13,7 +13,7 @@ using DG.Environment;
 using DG.EA.BL;
 using FaxUtils;
 using System.IO;
-using HtmlUtils;
+using static eAgent.TaskEngine.HtmlUtils;
 using DG.Resources;
 using eAgent.WO;
 using RPF;

@@ -9,7 +9,7 @@ using DG.Utils.Strings;
 using DG.Utils;
 using DG.Utils.Validation;
 using System.Collections.Specialized;
-using HtmlUtils;
+using static eAgent.TaskEngine.HtmlUtils;
 using eAgent.AgentInterfaceLib;
 
 namespace eAgent.TaskEngine

@@ -154,9 +154,8 @@ namespace eAgent.TaskEngine
             InTestMode = task.Settings["TestMode"].ParamValueBool;
 
             _sUserName = task.Settings["AutotaskUserName"].ParamValueString;
-            // The password is stored in encrypted form; a false final flag gives the plain value
-            // used for the credential.
-            _sUserPassword = DG.Common.Utils.Encryption.Legacy.SimpleCrypt(DG.Environment.Common.CurrentEncType, task.Settings["AutotaskPassword"].ParamValueString, "ENCRYPTION_KEY_PLACEHOLDER", false);
+            // PostLoadParams has already decrypted the stored password when the task was loaded.
+            _sUserPassword = task.Settings["AutotaskPassword"].ParamValueString;
 
             string sCustWhereState = string.Empty;
 

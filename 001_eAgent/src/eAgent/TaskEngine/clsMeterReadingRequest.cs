@@ -24,6 +24,12 @@ namespace eAgent.TaskEngine
         private const string HISTORY_TABLE = "MeterID";
         private FaxUtils.VSIFax vsifax;
         private const string ME_NAME = "clsMeterReadingRequest";
+
+        /// <summary>The test mode setting (with the test fax number); older tasks keep it under the name "1".</summary>
+        private static CoVWTaskDetail TestModeSetting(CoVWTask task)
+        {
+            return task.Settings.ParamExists("TestMode") || !task.Settings.ParamExists("1") ? task.Settings["TestMode"] : task.Settings["1"];
+        }
         /// <summary>
         /// These GoldFax paths are fields rather than locals. SetUpGoldFaxFiles fills them, and the
         /// fax sends and MoveGoldFaxFileToFM read them later in the same run.
@@ -227,7 +233,7 @@ namespace eAgent.TaskEngine
                 cmd.AddInt("@vi_ReSendDays", task.Settings["ReSend Days"].ParamValueInt);
                 cmd.AddInt("@vi_OverridenTolerance", task.Settings["Request Tolerance"].ParamValueInt);
                 cmd.AddInt("@vi_SendLimit", task.Settings["SendLimit"].ParamValueInt);
-                cmd.AddBool("@vb_TestMode", task.Settings["TestMode"].ParamValueMultipleBool("TestMode"));
+                cmd.AddBool("@vb_TestMode", TestModeSetting(task).ParamValueMultipleBool("TestMode"));
 
                 // The stored procedure returns one row per meter due. All grouping below compares
                 // each row only with the one before it and the one after it. Rows of the same
@@ -876,7 +882,7 @@ namespace eAgent.TaskEngine
                                     case 1: // Email : Phone
 
                                         string faxCC = task.Settings["EmailCCAddress"].ParamValueString;
-                                        if (task.Settings["TestMode"].ParamValueMultipleBool("TestMode"))
+                                        if (TestModeSetting(task).ParamValueMultipleBool("TestMode"))
                                         {
                                             strMethodValue = task.Settings["Email"].ParamValueString;
                                             // In test mode every message goes to the administrator
@@ -946,9 +952,9 @@ namespace eAgent.TaskEngine
                                                 break;
                                         }
 
-                                        if (task.Settings["TestMode"].ParamValueMultipleBool("TestMode"))
+                                        if (TestModeSetting(task).ParamValueMultipleBool("TestMode"))
                                         {
-                                            strMethodValue = task.Settings["TestFaxNumber"].ParamValueString;
+                                            strMethodValue = TestModeSetting(task).ParamValueMultipleString("TestFaxNumber");
                                             // The fax test mode mirrors email: the fax goes to
                                             // TestFaxNumber, only the first three groups are sent,
                                             // and nothing is marked as requested.

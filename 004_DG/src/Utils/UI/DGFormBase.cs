@@ -22,6 +22,18 @@ namespace DG.Utils.UI
         private bool _bFormInitOnceDone;
         protected int _iInterfaceObjectMode;
 
+        /// <summary>A fresh instance of the same form.</summary>
+        public virtual DGFormBase NewInstance
+        {
+            get { return (DGFormBase)Activator.CreateInstance(GetType()); }
+        }
+
+        /// <summary>True when one instance may serve several records one after another.</summary>
+        public virtual bool SupportsReuse
+        {
+            get { return false; }
+        }
+
         /// <summary>One-time set-up of the form (icons, localization, lookups).</summary>
         public virtual void FormInitOnce()
         {

@@ -24,18 +24,6 @@ namespace DG.Utils.UI
 
         #region Overridables
 
-        /// <summary>A fresh instance of the same form.</summary>
-        public virtual DGFormBase NewInstance
-        {
-            get { return (DGFormBase)Activator.CreateInstance(GetType()); }
-        }
-
-        /// <summary>True when one instance may serve several records one after another.</summary>
-        public virtual bool SupportsReuse
-        {
-            get { return false; }
-        }
-
         /// <summary>The secured objects (tables) whose rights the open mode needs.</summary>
         protected virtual string[] SecuredObjectGet()
         {

@@ -51,6 +51,11 @@ namespace DG.Utils.UI
             return Show(owner, sText, sCaption, enmButtons, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
         }
 
+        public static DialogResult Show(IWin32Window owner, string sText, MessageBoxButtons enmButtons, MessageBoxIcon enmIcon)
+        {
+            return Show(owner, sText, DG.Environment.Common.ExecutingAppName, enmButtons, enmIcon, MessageBoxDefaultButton.Button1);
+        }
+
         public static DialogResult Show(IWin32Window owner, string sText, string sCaption, MessageBoxButtons enmButtons,
             MessageBoxIcon enmIcon)
         {

@@ -182,8 +182,28 @@ namespace DG.Utils.UI
             });
         }
 
-        /// <summary>Puts the form back where it was saved, if that place is still on a screen.</summary>
+        /// <summary>
+        /// Puts the form back where it was saved, if that place is still on a screen. A form not yet
+        /// loaded gets its place when it loads, after the form has scaled itself to its font, so the
+        /// saved size is not scaled once more.
+        /// </summary>
         public static void RestoreWindowState(string sKey, Form frm)
+        {
+            if (!frm.IsHandleCreated)
+            {
+                EventHandler fnLoad = null;
+                fnLoad = (s, e) =>
+                {
+                    frm.Load -= fnLoad;
+                    ApplyWindowState(sKey, frm);
+                };
+                frm.Load += fnLoad;
+                return;
+            }
+            ApplyWindowState(sKey, frm);
+        }
+
+        private static void ApplyWindowState(string sKey, Form frm)
         {
             int iLeft, iTop, iWidth, iHeight;
             if (int.TryParse(GetValue(sKey, "Left"), out iLeft) && int.TryParse(GetValue(sKey, "Top"), out iTop)
