@@ -152,7 +152,6 @@ namespace RPF
         /// </summary>
         public void SetAsCopy()
         {
-            _lngReportID = Basic.IDNull;
             for (int i = 0; i < this.Parameters.Count; i++)
             {
                 this.Parameters[i].SetAsCopy();
@@ -176,6 +175,7 @@ namespace RPF
             {
                 this.StandardParams[i].SetAsCopy();
             }
+            _lngReportID = Basic.IDNull;
         }
 
         public void Load(Results rs)

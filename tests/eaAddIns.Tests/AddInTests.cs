@@ -126,7 +126,8 @@ public class A : solvoFen.IAddin {
         public void Launcher_client_dll_entries_refuse_Init_without_a_lease_and_show_screens_with_their_arguments()
         {
             var line = string.Join("\t", "127.0.0.1", "127.0.0.1", "1", "EATest", "tester",
-                DG.Common.Utils.Encryption.Legacy.SimpleCrypt(DG.Environment.Common.CurrentEncType, "pw", DG.Common.Utils.Encryption.Legacy.UnMangle(KEY), true));
+                DG.Common.Utils.Encryption.Legacy.SimpleCrypt(DG.Environment.Common.CurrentEncType, "pw", DG.Common.Utils.Encryption.Legacy.UnMangle(KEY), true),
+                "0", "0", "0", "");
             var ex = Assert.Throws<ApplicationException>(() => Call("Init", line));
             Assert.Contains("application server", ex.Message);
 

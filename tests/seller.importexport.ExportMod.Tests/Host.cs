@@ -100,6 +100,7 @@ namespace VendorConnector.Tests
             ).Save(StoreFile);
             Uri url = new Uri(VendorConnectorUrl);
             s_server = new VendorConnectorService.VendorConnectorServer(url.GetLeftPart(UriPartial.Authority) + "/", StoreFile);
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => File.Delete(StoreFile);
             AppDomain.CurrentDomain.ProcessExit += (s, e) => File.Delete(StoreFile);
         }
 
