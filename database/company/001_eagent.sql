@@ -112,6 +112,7 @@ INSERT INTO VWTaskTypes (TaskTypeID, TaskType, ClassName, TaskCategoryID, Descri
     (18, 'clsCustomerStatements', 'AutoTask.clsCustomerStatements', 1, 'Queues customer statements.'),
     (23, 'clsEmailNotifications', 'AutoTask.clsEmailNotifications', 1, 'Sends the queued e-mail notifications.'),
     (25, 'BEI', 'AutoTask.BEI', 1, 'Writes the BEI export files.'),
+    (24, 'clsMeterReadingRequest', 'AutoTask.clsMeterReadingRequest', 1, 'Asks the customers for the meter readings that are due.'),
     (29, 'ContractInvoiceUpload', 'DGIEmitIt.EmitItContractInvoiceUpload', 4, 'Writes the EmitIt contract invoice and meter files.');
 
 -- The settings of each task type (ParamTypeID as above).
@@ -200,6 +201,32 @@ INSERT INTO VWTaskTypeParams (ParamID, TaskTypeID, Name, DisplayKey, ParamTypeID
     (2510, 25, 'EquipmentFilterState', 'EquipmentFilterState', 10, '', 'Filters', 'A', 2, 'SCEquipments'),
     (2511, 25, 'BranchFilterState', 'BranchFilterState', 10, '', 'Filters', 'A', 3, 'GLBranches'),
     (2512, 25, 'ItemFilterState', 'ItemFilterState', 10, '', 'Filters', 'A', 4, 'ICItems'),
+    (2401, 24, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
+    (2402, 24, 'MeterRequestMethod', 'MeterRequestMethod', 16, '1', 'General', 'A', 2, NULL),
+    (2403, 24, 'TestMode', 'TestMode', 22, '', 'General', 'A', 3, NULL),
+    (2404, 24, 'CompanyName', 'CompanyName', 2, '', 'Message', 'A', 4, NULL),
+    (2405, 24, 'CompanyInfo', 'CompanyInfo', 3, '', 'Message', 'A', 5, NULL),
+    (2406, 24, 'UseSystemContactInfo', 'UseSystemContactInfo', 4, '0', 'Message', 'A', 6, NULL),
+    (2407, 24, 'Header Msg', 'Header Msg', 3, '', 'Message', 'A', 7, NULL),
+    (2408, 24, 'Footer Msg', 'Footer Msg', 3, '', 'Message', 'A', 8, NULL),
+    (2409, 24, 'Website', 'Website', 2, '', 'Message', 'A', 9, NULL),
+    (2410, 24, 'Email Type', 'Email Type', 16, 'Text Email', 'Message', 'A', 10, NULL),
+    (2411, 24, 'EmailFromAddress', 'EmailFromAddress', 5, '', 'Message', 'A', 11, NULL),
+    (2412, 24, 'EmailCCAddress', 'EmailCCAddress', 5, '', 'Message', 'A', 12, NULL),
+    (2413, 24, 'UseEmailDelay', 'UseEmailDelay', 4, '0', 'Message', 'A', 13, NULL),
+    (2414, 24, 'EmailDelay', 'EmailDelay', 7, '0', 'Message', 'A', 14, NULL),
+    (2415, 24, 'Location Notes', 'Location Notes', 4, '0', 'Message', 'A', 15, NULL),
+    (2416, 24, 'AttachedImage', 'AttachedImage', 20, '', 'Message', 'A', 16, NULL),
+    (2417, 24, 'FaxSettings', 'FaxSettings', 13, '', 'Fax', 'A', 17, NULL),
+    (2418, 24, 'HTML Fax', 'HTML Fax', 4, '0', 'Fax', 'A', 18, NULL),
+    (2419, 24, 'ReSend Days', 'ReSend Days', 7, '7', 'Requests', 'A', 19, NULL),
+    (2420, 24, 'Request Tolerance', 'Request Tolerance', 7, '0', 'Requests', 'A', 20, NULL),
+    (2421, 24, 'UseSendLimit', 'UseSendLimit', 4, '0', 'Requests', 'A', 21, NULL),
+    (2422, 24, 'SendLimit', 'SendLimit', 7, '0', 'Requests', 'A', 22, NULL),
+    (2423, 24, 'IgnoreNonBillable', 'IgnoreNonBillable', 4, '0', 'Requests', 'A', 23, NULL),
+    (2424, 24, 'ContractFilterState', 'ContractFilterState', 10, '', 'Filters', 'A', 1, 'SCContracts'),
+    (2425, 24, 'EquipmentFilterState', 'EquipmentFilterState', 10, '', 'Filters', 'A', 2, 'SCEquipments'),
+    (2426, 24, 'BranchFilterState', 'BranchFilterState', 10, '', 'Filters', 'A', 3, 'GLBranches'),
     (2901, 29, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
     (2902, 29, 'Brand', 'Brand', 2, '', 'General', 'A', 2, NULL),
     (2903, 29, 'StartDate', 'StartDate', 14, '', 'General', 'A', 3, NULL),
@@ -921,3 +948,98 @@ CREATE TABLE IF NOT EXISTS VWTestFaxQueue (FaxQueueID INT NOT NULL AUTO_INCREMEN
 -- The lists the contract expiration notice's filters choose from.
 CREATE TABLE IF NOT EXISTS SCContractTypes (ContractTypeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, Description VARCHAR(50) NULL);
 CREATE TABLE IF NOT EXISTS SCBillCodes (BillCodeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, Description VARCHAR(50) NULL);
+
+-- ---------------------------------------------------------------------------------------------------------
+-- Meter reading request: the meter contacts of the equipment (a location is a ship-to customer of a parent
+-- customer), the requests sent to them (an access code each) and the last request of each machine.
+CREATE TABLE IF NOT EXISTS CMContacts (ContactID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, CustomerID INT NULL, Contact VARCHAR(100) NULL,
+    Email VARCHAR(255) NULL, Fax VARCHAR(50) NULL, Phone VARCHAR(50) NULL, HTMLEmail BIT NOT NULL DEFAULT 0);
+CREATE TABLE IF NOT EXISTS MTReadingRequestContacts (AccessCode VARCHAR(40) NOT NULL PRIMARY KEY, ContactID INT NOT NULL, TaskID INT NULL,
+    Successful BIT NOT NULL DEFAULT 0, CreateDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP);
+ALTER TABLE SCEquipments
+    ADD COLUMN IF NOT EXISTS LocationID INT NULL,
+    ADD COLUMN IF NOT EXISTS MeterContactID INT NULL,
+    ADD COLUMN IF NOT EXISTS LastMeterRequest DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS BranchID INT NULL;
+ALTER TABLE MTMeters
+    ADD COLUMN IF NOT EXISTS ReadingDays INT NOT NULL DEFAULT 30,
+    ADD COLUMN IF NOT EXISTS Billable BIT NOT NULL DEFAULT 1;
+ALTER TABLE ARCustomers
+    ADD COLUMN IF NOT EXISTS ParentCustomerID INT NULL,
+    ADD COLUMN IF NOT EXISTS LocationNotes TEXT NULL;
+ALTER TABLE ICModels ADD COLUMN IF NOT EXISTS MeterInstructions TEXT NULL;
+ALTER TABLE GLBranches
+    ADD COLUMN IF NOT EXISTS BranchName VARCHAR(100) NULL,
+    ADD COLUMN IF NOT EXISTS Address VARCHAR(255) NULL,
+    ADD COLUMN IF NOT EXISTS City VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS State VARCHAR(20) NULL,
+    ADD COLUMN IF NOT EXISTS Zip VARCHAR(20) NULL,
+    ADD COLUMN IF NOT EXISTS Phone VARCHAR(30) NULL,
+    ADD COLUMN IF NOT EXISTS Fax VARCHAR(30) NULL;
+
+DELIMITER //
+
+-- The meters due for a reading (their last valid reading is ReadingDays old, less the tolerance; a meter never
+-- read is due) of active equipment on active contracts whose contact takes requests by the method and was not
+-- asked within vi_ReSendDays. One row per meter, by customer, contact and location; each contact gets one access
+-- code (kept in MTReadingRequestContacts unless in test mode). With a send limit, the contacts after the first
+-- vi_SendLimit are marked OverSendLimit and come last.
+CREATE OR REPLACE PROCEDURE agnt_MTMeterRequestList(IN vi_RequestMethodID INT, IN vi_TaskID INT, IN vs_ContractWhere TEXT,
+    IN vs_EquipmentWhere TEXT, IN vs_BranchWhere TEXT, IN vb_IgnoreNonBillable BIT, IN vi_ReSendDays INT, IN vi_OverridenTolerance INT,
+    IN vi_SendLimit INT, IN vb_TestMode BIT)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmpMeterDue;
+    SET @agnt_sql = CONCAT(
+        'CREATE TEMPORARY TABLE tmpMeterDue AS
+         SELECT m.MeterID, e.EquipmentID, e.EquipmentNumber, e.SerialNumber, IFNULL(mk.Description, '''') AS Make, IFNULL(mo.Model, '''') AS Model,
+                mo.MeterInstructions AS ModelMeterInstructions, IFNULL(mt.MeterType, '''') AS MeterType,
+                r.ReadingDate AS MostRecentMeterReadingDate, r.Display AS MostRecentMeterReadingDisplay,
+                IFNULL(DATE_ADD(r.ReadingDate, INTERVAL m.ReadingDays DAY), CURDATE()) AS MeterDueDate,
+                p.CustomerID, p.CustomerName AS ParentCustomerName, l.CustomerID AS LocationID, l.CustomerName AS LocationName,
+                CONCAT_WS('', '', l.Address, l.City, l.State, l.Zip) AS LocationAddress,
+                CONCAT(l.CustomerNumber, '' - '', l.CustomerName) AS LocationNumberName, l.LocationNotes,
+                ct.ContactID, ct.Contact, ct.Phone, ct.Fax, ct.HTMLEmail AS EmailType,
+                CASE ', vi_RequestMethodID, ' WHEN 1 THEN ct.Email WHEN 2 THEN ct.Fax ELSE ct.Phone END AS methodvalue,
+                IFNULL(b.BranchName, '''') AS COMPANYNAME, b.Address AS companyAddress, b.City AS companycity, b.State AS companystate,
+                b.Zip AS companyzip, b.Phone AS COMPANYPHONE, b.Fax AS COMPANYFAX
+         FROM MTMeters m
+         INNER JOIN SCEquipments e ON e.EquipmentID = m.EquipmentID AND e.Active = 1
+         INNER JOIN SCContracts k ON k.ContractID = e.ContractID AND k.Active = 1
+         INNER JOIN CMContacts ct ON ct.ContactID = e.MeterContactID
+         INNER JOIN ARCustomers l ON l.CustomerID = IFNULL(e.LocationID, e.CustomerID)
+         INNER JOIN ARCustomers p ON p.CustomerID = IFNULL(l.ParentCustomerID, l.CustomerID)
+         LEFT JOIN MTMeterTypes mt ON mt.MeterTypeID = m.MeterTypeID
+         LEFT JOIN ICItems i ON i.ItemID = e.ItemID LEFT JOIN ICModels mo ON mo.ModelID = IFNULL(e.ModelID, i.ModelID)
+         LEFT JOIN ICMakes mk ON mk.MakeID = mo.MakeID LEFT JOIN GLBranches b ON b.BranchID = e.BranchID
+         LEFT JOIN (SELECT mr.MeterID, g.ReadingDate, mr.Display FROM MTMeterReadings mr
+                    INNER JOIN MTMeterReadingGroups g ON g.MeterReadingGroupID = mr.MeterReadingGroupID
+                    WHERE mr.IsValid = 1 AND NOT EXISTS (SELECT 1 FROM MTMeterReadings mr2 INNER JOIN MTMeterReadingGroups g2
+                        ON g2.MeterReadingGroupID = mr2.MeterReadingGroupID
+                        WHERE mr2.MeterID = mr.MeterID AND mr2.IsValid = 1 AND g2.ReadingDate > g.ReadingDate)) r ON r.MeterID = m.MeterID
+         WHERE (', vb_IgnoreNonBillable + 0, ' = 0 OR m.Billable = 1)
+           AND (e.LastMeterRequest IS NULL OR e.LastMeterRequest < DATE_SUB(NOW(), INTERVAL ', vi_ReSendDays, ' DAY))
+           AND CASE ', vi_RequestMethodID, ' WHEN 1 THEN ct.Email WHEN 2 THEN ct.Fax ELSE ct.Phone END > ''''',
+        agnt_FilterIn('e.ContractID', 'SCContracts', 'ContractID', vs_ContractWhere),
+        agnt_FilterIn('e.EquipmentID', 'SCEquipments', 'EquipmentID', vs_EquipmentWhere),
+        agnt_FilterIn('e.BranchID', 'GLBranches', 'BranchID', vs_BranchWhere));
+    EXECUTE IMMEDIATE @agnt_sql;
+    DELETE FROM tmpMeterDue WHERE DATE_SUB(MeterDueDate, INTERVAL vi_OverridenTolerance DAY) > CURDATE();
+
+    DROP TEMPORARY TABLE IF EXISTS tmpMeterContacts;
+    CREATE TEMPORARY TABLE tmpMeterContacts AS
+    SELECT CustomerID, ContactID, CAST('' AS CHAR(40)) AS AccessCode,
+           CASE WHEN vi_SendLimit > 0 AND ROW_NUMBER() OVER (ORDER BY CustomerID, ContactID) > vi_SendLimit THEN 1 ELSE 0 END AS OverSendLimit
+    FROM (SELECT DISTINCT CustomerID, ContactID FROM tmpMeterDue) x;
+    UPDATE tmpMeterContacts SET AccessCode = REPLACE(UUID(), '-', '');
+    IF vb_TestMode = 0 THEN
+        INSERT INTO MTReadingRequestContacts (AccessCode, ContactID, TaskID) SELECT AccessCode, ContactID, vi_TaskID FROM tmpMeterContacts WHERE OverSendLimit = 0;
+    END IF;
+
+    SELECT d.*, c.AccessCode, c.OverSendLimit FROM tmpMeterDue d
+    INNER JOIN tmpMeterContacts c ON c.CustomerID = d.CustomerID AND c.ContactID = d.ContactID
+    ORDER BY c.OverSendLimit, d.CustomerID, d.ContactID, d.LocationID, d.EquipmentID, d.MeterType;
+    DROP TEMPORARY TABLE tmpMeterContacts;
+    DROP TEMPORARY TABLE tmpMeterDue;
+END //
+
+DELIMITER ;

@@ -50,16 +50,17 @@ VALUES ('SC_CALL_PROCEDURES', 'SELECT p.CallProcedureID, p.CallProcedure', 'FROM
 
 DELIMITER //
 -- Adds the procedure notes to the call's note (type 'CP'), giving the call a note first if it has none.
+-- The parameters carry the names the code binds (@CallID, @Note, @UserID); columns are qualified.
 DROP PROCEDURE IF EXISTS SHCreateNoteDetail_CallProcedures //
-CREATE PROCEDURE SHCreateNoteDetail_CallProcedures(IN vi_CallID INT, IN vs_Note VARCHAR(1024), IN vs_UserID VARCHAR(8))
+CREATE PROCEDURE SHCreateNoteDetail_CallProcedures(IN CallID INT, IN Note VARCHAR(1024), IN UserID VARCHAR(8))
 BEGIN
     DECLARE v_NoteID INT;
-    SELECT NoteID INTO v_NoteID FROM SCCalls WHERE CallID = vi_CallID;
+    SELECT c.NoteID INTO v_NoteID FROM SCCalls c WHERE c.CallID = CallID;
     IF v_NoteID IS NULL THEN
-        SELECT IFNULL(MAX(NoteID), 0) + 1 INTO v_NoteID FROM SCCallNoteDetails;
-        UPDATE SCCalls SET NoteID = v_NoteID WHERE CallID = vi_CallID;
+        SELECT IFNULL(MAX(n.NoteID), 0) + 1 INTO v_NoteID FROM SCCallNoteDetails n;
+        UPDATE SCCalls c SET c.NoteID = v_NoteID WHERE c.CallID = CallID;
     END IF;
     INSERT INTO SCCallNoteDetails (NoteID, TypeID, Note, UserID, NoteDate)
-    SELECT v_NoteID, NoteTypeID, vs_Note, vs_UserID, NOW() FROM SHNoteTypes WHERE NoteType = 'CP';
+    SELECT v_NoteID, t.NoteTypeID, Note, UserID, NOW() FROM SHNoteTypes t WHERE t.NoteType = 'CP';
 END //
 DELIMITER ;

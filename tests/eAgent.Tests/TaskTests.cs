@@ -288,5 +288,35 @@ namespace eAgent.Tests
             Assert.Contains("1 test fax has been faxed", mail);
             Assert.Contains("1 test fax failed", mail);
         }
+    
+
+        [Fact]
+        public void MeterReadingRequest_AsksContactsForDueReadings()
+        {
+            Contract(9981, "NULL", "NULL", 4000);
+            Contract(9982, "NULL", "NULL", 4000);
+            f.Exec("INSERT INTO CMContacts (ContactID, CustomerID, Contact, Email) VALUES (9981, 9981, 'Mia Meter', 'meters@contoso.example')");
+            f.Exec("UPDATE SCEquipments SET MeterContactID = 9981 WHERE EquipmentID IN (9981, 9982)");
+            // 9981's meter is read every day, so its reading is due; 9982's is not due for 30 days.
+            f.Exec("UPDATE MTMeters SET ReadingDays = 0 WHERE MeterID = 9981");
+            CoVWTask task = f.NewTask(24, "Meters", "Email", "admin@contoso.example", "MeterRequestMethod", "1", "CompanyName", "Contoso Copiers");
+            task.Settings["TestMode"].ParamValueMultipleSet("TestMode", true);
+            task.Save();
+
+            // Test mode: the request goes to the task's own address and nothing is marked as asked.
+            Assert.Equal("", f.Run(task));
+            Assert.Contains("S9981", f.Mails(task.TaskName).Find(m => m.Contains("To: admin@contoso.example") && m.Contains("S9981")));
+            Assert.True(f.Value("SELECT LastMeterRequest FROM SCEquipments WHERE EquipmentID = 9981") is DBNull);
+
+            task.Settings["TestMode"].ParamValueMultipleSet("TestMode", false);
+            task.Save();
+            Assert.Equal("", f.Run(task));
+
+            string request = f.Mails(task.TaskName).Find(m => m.Contains("To: meters@contoso.example"));
+            Assert.Contains("S9981", request);
+            Assert.DoesNotContain("S9982", request);
+            Assert.False(f.Value("SELECT LastMeterRequest FROM SCEquipments WHERE EquipmentID = 9981") is DBNull);
+            Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM MTReadingRequestContacts WHERE ContactID = 9981 AND Successful = 1")));
+        }
     }
 }

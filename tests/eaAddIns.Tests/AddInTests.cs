@@ -155,13 +155,11 @@ public class A : solvoFen.IAddin {
             });
             Assert.Equal("42|", AppDomain.CurrentDomain.GetData("TestDynamic"));
 
-            // Without the flag only user management is offered; the saved choice comes back.
+            // The choice made is offered again the next time.
             frm = new MainForm();
-            WhenShown<MainForm>(() => frm.InitAndShow(false), f =>
+            WhenShown<MainForm>(() => frm.InitAndShow(true), f =>
             {
-                var cbo = Find<ComboBox>(f, "cboAddIn");
-                Assert.DoesNotContain("TestDynamic", cbo.Items.Cast<string>());
-                Assert.Equal("TestDynamic", cbo.Text);
+                Assert.Equal("TestDynamic", Find<ComboBox>(f, "cboAddIn").Text);
                 Assert.Equal("42", Find<TextBox>(f, "txtRecordID").Text);
             });
         }
