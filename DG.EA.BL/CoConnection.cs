@@ -23,5 +23,23 @@ namespace DG.EA.BL
             if (!DG.DB.Connection.IsOpen())
                 throw new System.InvalidOperationException("The company database is not open.");
         }
+
+        #region Security (users' groups and templates: 020 eadmin)
+        public CoGroup CreateGroup() { return new CoGroup(); }
+        public CoGroup GetGroup(string sGroupID, string sGroupType) { var g = new CoGroup(); g.Load(sGroupID, ""); return g; }
+        /// <summary>A group of another company's database, its rights matched to this company's by object name.</summary>
+        public CoGroup GetForeignGroup(string sGroupID, string sDBName) { var g = new CoGroup(); g.Load(sGroupID, sDBName); return g; }
+        /// <summary>The field-level security rights a new group gets, per secured dialog.</summary>
+        public System.Collections.Generic.Dictionary<int, System.Collections.SortedList> GetGroupDefaultDialogRights() { return CoGroup.ReadDialogRights(null, ""); }
+        public void InsertGroup(string sGroupID, CoGroup grp, bool bIncludeUsers) { grp.Save(sGroupID, true, bIncludeUsers); }
+        public void UpdateGroup(string sGroupID, CoGroup grp) { grp.Save(sGroupID, false, true); }
+        public void DeleteGroup(string sGroupID) { CoGroup.Delete(sGroupID); }
+
+        public CoTemplate CreateTemplate() { return new CoTemplate(); }
+        public CoTemplate GetTemplate(string sTemplateName, bool bIncludePermissions) { var t = new CoTemplate(); t.Load(sTemplateName, bIncludePermissions); return t; }
+        public void InsertTemplate(ref string sTemplateName, CoTemplate tmplt) { tmplt.Save(ref sTemplateName, true); }
+        public void UpdateTemplate(ref string sTemplateName, CoTemplate tmplt) { tmplt.Save(ref sTemplateName, false); }
+        public void DeleteTemplate(string sTemplateName) { CoTemplate.Delete(sTemplateName); }
+        #endregion
     }
 }

@@ -1036,7 +1036,7 @@ namespace EvdaTia
             {
                 if (_dglssvc == null)
                 {
-                    var endpoint = new EndpointAddress("http://licensing.example/Service.asmx");
+                    var endpoint = new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["SubscriptionServiceUrl"]);
                     var svcObj = new BasicHttpBinding { OpenTimeout = new TimeSpan(0, 0, 1), SendTimeout = new TimeSpan(0, 0, 1), ReceiveTimeout = new TimeSpan(0, 0, 1) };
 
                     _dglssvc = new ServiceSoapClient(svcObj, endpoint);

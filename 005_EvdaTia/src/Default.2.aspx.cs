@@ -7,7 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DG.DB;
 using DG.Data.Core;
-using DG.Environment.Common;
+using DG.Environment;
 using DG.Resources;
 using DG.UI;
 using DG.EA.EARS;

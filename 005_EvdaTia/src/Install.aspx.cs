@@ -10,7 +10,7 @@ using System.Collections.Generic;
 
 using DG.DB;
 using DG.Data.Core;
-using DG.Environment.Common;
+using DG.Environment;
 using DG.Resources;
 using DG.UI;
 using DG.EA.EARS;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
-using DG.Environment.Common;
+using DG.Environment;
 using DG.EA.EARS;
 using System.Security.Authentication;
 using DG.EA.EARS.Rights;

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using DG.Utils.UI;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.Controls;
 using DG.Controls.CustomLists;
 using DG.Resources;

@@ -8,7 +8,7 @@ using DG.Controls;
 using DG.Controls.CustomLists;
 using DG.Environment;
 using DG.Utils;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.Utils.Conversion;
 using DG.Utils.UI;
 using DG.EA.BL;

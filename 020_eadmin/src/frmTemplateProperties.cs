@@ -10,7 +10,7 @@ using DG.Environment;
 using DG.Controls.CustomLists;
 using DG.DB;
 using DG.DB.Utils;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.EA.BL;
 using Conversion = DG.Utils.Conversion.General;
 

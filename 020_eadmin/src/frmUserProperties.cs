@@ -14,7 +14,7 @@ using DG.EA.BL;
 
 using DG.Environment;
 using DG.Resources;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 
 namespace eadmin
 {

@@ -39,6 +39,30 @@ namespace DG.DB.Utils
             return v;
         }
 
+        /// <summary>Stores a name's value (a new random salt and its hash), replacing the one stored.</summary>
+        public void Set(DGProtectedDataValue.enmCategory eCategory, string sName, string sValue)
+        {
+            byte[] b = new byte[16];
+            using (var rng = RandomNumberGenerator.Create()) rng.GetBytes(b);
+            string sSalt = BitConverter.ToString(b).Replace("-", "").ToLowerInvariant();
+            Set(eCategory, sName, new DGProtectedDataValue { Salt = sSalt, Hash = HashOf(sSalt, sValue) });
+        }
+
+        /// <summary>Stores a name's salt and hash as they are (a value taken over from another database).</summary>
+        public void Set(DGProtectedDataValue.enmCategory eCategory, string sName, DGProtectedDataValue v)
+        {
+            var del = new SQLString("DELETE FROM ProtectedData WHERE Category = [@Category] AND Name = [@Name]");
+            del.addInt("@Category", (int)eCategory);
+            del.addString("@Name", sName ?? "");
+            Connection.Execute(del);
+            var ins = new SQLStatement("ProtectedData");
+            ins.addInt("Category", (int)eCategory);
+            ins.addString("Name", sName ?? "");
+            ins.addString("Salt", v.Salt);
+            ins.addString("Hash", v.Hash);
+            Connection.ExecuteStatement(ins, SQLStatement.StatementType.Insert, false);
+        }
+
         /// <summary>The hash stored for a value: hex SHA-256 of the salt followed by the value (UTF-8).</summary>
         public static string HashOf(string sSalt, string sValue)
         {

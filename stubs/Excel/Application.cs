@@ -3,6 +3,8 @@
 // when the application is made visible (where Excel would show them) each workbook is written as a
 // SpreadsheetML file (which Excel opens) to the folder named by the setting "ExcelStandInFolder"
 // (default: the temp folder), and its path is in Workbook.FullName.
+// Workbooks.Open reads a real .xlsx file (every sheet) and Save/SaveAs write one back (through ClosedXML),
+// for the spreadsheet tools (fenreTec) that a workbook runs on its own sheets.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -25,8 +27,17 @@ namespace ExcelStandIn
 
         public Worksheet ActiveSheet
         {
-            get { return Workbooks.Count == 0 ? null : Workbooks[Workbooks.Count].ActiveSheet; }
+            get { return ActiveWorkbook == null ? null : ActiveWorkbook.ActiveSheet; }
         }
+
+        /// <summary>The workbook last added or opened.</summary>
+        public Workbook ActiveWorkbook
+        {
+            get { return Workbooks.Count == 0 ? null : Workbooks[Workbooks.Count]; }
+        }
+
+        /// <summary>The mouse pointer (xlDefault -4143, xlWait 2, ...); kept only.</summary>
+        public int Cursor { get; set; } = -4143;
 
         private bool _bVisible;
 
@@ -75,22 +86,59 @@ namespace ExcelStandIn
             _col.Add(wb);
             return wb;
         }
+
+        /// <summary>Opens an .xlsx file: every sheet with its cell values; the first sheet is active.</summary>
+        public Workbook Open(string sFileName)
+        {
+            Workbook wb = new Workbook(sFileName);
+            _col.Add(wb);
+            return wb;
+        }
     }
 
     public class Workbook
     {
         public Workbook()
         {
-            ActiveSheet = new Worksheet();
+            Worksheets = new Sheets(this);
+            ActiveSheet = Worksheets.Add();
         }
 
-        public Worksheet ActiveSheet { get; private set; }
+        internal Workbook(string sFileName)
+        {
+            Worksheets = new Sheets(this);
+            FullName = Path.GetFullPath(sFileName);
+            using (ClosedXML.Excel.XLWorkbook xl = new ClosedXML.Excel.XLWorkbook(FullName))
+            {
+                foreach (ClosedXML.Excel.IXLWorksheet xs in xl.Worksheets)
+                {
+                    Worksheet ws = Worksheets.Add();
+                    ws.Name = xs.Name;
+                    foreach (ClosedXML.Excel.IXLCell c in xs.CellsUsed())
+                    {
+                        object o = c.Value;
+                        if (o is string && (string)o == "") continue;
+                        ws.Cells[c.Address.RowNumber, c.Address.ColumnNumber].Value = o;
+                    }
+                }
+            }
+            ActiveSheet = Worksheets.Count == 0 ? Worksheets.Add() : Worksheets[1];
+        }
+
+        public Worksheet ActiveSheet { get; internal set; }
+
+        public Sheets Worksheets { get; private set; }
 
         /// <summary>The file the workbook was written to ("" until written).</summary>
         public string FullName { get; private set; } = string.Empty;
 
         public void Save()
         {
+            if (FullName.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase))
+            {
+                SaveAs(FullName);
+                return;
+            }
             if (FullName == "")
             {
                 Directory.CreateDirectory(Application.OutputFolder);
@@ -104,6 +152,11 @@ namespace ExcelStandIn
         public void SaveAs(string sFileName)
         {
             FullName = sFileName;
+            if (sFileName.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase))
+            {
+                SaveXlsx(sFileName);
+                return;
+            }
             const string NS = "urn:schemas-microsoft-com:office:spreadsheet";
             using (XmlWriter w = XmlWriter.Create(sFileName, new XmlWriterSettings { Indent = true }))
             {
@@ -143,6 +196,73 @@ namespace ExcelStandIn
                 w.WriteEndElement();
             }
         }
+
+        /// <summary>Writes every sheet to an .xlsx file.</summary>
+        private void SaveXlsx(string sFileName)
+        {
+            using (ClosedXML.Excel.XLWorkbook xl = new ClosedXML.Excel.XLWorkbook())
+            {
+                foreach (Worksheet ws in Worksheets.All)
+                {
+                    ClosedXML.Excel.IXLWorksheet xs = xl.Worksheets.Add(ws.Name == "" ? "Sheet1" : ws.Name);
+                    foreach (KeyValuePair<long, object> kv in ws.Values)
+                    {
+                        ClosedXML.Excel.IXLCell c = xs.Cell((int)(kv.Key >> 20), (int)(kv.Key & 0xFFFFF));
+                        object o = kv.Value;
+                        if (o is DateTime) c.Value = (DateTime)o;
+                        else if (o is bool) c.Value = (bool)o;
+                        else if (o is string) c.Value = (string)o;
+                        else if (o is IConvertible) c.Value = Convert.ToDouble(o, System.Globalization.CultureInfo.InvariantCulture);
+                        else c.Value = Convert.ToString(o);
+                    }
+                }
+                xl.SaveAs(sFileName);
+            }
+        }
+
+        public void Close()
+        {
+        }
+    }
+
+    /// <summary>The sheets of a workbook: 1-based, or by name.</summary>
+    public class Sheets
+    {
+        private readonly Workbook _wb;
+        private readonly List<Worksheet> _col = new List<Worksheet>();
+
+        internal Sheets(Workbook wb) { _wb = wb; }
+
+        internal IEnumerable<Worksheet> All { get { return _col; } }
+
+        public int Count { get { return _col.Count; } }
+
+        /// <summary>As Excel, an unknown name or index fails.</summary>
+        public Worksheet this[object oIndex]
+        {
+            get
+            {
+                if (oIndex is string)
+                {
+                    Worksheet ws = _col.Find(w => string.Equals(w.Name, (string)oIndex, StringComparison.OrdinalIgnoreCase));
+                    if (ws == null) throw new ArgumentException("Subscript out of range: no sheet " + oIndex);
+                    return ws;
+                }
+                return _col[Convert.ToInt32(oIndex) - 1];
+            }
+        }
+
+        /// <summary>A new empty sheet, named SheetN, made the active one.</summary>
+        public Worksheet Add()
+        {
+            Worksheet ws = new Worksheet { Parent = _wb };
+            int n = _col.Count + 1;
+            while (_col.Exists(w => w.Name == "Sheet" + n)) n++;
+            ws.Name = _col.Count == 0 ? "" : "Sheet" + n;
+            _col.Add(ws);
+            _wb.ActiveSheet = ws;
+            return ws;
+        }
     }
 
     public class Worksheet
@@ -151,6 +271,13 @@ namespace ExcelStandIn
         {
             Cells = new Range(this, 0, 0);
             CustomProperties = new CustomProperties();
+        }
+
+        public Workbook Parent { get; internal set; }
+
+        public void Activate()
+        {
+            if (Parent != null) Parent.ActiveSheet = this;
         }
 
         public string Name { get; set; } = string.Empty;
@@ -206,10 +333,11 @@ namespace ExcelStandIn
             get { int m = 0; foreach (long k in _ws.Values.Keys) m = Math.Max(m, (int)(k & 0xFFFFF)); return m; }
         }
 
-        /// <summary>Empties the cells.</summary>
+        /// <summary>Empties the cells (of the sheet, or the one cell).</summary>
         public void Clear()
         {
-            _ws.Values.Clear();
+            if (_iRow == 0) _ws.Values.Clear();
+            else _ws.Values.Remove(Key(_iRow, _iColumn));
         }
     }
 

@@ -161,6 +161,46 @@ namespace DG.EA.UI.Tests
         }
 
         [Fact]
+        public void Edit_needs_update_rights_on_the_forms_secured_objects()
+        {
+            Connection.Execute("DELETE FROM CoUserPermissions WHERE SecuredObjectID IN (SELECT SecuredObjectID FROM CoSecuredObjects WHERE ObjectName = 'LDTRights')");
+            Connection.Execute("DELETE FROM CoSecuredObjects WHERE ObjectName = 'LDTRights'");
+            Connection.Execute("INSERT INTO CoSecuredObjects (ObjectName) VALUES ('LDTRights')");
+            Connection.Execute("INSERT INTO CoUserPermissions (UserID, SecuredObjectID, Rights) SELECT 'tester', SecuredObjectID, 1 FROM CoSecuredObjects WHERE ObjectName = 'LDTRights'");
+            DG.DB.Utils.Core.Cache.Clear();
+            int iGroup = FormsUI.Int("SELECT GroupID FROM ListDialogGroups WHERE GroupName = 'Lists'");
+            frmTestGroupEdit.SecuredObject = "LDTRights";
+            frmTestGroupEdit.NewName = "Lists";
+            Exception oRefused = null;
+            bool bSaved = false;
+            try
+            {
+                FormsUI.Run(() =>
+                {
+                    DGFormEntity frm = (DGFormEntity)FormManager.GetForm(990001);
+                    try { frm.Edit(null, iGroup); }
+                    catch (DG.Exceptions.InformationalException ex) { oRefused = ex; }
+                    // Read rights are enough to view it.
+                    frm.View(null, iGroup);
+                    Connection.Execute("UPDATE CoUserPermissions SET Rights = 5 WHERE UserID = 'tester'");
+                    DG.DB.Utils.Core.Cache.Clear();
+                    bSaved = frm.Edit(null, iGroup);
+                    FormManager.FormUnload(frm);
+                }, iStep => true);
+            }
+            finally
+            {
+                frmTestGroupEdit.SecuredObject = "ListDialogGroups";
+                Connection.Execute("DELETE FROM CoUserPermissions WHERE SecuredObjectID IN (SELECT SecuredObjectID FROM CoSecuredObjects WHERE ObjectName = 'LDTRights')");
+                Connection.Execute("DELETE FROM CoSecuredObjects WHERE ObjectName = 'LDTRights'");
+                DG.DB.Utils.Core.Cache.Clear();
+            }
+
+            Assert.NotNull(oRefused);
+            Assert.True(bSaved);
+        }
+
+        [Fact]
         public void Lookup_takes_its_filters_for_the_form_and_the_default_value_passed_in()
         {
             Connection.Execute("DELETE FROM LookupCtrlTypes WHERE Type = 'LDT_GROUP_LOOKUP'");
@@ -298,7 +338,7 @@ namespace DG.EA.UI.Tests
         [Fact]
         public void Machine_settings_give_back_values_of_the_type_the_setting_was_added_with()
         {
-            string sKey = "FormFrameworkTests\\" + Guid.NewGuid().ToString("N");
+            string sKey = "FormFrameworkTests\\TypedValues";
             AuProperties oSaved = new AuProperties();
             oSaved.AddInt("Copies", 3);
             oSaved.AddBool("PrintDetail", true);

@@ -110,12 +110,13 @@ namespace DG.EA.UI.Tests
     {
         public static string NewName = "";
         public static int Applies;
+        public static string SecuredObject = "ListDialogGroups";
         public TextBox txtName = new TextBox { Name = "txtName" };
         private string _sName = "";
 
         public frmTestGroupEdit() { Controls.Add(txtName); }
 
-        protected override string[] SecuredObjectGet() { return new[] { "ListDialogGroups" }; }
+        protected override string[] SecuredObjectGet() { return new[] { SecuredObject }; }
 
         protected override void ObjectLoad()
         {

@@ -44,6 +44,7 @@ public class A : solvoFen.IAddin {
     }
 }").Errors.HasErrors);
             AppDomain.CurrentDomain.ExecuteAssembly(host.OutputAssembly);
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => { File.Delete(host.OutputAssembly); File.Delete(addin.OutputAssembly); };
         }
 
         public AddInTests()

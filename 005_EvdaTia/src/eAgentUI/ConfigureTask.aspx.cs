@@ -18,7 +18,7 @@ namespace EvdaTia.eAgentUI {
 	using DG.DB.Utils;
 
 	using eAgent.TaskEngine;
-	using eAgent.TaskEngine.HtmlUtils;
+	using static eAgent.TaskEngine.HtmlUtils;
 	using eAgent.Controller;
 	using DG.Utils.Net;
 

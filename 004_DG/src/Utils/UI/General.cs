@@ -166,7 +166,7 @@ namespace DG.Utils.UI
             {
                 if (!bShowErrors)
                     throw;
-                DGMessagebox.Show(ex.Message, Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                DG.Utils.ErrMod.DisplayError(ex);
                 return false;
             }
         }

@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using System.Web.Hosting;
+
+namespace DG.Utils.Net.JalviVio
+{
+    /// <summary>Where the web application lives: its virtual path, its folder (the site copied into the build output) and its working folder.</summary>
+    public static class Tools
+    {
+        public const string VDIR = "/web";
+
+        /// <summary>The site's physical folder: the hosted application's own path, else "web" beside the program.</summary>
+        public static string PDIR
+        {
+            get
+            {
+                if (HostingEnvironment.IsHosted)
+                    return HostingEnvironment.ApplicationPhysicalPath.TrimEnd('/', '\\');
+                return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "web");
+            }
+        }
+
+        /// <summary>Working folder (settings, upload extraction) inside the site's App_Data.</summary>
+        public static string WORKINGDIR
+        {
+            get { return SubDirectoryTryCreate("/App_Data", true); }
+        }
+
+        /// <summary>Full path of a folder under the site, created when asked and missing.</summary>
+        public static string SubDirectoryTryCreate(string sSubDir, bool bCreate)
+        {
+            string sPath = Path.GetFullPath(PDIR + "/" + sSubDir.Trim('/', '\\'));
+            if (bCreate && !System.IO.Directory.Exists(sPath))
+                System.IO.Directory.CreateDirectory(sPath);
+            return sPath;
+        }
+    }
+}
