@@ -17,6 +17,14 @@ namespace DG.EA.BL
         /// <summary>Inventory.</summary>
         public CoICConnection IC { get { return _ic; } }
 
+        private readonly CoGLConnection _gl = new CoGLConnection();
+        /// <summary>General ledger.</summary>
+        public CoGLConnection GL { get { return _gl; } }
+
+        private readonly CoPOConnection _po = new CoPOConnection();
+        /// <summary>Purchasing.</summary>
+        public CoPOConnection PO { get { return _po; } }
+
         /// <summary>Called once the company database is open, before the module objects are used.</summary>
         public void InitOpen()
         {

@@ -22,7 +22,7 @@ namespace DG.SSLib
 
         protected class Lookup
         {
-            public string SheetColumn, IDColumn, Table, CodeColumn;
+            public string SheetColumn, IDColumn, Table, CodeColumn, SourceIDColumn;
             public bool Required;
         }
 
@@ -57,9 +57,9 @@ namespace DG.SSLib
         }
 
         /// <summary>The sheet's sSheetColumn (a code) is found in sTable.sCodeColumn; its sIDColumn is written.</summary>
-        protected void AddLookup(string sSheetColumn, string sIDColumn, string sTable, string sCodeColumn, bool bRequired = true)
+        protected void AddLookup(string sSheetColumn, string sIDColumn, string sTable, string sCodeColumn, bool bRequired = true, string sSourceIDColumn = null)
         {
-            Lookups.Add(new Lookup { SheetColumn = sSheetColumn, IDColumn = sIDColumn, Table = sTable, CodeColumn = sCodeColumn, Required = bRequired });
+            Lookups.Add(new Lookup { SheetColumn = sSheetColumn, IDColumn = sIDColumn, Table = sTable, CodeColumn = sCodeColumn, Required = bRequired, SourceIDColumn = sSourceIDColumn ?? sIDColumn });
         }
 
         public virtual string GetExportQuery()
@@ -125,7 +125,7 @@ namespace DG.SSLib
                     if (l.Required) return l.SheetColumn + " is required.";
                     continue;
                 }
-                int iID = FindID(l.Table, l.IDColumn, l.CodeColumn, row.Text(l.SheetColumn));
+                int iID = FindID(l.Table, l.SourceIDColumn, l.CodeColumn, row.Text(l.SheetColumn));
                 if (iID == 0) return l.SheetColumn + " \"" + row.Text(l.SheetColumn) + "\" does not exist.";
                 row.Fields[l.IDColumn] = iID;
             }
@@ -220,7 +220,8 @@ namespace DG.SSLib
                 throw new DG.Exceptions.InformationalException(string.Join(", ", asKeys) + " must be given.");
             int i = 0;
             Dictionary<string, string> dctParam = lstFields.ToDictionary(f => f, f => "p" + (i++), StringComparer.OrdinalIgnoreCase);
-            string sWhere = string.Join(" AND ", lstKeys.Select(k => "[" + k + "] = [@" + dctParam[k] + "]"));
+            string sWhere = string.Join(" AND ", lstKeys.Select(k => dctFields[k] == null
+                ? "[" + k + "] IS NULL" : "[" + k + "] = [@" + dctParam[k] + "]"));
 
             SQLString sqlCount = new SQLString("SELECT COUNT(*) FROM " + sTable + " WHERE " + sWhere);
             foreach (string k in lstKeys) AddValue(sqlCount, dctParam[k], dctFields[k]);

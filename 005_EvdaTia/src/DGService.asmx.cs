@@ -889,7 +889,7 @@ namespace EvdaTia
                 bool SMTPUseSSL = CoreDB.Methods.GetCoSystemRegValue("SMTPUseSSL", "0").ToString() == "1";
                 bool SMTPUseAuth = !String.IsNullOrEmpty(SMTPUsername) || !String.IsNullOrEmpty(SMTPPassword);
 
-                Emailer myEmailer = new Emailer();
+                DG.Utils.Emailer myEmailer = new DG.Utils.Emailer();
                 try
                 {
                     myEmailer.SetConnectionInfo(SMTPServer, SMTPPort, SMTPUseSSL,
@@ -1190,7 +1190,7 @@ namespace EvdaTia
                 sb.AppendLine("Culture: " + System.Globalization.CultureInfo.CurrentCulture.Name);
                 sb.AppendLine("UICulture: " + System.Globalization.CultureInfo.CurrentUICulture.Name);
                 sb.AppendLine("Current Time: " + DateTime.Now.ToString());
-                sb.AppendLine("Current Time RFC8601: " + General.DateToStringRFC8601(DateTime.Now));
+                sb.AppendLine("Current Time RFC8601: " + DG.Utils.Conversion.General.DateToStringRFC8601(DateTime.Now));
 
                 WindowsIdentity WinID = System.Security.Principal.WindowsIdentity.GetCurrent();
                 WindowsPrincipal WinPrincipal = new System.Security.Principal.WindowsPrincipal(WinID);
@@ -1294,7 +1294,7 @@ namespace EvdaTia
             catch
             {
                 //requires System.Web.Hosting library - assembly.
-                return Path.GetFullPath(Path.Combine(System.Web.Hosting.HostingEnvironment.ApplicationPhysicalPath, sWebPath.TrimStart(new char[] { '/', '\\' })));
+                return System.IO.Path.GetFullPath(System.IO.Path.Combine(System.Web.Hosting.HostingEnvironment.ApplicationPhysicalPath, sWebPath.TrimStart(new char[] { '/', '\\' })));
             }
         }
 
@@ -1549,7 +1549,7 @@ IF EXISTS ( SELECT *
         {
             get
             {
-                return Path.GetFullPath(Tools.PDIR + "/res/public/packages");
+                return System.IO.Path.GetFullPath(Tools.PDIR + "/res/public/packages");
             }
         }
 
@@ -1626,7 +1626,7 @@ IF EXISTS ( SELECT *
 
                 nxtbld.ReleaseNumber = sTargetVer + "_" + sRelTagNum;
                 nxtbld.Description = xdc.SelectSingleNode("install/description").Attributes["value"].Value;
-                nxtbld.Location = "/res/public/packages/" + Path.GetFileName(folderpath);
+                nxtbld.Location = "/res/public/packages/" + System.IO.Path.GetFileName(folderpath);
                 nxtbld.FilePath = folderpath;
                 string strstatepath = nxtbld.FilePath + "/install.status";
                 if (File.Exists(strstatepath))
@@ -1693,7 +1693,7 @@ IF EXISTS ( SELECT *
 
                 bool bNeedsUpdate = bForce
                                     ||
-                                    File.Exists(Path.Combine(pkgDirInfo.FullName, "reload"))
+                                    File.Exists(System.IO.Path.Combine(pkgDirInfo.FullName, "reload"))
                                     ||
                                     (DateTime.Now.Subtract(lastRefresh)).TotalHours > 4;
 

@@ -41,10 +41,10 @@ namespace EvdaTia
             {
                 if (upload.HasFile)
                 {
-                    String fileName = Path.GetFileName(upload.FileName);
+                    String fileName = System.IO.Path.GetFileName(upload.FileName);
 
                     //Read to a temporary location
-                    String extractTemp = Path.Combine(Tools.WORKINGDIR, fileName);
+                    String extractTemp = System.IO.Path.Combine(Tools.WORKINGDIR, fileName);
                     // The combined path is resolved and checked against the working folder so a
                     // file name cannot place the upload elsewhere.
                     if (!IsInsideFolder(Tools.WORKINGDIR, extractTemp))
@@ -61,7 +61,7 @@ namespace EvdaTia
                     {
                         // The folder name swaps ".pkg" for "_pkg", so "sales.pkg" unpacks to
                         // "sales_pkg" under the packages folder.
-                        String extractPath = Path.Combine(DGService.PackagesPDir, fileName.Replace(".pkg", "_pkg"));
+                        String extractPath = System.IO.Path.Combine(DGService.PackagesPDir, fileName.Replace(".pkg", "_pkg"));
                         try
                         {
                             if (!IsInsideFolder(DGService.PackagesPDir, extractPath))
@@ -79,7 +79,7 @@ namespace EvdaTia
                                 // like "../x" rejects the whole package with nothing extracted.
                                 foreach (ZipEntry entry in zip.Entries)
                                 {
-                                    if (!IsInsideFolder(extractPath, Path.Combine(extractPath, entry.FileName)))
+                                    if (!IsInsideFolder(extractPath, System.IO.Path.Combine(extractPath, entry.FileName)))
                                         throw new ApplicationException("Invalid package file:  entry path is outside the package folder.");
                                 }
 
@@ -137,13 +137,13 @@ namespace EvdaTia
         /// </summary>
         private static bool IsInsideFolder(string baseDir, string path)
         {
-            string root = Path.GetFullPath(string.IsNullOrEmpty(baseDir) ? "." : baseDir);
+            string root = System.IO.Path.GetFullPath(string.IsNullOrEmpty(baseDir) ? "." : baseDir);
             // The trailing separator stops a sibling such as "C:\pkgs2" from matching the root
             // "C:\pkgs".
-            if (!root.EndsWith(Path.DirectorySeparatorChar.ToString()))
-                root += Path.DirectorySeparatorChar;
+            if (!root.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+                root += System.IO.Path.DirectorySeparatorChar;
             // The comparison ignores case, matching case-insensitive file system paths.
-            return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
+            return System.IO.Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -1,14 +1,8 @@
 using System;
 using System.Windows.Forms;
 using eaAddIns;
-using DG.DBUTL;
-using DG.Apps.RTFMerge;
-using DG.Apps.UI;
-using DG.OFUtils;
 using DG.DB.Utils;
-using DG.Apps.ListPicker;
 using DG.DB;
-using DG.BLL.Applications.UI;
 
 namespace eaAddIns
 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using DG.Utils;
 using DG.Utils.UI;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.EA.UI;
 using DG.DB.Utils;
 using Resource = DG.Resources;

@@ -215,7 +215,8 @@ namespace fenreTec
                     importBase = new EquipmentHierarchy();
                     break;
             }
-            importBase.Import();
+            if (importBase != null)
+                importBase.Import();
         }
 
         public void Export(string sSheetName)
@@ -713,7 +714,8 @@ namespace fenreTec
                     importBase = new DataUpgradeHelper_ShippingContact();
                     break;
             }
-            importBase.Import();
+            if (importBase != null)
+                importBase.Import();
         }
 
         public void Export(string sSheetName)
@@ -747,7 +749,8 @@ namespace fenreTec
                     importBase = new DataUpgradeHelper_CustomerContacts();
                     break;
             }
-            importBase.Validate();
+            if (importBase != null)
+                importBase.Validate();
         }
         /// <summary>
         /// This method takes the same sheet names as Validate and builds the same helper types,
@@ -766,7 +769,8 @@ namespace fenreTec
                     importBase = new DataUpgradeHelper_CustomerContacts();
                     break;
             }
-            importBase.Import();
+            if (importBase != null)
+                importBase.Import();
         }
         #endregion
     }
@@ -836,7 +840,8 @@ namespace fenreTec
                     importBase = new SCContractDetailLeases();
                     break;
             }
-            importBase.Import();
+            if (importBase != null)
+                importBase.Import();
         }
 
         public void Export(string sSheetName)

@@ -58,6 +58,8 @@ namespace DG.Utils.Net.JalviVio
 
             public void SetValue(string sKey, string sValue) { _dct[sKey] = sValue; }
 
+            public IEnumerable<string> Keys { get { return _dct.Keys.ToList(); } }
+
             public void Store()
             {
                 var xdc = new XmlDocument();

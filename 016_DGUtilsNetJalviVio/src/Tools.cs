@@ -23,16 +23,24 @@ namespace DG.Utils.Net.JalviVio
         /// <summary>Working folder (settings, upload extraction) inside the site's App_Data.</summary>
         public static string WORKINGDIR
         {
-            get { return SubDirectoryTryCreate("/App_Data", true); }
+            get
+            {
+                SubDirectoryTryCreate("/App_Data", true);
+                return Path.GetFullPath(PDIR + "/App_Data");
+            }
         }
 
-        /// <summary>Full path of a folder under the site, created when asked and missing.</summary>
-        public static string SubDirectoryTryCreate(string sSubDir, bool bCreate)
+        /// <summary>Whether a folder under the site exists (created when asked and missing; false when that fails).</summary>
+        public static bool SubDirectoryTryCreate(string sSubDir, bool bCreate)
         {
             string sPath = Path.GetFullPath(PDIR + "/" + sSubDir.Trim('/', '\\'));
-            if (bCreate && !System.IO.Directory.Exists(sPath))
-                System.IO.Directory.CreateDirectory(sPath);
-            return sPath;
+            try
+            {
+                if (bCreate && !System.IO.Directory.Exists(sPath))
+                    System.IO.Directory.CreateDirectory(sPath);
+            }
+            catch (Exception) { return false; }
+            return System.IO.Directory.Exists(sPath);
         }
     }
 }

@@ -2146,12 +2146,6 @@ namespace DG.Controls
             public DGTabPageCollection(Control owner)
                 : base(owner)
             {
-                // The blank panel is added only at run time. In the designer, pages are switched
-                // through Visible instead.
-                if (!((DGTabControl)owner).DesignMode)
-                {
-                    base.Add(this._pnlBlank);
-                }
             }
             public override int Count
             {
@@ -2216,6 +2210,13 @@ namespace DG.Controls
             }
             internal void AddPage(DGTabPage page)
             {
+                // The blank panel is added only at run time, before the first page (not in the
+                // constructor: on Mono the owner's collection is not set yet there). In the designer,
+                // pages are switched through Visible instead.
+                if (this._pnlBlank.Parent == null && !((DGTabControl)Owner).DesignMode)
+                {
+                    base.Add(this._pnlBlank);
+                }
                 // The base add, called from DGTabControl.AddPage once the page state has been set
                 // up.
                 base.Add(page);

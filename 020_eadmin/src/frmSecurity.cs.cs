@@ -312,9 +312,7 @@ GROUP BY der.Name) status ON status.UserID = u.UserID");
 
                     RetrieveUserInfo();
 
-                    // sName is never filled in this handler, so the restore runs with an empty
-                    // key.
-                    lstUsers.RestoreSelection(sName);
+                    lstUsers.RestoreSelection(objUser.UserID);
 
                     SetUserButtonState();
 
@@ -443,7 +441,7 @@ GROUP BY der.Name) status ON status.UserID = u.UserID");
                         CoLists.Co_InsertUser(objUser, true);
                         FormManager.FormUnload(frmTemp);
                         RetrieveUserInfo();
-                        lstUsers.RestoreSelection(sName);
+                        lstUsers.RestoreSelection(objUser.UserID);
                     }
 
                 }

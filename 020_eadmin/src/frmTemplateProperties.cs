@@ -621,7 +621,7 @@ namespace eadmin
 					{
 						// The name is quoted for SQL in the condition; the trimmed text is passed
 						// as the value to compare.
-						if(!General.ValidateUnique("TemplateName", "CoSystem..CoTemplates", "TemplateName = " + Basic.SQLQuotedString(txtTemplateName.Text), txtTemplateName.Text.Trim()))
+						if(!DG.DB.Utils.General.ValidateUnique("TemplateName", "CoSystem..CoTemplates", "TemplateName = " + Basic.SQLQuotedString(txtTemplateName.Text), txtTemplateName.Text.Trim()))
 						{
 							DGMessagebox.Show(this, "Another template is already named '" + txtTemplateName.Text + "'. Please choose a different name.", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 							txtTemplateName.Focus();

@@ -418,7 +418,7 @@ namespace eadmin
 					{
 						// The row key encodes the position in _atPermissions. lstPermissions_Click
 						// turns it back into an index with KeyToID.
-						lstPermissions.RowAdd(General.IDToKey(lngSecObject));
+						lstPermissions.RowAdd(DG.Utils.Conversion.General.IDToKey(lngSecObject));
 						lstPermissions.FieldAdd(rsSecObjects.FieldValueString("Description"));
 						lstPermissions.FieldAddBlanks(4);
 						lstPermissions.RowCommit();
@@ -1424,7 +1424,7 @@ namespace eadmin
 				for (int i = 0; i < lstPermissions.SelectedRows.Count; i++)
 				{
 					iIndex = lstPermissions.SelectedRows[i].Index;
-					iKey = General.KeyToID(lstPermissions.SelectedRows[i].Name);
+					iKey = DG.Utils.Conversion.General.KeyToID(lstPermissions.SelectedRows[i].Name);
 					chkViewState = _atPermissions[iKey].bSelect ? CheckState.Indeterminate : prevView;
 					chkCreateState = _atPermissions[iKey].bInsert ? CheckState.Indeterminate : prevCreate;
 					chkEditState = _atPermissions[iKey].bUpdate ? CheckState.Indeterminate : prevEdit;
@@ -1449,7 +1449,7 @@ namespace eadmin
 					// the states shown are taken from the last selected row
 					if (iIndex >= 0)
 					{
-						iKey = General.KeyToID(lstPermissions.Rows[iIndex].Name);
+						iKey = DG.Utils.Conversion.General.KeyToID(lstPermissions.Rows[iIndex].Name);
 						chkViewState = _atPermissions[iKey].bSelect ? CheckState.Checked : CheckState.Unchecked;
 						chkCreateState = _atPermissions[iKey].bInsert ? CheckState.Checked : CheckState.Unchecked;
 						chkEditState = _atPermissions[iKey].bUpdate ? CheckState.Checked : CheckState.Unchecked;

@@ -22,7 +22,7 @@ namespace DG.DB.Utils
             try
             {
                 for (; rs.HasMoreRecords(); rs.MoveNext())
-                    if (rs.FieldValueInt(0) != iOwnID) return false;
+                    if (rs.FieldValueString(0).Trim() != iOwnID.ToString()) return false;   // the field may hold text
                 return true;
             }
             finally { Connection.CloseResults(rs); }

@@ -91,7 +91,7 @@ namespace DG.SSLib.ImportClasses
         public ICItemRelatedItemsUpdate() : base("Insert and Update Related Items")
         {
             AddLookup("Item", "ItemID", "ICItems", "Item");
-            AddLookup("RelatedItem", "RelatedItemID", "ICItems AS r", "r.Item");
+            AddLookup("RelatedItem", "RelatedItemID", "ICItems", "Item", true, "ItemID");
             MapTable("ICRelatedItems", "ItemID", "RelatedItemID");
         }
 

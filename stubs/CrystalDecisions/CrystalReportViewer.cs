@@ -35,6 +35,7 @@ namespace CrystalDecisions.Windows.Forms
                 _oSource = value;
                 ReportDocument rpt = value as ReportDocument;
                 _txt.Text = rpt == null ? string.Empty : rpt.Render().Replace("\n", "\r\n").Replace("\r\r", "\r");
+                _txt.Select(0, 0);
             }
         }
 

@@ -147,10 +147,15 @@ namespace DG.EA.UI.Tests
             _iIDLastAdded = FormsUI.Int("SELECT MAX(GroupID) FROM ListDialogGroups WHERE GroupName = '" + _sName + "'");
         }
 
-        // The test's user: types the new name and presses OK (or Apply first, in add mode).
-        protected override void OnShown(EventArgs e)
+        // The test's user: each time the dialog opens, types the new name and presses OK (Apply first, if asked).
+        protected override void OnVisibleChanged(EventArgs e)
         {
-            base.OnShown(e);
+            base.OnVisibleChanged(e);
+            if (Visible) BeginInvoke((Action)TypeAndPressOK);
+        }
+
+        private void TypeAndPressOK()
+        {
             for (int i = 0; i < Applies; i++)
             {
                 txtName.Text = NewName + "-" + i;

@@ -69,6 +69,7 @@ namespace RPF.Tests
             Assert.Equal("Thank you for your business", Param(sText, "InvoiceMessage"));
             Assert.Equal("WHERE a.InvoiceID = 5001", Param(sText, "@vs_Where").Trim());
             Assert.Equal("0", Param(sText, "@vb_Proposal"));
+            Assert.Equal("Contract Invoice", Param(sText, "DocName"));
         }
 
         [Fact]
@@ -234,6 +235,42 @@ namespace RPF.Tests
             DateTime dtEnd = DateTime.Now.AddSeconds(20);
             while (fi.GetValue(null) == null && DateTime.Now < dtEnd) System.Threading.Thread.Sleep(100);
             Assert.Contains("blank.rpt", (List<string>)fi.GetValue(null));
+        }
+
+        [Fact]
+        public void ContractInvoicePrintDefinitions_PreviewShowsTheInvoice_ThenPrintSendsItToTheChosenPrinter()
+        {
+            string sPrinter = "Billing " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string sViewed = null;
+            int iStep = 0;
+            Setup.RunUI(() => new rptSC().ContractInvoicePrintDefinitions(null, new List<int> { 5001 }, 0, true), () =>
+            {
+                frmPrint frmPrint = Setup.OpenForm<frmPrint>();
+                frmReportViewerDefinition frmViewer = Setup.OpenForm<frmReportViewerDefinition>();
+                if (iStep == 0 && frmPrint != null)
+                {
+                    frmPrint.DeviceName = sPrinter;
+                    frmPrint.cmdPreview.PerformClick();
+                    iStep = 1;
+                }
+                else if (iStep == 1 && frmViewer != null)
+                {
+                    sViewed = frmViewer.dgReportViewer1.ViewText;
+                    frmViewer.Close();
+                    iStep = 2;
+                }
+                else if (iStep == 2 && frmPrint != null)
+                {
+                    frmPrint.cmdPrint.PerformClick();
+                    return true;
+                }
+                return false;
+            });
+
+            Assert.Contains("WHERE a.InvoiceID = 5001", sViewed);
+            string[] aJobs = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "CrystalPrinter", sPrinter));
+            Assert.Single(aJobs);
+            Assert.Contains("Report: SCContractInvoice", Setup.Text(aJobs[0]));
         }
     }
 }

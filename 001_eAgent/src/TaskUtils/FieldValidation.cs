@@ -36,5 +36,22 @@ namespace TaskUtils
             if (Connection.GetSingleDBValueInt(sql) > 0) return "A task named '" + sName + "' already exists.";
             return null;
         }
+
+        /// <summary>Throws when the text is not an e-mail address (or a ';'/','-separated list of them).</summary>
+        public static void EmailValidate(string sEmail)
+        {
+            foreach (string s in sEmail.Split(new[] { ';', ',' }, System.StringSplitOptions.RemoveEmptyEntries))
+                if (!System.Text.RegularExpressions.Regex.IsMatch(s.Trim(), @"^[^@\s]+@[^@\s]+\.[^@\s]+$"))
+                    throw new ValidationFieldValueException("'" + s.Trim() + "' is not a valid e-mail address.");
+        }
+
+        /// <summary>A GoldFax keyword file extension without its dot; throws unless it is 1-3 letters or digits.</summary>
+        public static string GoldFaxExtensionValidate(string sExtension)
+        {
+            string s = (sExtension ?? "").Trim().TrimStart('.');
+            if (!System.Text.RegularExpressions.Regex.IsMatch(s, "^[A-Za-z0-9]{1,3}$"))
+                throw new ValidationFieldValueException("'" + sExtension + "' is not a valid GoldFax keyword file extension.");
+            return s;
+        }
     }
 }

@@ -33,7 +33,7 @@ namespace EvdaTia.eAgentUI
         protected override void OnDBConnect()
         {
             base.OnDBConnect();
-            string str = Environment.Session.GetValue("Agent-DB");
+            string str = EvdaTia.Environment.Session.GetValue("Agent-DB");
             // An empty or missing Agent-DB value ends the request here, before the database is
             // switched or any company or user details are set.
             if (string.IsNullOrEmpty(str))
@@ -41,9 +41,9 @@ namespace EvdaTia.eAgentUI
                 throw new AuthenticationException("Session is expired or invalid and cannot continue.");
             }
             Connection.ChangeDatabase(str);
-            Common.Company = Environment.Session.GetValue("Agent-Company");
+            Common.Company = EvdaTia.Environment.Session.GetValue("Agent-Company");
             Common.CompanyDatabase = str;
-            Common.AppUserName = Environment.Session.GetValue("Agent-User");
+            Common.AppUserName = EvdaTia.Environment.Session.GetValue("Agent-User");
             Common.ApplicationID = 0;
             DG.DB.Utils.Core.SetCompanyEnvironmentInformation(Common.Company);
         }

@@ -561,6 +561,7 @@ DG.page.registerPostInitFunction('PostInitWinFaxPrinter', function(){
                             .SetAttributeValue("[@Value]", cur.ParamValueString);
                         } continue;
 
+                    case TaskUIParamTypes.Email:
                     case TaskUIParamTypes.Text:
                     case TaskUIParamTypes.Filename:
                     case TaskUIParamTypes.Password: {
@@ -1167,7 +1168,7 @@ DG.page.registerPostInitFunction('PostInitScheduleTab-Default', function(){
                             //Reset the Next Date value to the soonest date that fits weekly / days selected
                             if (pTask.bfDaysOfWeek != iBfDaysOfWeek) {
                                 DateTime next = dtStart;
-                                while (!pTask.isDaySelected(next.DayOfWeek, iBfDaysOfWeek)) {
+                                while (!pTask.isDaySelected((CoVWTask.DaysOfWeek)next.DayOfWeek, iBfDaysOfWeek)) {
                                     next = next.AddDays(1);
                                 }
                                 pTask.NextDate = next;
@@ -1298,9 +1299,8 @@ DG.page.registerPostInitFunction('PostInitScheduleTab-Default', function(){
                             //Process Gold Fax stuff
                             strRawParam = Request.Form["txtGoldFaxKeywordFileExtension"];
                             //Validate input:
-                            cur.ParamValueMultipleSet("GolfFaxExtension", TaskUtils.FieldValidation.GoldFaxExtensionValidate(strRawParam));
+                            cur.ParamValueMultipleSet("GolfFaxExtension", global::TaskUtils.FieldValidation.GoldFaxExtensionValidate(strRawParam));
 
-                            cur.ParamValueMultipleSet("GolfFaxExtension", strRawParam);
 
                             strRawParam = Request.Form["txtGoldFaxMonitoredFolder"];
                             cur.ParamValueMultipleSet("GoldFaxFMPath", strRawParam);
@@ -1388,6 +1388,7 @@ DG.page.registerPostInitFunction('PostInitScheduleTab-Default', function(){
                         cur.ParamValueString = (string)helper.ParamValueParseType(cur.Type, strRawParam);
                         break;
 
+                    case TaskUIParamTypes.Email:
                     case TaskUIParamTypes.Text:
                     case TaskUIParamTypes.MultiLineText:
                     case TaskUIParamTypes.Filename:

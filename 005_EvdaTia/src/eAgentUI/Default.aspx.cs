@@ -64,7 +64,7 @@ var __SUSPENDED = [@Suspended];
 ";
 
 
-			configTemplate = configTemplate.Replace("[@DBTypeID]", Common.CompanyDatabaseTypeID.ToString()).Replace("[@Suspended]", TaskUtils.CompanySuspended.ToString().ToLower());
+			configTemplate = configTemplate.Replace("[@DBTypeID]", Common.CompanyDatabaseTypeID.ToString()).Replace("[@Suspended]", eAgent.TaskEngine.TaskUtils.CompanySuspended.ToString().ToLower());
 
 			// Insert our overall Javascript object used to map client params to HTML elements
 			ClientScript.RegisterClientScriptBlock(this.GetType(), "dbtype", String.Format("<script type='text/javascript' language='javascript'>{0}</script>", configTemplate));
@@ -96,8 +96,8 @@ var __SUSPENDED = [@Suspended];
 				{
 					case ("toggle-suspended"):
 						Core.CheckRights("VWTasks", Core.CO_RIGHTS_ENUM.CO_RIGHTS_LOCK);
-						TaskUtils.CompanySuspend(!TaskUtils.CompanySuspended);
-						res.resultData = TaskUtils.CompanySuspended.ToString().ToLower();
+						eAgent.TaskEngine.TaskUtils.CompanySuspend(!eAgent.TaskEngine.TaskUtils.CompanySuspended);
+						res.resultData = eAgent.TaskEngine.TaskUtils.CompanySuspended.ToString().ToLower();
 						res.succeeded = true;
 						break;
 					case ("t-list"):

@@ -168,7 +168,7 @@ SELECT * FROM CoCompanies WHERE CompanyID LIKE [@CompanyID]" );
                     {
                         // Session values and cookies are written only after this returns; a failed
                         // validation throws before any of them change.
-                        TaskUtils.UserLoginValidate(txtUserID.Text, txtPassword.Text);
+                        eAgent.TaskEngine.TaskUtils.UserLoginValidate(txtUserID.Text, txtPassword.Text);
                         Environment.Session.SetValue("Agent-DB", dbName);
                         Environment.Session.SetValue("CompanyDB", dbName);
                         Environment.Session.SetValue("Agent-User", txtUserID.Text);

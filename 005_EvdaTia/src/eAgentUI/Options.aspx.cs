@@ -43,7 +43,7 @@ namespace EvdaTia.eAgentUI
 			}
 			catch (Exception ex)
 			{
-				Trace.WriteLine(ex.ToString());
+				System.Diagnostics.Trace.WriteLine(ex.ToString());
 
 				DisplayError(ex);
 			}
@@ -176,7 +176,7 @@ namespace EvdaTia.eAgentUI
 				}
 				catch (Exception ex)
 				{
-					Trace.WriteLine(ex.ToString());
+					System.Diagnostics.Trace.WriteLine(ex.ToString());
 					failedEngines.Add(te.HostName);
 				}
 			}
@@ -225,15 +225,15 @@ namespace EvdaTia.eAgentUI
 						TestSettings(res);
 						break;
 					case ("s-list"):
-						throw new AssertionFailedException("Action no longer supported");
+						throw new DG.Exceptions.AssertionFailedException("Action no longer supported");
 					case ("e-list"):
 						res.resultData = JSON.JSONify(EngineUtils.GetDetailedEngineList());
 						res.succeeded = true;
 						break;
 					case ("e-mod"):
-						throw new AssertionFailedException("Action no longer supported");
+						throw new DG.Exceptions.AssertionFailedException("Action no longer supported");
 					case ("e-clr"):
-						throw new AssertionFailedException("Action no longer supported");
+						throw new DG.Exceptions.AssertionFailedException("Action no longer supported");
 					case ("e-del"):
 						EngineUtils.RemoveEngineRecord(col["engine"]);
 						res.succeeded = true;

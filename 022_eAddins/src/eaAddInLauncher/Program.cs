@@ -80,7 +80,7 @@ namespace eaAddInLauncher {
                     // ".exe" and the character after it, which is the closing quote of a quoted path.
                     if (sCommandLine.Contains(".exe ")) {
                         // Debugging in VS
-                        sCommandLine = sCommandLine.Substring(sCommandLine.IndexOf(".exe ") + 6).Trim();
+                        sCommandLine = sCommandLine.Substring(sCommandLine.IndexOf(".exe ") + 5).Trim();
                     } else {
                         // Debugging in VS without command lines at all
                         sCommandLine = sCommandLine.Substring(sCommandLine.IndexOf(".exe") + 5).Trim();

@@ -93,7 +93,9 @@ namespace eAgent.TaskEngine {
             Wednesday = 3,
             Thursday = 4,
             Friday = 5,
-            Saturday = 6
+            Saturday = 6,
+            // The e-agent console's names (ConfigureTask).
+            Sun = Sunday, Mon = Monday, Tues = Tuesday, Wed = Wednesday, Thurs = Thursday, Fri = Friday, Sat = Saturday
         }
 
         public enum TaskExecutionStatus {

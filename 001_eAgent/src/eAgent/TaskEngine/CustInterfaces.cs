@@ -127,7 +127,16 @@ public enum TaskUIParamTypes {
 	PASSWORD,
 	FILE,
 	HIDDEN,
-	CUSTOM
+	CUSTOM,
+	FILENAME,
+
+	// The e-agent console's names (ConfigureTask.aspx.cs and its helper ConfigureTask.2.aspx.cs).
+	Label = LABEL, Text = TEXT, TextArea = TEXTAREA, MultiLineText = TEXTAREA, Boolean = CHECK, YesNo = CHECK,
+	Email = EMAIL, Double = DECIMAL, Integer = INTEGER, Int = INTEGER, Currency = CURRENCY, DoubleInt = PERCENT,
+	Calendar = PERCENT, GenericFilter = IDFILTER, FilterList = IDFILTER, ListNumeric = ID, Lookup = ID,
+	Printer = PRINTERS, Fax = FAXGROUP, Date = DATE, Daterange = DATERANGE, ListString = DROPLIST, ComboBox = DROPLIST,
+	MultipleChoiceList = RADIOGROUP, ListID = RADIOGROUP, Radio = RADIO, Password = PASSWORD, File = FILE,
+	TaskFilePath = HIDDEN, Folder = HIDDEN, Custom = CUSTOM, Filename = FILENAME
 
 }
 
@@ -146,7 +155,11 @@ public interface ITaskHidable
 public enum LinkStatus {
 	Initializing,
 	Active,
-	Inactive
+	Inactive,
+	// The application server's names (DGService): announced, answering the controller, gone.
+	Ready = Initializing,
+	Registered = Active,
+	Unregistered = Inactive
 }
 
 /***** end CustInterfaces.cs *****/

@@ -3,7 +3,7 @@ using System.ServiceModel;
 using System.IO;
 
 namespace eAgent.TaskEngine {
-	public enum FaxSoftwares { VSIFax, GoldFax, WinFax, MSFax}
+	public enum FaxSoftwares { VSIFax, GoldFax, WinFax, MSFax, Unsupported_VSIFax = VSIFax, Unsupported_GoldFax = GoldFax }
 
 	/// <summary>
 	/// The namespace is part of the wire contract, and changing it breaks clients built against it.

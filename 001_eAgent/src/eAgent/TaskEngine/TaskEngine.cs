@@ -140,6 +140,9 @@ namespace eAgent.TaskEngine
             {
                 t_sCompanyDatabase = sDatabase;
                 DG.Environment.Common.SqlServerName = sServer;
+                // The export modules get the login with the password encrypted as the other hosts hand it over.
+                DG.Environment.Common.SqlUserName = Connection.DefaultUser;
+                DG.Environment.Common.SqlPassword = DG.Common.Utils.Encryption.Legacy.SimpleCrypt(1, Connection.DefaultPassword, DG.Common.Utils.Encryption.Legacy.UnMangle("ÅäòÞòt\u00A0ÆáÜ§è\u00A0ÞðÊî@ôÐå@óàåÆéÌéÊä@æÒìÊ."), true);
                 DG.Environment.Common.Company = sCompany;
                 DG.Environment.Common.CompanyDatabase = sDatabase;
                 try { return work(); }

@@ -219,5 +219,42 @@ namespace eAgent.TaskEngine
             }
         }
         #endregion
+
+        #region Users and suspension (the e-agent console)
+        /// <summary>Throws InvalidUserException unless the user is an active user of the company (CoUsers) and the password matches the stored one.</summary>
+        public static void UserLoginValidate(string sUserID, string sPassword)
+        {
+            DG.DB.SQLString sql = new DG.DB.SQLString("SELECT UserID FROM CoUsers WHERE Active = 1 AND UserID = [@UserID]");
+            sql.addString("@UserID", (sUserID ?? "").Trim());
+            if (DG.DB.Connection.GetSingleDBValueString(sql) == "")
+                throw new DG.Exceptions.InvalidUserException("Unknown or inactive user.");
+            var stored = DGProtectedData.Instance.Get(DGProtectedDataValue.enmCategory.UserPass, sUserID.Trim());
+            if (stored == null || !DGProtectedData.Instance.TestValue(DGProtectedData.ParseContext("e-agent"), sUserID.Trim(), stored, sPassword ?? ""))
+                throw new DG.Exceptions.InvalidUserException("Invalid password.");
+        }
+
+        /// <summary>The company's active users.</summary>
+        public static System.Collections.Generic.List<string> UserListGet()
+        {
+            var lst = new System.Collections.Generic.List<string>();
+            DG.DB.Results rs;
+            if (DG.DB.Connection.ExecuteSQLStringWithRs(new DG.DB.SQLString("SELECT UserID FROM CoUsers WHERE Active = 1 ORDER BY UserID"), out rs))
+                for (; rs.HasMoreRecords(); rs.MoveNext())
+                    lst.Add(rs.FieldValueString("UserID").Trim());
+            DG.DB.Connection.CloseResults(rs);
+            return lst;
+        }
+
+        /// <summary>Whether the company's e-agent tasks are suspended (e-agent registry value "Suspended").</summary>
+        public static bool CompanySuspended
+        {
+            get { return Core.GetRegValueEZBool(Core.REG_SUBKEY_ENUM.CO_CONFIG_EAGENT, "Suspended"); }
+        }
+
+        public static void CompanySuspend(bool bSuspend)
+        {
+            Core.SetRegValueEZString(Core.REG_SUBKEY_ENUM.CO_CONFIG_EAGENT, "Suspended", bSuspend ? "1" : "0");
+        }
+        #endregion
     }
 }

@@ -2,13 +2,8 @@ using System;
 using System.ServiceModel;
 using DG.DB;
 using DG.DB.Utils;
-using DG.Diagnostics;
 using DG.EA.BL;
 using RPF;
-using DG.EA.ResourceUtils;
-using DG.EA.HTML;
-using EPi = DG.EA.Parameter.Interface;
-using DG.Web.HTML;
 using DG.Utils;
 
 namespace eAgent.TaskEngine

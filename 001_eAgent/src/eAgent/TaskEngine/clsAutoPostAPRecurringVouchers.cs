@@ -2,7 +2,6 @@ namespace eAgent.TaskEngine {
     using System;
     using System.ServiceModel;
     using DG.EA.BL;
-    using DG.EA.Extensions.AddictiveItems;
     using DG.Exceptions;
 
     /// <summary>

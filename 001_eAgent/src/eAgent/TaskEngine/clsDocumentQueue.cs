@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using DG.Environment;
 using RPF;
-using eAgent.BL;
 using FaxUtils;
 
 namespace eAgent.TaskEngine

@@ -5,7 +5,6 @@ using System.Text;
 using DG.Environment;
 using DG.Utils.Obsolete;
 using DG.DB;
-using DG.Utils.Strings;
 using DG.Utils;
 using DG.Utils.Validation;
 using System.Collections.Specialized;

@@ -103,7 +103,7 @@ namespace eAgent.Controller
             foreach (TaskEngineInfo tei in GetEngineList())
             {
                 string sTemp = Call(tei.KeyName, e => e.ImportMSFaxCoverPage(new MemoryStream(arData)));
-                Call(tei.KeyName, e => e.MoveMSFaxCoverPage(sTemp, Path.GetFileName(file.FileName)));
+                Call(tei.KeyName, e => e.MoveMSFaxCoverPage(sTemp, System.IO.Path.GetFileName(file.FileName)));
             }
         }
 
@@ -114,7 +114,7 @@ namespace eAgent.Controller
 
         private static string FileSubPath(CoVWTask task, string sTaskName, CoVWTaskDetail setting, string sFileName)
         {
-            return Path.Combine(TaskBase.TaskSubPath(task.TaskID, sTaskName), TaskUtils.GetSafeFilename(setting.ParamName + " - " + sFileName));
+            return System.IO.Path.Combine(TaskBase.TaskSubPath(task.TaskID, sTaskName), eAgent.TaskEngine.TaskUtils.GetSafeFilename(setting.ParamName + " - " + sFileName));
         }
 
         /// <summary>Sends a file posted for a File parameter to the task's engine and keeps its name as the value; false when none was posted.</summary>
@@ -123,19 +123,19 @@ namespace eAgent.Controller
             var file = setting.UploadedFileHolder as HttpPostedFile;
             if (file == null || file.ContentLength == 0)
                 return false;
-            string sName = Path.GetFileName(file.FileName);
+            string sName = System.IO.Path.GetFileName(file.FileName);
             string sTemp = Call(task.AssignedEngine, e => e.FileSave(file.InputStream));
             Call(task.AssignedEngine, e => e.FileMoveToTaskDir(Common.SqlServerName, Common.Company, sTemp, FileSubPath(task, task.TaskName, setting, sName)));
-            setting.Value = sName;
+            setting.ParamValueString = sName;
             setting.UploadedFileHolder = null;
             return true;
         }
 
         public static bool TaskFileRemove(CoVWTask task, CoVWTaskDetail setting)
         {
-            if (string.IsNullOrEmpty(setting.Value))
+            if (string.IsNullOrEmpty(setting.ParamValueString))
                 return false;
-            return Call(task.AssignedEngine, e => e.FileRemoveFromTaskDir(Common.SqlServerName, Common.Company, FileSubPath(task, task.TaskName, setting, setting.Value)));
+            return Call(task.AssignedEngine, e => e.FileRemoveFromTaskDir(Common.SqlServerName, Common.Company, FileSubPath(task, task.TaskName, setting, setting.ParamValueString)));
         }
 
         /// <summary>Moves a File parameter's file into the folder of the task's new name.</summary>

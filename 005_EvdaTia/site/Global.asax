@@ -1,0 +1,1 @@
+<%@ Application Inherits="EvdaTia.Global" Language="C#" %>

@@ -1,0 +1,40 @@
+using DG.DB;
+
+namespace DG.EA.BL
+{
+    /// <summary>The document queue (SHDocumentQueue): sent documents move to its history, failed ones keep their error.</summary>
+    public class CoSHDocumentQueuer
+    {
+        /// <summary>Copies the queue row into SHDocumentQueueHistory with the send date, then takes it off the queue.</summary>
+        public void MoveToHistory(int iDocumentQueueID)
+        {
+            SQLString sql = new SQLString("INSERT INTO SHDocumentQueueHistory (DocumentQueueID, TypeID, Reference, DocumentID, ContactID, DocSendMethodID, Address, CustomerID, BranchID, CreatorID, DateSent) " +
+                "SELECT DocumentQueueID, TypeID, Reference, DocumentID, ContactID, DocSendMethodID, Address, CustomerID, BranchID, CreatorID, NOW() FROM SHDocumentQueue WHERE DocumentQueueID = [@ID]");
+            sql.addInt("ID", iDocumentQueueID);
+            bool bStarted = false;
+            Connection.BeginTrans("DocQHistory", ref bStarted);
+            try
+            {
+                Connection.Execute(sql);
+                SQLString del = new SQLString("DELETE FROM SHDocumentQueue WHERE DocumentQueueID = [@ID]");
+                del.addInt("ID", iDocumentQueueID);
+                Connection.Execute(del);
+                Connection.CommitTrans("DocQHistory", ref bStarted);
+            }
+            catch
+            {
+                Connection.RollbackTrans("DocQHistory", ref bStarted);
+                throw;
+            }
+        }
+
+        /// <summary>Leaves the row queued with the reason it could not be sent.</summary>
+        public void PostError(int iDocumentQueueID, string sError)
+        {
+            SQLString sql = new SQLString("UPDATE SHDocumentQueue SET Error = [@Error] WHERE DocumentQueueID = [@ID]");
+            sql.addString("Error", sError, 255);
+            sql.addInt("ID", iDocumentQueueID);
+            Connection.Execute(sql);
+        }
+    }
+}
