@@ -25,6 +25,10 @@ namespace DG.EA.BL
         /// <summary>Purchasing.</summary>
         public CoPOConnection PO { get { return _po; } }
 
+        private readonly CoAPConnection _ap = new CoAPConnection();
+        /// <summary>Accounts payable.</summary>
+        public CoAPConnection AP { get { return _ap; } }
+
         /// <summary>Called once the company database is open, before the module objects are used.</summary>
         public void InitOpen()
         {

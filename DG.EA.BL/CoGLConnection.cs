@@ -35,6 +35,11 @@ namespace DG.EA.BL
             return iDatePeriod < iPostPeriod ? iPostPeriod : iDatePeriod;
         }
 
+        public int MakePostPeriod(CoGLPeriod oPostPeriod, int iDatePeriod)
+        {
+            return MakePostPeriod(oPostPeriod.Period, iDatePeriod);
+        }
+
         internal static int DateToPeriod(DateTime dt) { return dt.Year * 100 + dt.Month; }
     }
 }

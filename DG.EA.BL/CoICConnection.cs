@@ -4,6 +4,9 @@ namespace DG.EA.BL
     public class CoICConnection
     {
         /// <summary>A new, unsaved inventory request.</summary>
+        /// <summary>Inventory posts into the G/L post period.</summary>
+        public int GetPostPeriod() { return CoConnection.Instance.GL.GetPostPeriod(); }
+
         public CoICRequest CreateRequest()
         {
             return new CoICRequest();

@@ -78,6 +78,9 @@ namespace DG.SSLib
             Run(true);
         }
 
+        /// <summary>What an imported row's Result says.</summary>
+        protected virtual string ImportedText { get { return RESULT_IMPORTED; } }
+
         protected virtual void Run(bool bImport)
         {
             Worksheet ws = Application.GetSheet(SheetName);
@@ -104,11 +107,11 @@ namespace DG.SSLib
 
             if (bImport)
             {
-                List<SheetRow> lstGood = lstRows.Where(r => r.Error == null).ToList();
+                List<SheetRow> lstGood = lstRows.Where(r => r.Error == null && !r.Skip).ToList();
                 ImportRows(lstGood);
             }
             foreach (SheetRow row in lstRows)
-                ws.SetValue(row.Row, iResultCol, row.Error ?? (bImport ? RESULT_IMPORTED : RESULT_OK));
+                ws.SetValue(row.Row, iResultCol, row.Skip && row.Error == null ? null : row.Error ?? (bImport ? ImportedText : RESULT_OK));
         }
 
         private string CheckRow(SheetRow row)

@@ -12,6 +12,8 @@ namespace DG.SSLib
         /// <summary>Columns the row writes (the sheet's own values, then IDs found by the lookups).</summary>
         public readonly Dictionary<string, object> Fields = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         public string Error;
+        /// <summary>A row the tool passes over (its result is left empty).</summary>
+        public bool Skip;
 
         public bool Has(string sColumn)
         {

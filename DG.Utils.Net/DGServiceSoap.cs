@@ -12,7 +12,7 @@ namespace DG.Utils.Net
     internal class DGServiceSoap : SoapHttpClientProtocol
     {
         // The namespace the service declares (DGService.asmx.cs [WebService]).
-        internal const string NS = "http://appserver.example/";
+        internal const string NS = "http://jalvivio.fenrara.com/";
 
         public DGServiceSoap(string sHost, int iPort)
         {

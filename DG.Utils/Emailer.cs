@@ -68,5 +68,35 @@ namespace DG.Utils
         }
 
         public Exception LastError;
+
+        /// <summary>The SMTP server and login (SPA is left to the server); with the setting SMTPPickupDirectory, messages go to that folder instead.</summary>
+        public void SetConnectionInfo(string sServer, int iPort, bool bUseSSL, bool bUseAuth, string sUserName, string sPassword, bool bUseSPA)
+        {
+            SMTPServer = sServer ?? "";
+            SMTPPort = iPort;
+            UseSSL = bUseSSL;
+            UserName = bUseAuth ? sUserName ?? "" : "";
+            Password = bUseAuth ? sPassword ?? "" : "";
+            string sPickup = System.Configuration.ConfigurationManager.AppSettings["SMTPPickupDirectory"];
+            if (!string.IsNullOrEmpty(sPickup))
+            {
+                PickupDirectory = System.IO.Path.GetFullPath(sPickup);
+                System.IO.Directory.CreateDirectory(PickupDirectory);
+            }
+        }
+
+        /// <summary>Sends a message to sTo (from FromAddress, else from sTo), copied to sCC; throws when it cannot be handed over.</summary>
+        public void SendMessage(string sTo, string sSubject, string sBody, string sCC)
+        {
+            if (FromAddress.Length == 0) FromAddress = sTo;
+            ToAddress = sTo;
+            BCCAddress = sCC ?? "";
+            Subject = sSubject;
+            Body = sBody;
+            if (!SendEmail())
+                throw LastError;
+        }
+
+        public void Dispose() { }
     }
 }

@@ -102,6 +102,13 @@ namespace DG.EA.UI
         {
             _oListDialog = CoListModalDialogTypes.GetFromCacheOrLoad(sDialogType);
             ListSetInfo(_oListDialog);
+            if (_enmSearchControlsMode != enmSearchControlsMode.NoSearchControls)
+            {
+                // The filter is edited as rows on the filter columns of the definition.
+                CoListDialogFilterSet oFilterSet = new CoListDialogFilterSet();
+                oFilterSet.Load(sDialogType);
+                _oFilter.InitFilterSet(oFilterSet);
+            }
             string sState = MachineSettings.GetValue(FilterSettingsKey, "Default Filter");
             if (!string.IsNullOrEmpty(sState))
             {
@@ -122,6 +129,7 @@ namespace DG.EA.UI
         /// <summary>The WHERE condition of the next query: the additional where and the filter's, joined with AND.</summary>
         public string GetWhere(out bool bUseExtendedFrom)
         {
+            _oFilter.GetStateXML(); // takes in the rows the user edited
             string sFilterWhere = _oFilter.GetWhere(out bUseExtendedFrom);
             if (_strAdditionalWhere.Trim() == "")
             {

@@ -53,6 +53,9 @@ namespace DG.EA.UI
             _frmParent = frmParent;
             _enmOpenMode = enmOpenMode;
             CoListDialog oListDialog = CoListModalDialogTypes.GetFromCacheOrLoad(sDialogType);
+            CoListDialogFilterSet oFilterSet = new CoListDialogFilterSet();
+            oFilterSet.Load(sDialogType);
+            fltSearch.InitFilterSet(oFilterSet);
             Text = DG.Resources.Strings.StringGet(ME_NAME, "Search") + " - " +
                    (oListDialog.DialogTitle != "" ? oListDialog.DialogTitle : oListDialog.DialogType);
             if (sFilterStateXML != "")
@@ -71,8 +74,8 @@ namespace DG.EA.UI
             try
             {
                 bool bUseExtendedFrom;
-                FilterWhereForProc = fltSearch.GetWhere(out bUseExtendedFrom);
                 FilterStateXML = fltSearch.GetStateXML();
+                FilterWhereForProc = fltSearch.GetWhere(out bUseExtendedFrom);
                 FormManager.FormHide(this, DialogResult.OK);
             }
             catch (Exception ex)

@@ -29,7 +29,7 @@ using EventLog = DG.Common.Diagnostics.EventLog;
 
 namespace EvdaTia
 {
-    [WebService(Namespace = "http://appserver.example/")]
+    [WebService(Namespace = "http://jalvivio.fenrara.com/")]
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
     [ToolboxItem(false)]
     public class DGService : System.Web.Services.WebService
@@ -1774,7 +1774,7 @@ IF EXISTS ( SELECT *
             s.Append("SELECT DBName FROM CoSystem..CoCompanies cc WHERE CompanyID = [@CompanyID]");
             s.addString("@CompanyID", sCompanyID);
 
-            return Connection.GetSingleDBValueString(s.ToString());
+            return Connection.GetSingleDBValueString(s.getSQLString());
         }
 
         internal static void RestrictClientRef(ref string sCompanyID, Features enFeature, string sClientRef)

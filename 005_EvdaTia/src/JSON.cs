@@ -61,19 +61,34 @@ namespace EvdaTia
         }
 
         /// <summary>The grid's definition: title and columns.</summary>
-        public static string getJSONGridData(CoListDialog control)
+        public static string getJSONGridData(CoListDialog control) { return GridData(control.DialogTitle, control.ColumnSettings); }
+
+        public static string getJSONGridData(CoLookupCtrlType control) { return GridData(control.LookupType, CoListDialog.ParseColumnString(control.ColumnString)); }
+
+        private static string GridData(string sTitle, SortedList columns)
         {
             var cols = new List<Dictionary<string, object>>();
-            foreach (ColumnInfo ci in control.ColumnSettings.Values)
+            foreach (ColumnInfo ci in columns.Values)
                 cols.Add(new Dictionary<string, object> { { "name", ci.ColumnName }, { "width", ci.ColumnWidth } });
-            return JSONify(new Dictionary<string, object> { { "title", control.DialogTitle }, { "cols", cols } });
+            return JSONify(new Dictionary<string, object> { { "title", sTitle }, { "cols", cols } });
         }
+
+        public static string JSONGridResponse(IScrollableData cursor, int iTotalRecords, int iPage, CoLookupCtrlType control)
+        {
+            return GridPage(cursor, iTotalRecords, iPage, CoListDialog.ParseColumnString(control.ColumnString).Count);
+        }
+
+        public static string JSONGridResponse(Results rs, CoLookupCtrlType control) { return JSONGridResponse(rs, (CoListDialog)null); }
 
         /// <summary>One page of a cursor in jqGrid's form (page, total pages, records, rows of cells).</summary>
         public static string JSONGridResponse(IScrollableData cursor, int iTotalRecords, int iPage, CoListDialog control)
         {
+            return GridPage(cursor, iTotalRecords, iPage, control.ColumnSettings.Count);
+        }
+
+        private static string GridPage(IScrollableData cursor, int iTotalRecords, int iPage, int iCols)
+        {
             int iPageSize = Math.Max(1, cursor.PageSize);
-            int iCols = control.ColumnSettings.Count;
             var rows = new List<object>();
             for (int i = (iPage - 1) * iPageSize; i < Math.Min(iTotalRecords, iPage * iPageSize); i++)
             {

@@ -83,10 +83,10 @@ namespace eaAddIns {
 					// and Amount stays at the stored Total.
 					_oAdjARSalesTaxDetail = new CoAPQVoucherDetail();
 					_oAdjARSalesTaxDetail.Amount = (DG.DB.currency)0;
-					_oAdjARSalesTaxDetail.GLID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.APVOUCHER_KEY, "APVoucherARTaxAdjGLID");
-					_oAdjARSalesTaxDetail.BranchID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.APVOUCHER_KEY, "APVoucherARTaxAdjBranchID");
-					_oAdjARSalesTaxDetail.DeptID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.APVOUCHER_KEY, "APVoucherARTaxAdjDeptID");
-					_oAdjARSalesTaxDetail.DivisionID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.APVOUCHER_KEY, "APVoucherARTaxAdjDivisionID");
+					_oAdjARSalesTaxDetail.GLID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxAdjGLID");
+					_oAdjARSalesTaxDetail.BranchID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxAdjBranchID");
+					_oAdjARSalesTaxDetail.DeptID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxAdjDeptID");
+					_oAdjARSalesTaxDetail.DivisionID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxAdjDivisionID");
 					// A new adjustment line takes the next DetailID after the highest one on this
 					// voucher. Example: existing DetailIDs 1 to 3 give 4.
 					_oAdjARSalesTaxDetail.DetailID = 1 + DG.DB.Connection.GetSingleDBValueInt("MAX(DetailID)", "APQVoucherDetails", "QVoucherID = " + iQVoucherID.ToString());

@@ -71,9 +71,9 @@ namespace eaAddIns
 								// These three flags are read from the point-of-sale registry
 								// settings on every call, so changing them between batches affects
 								// only the batches that follow.
-								oCommand.AddBool("@vb_CashBased", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.POINT_OF_SALE, "APVoucherARTaxMethodIsCashBased"));
-								oCommand.AddBool("@vb_CashBasedIngorePartialPayments", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.POINT_OF_SALE, "APVoucherARTaxCashBasedIngorePartialPayments"));
-								oCommand.AddBool("@vb_TaxCyclesUsed", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.POINT_OF_SALE, "APVoucherARTaxCycles"));
+								oCommand.AddBool("@vb_CashBased", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxMethodIsCashBased"));
+								oCommand.AddBool("@vb_CashBasedIngorePartialPayments", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxCashBasedIngorePartialPayments"));
+								oCommand.AddBool("@vb_TaxCyclesUsed", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxCycles"));
                                 Connection.ExecuteCommand(oCommand);
                                 // Clearing the list after each call keeps an ID from being sent in
                                 // two batches.
@@ -172,10 +172,10 @@ namespace eaAddIns
 								sSQL.Append("LEFT JOIN APVendors vn ON vn.VendorID = v.VendorID  ");
 								sSQL.Append("LEFT JOIN SHTerms t ON t.TermID = vn.TermID  ");
 								sSQL.Append("WHERE v.QVoucherID  in ([@QVoucherIDs]) ");
-								sSQL.Append("UNION");
+								sSQL.Append("UNION ");
 								sSQL.Append("SELECT v.*,d.TaxAuthorityID, d.DetailID [DetDetailID], d.Amount [DetailAmount], d.Description [DetailDescription], d.GLID [DetailGLID], d.DeptID [DetailDeptID], d.BranchID [DetailBranchID], d.DivisionID [DetailDivisionID], td.*, t.*, 2 [ARAPType]  ");
 								sSQL.Append("FROM APQVouchers v  ");
-								sSQL.Append("INNER JOIN APQVoucherDetails d ON d.QVoucherID = v.QVoucherID  AND d.TaxAuthorityID IS NULL");
+								sSQL.Append("INNER JOIN APQVoucherDetails d ON d.QVoucherID = v.QVoucherID  AND d.TaxAuthorityID IS NULL ");
 								sSQL.Append("LEFT JOIN APQVoucherARTaxDetails td ON td.QVoucherID = d.QVoucherID AND td.DetailID = d.DetailID  ");
 								sSQL.Append("LEFT JOIN APVendors vn ON vn.VendorID = v.VendorID  ");
 								sSQL.Append("LEFT JOIN SHTerms t ON t.TermID = vn.TermID  ");
@@ -193,6 +193,16 @@ namespace eaAddIns
                                         // header fields come from the first row of each voucher.
                                         if (iSavedQVoucherID != oResults.FieldValueID("QVoucherID"))
                                         {
+											// The voucher read so far is complete: add its last line and save it.
+											if (oGLVoucher != null)
+											{
+												if (oGLVoucherDetail != null)
+												{
+													oGLVoucher.APDetails.Add(oGLVoucherDetail);
+													oGLVoucherDetail = null;
+												}
+												oGLVoucher.Save(iSavedQVoucherID);
+											}
 											oGLVoucher = CoConnection.Instance.AP.CreateVoucher();
 											
 											oGLVoucher.VoucherNumber = oResults.FieldValueString("QVoucherNumber");
@@ -265,6 +275,8 @@ namespace eaAddIns
 											oStatement.addPreparedString("LastUpdate", "GetDate()");
 											if (oGLVoucher.NoteID != Basic.IDNull)
                                             {
+												oStatement.Where.Append("NoteID = [@NoteID]");
+												oStatement.Where.addInt("@NoteID", oGLVoucher.NoteID);
 												Connection.ExecuteStatement(oStatement, SQLStatement.StatementType.UPDATE);
                                             }
                                             else if (oResults.FieldValueString("PrimaryNote").Length > 0)
@@ -353,13 +365,11 @@ namespace eaAddIns
 									// Save takes the last queue voucher ID read.
 									oGLVoucher.Save(iSavedQVoucherID);
 									oGLVoucher = null;
-									strQVoucherIDs = "";
-
                                 }
 
 
                             }
-
+                            strQVoucherIDs = "";
 
                         }
                         if (!bLast)

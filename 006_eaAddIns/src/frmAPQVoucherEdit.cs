@@ -232,7 +232,7 @@ namespace eaAddIns
 
 			// Reread from the registry on every call, so a change to the option applies to the
 			// next queue run without reopening the form.
-			_bTaxCyclesUsed = Core.GetRegValueEZBool(Core.REG_SUBKEY_ENUM.Local, "APVoucherARTaxCycles");
+			_bTaxCyclesUsed = Core.GetRegValueEZBool(Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxCycles");
 
 
 					// Any tax authority row with no vendor stops queueing before any dialog opens;

@@ -150,8 +150,8 @@ namespace eaAddIns
                 strSQL.addString("@TaxAuthorityWhere", _strTAWhere);
                 strSQL.addDate("@vd_CutoffDate", dateCutOff);
                 strSQL.addInt("@vi_Period", iPeriod);
-                strSQL.addBool("@vb_CashBased", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.PERIOD_END, "APVoucherARTaxMethodIsCashBased"));
-                strSQL.addBool("@vb_CashBasedIngorePartialPayments", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.PERIOD_END, "APVoucherARTaxCashBasedIngorePartialPayments"));
+                strSQL.addBool("@vb_CashBased", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxMethodIsCashBased"));
+                strSQL.addBool("@vb_CashBasedIngorePartialPayments", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxCashBasedIngorePartialPayments"));
                 strSQL.addBool("@vb_TaxCyclesUsed", _bTaxCyclesUsed);
 
                 oReceivablePayableRecords = DG.EA.BL.CoConnection.Instance.SC.GetProgressIndicatorRecordsFromQuery(strSQL, iProgressStep);
@@ -284,12 +284,12 @@ namespace eaAddIns
             cmdAdvTAFilter.Enabled = false;
             chkUseTaxAuthFilter.Checked = false;
             nupYear.Value = DateTime.Now.Year;
-            txtDescription.Text = DG.DB.Utils.Core.GetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.PERIOD_END, "APVoucherARTaxDefaultDescription");
-            txtVendorInvoice.Text = DG.DB.Utils.Core.GetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.PERIOD_END, "APVoucherARTaxDefaultVendorInvoiceNumber");
+            txtDescription.Text = DG.DB.Utils.Core.GetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxDefaultDescription");
+            txtVendorInvoice.Text = DG.DB.Utils.Core.GetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxDefaultVendorInvoiceNumber");
             lblCurrentFilterValue.Text = "---";
             // Read here and used by the Shown handler and OK, so Init must run before the form is
             // shown.
-            _bTaxCyclesUsed = DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.PERIOD_END, "APVoucherARTaxCycles");
+            _bTaxCyclesUsed = DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxCycles");
 
 
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using DG;
+using Resources = DG.Resources;
 using DG.DB;
 using DG.DB.Utils;
 using DG.Utils;

@@ -25,6 +25,25 @@ namespace DG.Controls
                 this.Enabled = false;
         }
 
+        // Mono's Checked setter raises CheckedChanged only, where .NET raises CheckStateChanged too (the forms handle
+        // that one): each new state raises CheckStateChanged once, whichever way it was set.
+        private CheckState _enmStateRaised = CheckState.Unchecked;
+
+        protected override void OnCheckedChanged(EventArgs e)
+        {
+            base.OnCheckedChanged(e);
+            if (CheckState != _enmStateRaised)
+                OnCheckStateChanged(e);
+        }
+
+        protected override void OnCheckStateChanged(EventArgs e)
+        {
+            if (CheckState == _enmStateRaised)
+                return;
+            _enmStateRaised = CheckState;
+            base.OnCheckStateChanged(e);
+        }
+
         protected override void OnEnabledChanged(EventArgs e)
         {
             CheckFLS();

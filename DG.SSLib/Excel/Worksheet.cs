@@ -95,5 +95,71 @@ namespace DG.SSLib.Excel
         {
             _ws.InvokeMethod("Activate");
         }
+
+        public void SetColumnHidden(int iCol, bool bHidden)
+        {
+            _ws.GetPropertyObject("Columns").GetPropertyObject("Item", iCol).SetProperty("Hidden", bHidden);
+        }
+
+        public void UnhideAll()
+        {
+            _ws.GetPropertyObject("Columns").SetProperty("Hidden", false);
+        }
+
+        public void Select(int iRow, int iCol)
+        {
+            Cell(iRow, iCol).InvokeMethod("Select");
+        }
+
+        /// <summary>A value the workbook keeps with the sheet (its custom property sName); "" when it has none.</summary>
+        public string GetSheetProperty(string sName)
+        {
+            DGLateBoundComObject objProps = _ws.GetPropertyObject("CustomProperties");
+            int iCount = Convert.ToInt32(objProps.GetProperty("Count"));
+            for (int i = 1; i <= iCount; i++)
+            {
+                DGLateBoundComObject objProp = objProps.GetPropertyObject("Item", i);
+                if (string.Equals(Convert.ToString(objProp.GetProperty("Name")), sName, StringComparison.OrdinalIgnoreCase))
+                    return Convert.ToString(objProp.GetProperty("Value"));
+            }
+            return string.Empty;
+        }
+
+        public void SetSheetProperty(string sName, string sValue)
+        {
+            DGLateBoundComObject objProps = _ws.GetPropertyObject("CustomProperties");
+            int iCount = Convert.ToInt32(objProps.GetProperty("Count"));
+            for (int i = 1; i <= iCount; i++)
+            {
+                DGLateBoundComObject objProp = objProps.GetPropertyObject("Item", i);
+                if (string.Equals(Convert.ToString(objProp.GetProperty("Name")), sName, StringComparison.OrdinalIgnoreCase))
+                {
+                    objProp.SetProperty("Value", sValue);
+                    return;
+                }
+            }
+            objProps.InvokeMethod("Add", sName, sValue);
+        }
+
+        /// <summary>The values of the rows from iFromRow down to the first empty one, iCols columns each.</summary>
+        public List<object[]> ReadRows(int iFromRow, int iCols)
+        {
+            List<object[]> lst = new List<object[]>();
+            int iLast = LastRow(iFromRow, iCols);
+            for (int r = iFromRow; r <= iLast; r++)
+            {
+                object[] a = new object[iCols];
+                for (int c = 0; c < iCols; c++) a[c] = GetValue(r, c + 1);
+                lst.Add(a);
+            }
+            return lst;
+        }
+
+        public void WriteRows(int iFromRow, List<object[]> lstRows)
+        {
+            for (int r = 0; r < lstRows.Count; r++)
+                for (int c = 0; c < lstRows[r].Length; c++)
+                    SetValue(iFromRow + r, c + 1, lstRows[r][c]);
+        }
     }
 }

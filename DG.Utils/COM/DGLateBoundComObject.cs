@@ -118,9 +118,9 @@ namespace DG.Utils.COM
                 try
                 {
                     AssemblyName name = AssemblyName.GetAssemblyName(sFile);
-                    if (Array.Exists(AppDomain.CurrentDomain.GetAssemblies(), a => a.GetName().Name == name.Name))
-                        continue;
-                    Type t = FindProgIdType(Assembly.LoadFrom(sFile), sProgID);
+                    // Searching the loaded assemblies may itself have loaded this one as a dependency.
+                    Assembly loaded = Array.Find(AppDomain.CurrentDomain.GetAssemblies(), a => a.GetName().Name == name.Name);
+                    Type t = FindProgIdType(loaded ?? Assembly.LoadFrom(sFile), sProgID);
                     if (t != null)
                         return t;
                 }

@@ -13,14 +13,24 @@ CREATE TABLE IF NOT EXISTS ARInvoicePrintNotes (
     InvoiceID INT NOT NULL, UserID VARCHAR(8) NULL, Method INT NOT NULL, MethodValue VARCHAR(50) NULL,
     NoteDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP);
 ALTER TABLE CMContacts ADD COLUMN IF NOT EXISTS EInfoUser BIT NOT NULL DEFAULT 0;
-ALTER TABLE APVendors ADD COLUMN IF NOT EXISTS ExportModuleID INT NULL;
+CREATE TABLE IF NOT EXISTS APVendors (VendorID INT NOT NULL PRIMARY KEY);
+ALTER TABLE APVendors
+    ADD COLUMN IF NOT EXISTS VendorNumber VARCHAR(20) NULL,
+    ADD COLUMN IF NOT EXISTS VendorName VARCHAR(100) NULL,
+    ADD COLUMN IF NOT EXISTS ExportModuleID INT NULL;
+CREATE TABLE IF NOT EXISTS POOrders (POID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
 ALTER TABLE POOrders
+    ADD COLUMN IF NOT EXISTS VendorID INT NULL,
     ADD COLUMN IF NOT EXISTS ExportModuleID INT NULL,
     ADD COLUMN IF NOT EXISTS ExportDate DATETIME NULL;
 
 -- General ledger: periods (yyyyMM), journal entries' period, recurring entries and their lines.
 CREATE TABLE IF NOT EXISTS GLPeriods (Period INT NOT NULL PRIMARY KEY, StartDate DATETIME NOT NULL, EndDate DATETIME NOT NULL, Closed BIT NOT NULL DEFAULT 0);
+CREATE TABLE IF NOT EXISTS GLJournalEntries (JournalEntryID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
 ALTER TABLE GLJournalEntries
+    ADD COLUMN IF NOT EXISTS Reference VARCHAR(50) NOT NULL,
+    ADD COLUMN IF NOT EXISTS EntryDate DATETIME NOT NULL,
+    ADD COLUMN IF NOT EXISTS Description VARCHAR(255) NULL,
     ADD COLUMN IF NOT EXISTS Period INT NULL,
     ADD COLUMN IF NOT EXISTS RecurringEntryID INT NULL;
 CREATE TABLE IF NOT EXISTS GLRecurringEntries (
@@ -33,6 +43,7 @@ CREATE TABLE IF NOT EXISTS GLRecurringEntryDetails (
     Debit DECIMAL(19,4) NOT NULL DEFAULT 0, Credit DECIMAL(19,4) NOT NULL DEFAULT 0);
 
 -- Accounts payable: vouchers' period, recurring vendor invoices (one expense line each).
+CREATE TABLE IF NOT EXISTS APVouchers (VoucherID INT NOT NULL PRIMARY KEY);
 ALTER TABLE APVouchers
     ADD COLUMN IF NOT EXISTS Period INT NULL,
     ADD COLUMN IF NOT EXISTS RecurringVoucherID INT NULL;
@@ -74,6 +85,7 @@ INSERT INTO VWTaskTypeParams (ParamID, TaskTypeID, Name, DisplayKey, ParamTypeID
     (2122, 21, 'UseEmailDelay', 'UseEmailDelay', 4, '0', 'EmailSettings', 'A', 7, NULL),
     (2123, 21, 'EmailDelay', 'EmailDelay', 7, '0', 'EmailSettings', 'A', 8, NULL),
     (2124, 21, 'FaxSettings', 'FaxSettings', 13, '', 'FaxSettings', 'A', 1, NULL),
+    (2125, 21, 'DocTypes', 'DocTypes', 21, '0', 'General', 'B', 11, NULL),
     (2201, 22, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
     (2202, 22, 'SendMethod', 'SendMethod', 22, 'Export', 'General', 'A', 2, NULL),
     (2203, 22, 'PurchaseOrder', 'PurchaseOrder', 4, '1', 'General', 'B', 1, NULL),
@@ -84,7 +96,8 @@ INSERT INTO VWTaskTypeParams (ParamID, TaskTypeID, Name, DisplayKey, ParamTypeID
     (2208, 22, 'Message', 'Message', 3, '', 'EmailSettings', 'A', 2, NULL),
     (2209, 22, 'EmailFromAddress', 'EmailFromAddress', 5, '', 'EmailSettings', 'A', 3, NULL),
     (2210, 22, 'EmailCCAddress', 'EmailCCAddress', 5, '', 'EmailSettings', 'A', 4, NULL),
-    (2211, 22, 'FaxSettings', 'FaxSettings', 13, '', 'FaxSettings', 'A', 1, NULL);
+    (2211, 22, 'FaxSettings', 'FaxSettings', 13, '', 'FaxSettings', 'A', 1, NULL),
+    (2212, 22, 'DocTypes', 'DocTypes', 21, '256', 'General', 'B', 2, NULL);
 
 DELIMITER //
 

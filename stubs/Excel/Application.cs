@@ -36,6 +36,12 @@ namespace ExcelStandIn
             get { return Workbooks.Count == 0 ? null : Workbooks[Workbooks.Count]; }
         }
 
+        /// <summary>The cell last selected on the active sheet (A1 when none).</summary>
+        public Range ActiveCell
+        {
+            get { return ActiveSheet == null ? null : ActiveSheet.SelectedCell ?? ActiveSheet.Cells[1, 1]; }
+        }
+
         /// <summary>The mouse pointer (xlDefault -4143, xlWait 2, ...); kept only.</summary>
         public int Cursor { get; set; } = -4143;
 
@@ -275,6 +281,12 @@ namespace ExcelStandIn
 
         public Workbook Parent { get; internal set; }
 
+        /// <summary>The sheet's columns (Columns[i].Hidden; Columns.Hidden = false shows them all).</summary>
+        public Columns Columns { get { return new Columns(this, 0); } }
+
+        internal readonly HashSet<int> HiddenColumns = new HashSet<int>();
+        internal Range SelectedCell;
+
         public void Activate()
         {
             if (Parent != null) Parent.ActiveSheet = this;
@@ -333,11 +345,46 @@ namespace ExcelStandIn
             get { int m = 0; foreach (long k in _ws.Values.Keys) m = Math.Max(m, (int)(k & 0xFFFFF)); return m; }
         }
 
+        public int Row { get { return _iRow; } }
+        public int Column { get { return _iColumn; } }
+
+        /// <summary>Makes the cell the selected one of its sheet.</summary>
+        public void Select()
+        {
+            _ws.SelectedCell = this;
+        }
+
         /// <summary>Empties the cells (of the sheet, or the one cell).</summary>
         public void Clear()
         {
             if (_iRow == 0) _ws.Values.Clear();
             else _ws.Values.Remove(Key(_iRow, _iColumn));
+        }
+    }
+
+    /// <summary>All the columns of a sheet (0), or one.</summary>
+    public class Columns
+    {
+        private readonly Worksheet _ws;
+        private readonly int _iColumn;
+
+        internal Columns(Worksheet ws, int iColumn)
+        {
+            _ws = ws;
+            _iColumn = iColumn;
+        }
+
+        public Columns this[int iColumn] { get { return new Columns(_ws, iColumn); } }
+
+        public bool Hidden
+        {
+            get { return _iColumn != 0 && _ws.HiddenColumns.Contains(_iColumn); }
+            set
+            {
+                if (_iColumn == 0) { if (!value) _ws.HiddenColumns.Clear(); }
+                else if (value) _ws.HiddenColumns.Add(_iColumn);
+                else _ws.HiddenColumns.Remove(_iColumn);
+            }
         }
     }
 

@@ -8,6 +8,7 @@ using DG.DB.Utils.ControlBL;
 using DG.EA.UI;
 using DG.Utils.UI;
 using Xunit;
+using static DG.Utils.Consts;
 
 namespace DG.EA.UI.Tests
 {
@@ -314,6 +315,38 @@ namespace DG.EA.UI.Tests
             Assert.Equal(new[] { "ID", "Group", "Dialogs" }, aRows[0]);
             Assert.Equal("Lists", aRows[1][1]);
             Assert.Equal("2", aRows[1][2]);
+        }
+
+        [Fact]
+        public void Search_dialog_gives_the_condition_of_the_filter_rows_for_a_procedure()
+        {
+            Connection.Execute("DELETE FROM ListDialogFilterColumns WHERE DialogType = 'CO_LISTDIALOGGROUPS'");
+            Connection.Execute("INSERT INTO ListDialogFilterColumns (DialogType, ColumnKey, DisplayName, SQLAlias, DataType, SortOrder) VALUES " +
+                "('CO_LISTDIALOGGROUPS', 'GroupName', 'Group', 'g.GroupName', 'TEXT', 1)");
+            string sState = "<filter><row><field value=\"GroupName\" alias=\"g.GroupName\" /><relation value=\"BEGWTH\" datatype=\"TEXT\" />" +
+                "<values from=\"Lis\" to=\"\" /><logic value=\"\" /></row></filter>";
+            string sWhere = null, sStateBack = null;
+            bool bCanceled = true;
+            FormsUI.Run(() =>
+            {
+                frmListSearchCreate f = new frmListSearchCreate();
+                f.Init(null, "CO_LISTDIALOGGROUPS", sState, DialogOpenMode.DIALOG_SEARCH);
+                f.Show();
+            }, iStep =>
+            {
+                frmListSearchCreate f = Application.OpenForms.OfType<frmListSearchCreate>().Single();
+                ((Button)f.Controls.Find("cmdOK", true).Single()).PerformClick();
+                bCanceled = FormManager.FormIsCanceled(f);
+                sWhere = f.FilterWhereForProc;
+                sStateBack = f.FilterStateXML;
+                f.Dispose();
+                return true;
+            });
+
+            Assert.False(bCanceled);
+            Assert.Equal("g.GroupName LIKE 'Lis%'", sWhere);
+            Assert.Contains("BEGWTH", sStateBack);
+            Assert.Equal(1, FormsUI.Int("SELECT COUNT(*) FROM ListDialogGroups g WHERE " + sWhere));
         }
 
         [Fact]

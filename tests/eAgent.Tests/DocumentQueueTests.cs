@@ -22,6 +22,7 @@ namespace eAgent.Tests
                    "(9602, 0, 1, 'SI-9602', 9601, 9601, 2, 'pat@queue.example', 9601), " +
                    "(9603, 1, 6, 'MC-9603', 9601, 9601, 2, 'pat@queue.example', 9601)");
             // Only sales invoices are ticked: the unapproved row and the misc. charge invoice stay queued.
+            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
             CoVWTask task = f.NewTask(21, "DocQ", "Email", "office@contoso.example", "SendMethod", "Email", "SalesInvoice", "1",
                 "Subject", "Your invoice", "Message", "Thank you.");
 

@@ -19,6 +19,7 @@ namespace eAgent.Tests
                    "(9803, 'LATER', 'Not yet due', DATE_ADD(CURDATE(), INTERVAL 5 DAY), 1)");
             f.Exec("INSERT INTO GLRecurringEntryDetails (RecurringEntryID, GLAccountID, Debit, Credit) VALUES " +
                    "(9801, 9801, 1500, 0), (9801, 9802, 0, 1500), (9802, 9801, 10, 0), (9803, 9801, 5, 0), (9803, 9802, 0, 5)");
+            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
             CoVWTask task = f.NewTask(20, "RecurJE", "Email", "controller@contoso.example");
 
             Assert.Equal("", f.Run(task));

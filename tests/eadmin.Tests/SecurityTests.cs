@@ -129,9 +129,9 @@ namespace eadmin.Tests
                 cmb.SelectedItem = cmb.Items.Cast<DG.Utils.CoItemData>().First(i => i.ItemID == _iAgent);
                 Select(List(f, "lstNonMembers"), "EADMGRP");
                 Click(Find<Control>(f, "cmdAdd"));
+                Find<DGTabControl>(f, "SSTab1").SelectedIndex = 1;
                 Select(List(f, "lstPermissions"), "Eadm object A");
                 Find<CheckBox>(f, "chkView").Checked = true;
-                System.Console.WriteLine("DBG sel=" + List(f, "lstPermissions").SelectedRows.Count + " txt=" + List(f, "lstPermissions").Rows.First(r => r.Fields[0].Text == "Eadm object A").Fields[1].Text + " rows=" + List(f, "lstPermissions").Rows.Count);
                 Select(List(f, "lstPermissions"), "Eadm object B");
                 Find<CheckBox>(f, "chkDenyDelete").Checked = true;
                 Click(Find<Control>(f, "cmdOK"));
@@ -173,8 +173,10 @@ namespace eadmin.Tests
                 Find<TextBox>(f, "txtDescription").Text = "Eadm new group";
                 Select(List(f, "lstNonMembers"), "eadmu1");
                 Click(Find<Control>(f, "cmdAdd"));
+                Find<DGTabControl>(f, "SSTab1").SelectedIndex = 1;
                 Select(List(f, "lstPermissions"), "Eadm object A");
                 Find<CheckBox>(f, "chkEdit").Checked = true;
+                Find<DGTabControl>(f, "SSTab1").SelectedIndex = 2;
                 CustomList lstDialogs = List(f, "lstDialogs");
                 lstDialogs.Rows.First(r => r.Name == DG.Utils.Conversion.General.IDToKey(99001)).Selected = true;
                 ClickLater(Find<Control>(f, "cmdEditDialog"));

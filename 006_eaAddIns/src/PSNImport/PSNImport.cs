@@ -167,7 +167,7 @@ namespace eaAddIns.PSNImport
             {
                 // If the module is not registered, it is loaded from the DLL in the folder above
                 // the executable.
-                m_myImportObj = ASNImport.GetASNImportMod(Path.GetDirectoryName(Application.ExecutablePath) + "\\..\\PSNPOExport.dll");
+                m_myImportObj = ASNImport.GetASNImportMod(System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\..\\PSNPOExport.dll");
             }
 
             // The connection string is passed to the import module so it can write imported rows
@@ -249,7 +249,7 @@ namespace eaAddIns.PSNImport
                     // The update list is reused per PO and must be cleared, or updates from an
                     // earlier PO would be written against the next receipt.
                     lstASNUpdates.Clear();
-                    m_iPOID = General.KeyToID(lst.List.Rows[i].Name);
+                    m_iPOID = DG.Utils.Conversion.General.KeyToID(lst.List.Rows[i].Name);
                     coReceipt = new CoPOReceipt();
 
                     // Load default receipt info from PO
@@ -507,7 +507,7 @@ WHERE asn.PONumber = [@PONumber] AND ShippedQuantity > (asn.Received + asn.UnRec
             IInvoiceImport m_myImportObj = InvoiceImport.GetInvoiceImportMod("PSNPOExport");
             if (m_myImportObj == null)
             {
-                m_myImportObj = InvoiceImport.GetInvoiceImportMod(Path.GetDirectoryName(Application.ExecutablePath) + "\\..\\PSNPOExport.dll");
+                m_myImportObj = InvoiceImport.GetInvoiceImportMod(System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\..\\PSNPOExport.dll");
             }
 
             string m_sConnectInfo = "user id=" + Common.SqlUserName + ";" + "password=<<" + Common.SqlPassword + ">>;" + "data source=" + Common.SqlServerName + ";" +
@@ -586,7 +586,7 @@ WHERE asn.PONumber = [@PONumber] AND ShippedQuantity > (asn.Received + asn.UnRec
                 string m_sOrderIDs = "";
                 bool m_bIsDropShip = false;
                 lstItemUpdates.Clear();
-                int m_iInvoiceID = General.KeyToID(lst.List.CheckedRows[i].Name);
+                int m_iInvoiceID = DG.Utils.Conversion.General.KeyToID(lst.List.CheckedRows[i].Name);
 
                 CoAPVoucher m_myAPVoucher = null;
                 SQLString m_sqlInvoices = new SQLString(@"

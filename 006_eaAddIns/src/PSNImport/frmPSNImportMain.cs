@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DG.Controls.Filter;
 using DG.Controls.CustomLists;
-using DG.DBUtilsNetAPI;
 using DG.Environment;
 using DG.EA.UI;
-using DG.Hosting;
 using DG.Utils;
 using DG.Utils.UI;
 using DG.Resources;
 using DG.Controls;
-using DG.DBSession;
-using DG.TransUtilsAPI.BatchJobUtils;
 
 namespace eaAddIns.PSNImport
 {

@@ -108,5 +108,87 @@ namespace DG.DB.Utils.ControlBL
             }
             return lst;
         }
+
+        #region Web lists (the application server's list handler)
+        /// <summary>The filter set of this dialog.</summary>
+        public CoListDialogFilterSet Filters { get { return new CoListDialogFilterSet { DialogType = DialogType }; } }
+
+        /// <summary>
+        /// A filter state sent by a web list, a JSON array of rows {"field","ex","relation","datatype","from","to","logic"},
+        /// as the saved filter XML (&lt;filter&gt;&lt;row&gt;...) that CoListDialogFilterSet reads; null or "" gives an empty filter.
+        /// </summary>
+        public static System.Xml.XmlDocument JSONFilterToXMLDoc(string sJSON)
+        {
+            var doc = new System.Xml.XmlDocument();
+            var elFilter = doc.AppendChild(doc.CreateElement("filter"));
+            if (string.IsNullOrEmpty(sJSON))
+                return doc;
+            var json = new System.Xml.XmlDocument();
+            using (var rd = System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(System.Text.Encoding.UTF8.GetBytes(sJSON), new System.Xml.XmlDictionaryReaderQuotas()))
+                json.Load(rd);
+            foreach (System.Xml.XmlElement item in json.DocumentElement.SelectNodes("item"))
+            {
+                System.Func<string, string> val = n => { var e = item.SelectSingleNode(n); return e == null ? "" : e.InnerText; };
+                var row = elFilter.AppendChild(doc.CreateElement("row"));
+                if (val("field").Length > 0)
+                {
+                    var f = (System.Xml.XmlElement)row.AppendChild(doc.CreateElement("field"));
+                    f.SetAttribute("value", val("field"));
+                    if (val("ex") == "1" || val("ex") == "true") f.SetAttribute("ex", "1");
+                    var r = (System.Xml.XmlElement)row.AppendChild(doc.CreateElement("relation"));
+                    r.SetAttribute("value", val("relation"));
+                    r.SetAttribute("datatype", val("datatype").Length > 0 ? val("datatype") : "TEXT");
+                    var v = (System.Xml.XmlElement)row.AppendChild(doc.CreateElement("values"));
+                    v.SetAttribute("from", val("from"));
+                    v.SetAttribute("to", val("to"));
+                }
+                var l = (System.Xml.XmlElement)row.AppendChild(doc.CreateElement("logic"));
+                l.SetAttribute("value", val("logic"));
+            }
+            return doc;
+        }
+
+        /// <summary>A saved filter XML as the JSON rows JSONFilterToXMLDoc reads.</summary>
+        public static string XMLFilterToJSON(string sXML)
+        {
+            var sb = new System.Text.StringBuilder("[");
+            if (!string.IsNullOrEmpty(sXML))
+            {
+                var doc = new System.Xml.XmlDocument();
+                doc.LoadXml(sXML);
+                System.Func<System.Xml.XmlNode, string, string, string> att = (row, n, a) => { var e = row.SelectSingleNode(n) as System.Xml.XmlElement; return e == null ? "" : e.GetAttribute(a); };
+                foreach (System.Xml.XmlNode row in doc.DocumentElement.SelectNodes("row"))
+                {
+                    if (sb.Length > 1) sb.Append(',');
+                    sb.Append('{');
+                    string[][] pairs = {
+                        new[] { "field", att(row, "field", "value") }, new[] { "ex", att(row, "field", "ex") },
+                        new[] { "relation", att(row, "relation", "value") }, new[] { "datatype", att(row, "relation", "datatype") },
+                        new[] { "from", att(row, "values", "from") }, new[] { "to", att(row, "values", "to") }, new[] { "logic", att(row, "logic", "value") } };
+                    for (int i = 0; i < pairs.Length; i++)
+                        sb.Append(i > 0 ? "," : "").Append('"').Append(pairs[i][0]).Append("\":\"").Append(pairs[i][1].Replace("\\", "\\\\").Replace("\"", "\\\"")).Append('"');
+                    sb.Append('}');
+                }
+            }
+            return sb.Append(']').ToString();
+        }
+
+        /// <summary>The list's query with the filter's condition (the extended FROM when the filter needs it).</summary>
+        public SQLString GetFilteredQuery(System.Xml.XmlDocument docFilter)
+        {
+            bool bNeedFromEx = false;
+            string sWhere = docFilter == null ? "" : Filters.CreateWhereStatementFromXML(docFilter.OuterXml, out bNeedFromEx);
+            var sql = new SQLString(SQLSelect + " " + (bNeedFromEx && SQLFromEx.Length > 0 ? SQLFromEx : SQLFrom));
+            if (sWhere.Length > 0)
+                sql.Append(" WHERE " + sWhere);
+            return sql;
+        }
+
+        /// <summary>The data field of a list column, by its position in SQLSelect or by its name.</summary>
+        public string ColumnDataField(string sIndex)
+        {
+            return LookupFields.ColumnDataField(SQLSelect, sIndex);
+        }
+        #endregion
     }
 }

@@ -84,5 +84,43 @@ namespace DG.DB.Utils.ControlBL
                 Connection.CloseResults(rs);
             }
         }
+
+        #region Web lookups (the application server's lookup handler)
+        public enum enmFilterSource { Id, PickList, AutoComplete }
+
+        [Flags]
+        public enum enmFilterLevel { None = 0, Limited = 1, Extended = 2 }
+
+        /// <summary>The lookup's identifier field: the first of its select list.</summary>
+        public string PrimaryDataField { get { string[] f = LookupFields.Of(SQLSelect); return f.Length > 0 ? f[0] : ""; } }
+
+        /// <summary>The second field of its select list (the description searched by extended searches); "" when none.</summary>
+        public string SecondaryDataField { get { string[] f = LookupFields.Of(SQLSelect); return f.Length > 1 ? f[1] : ""; } }
+
+        public string ColumnDataField(string sIndex) { return LookupFields.ColumnDataField(SQLSelect, sIndex); }
+
+        /// <summary>
+        /// The lookup's query for typed text: Id matches the identifier exactly; otherwise Limited matches identifiers that
+        /// begin with the text, Extended the description containing it (either with both).
+        /// </summary>
+        public SQLString GetAutoFillQuery(string sText, enmFilterSource enmSource, enmFilterLevel enmLevel)
+        {
+            var sql = new SQLString(SQLSelect + " " + SQLFrom + " WHERE 1 = 1");
+            if (!string.IsNullOrEmpty(StaticBaseConstraints)) sql.Append(" AND (" + StaticBaseConstraints + ")");
+            var conds = new System.Collections.Generic.List<string>();
+            if (enmSource == enmFilterSource.Id || enmLevel == enmFilterLevel.None)
+                conds.Add(PrimaryDataField + " = [@Text]");
+            else
+            {
+                if ((enmLevel & enmFilterLevel.Limited) != 0) conds.Add(PrimaryDataField + " LIKE [@Begins]");
+                if ((enmLevel & enmFilterLevel.Extended) != 0 && SecondaryDataField.Length > 0) conds.Add(SecondaryDataField + " LIKE [@Contains]");
+            }
+            if (conds.Count > 0) sql.Append(" AND (" + string.Join(" OR ", conds) + ")");
+            sql.addString("@Text", sText ?? "");
+            sql.addString("@Begins", (sText ?? "") + "%");
+            sql.addString("@Contains", "%" + (sText ?? "") + "%");
+            return sql;
+        }
+        #endregion
     }
 }

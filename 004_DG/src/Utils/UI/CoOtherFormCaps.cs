@@ -259,6 +259,11 @@ namespace DG.Utils.UI
             return AddInternal(strFormCap, strDisplayName, strImageKey, strToolTip, enmAppliesTo, 0, DependsOnSelection);
         }
 
+        public int Add(string strFormCap, string strDisplayName, string strImageKey, string strToolTip, CoOtherFormCaps.enmFormCapsAppliesTo enmAppliesTo)
+        {
+            return AddInternal(strFormCap, strDisplayName, strImageKey, strToolTip, enmAppliesTo, 0, 0);
+        }
+
         public int Add(string strFormCap, string strDisplayName, int nOverrideFormCap)
         {
             return AddInternal(strFormCap, strDisplayName, "", "", CoOtherFormCaps.enmFormCapsAppliesTo.ContextMenu, nOverrideFormCap, 0);

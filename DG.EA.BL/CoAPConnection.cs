@@ -1,0 +1,9 @@
+namespace DG.EA.BL
+{
+    /// <summary>Accounts payable operations of CoConnection.Instance.AP.</summary>
+    public class CoAPConnection
+    {
+        /// <summary>AP posts into the G/L post period.</summary>
+        public int GetPostPeriod() { return CoConnection.Instance.GL.GetPostPeriod(); }
+    }
+}

@@ -1,0 +1,165 @@
+using System;
+using DG.DB;
+using DG.DB.Utils;
+using DG.Utils;
+
+namespace DG.EA.BL
+{
+    /// <summary>
+    /// A vendor invoice (APVouchers) with its purchase lines (APVoucherPODetails). Received lines are loaded by receipt; saving
+    /// marks what they voucher on the receipt lines (POReceiptDetails.QtyInvoiced).
+    /// </summary>
+    public class CoAPVoucher
+    {
+        public int VoucherID = Basic.IDNull;
+        public string Module = "";
+        public string VoucherNumber = "(Next)";
+        public string VoucherType = "I";
+        public int VendorID = Basic.IDNull;
+        public string VendorNumber = "";
+        public string VendorName = "";
+        public int ApplyToID = Basic.IDNull;
+        public string InvoiceNumber = "";
+        public DateTime TransDate = Basic.DateNull;
+        public int DatePeriod;
+        public int Period;
+        public string Description = "";
+        public string PONumber = "";
+        public int TermID = Basic.IDNull;
+        public double TermDiscountRate;
+        public DateTime TermDiscountDate = Basic.DateNull;
+        public DateTime DueDate = Basic.DateNull;
+        public int PurchaserID = Basic.IDNull;
+        public string Remarks = "";
+        public int GLID = Basic.IDNull;
+        public int APBranchID = Basic.IDNull;
+        public int JobID = Basic.IDNull;
+        public int OnHoldCodeID = Basic.IDNull;
+        public int TaxCodeID = Basic.IDNull;
+        public int TaxExemptCodeID = Basic.IDNull;
+        public bool Taxable;
+        public int TransactionTypeID;
+        public currency Total;
+        public readonly CoCollection<CoPOVoucherDetail> PODetails = new CoCollection<CoPOVoucherDetail>();
+
+        /// <summary>Adds the receipt's lines still to be vouchered (received less reversed less vouchered), at the receipt cost.</summary>
+        public void LoadDetailsByReceiptID(int iReceiptID, string sVoucherType, ref string sMessage)
+        {
+            SQLString sql = new SQLString("SELECT ReceiptDetailID, ItemID, Quantity - QuantityReversed - QtyInvoiced AS OpenQty, Cost FROM POReceiptDetails " +
+                "WHERE ReceiptID = [@ID] AND Quantity - QuantityReversed - QtyInvoiced <> 0 ORDER BY ReceiptDetailID");
+            sql.addInt("ID", iReceiptID);
+            Results rs = null;
+            try
+            {
+                if (Connection.GetResults(sql, out rs))
+                    for (; rs.HasMoreRecords(); rs.MoveNext())
+                    {
+                        CoPOVoucherDetail d = new CoPOVoucherDetail { ReceiptID = iReceiptID, ReceiptDetailID = rs.FieldValueInt("ReceiptDetailID"), ItemID = rs.FieldValueInt("ItemID"), OrigQty = rs.FieldValueDouble("OpenQty"), Price = (currency)rs.FieldValueDouble("Cost") };
+                        d.Quantity = d.OrigQty;
+                        PODetails.Add(d);
+                    }
+                else
+                    sMessage += "Receipt " + iReceiptID + " has nothing left to voucher.\n";
+            }
+            finally { Connection.CloseResults(rs); }
+        }
+
+        /// <summary>A line for an item not received (freight, misc charges).</summary>
+        public void AddNonStockDetail(int iItemID, string sDescription, int iQuantity, currency cPrice, int iGLID, int iDeptID, int iBranchID, int iTaxFlag)
+        {
+            CoPOVoucherDetail d = new CoPOVoucherDetail { ItemID = iItemID, Description = sDescription, Price = cPrice, UpdateVendorCost = false };
+            d.Quantity = iQuantity;
+            d.OrigQty = iQuantity;
+            PODetails.Add(d);
+        }
+
+        /// <summary>Each line costs quantity times price plus its freight; the voucher totals its lines.</summary>
+        public void PopulateCosts()
+        {
+            Total = 0;
+            for (int i = 0; i < PODetails.Count; i++)
+            {
+                CoPOVoucherDetail d = PODetails[i];
+                d.Cost = (currency)Math.Round(d.Quantity * (double)d.Price + (double)d.Freight, 2);
+                Total += d.Cost;
+            }
+        }
+
+        public int Save()
+        {
+            if (VendorID == Basic.IDNull)
+                throw new DG.Exceptions.ValidationFieldValueException("The voucher has no vendor.");
+            if (PODetails.Count == 0)
+                throw new DG.Exceptions.ValidationFieldValueException("Voucher " + InvoiceNumber + " has no lines.");
+            PopulateCosts();
+            bool bStarted = false;
+            Connection.BeginTrans("APVoucher", ref bStarted);
+            try
+            {
+                VoucherID = Convert.ToInt32(Connection.GetSingleDBValue("SELECT COALESCE(MAX(VoucherID), 0) + 1 FROM APVouchers"));
+                if (VoucherNumber == "(Next)")
+                    VoucherNumber = VoucherID.ToString();
+                SQLString sql = new SQLString("INSERT INTO APVouchers (VoucherID, VendorID, InvoiceNumber, VoucherNumber, `Date`, Total, Period, DatePeriod, Module, VoucherType, " +
+                    "Description, DueDate, PurchaserID, GLID, APBranchID, JobID, TransactionTypeID, Remarks) VALUES ([@ID], [@Vendor], [@Invoice], [@Number], [@Date], [@Total], [@Period], " +
+                    "[@DatePeriod], [@Module], [@Type], [@Desc], [@Due], [@Purchaser], [@GLID], [@Branch], [@Job], [@TransType], [@Remarks])");
+                sql.addInt("ID", VoucherID);
+                sql.addInt("Vendor", VendorID);
+                sql.addString("Invoice", InvoiceNumber, 30);
+                sql.addString("Number", VoucherNumber, 30);
+                sql.addDate("Date", TransDate);
+                sql.addCurrency("Total", Total);
+                sql.addInt("Period", Period);
+                sql.addInt("DatePeriod", DatePeriod);
+                sql.addString("Module", Module);
+                sql.addString("Type", VoucherType);
+                sql.addString("Desc", Description);
+                sql.addDate("Due", DueDate);
+                sql.addID("Purchaser", PurchaserID);
+                sql.addID("GLID", GLID);
+                sql.addID("Branch", APBranchID);
+                sql.addID("Job", JobID);
+                sql.addInt("TransType", TransactionTypeID);
+                sql.addString("Remarks", Remarks);
+                Connection.Execute(sql);
+                for (int i = 0; i < PODetails.Count; i++)
+                {
+                    CoPOVoucherDetail d = PODetails[i];
+                    sql = new SQLString("INSERT INTO APVoucherPODetails (VoucherID, ReceiptID, ReceiptDetailID, ItemID, Description, Quantity, Price, Freight, Cost) " +
+                        "VALUES ([@ID], [@Receipt], [@RDetail], [@Item], [@Desc], [@Qty], [@Price], [@Freight], [@Cost])");
+                    sql.addInt("ID", VoucherID);
+                    sql.addID("Receipt", d.ReceiptID);
+                    sql.addID("RDetail", d.ReceiptDetailID);
+                    sql.addInt("Item", d.ItemID);
+                    sql.addString("Desc", d.Description);
+                    sql.addDouble("Qty", d.Quantity);
+                    sql.addCurrency("Price", d.Price);
+                    sql.addCurrency("Freight", d.Freight);
+                    sql.addCurrency("Cost", d.Cost);
+                    Connection.Execute(sql);
+                    if (d.ReceiptDetailID != Basic.IDNull)
+                    {
+                        sql = new SQLString("UPDATE POReceiptDetails SET QtyInvoiced = QtyInvoiced + [@Qty] WHERE ReceiptDetailID = [@ID]");
+                        sql.addDouble("Qty", d.Quantity);
+                        sql.addInt("ID", d.ReceiptDetailID);
+                        Connection.Execute(sql);
+                    }
+                    if (d.UpdateVendorCost)
+                    {
+                        sql = new SQLString("UPDATE ICItemVendors SET Cost = [@Price] WHERE ItemID = [@Item] AND VendorID = [@Vendor]");
+                        sql.addCurrency("Price", d.Price);
+                        sql.addInt("Item", d.ItemID);
+                        sql.addInt("Vendor", VendorID);
+                        Connection.Execute(sql);
+                    }
+                }
+                Connection.CommitTrans("APVoucher", ref bStarted);
+            }
+            catch
+            {
+                Connection.RollbackTrans("APVoucher", ref bStarted);
+                throw;
+            }
+            return VoucherID;
+        }
+    }
+}

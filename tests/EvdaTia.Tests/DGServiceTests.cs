@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Linq;
+using DG.DB;
+using DG.Utils.Net;
+using DG.Utils.Net.JalviVio;
+using Xunit;
+
+namespace EvdaTia.Tests
+{
+    /// <summary>The application server's SOAP service, called over HTTP as its clients call it.</summary>
+    [Collection("server")]
+    public class DGServiceTests
+    {
+        private readonly ServerFixture _srv;
+        public DGServiceTests(ServerFixture srv) { _srv = srv; }
+
+        /// <summary>A session on the server (Init2), its credential.</summary>
+        private string Session()
+        {
+            return new DGXMLMessage(_srv.Soap("Init2", new DGXMLMessage("sqlserver", _srv.SqlServer).ToStream())).GetValue("cred");
+        }
+
+        [Fact]
+        public void MainClientSaysHelloAndItsSeatLeaseIsRefusedByTheLicenceEngine()
+        {
+            DGClient.Instance.CreateConnectionInstance(1, "test", "127.0.0.1", _srv.Port, _srv.SqlServer, "Admin", "EATest");
+            DGClientConnection cn = DGClient.Instance.Connection;
+            bool bOpen = false;
+            Assert.True(cn.Hello(ref bOpen), cn.GetLastError());
+            Assert.False(cn.Connect(1, 1, 0));
+            Assert.Contains("licence", cn.GetLastError(), StringComparison.OrdinalIgnoreCase);
+        }
+
+        [Fact]
+        public void ServerStatusNamesTheMachine()
+        {
+            Assert.Contains(System.Environment.MachineName, _srv.Soap("GetServerStatus", null));
+        }
+
+        [Fact]
+        public void CompanyListHoldsTheCompanyAndBranchListItsBranches()
+        {
+            string sCred = Session();
+            Connection.OpenConnection();
+            var ins = new SQLString("INSERT INTO GLBranches (BranchNumber, BranchName) VALUES ([@No], [@Name])");
+            ins.addString("@No", "77"); ins.addString("@Name", "Harbour " + Guid.NewGuid().ToString("N").Substring(0, 6));
+            Connection.ExecuteSQLString(ins);
+            string sName = ins.getSQLString().Split('\'')[3];
+
+            var companies = new DGXMLMessage(_srv.Soap("CompanyList", new DGXMLMessage("cred", sCred, "sqlserver", _srv.SqlServer).ToStream()));
+            Assert.Contains(Connection.DefaultCompanyDatabase + "00[^]", companies.GetValue("list"));
+            var branches = new DGXMLMessage(_srv.Soap("BranchList", new DGXMLMessage("cred", sCred, "sqlserver", _srv.SqlServer, "company", Connection.DefaultCompanyDatabase).ToStream()));
+            Assert.Contains(sName + ":", branches.GetValue("list"));
+        }
+
+        [Fact]
+        public void TraceMessageIsStoredAndTestEmailIsWrittenToThePickupFolder()
+        {
+            string sCred = Session();
+            string sText = "trace " + Guid.NewGuid().ToString("N");
+            _srv.Soap("TraceMessage", new DGXMLMessage("cred", sCred, "sqlserver", _srv.SqlServer, "tracemsg", sText, "ipaddress", "127.0.0.1").ToStream());
+            Connection.OpenConnection();
+            var q = new SQLString("SELECT COUNT(*) FROM CoSystem..TraceMessages WHERE Value = [@V]");
+            q.addString("@V", sText);
+            Assert.Equal(1, Connection.GetSingleDBValueInt(q));
+
+            DG.DB.Utils.CoreDB.Methods.SetCoSystemRegValue("SenderAddress", "admin@contoso.example");
+            _srv.Soap("TestEmail", new DGXMLMessage("cred", sCred, "sqlserver", _srv.SqlServer).ToStream());
+            string sMail = File.ReadAllText(Directory.GetFiles(_srv.PickupDir, "*.eml").Single());
+            Assert.Contains("admin@contoso.example", sMail);
+        }
+
+        [Fact]
+        public void StoredSqlPasswordsNameTheServersItServes()
+        {
+            string sCred = Session();
+            var reply = new DGXMLMessage(_srv.Soap("ChangeSQLPWDS", new DGXMLMessage("cred", sCred, "sqlserver", _srv.SqlServer, "executivepwd", "x1", "readonlypwd", "r1").ToStream()));
+            Assert.True(reply.GetValueBool("retval"));
+            Assert.Equal("x1", new DGXMLMessage(_srv.Soap("SessionVal", new DGXMLMessage("cred", Session(), "sqlserver", _srv.SqlServer, "Key", "SQLPwd").ToStream())).GetValue("Value"));
+            Assert.Contains(_srv.SqlServer, PasswordHelper.getSqlServerList());
+        }
+
+        [Fact]
+        public void TaskEngineRegistersAndUnregisters()
+        {
+            string sMsg = new DGXMLMessage("KeyName", "engine-t1", "BuiltIn", "false", "Uri", "http://127.0.0.1:1/none", "EngineVersion", "1.2.3.4").ToStream();
+            Assert.True(new DGXMLMessage(_srv.Soap("TaskEngineConnect", sMsg)).GetValueBool("retval"));
+            Assert.True(new DGXMLMessage(_srv.Soap("TaskEngineDisconnect", sMsg)).GetValueBool("retval"));
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using DG.DB;
+using DG.EA.UI;
+using DG.Utils.UI;
+using eaAddIns;
+using Xunit;
+
+namespace eaAddIns.Tests
+{
+    /// <summary>
+    /// G/L budgets (MainForm "GLBudgets" is behind the licence check, which refuses here): the forms of the list
+    /// dialogs, as ShDialogs makes them (100010, 100011), and the budget setup wizard.
+    /// </summary>
+    public class GLBudgetTests
+    {
+        public GLBudgetTests()
+        {
+            Connection.OpenConnection(null, Connection.DefaultCompanyDatabase, null, null);
+            DG.Environment.Common.AppUserName = "tester";
+            FormManager.AddAlternateFormFactory((IFormFactory)Activator.CreateInstance(typeof(CoAddIn).Assembly.GetType("eaAddIns.ShDialogs"), true));
+        }
+
+        /// <summary>Runs show(); once a form of the named class is up, runs act on it, then closes it.</summary>
+        static void WhenShown(string sForm, Action show, Action<Form> act)
+        {
+            Exception err = null;
+            var t = new Timer { Interval = 100 };
+            t.Tick += (s, e) =>
+            {
+                var frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == sForm);
+                if (frm == null) return;
+                t.Stop();
+                try { act(frm); } catch (Exception ex) { err = ex; }
+                if (!frm.IsDisposed && frm.Visible) frm.Close();
+            };
+            t.Start();
+            try { show(); } finally { t.Stop(); t.Dispose(); }
+            if (err != null) throw new Exception("In the form: " + err.Message, err);
+        }
+
+        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
+        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
+        static string Key() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
+
+        [Fact]
+        public void A_budget_is_added_its_detail_line_entered_and_a_year_set_up_from_it()
+        {
+            string sKey = Key();
+            int iAcct = Seed("INSERT INTO GLAccounts (AccountNumber, AccountTypeID) VALUES ('R" + sKey + "', 9101)");
+            Connection.Execute("INSERT IGNORE INTO GLAccountTypes (AccountTypeID, AccountType) VALUES (9101, 'Revenue')");
+            int iBranch = Seed("INSERT INTO GLBranches (BranchNumber) VALUES ('B" + sKey + "')");
+
+            // The header, through form 100010 in add mode.
+            var frmBudget = (DGFormEntity)FormManager.GetForm(100010);
+            int iBudget = 0;
+            WhenShown("frmGLBudgetEdit", () => iBudget = frmBudget.Add(null, false), f =>
+            {
+                Find<TextBox>(f, "txtBudget").Text = sKey;
+                Find<TextBox>(f, "txtDescription").Text = "Plan " + sKey;
+                Find<Button>(f, "cmdOK").PerformClick();
+            });
+            Assert.Equal("Plan " + sKey, Connection.GetSingleDBValueString("SELECT BudgetName FROM GLBudgets WHERE BudgetID = " + iBudget));
+
+            // A detail line of 2025 through form 100011, its budget passed as the detail list passes it.
+            var frmDetail = (DGFormEntity)FormManager.GetForm(100011);
+            ((IFormEx)frmDetail).Ex.InitParams.Add("lkupBudget", 1, 1, iBudget, "", 0);
+            WhenShown("frmGLBudgetDetailEdit", () => frmDetail.Add(null, false), f =>
+            {
+                Find<TextBox>(f, "txtAccount").Text = "R" + sKey;
+                Find<TextBox>(f, "txtBranch").Text = "B" + sKey;
+                Find<TextBox>(f, "txtFiscalYear").Text = "2025";
+                Find<TextBox>(f, "txtPeriod01").Text = "100";
+                Find<TextBox>(f, "txtPeriod12").Text = "250.50";
+                Find<Button>(f, "cmdOK").PerformClick();
+            });
+            Assert.Equal(13, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM GLBudgetDetails WHERE BudgetID = " + iBudget + " AND GLID = " + iAcct + " AND BranchID = " + iBranch));
+            Assert.Equal(350.5m, Convert.ToDecimal(Connection.GetSingleDBValue("SELECT SUM(Amount) FROM GLBudgetDetails WHERE BudgetID = " + iBudget)));
+
+            // Editing one row of the line shows and saves all 13 periods of its year.
+            int iRow = Connection.GetSingleDBValueInt("SELECT BudgetDetailID FROM GLBudgetDetails WHERE BudgetID = " + iBudget + " AND Period = 202512");
+            frmDetail = (DGFormEntity)FormManager.GetForm(100011);
+            WhenShown("frmGLBudgetDetailEdit", () => frmDetail.Edit(null, iRow), f =>
+            {
+                Assert.Equal("R" + sKey, Find<TextBox>(f, "txtAccount").Text);
+                Assert.Equal("100.00", Find<TextBox>(f, "txtPeriod01").Text);
+                Find<TextBox>(f, "txtPeriod13").Text = "9.5";
+                Find<Button>(f, "cmdOK").PerformClick();
+            });
+            Assert.Equal(360m, Convert.ToDecimal(Connection.GetSingleDBValue("SELECT SUM(Amount) FROM GLBudgetDetails WHERE BudgetID = " + iBudget)));
+
+            // Setup (a command of the budget list): 2026 from 2025 with revenue up 10%; the details list follows.
+            frmBudget = (DGFormEntity)FormManager.GetForm(100010);
+            WhenShown("frmListModalEz", () => WhenShown("frmGLBudgetSetup", () => frmBudget.OtherCommand(null, "BudgetSetup", iBudget), f =>
+            {
+                Find<DG.Controls.DGCalc>(f, "calcFiscalYearBase").NumericValue = 2025;
+                Find<DG.Controls.DGCalc>(f, "calcFiscalYearCreate").NumericValue = 2026;
+                Find<DG.Controls.DGCalc>(f, "calcRevenue").NumericValue = 0.1;
+                Find<Button>(f, "cmdOK").PerformClick();
+            }), f => { });
+            Assert.Equal(110m, Convert.ToDecimal(Connection.GetSingleDBValue("SELECT Amount FROM GLBudgetDetails WHERE BudgetID = " + iBudget + " AND Period = 202601")));
+            Assert.Equal(13, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM GLBudgetDetails WHERE BudgetID = " + iBudget + " AND FLOOR(Period / 100) = 2026"));
+
+            // Deleting the budget takes its details along.
+            frmBudget = (DGFormEntity)FormManager.GetForm(100010);
+            bool bDeleted = false;
+            WhenShown("MessageBoxForm", () => bDeleted = frmBudget.Delete(null, iBudget), f => f.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick());
+            Assert.True(bDeleted);
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM GLBudgetDetails WHERE BudgetID = " + iBudget));
+        }
+    }
+}
