@@ -40,6 +40,9 @@ namespace DG.EA.BL
         public bool Taxable;
         public int TransactionTypeID;
         public currency Total;
+        /// <summary>The taxes of the voucher's tax code (CoConnection.Instance.SH.GetTaxDetails), spread over the lines by TaxEngine.CalcTax.</summary>
+        public CoShTaxDetails TaxDetails;
+        public currency Tax;
         public readonly CoCollection<CoPOVoucherDetail> PODetails = new CoCollection<CoPOVoucherDetail>();
 
         /// <summary>Adds the receipt's lines still to be vouchered (received less reversed less vouchered), at the receipt cost.</summary>
@@ -92,6 +95,7 @@ namespace DG.EA.BL
             if (PODetails.Count == 0)
                 throw new DG.Exceptions.ValidationFieldValueException("Voucher " + InvoiceNumber + " has no lines.");
             PopulateCosts();
+            Total += Tax;
             bool bStarted = false;
             Connection.BeginTrans("APVoucher", ref bStarted);
             try

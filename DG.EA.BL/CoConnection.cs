@@ -21,6 +21,10 @@ namespace DG.EA.BL
         /// <summary>General ledger.</summary>
         public CoGLConnection GL { get { return _gl; } }
 
+        private readonly CoSCConnection _sc = new CoSCConnection();
+        /// <summary>Service.</summary>
+        public CoSCConnection SC { get { return _sc; } }
+
         private readonly CoPOConnection _po = new CoPOConnection();
         /// <summary>Purchasing.</summary>
         public CoPOConnection PO { get { return _po; } }
@@ -28,6 +32,10 @@ namespace DG.EA.BL
         private readonly CoAPConnection _ap = new CoAPConnection();
         /// <summary>Accounts payable.</summary>
         public CoAPConnection AP { get { return _ap; } }
+
+        private readonly CoSHConnection _sh = new CoSHConnection();
+        /// <summary>System-wide (taxes).</summary>
+        public CoSHConnection SH { get { return _sh; } }
 
         /// <summary>Called once the company database is open, before the module objects are used.</summary>
         public void InitOpen()

@@ -29,7 +29,7 @@ namespace DG.EA.BL
         {
             POID = iPOID;
             Details.Clear();
-            SQLString sql = new SQLString("SELECT d.DetailID, d.ItemID, d.Description, d.Quantity, d.QtyCanceled, d.QtyReceived, d.Price, d.WarehouseID, o.VendorID " +
+            SQLString sql = new SQLString("SELECT d.DetailID, d.ItemID, d.Description, d.Quantity, d.QtyCanceled, d.QtyReceived, d.Price, d.WarehouseID, o.VendorID, o.PONumber " +
                 "FROM POOrderDetails d INNER JOIN POOrders o ON o.POID = d.POID WHERE d.POID = [@POID] AND d.Quantity - d.QtyCanceled - d.QtyReceived > 0 ORDER BY d.DetailID");
             sql.addInt("POID", iPOID);
             Results rs = null;
@@ -47,6 +47,8 @@ namespace DG.EA.BL
                             Price = (currency)rs.NZFieldValueDouble("Price")
                         };
                         d.Quantity = d.Ordered - d.Canceled - d.Received;
+                        d.OrigQuantity = d.Quantity;
+                        d.PONumber = rs.NZFieldValueString("PONumber");
                         d.Bins.Add(new CoICDetailBin { WarehouseID = rs.NZFieldValueInt("WarehouseID"), OrigQuantity = d.Ordered, CanceledQty = d.Canceled, ReceivedQty = d.Received, Quantity = d.Quantity });
                         Details.Add(d);
                     }

@@ -7,6 +7,10 @@ namespace DG.EA.BL
     {
         public int POID;
         public int PODetailID;
+        /// <summary>The order's number.</summary>
+        public string PONumber = "";
+        /// <summary>What was open on the line when it was loaded: the most this receipt can take.</summary>
+        public double OrigQuantity;
         public double Ordered;
         public double Canceled;
         public double Received;

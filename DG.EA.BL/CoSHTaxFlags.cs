@@ -23,5 +23,11 @@ namespace DG.EA.BL
             }
             DG.DB.Connection.CloseResults(rs);
         }
+
+        /// <summary>The flag's bit in a line's TaxFlag: flag n (by ID) is bit n-1.</summary>
+        public int GetBitValue(int iTaxFlagID)
+        {
+            return iTaxFlagID > 0 && iTaxFlagID <= 31 ? 1 << (iTaxFlagID - 1) : 0;
+        }
     }
 }

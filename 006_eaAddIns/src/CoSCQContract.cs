@@ -1270,7 +1270,7 @@ namespace eaAddIns
                                 sSQL.Append("         tc.Description ");
                                 sSQL.Append("FROM ARCustomers c");
                                 sSQL.Append(" INNER JOIN ShTaxCodes tc ON tc.TaxCodeID = c.TaxCodeID");
-                                sSQL.Append("WHERE c.CustomerID = [@CustomerID]");
+                                sSQL.Append(" WHERE c.CustomerID = [@CustomerID]");
                                 sSQL.addID("@CustomerID", oContractDetail.LocationID);
 
                                 Results oRs = null;

@@ -4,17 +4,12 @@ using System.Net;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using coshDBI;
-using coshUI;
-using coshUSRMG;
 using DG.Environment;
 
 using DG.Utils;
 
 using DG.DB;
 using DG.EA.BL;
-using eaBL;
-using DG.EA.BL.Resources;
 
 
 namespace eaAddIns

@@ -3,14 +3,9 @@ using System.Windows.Forms;
 using DG.DB;
 using DG.DB.Utils;
 using DG.EA.BL;
-using DG.EA.DB;
-using DG.EA.DB.Utils;
 using DG.Environment;
 using DG.Exceptions;
-using DG.USAPO;
-using DG.USAPO.Supp995;
 using DG.Utils;
-using DG.Validations;
 
 namespace eaAddIns {
 	[System.Runtime.InteropServices.ProgId("CoSCQContractDetailMeter_NET.CoSCQContractDetailMeter")]

@@ -15,7 +15,7 @@ using DG.Utils.Threading;
 using DG.Utils.UI;
 using DG.Utils;
 using solvoFen;
-#if EADMIN // 020_eadmin (frmSecurity) is not in the build yet
+#if EADMIN // 020_eadmin (frmSecurity)
 using eaUserManagement;
 #endif
 
@@ -238,7 +238,7 @@ namespace eaAddIns
 
 
 
-#if EADMIN // 020_eadmin.frmSecurity, not in the build yet
+#if EADMIN // 020_eadmin.frmSecurity
                     case "eaUserManagement":
 
                         if (DG.DB.Utils.Core.HasRights("CoUsers", DG.DB.Utils.Core.CO_RIGHTS_ENUM.VIEW))

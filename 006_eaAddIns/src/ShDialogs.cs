@@ -144,13 +144,15 @@ namespace eaAddIns
                 // where they are left null, capability lookups for that ID return 0.
                 switch (iFormID)
                 {
-#if SCQCONTRACTS // quoted-contract screens of a later issue (100007 frmSCQContractStatusEdit is missing)
+#if SCQCONTRACTEDIT // the quoted-contract editor and its child editors: not in the build yet (they need the DG.EA.BL live-contract objects)
                     case 100001:
                         cFormReference.NewInstance = ()=> {return new frmSCQContractEdit(); };
                         cFormReference.GetFormCaps = frmSCQContractEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmSCQContractEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
+#endif
+#if SCQCONTRACTS // quoted-contract statuses and DQM device items
                     case 100007:
                         cFormReference.NewInstance = () => { return new frmSCQContractStatusEdit(); };
                         cFormReference.GetFormCaps = frmSCQContractStatusEdit.GetFormCaps;
@@ -162,6 +164,8 @@ namespace eaAddIns
                         cFormReference.GetFormCaps = frmSADeviceItemEdit.GetFormCaps;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
+#endif
+#if SCQCONTRACTEDIT
 
                     // IDs 100004 and 100005 get no capability callbacks, so their capabilities
                     // always come back as 0.

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using DG.DB.Utils;
 using DG.EA.UI;
 using DG.Resources;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.Utils.UI;
 
 namespace eaAddIns

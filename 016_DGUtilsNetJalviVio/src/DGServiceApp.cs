@@ -66,11 +66,29 @@ namespace DG.Utils.Net.JalviVio
         {
             private readonly HttpListenerContext _ctx;
             private readonly MemoryStream _body = new MemoryStream();
+            private readonly string _sFilePath, _sPathInfo;
+            private bool _bChunked;
 
             public ListenerWorkerRequest(string sPage, HttpListenerContext ctx)
                 : base(sPage, ctx.Request.Url.Query.TrimStart('?'), TextWriter.Null)
             {
                 _ctx = ctx;
+                // The file is the path up to the first segment with an extension (pages, services, handlers); the rest is path info.
+                string sPath = ctx.Request.Url.AbsolutePath;
+                var m = System.Text.RegularExpressions.Regex.Match(sPath, @"^(.*?/[^/]+\.[^/]+)(/.*)?$");
+                _sFilePath = m.Success ? m.Groups[1].Value : sPath;
+                _sPathInfo = m.Success ? m.Groups[2].Value : "";
+            }
+
+            public override string GetUriPath() { return _ctx.Request.Url.AbsolutePath; }
+            public override string GetFilePath() { return _sFilePath; }
+            public override string GetPathInfo() { return _sPathInfo; }
+            public override string GetQueryString() { return _ctx.Request.Url.Query.TrimStart('?'); }
+
+            public override string GetFilePathTranslated()
+            {
+                string sRel = _sFilePath.Substring(HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/').Length).TrimStart('/');
+                return Path.Combine(HttpRuntime.AppDomainAppPath, sRel.Replace('/', Path.DirectorySeparatorChar));
             }
 
             public override string GetHttpVerbName() { return _ctx.Request.HttpMethod; }
@@ -121,8 +139,10 @@ namespace DG.Utils.Net.JalviVio
             {
                 switch (name.ToLowerInvariant())
                 {
-                    case "content-length":
                     case "transfer-encoding":
+                        _bChunked = value.IndexOf("chunked", StringComparison.OrdinalIgnoreCase) >= 0;
+                        return; // the body is sent whole, without ASP.NET's chunk framing
+                    case "content-length":
                     case "keep-alive":
                     case "connection":
                         return; // the whole answer is sent with its own length
@@ -160,12 +180,31 @@ namespace DG.Utils.Net.JalviVio
 
             public override void FlushResponse(bool finalFlush) { }
 
+            /// <summary>The data of a chunked body ("size CRLF data CRLF ... 0 CRLF CRLF").</summary>
+            private static byte[] Dechunk(byte[] ar)
+            {
+                var ms = new MemoryStream();
+                int i = 0;
+                while (i < ar.Length)
+                {
+                    int iEol = Array.IndexOf(ar, (byte)'\n', i);
+                    if (iEol < 0) break;
+                    string sSize = System.Text.Encoding.ASCII.GetString(ar, i, iEol - i).Trim().Split(';')[0];
+                    int iSize = sSize.Length == 0 ? 0 : Convert.ToInt32(sSize, 16);
+                    if (iSize == 0) break;
+                    ms.Write(ar, iEol + 1, Math.Min(iSize, ar.Length - iEol - 1));
+                    i = iEol + 1 + iSize + 2;
+                }
+                return ms.ToArray();
+            }
+
             public override void EndOfRequest()
             {
                 try
                 {
-                    _ctx.Response.ContentLength64 = _body.Length;
-                    _body.WriteTo(_ctx.Response.OutputStream);
+                    byte[] arBody = _bChunked ? Dechunk(_body.ToArray()) : _body.ToArray();
+                    _ctx.Response.ContentLength64 = arBody.Length;
+                    _ctx.Response.OutputStream.Write(arBody, 0, arBody.Length);
                     _ctx.Response.Close();
                 }
                 catch (Exception) { } // the caller went away

@@ -25,15 +25,16 @@ namespace DG.Utils.Net.JalviVio
         {
             get
             {
-                SubDirectoryTryCreate("/App_Data", true);
-                return Path.GetFullPath(PDIR + "/App_Data");
+                string sPath = Path.GetFullPath(PDIR + "/App_Data");
+                System.IO.Directory.CreateDirectory(sPath);
+                return sPath;
             }
         }
 
-        /// <summary>Whether a folder under the site exists (created when asked and missing; false when that fails).</summary>
+        /// <summary>Whether a folder under the site's public resources (res/public) exists (created when asked and missing; false when that fails).</summary>
         public static bool SubDirectoryTryCreate(string sSubDir, bool bCreate)
         {
-            string sPath = Path.GetFullPath(PDIR + "/" + sSubDir.Trim('/', '\\'));
+            string sPath = Path.GetFullPath(PDIR + "/res/public/" + sSubDir.Trim('/', '\\'));
             try
             {
                 if (bCreate && !System.IO.Directory.Exists(sPath))

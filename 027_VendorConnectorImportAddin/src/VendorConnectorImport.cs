@@ -113,6 +113,7 @@ namespace VendorConnectorImportAddin {
             List<ShippingReceiptUpdates> lstShippingReceiptUpdates = new List<ShippingReceiptUpdates>();
             foreach (DG.Controls.CustomLists.ListRow destRow in lst.List.Rows.Where(x => x.Checked)) {
                 lstShippingReceiptUpdates.Clear();
+                try {
                 int iStagedShippingReceiptID = DG.Utils.Conversion.General.KeyToID(destRow.Name);
 
                 Results rs = null;
@@ -181,6 +182,10 @@ WHERE ssr.Id = [@StagedShippingReceiptId]");
                         }
                     }
                 }
+                } catch (Exception ex) {
+                    sErrorStr += "\n" + ex.Message;
+                    receiptsFailed++;
+                }
             }
             if (receiptsCreated > 0) {
                 sInfoStr = Strings.MessageStringGet(ME_NAME,
@@ -220,6 +225,7 @@ FROM vendorexport.StagedShippingReceiptItems
 WHERE ShippingReceiptId = [@StagedShippingReceiptId] AND ABS(Quantity) > ABS(QtyReceived)
 ");
             sql.addInt("@StagedShippingReceiptId", stagedshippingreceiptid);
+            try {
             if (DB.Connection.ExecuteSQLStringWithRs(sql, out rsReceiptData)) {
                 while (rsReceiptData.HasMoreRecords()) {
                     string sReceiptItemNumber = rsReceiptData.FieldValueString("ItemNumber");
@@ -272,21 +278,22 @@ WHERE ShippingReceiptId = [@StagedShippingReceiptId] AND ABS(Quantity) > ABS(Qty
                     }
                     if (totalQtyReceived > 0) {
                         //record how much was received
-                        lstShippingReceiptUpdates.Add(new ShippingReceiptUpdates(rsReceiptData.FieldValueInt("Id"), totalQtyReceived, ""));
+                        lstShippingReceiptUpdates.Add(new ShippingReceiptUpdates(rsReceiptData.FieldValueInt("Id"), rsReceiptData.FieldValueInt("QtyReceived") + totalQtyReceived, ""));
                     }
-                    // Quantity left over aborts the whole receipt through an exception thrown out
-                    // of CreateReceipts. It names d.PONumber from the last detail examined, and d
-                    // is still null if the receipt has no details. The result set is not closed on
-                    // that path.
+                    // Quantity left over aborts this receipt through an exception, which CreateReceipts
+                    // reports as a failed receipt. It names d.PONumber from the last detail examined
+                    // (none when the receipt has no details).
                     if (receiptQty > 0) {
-                        throw new DG.Exceptions.InformationalException(Strings.MessageStringGet(ME_NAME, "ReceivedAdditionalQtyFromVendorConnector", new object[] { d.PONumber, sReceiptItemNumber, receiptQty.ToString() }));
+                        throw new DG.Exceptions.InformationalException(Strings.MessageStringGet(ME_NAME, "ReceivedAdditionalQtyFromVendorConnector", new object[] { d == null ? "" : d.PONumber, sReceiptItemNumber, receiptQty.ToString() }));
                     }
 
                     rsReceiptData.MoveNext();
                 }
             }
+            } finally {
             DB.Connection.CloseResults(rsReceiptData);
             rsReceiptData = null;
+            }
         }
 
         public static void RetrieveNewInvoices(DGFormBase frmParent) {
@@ -385,6 +392,7 @@ WHERE ShippingReceiptId = [@StagedShippingReceiptId] AND ABS(Quantity) > ABS(Qty
             for (int iRow = 0; iRow < lst.List.CheckedRows.Count; iRow++) {                
                 string sPONumber = "";
                 lstInvoiceUpdates.Clear();
+                try {
                 int iStagedInvoiceID = DG.Utils.Conversion.General.KeyToID(lst.List.CheckedRows[iRow].Name);
 
                 CoAPVoucher v = null;
@@ -650,6 +658,10 @@ WHERE sii.InvoiceID = [@InvoiceID]
                         invoicesFailed++;
                     }
                 }                
+                } catch (Exception ex) {
+                    sErrorStr += "\n" + ex.Message;
+                    invoicesFailed++;
+                }
             }
             if (invoicesCreated > 0) {
                 sInfoStr = Strings.MessageStringGet(ME_NAME,
@@ -691,6 +703,7 @@ FROM vendorexport.stagedinvoiceitems sii
 WHERE sii.InvoiceID = [@InvoiceID] AND ABS(sii.Quantity) > ABS(sii.QtyInvoiced)
 ");
             sql.addInt("@InvoiceID", invoiceid);
+            try {
             if (DB.Connection.ExecuteSQLStringWithRs(sql, out rsInvoiceData)) {
                 while (rsInvoiceData.HasMoreRecords()) {
                     string sInvoiceItemNumber = rsInvoiceData.FieldValueString("ItemNumber");
@@ -744,11 +757,11 @@ WHERE sii.InvoiceID = [@InvoiceID] AND ABS(sii.Quantity) > ABS(sii.QtyInvoiced)
                     }
                     if (totalQtyInvoiced > 0) {
                         //record how much was invoiced
-                        lstInvoiceUpdates.Add(new InvoiceUpdates(rsInvoiceData.FieldValueInt("Id"), totalQtyInvoiced, ""));
+                        lstInvoiceUpdates.Add(new InvoiceUpdates(rsInvoiceData.FieldValueInt("Id"), rsInvoiceData.FieldValueInt("QtyInvoiced") + totalQtyInvoiced, ""));
                     }
                     // Quantity left over means the invoice covers more than the received details
-                    // can take. This aborts the whole invoice through an exception that
-                    // CreateInvoices does not catch. The result set is not closed on that path.
+                    // can take. This aborts the invoice through an exception that CreateInvoices
+                    // reports as a failed invoice.
                     if (invoiceQty > 0) {
                         throw new DG.Exceptions.InformationalException(Strings.MessageStringGet(ME_NAME, "InvoicedAdditionalQtyFromVendorConnector", new object[] { rsInvoiceData.FieldValueString("PONumber"), sInvoiceItemNumber, invoiceQty.ToString() }));
                     }
@@ -756,7 +769,9 @@ WHERE sii.InvoiceID = [@InvoiceID] AND ABS(sii.Quantity) > ABS(sii.QtyInvoiced)
                     rsInvoiceData.MoveNext();
                 }
             }
+            } finally {
             DB.Connection.CloseResults(rsInvoiceData);
+            }
         }
 
         /// <summary>
@@ -777,8 +792,8 @@ WHERE sii.InvoiceID = [@InvoiceID] AND ABS(sii.Quantity) > ABS(sii.QtyInvoiced)
             public void WriteUpdate() {
                 bool bUpdated = false;
                 SQLStatement stmnt = new SQLStatement("vendorexport.stagedshippingreceiptitems");
-                // Only positive quantities are written. The value replaces QtyReceived rather than
-                // adding to it.
+                // Only positive quantities are written. Received is the line's total so far (earlier
+                // runs' QtyReceived plus this run's).
                 if (Received > 0) {
                     stmnt.addInt("QtyReceived", Received);
                     bUpdated = true;
@@ -808,8 +823,7 @@ WHERE sii.InvoiceID = [@InvoiceID] AND ABS(sii.Quantity) > ABS(sii.QtyInvoiced)
                 bool bUpdated = false;
                 SQLStatement stmnt = new SQLStatement("vendorexport.stagedinvoiceitems");
                 if (Invoiced > 0) {
-                    // This replaces QtyInvoiced with the amount from this run, so a line invoiced
-                    // across two runs records only the later portion.
+                    // Invoiced is the line's total so far (earlier runs' QtyInvoiced plus this run's).
                     stmnt.addInt("QtyInvoiced", Invoiced);
                     bUpdated = true;
                 }

@@ -33,6 +33,13 @@ namespace DG.SSLib.ImportClasses
         {
             foreach (IGrouping<string, SheetRow> grp in lstRows.GroupBy(r => r.Text("Reference"), StringComparer.OrdinalIgnoreCase))
             {
+                SQLString sql = new SQLString("SELECT COUNT(*) FROM GLJournalEntries WHERE Reference = [@Ref]");
+                sql.addString("Ref", grp.Key);
+                if (Connection.GetSingleDBValueInt(sql) > 0)
+                {
+                    foreach (SheetRow r in grp.Where(x => x.Error == null)) r.Error = "Entry " + grp.Key + " is already entered.";
+                    continue;
+                }
                 decimal dDebit = grp.Sum(r => r.Error == null ? (decimal)r.Number("Debit") : 0);
                 decimal dCredit = grp.Sum(r => r.Error == null ? (decimal)r.Number("Credit") : 0);
                 if (grp.Any(r => r.Error != null) || dDebit != dCredit)

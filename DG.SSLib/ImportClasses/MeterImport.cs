@@ -44,6 +44,12 @@ namespace DG.SSLib.ImportClasses
             int iMeterID = Connection.GetSingleDBValueInt(sql);
             if (iMeterID == 0) return "Equipment " + row.Text("EquipmentNumber") + " has no " + row.Text("MeterType") + " meter.";
             row.Fields["MeterID"] = iMeterID;
+            sql = new SQLString("SELECT COUNT(*) FROM MTMeterReadings r JOIN MTMeterReadingGroups g ON g.MeterReadingGroupID = r.MeterReadingGroupID " +
+                "WHERE r.MeterID = [@Meter] AND g.ReadingDate = [@Date] AND r.Display = [@Reading]");
+            sql.addInt("Meter", iMeterID);
+            sql.addDateTime("Date", row.Date("Date").Value);
+            sql.addDouble("Reading", dReading);
+            if (Connection.GetSingleDBValueInt(sql) > 0) return "This reading is already entered.";
             sql = new SQLString("SELECT MAX(Display) FROM MTMeterReadings WHERE MeterID = [@Meter] AND IsValid = 1");
             sql.addInt("Meter", iMeterID);
             object oLast = Connection.GetSingleDBValue(sql);

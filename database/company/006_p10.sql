@@ -111,3 +111,8 @@ INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, Column
  ('SH_PSN_INVOICES', 'PSN Invoices', 'SELECT i.InvoiceID, i.InvoiceNumber, i.InvoiceDate, i.PONumber, i.Amount',
   'FROM (SELECT psn.InvoiceID, psn.InvoiceNumber, MIN(psn.InvoiceDate) AS InvoiceDate, MIN(psn.PONumber) AS PONumber, SUM(psn.Cost) AS Amount FROM SHExportModulePSNInvoices psn WHERE psn.Quantity > psn.Invoiced + psn.UnInvoicable GROUP BY psn.InvoiceID, psn.InvoiceNumber) i',
   'Invoice,0,Date,0,PO,0,Amount,1');
+
+-- The pull dialog's vendor lookup: the vendors the PSN module serves.
+DELETE FROM LookupCtrlTypes WHERE Type = 'AP_PSN_VENDORS';
+INSERT INTO LookupCtrlTypes (Type, SQLSelect, SQLFrom, StaticBaseConstraints, SelectionConstraints, SearchCriteria, `Grouping`, ColumnString)
+VALUES ('AP_PSN_VENDORS', 'SELECT v.VendorID, v.VendorNumber, v.VendorName', 'FROM APVendors v INNER JOIN SHExportModulePSNVendors p ON p.VendorID = v.VendorID', '', '', '', '', 'Number,0,Name,0');

@@ -11,7 +11,7 @@ namespace SpreadsheetTool
     ///   SpreadsheetTool book.xlsx GetGLImportObj Import
     ///   SpreadsheetTool book.xlsx GetItemImportObj Import "Insert and Update Items"
     ///   SpreadsheetTool book.xlsx ExcelRefresh "Sheet name"
-    ///   SpreadsheetTool book.xlsx sample          (writes a workbook with a "GL Import" sheet to try)
+    ///   SpreadsheetTool book.xlsx sample          (writes a workbook to try: a "GL Import" sheet, a "Customers" list)
     /// </summary>
     internal static class Program
     {
@@ -35,6 +35,11 @@ namespace SpreadsheetTool
                 for (int r = 0; r < aRows.Length; r++)
                     for (int c = 0; c < aRows[r].Length; c++)
                         objWs.GetPropertyObject("Cells").GetPropertyObject("Item", r + 1, c + 1).SetProperty("Value", aRows[r][c]);
+                // A sheet a list was exported to: the query behind it is kept with the sheet, for ExcelRefresh.
+                DGLateBoundComObject objList = new DGLateBoundComObject(objExcel.GetPropertyObject("ActiveWorkbook").GetPropertyObject("Worksheets").InvokeMethod("Add"));
+                objList.SetProperty("Name", "Customers");
+                objList.GetPropertyObject("CustomProperties").InvokeMethod("Add", "Query", "SELECT CustomerNumber, CustomerName FROM ARCustomers");
+                objList.GetPropertyObject("CustomProperties").InvokeMethod("Add", "Title", "Customers");
                 objExcel.GetPropertyObject("ActiveWorkbook").InvokeMethod("SaveAs", Path.GetFullPath(args[0]));
                 Console.WriteLine("Wrote " + args[0]);
                 return 0;

@@ -127,6 +127,13 @@ namespace ExcelStandIn
                         ws.Cells[c.Address.RowNumber, c.Address.ColumnNumber].Value = o;
                     }
                 }
+                // A sheet's custom properties are kept in the file as workbook properties named "sheet!name".
+                foreach (ClosedXML.Excel.IXLCustomProperty p in xl.CustomProperties)
+                {
+                    int i = p.Name.LastIndexOf('!');
+                    Worksheet ws = i < 0 ? null : new List<Worksheet>(Worksheets.All).Find(w => w.Name == p.Name.Substring(0, i));
+                    if (ws != null) ws.CustomProperties.Add(p.Name.Substring(i + 1), Convert.ToString(p.Value));
+                }
             }
             ActiveSheet = Worksheets.Count == 0 ? Worksheets.Add() : Worksheets[1];
         }
@@ -211,6 +218,8 @@ namespace ExcelStandIn
                 foreach (Worksheet ws in Worksheets.All)
                 {
                     ClosedXML.Excel.IXLWorksheet xs = xl.Worksheets.Add(ws.Name == "" ? "Sheet1" : ws.Name);
+                    foreach (CustomProperty p in ws.CustomProperties.All)
+                        xl.CustomProperties.Add(xs.Name + "!" + p.Name, Convert.ToString(p.Value));
                     foreach (KeyValuePair<long, object> kv in ws.Values)
                     {
                         ClosedXML.Excel.IXLCell c = xs.Cell((int)(kv.Key >> 20), (int)(kv.Key & 0xFFFFF));

@@ -133,7 +133,7 @@ namespace MariaDbAdapter
 
         private static string Raw(List<Tok> t, int a, int b) { var sb = new StringBuilder(); for (int k = a; k < b; k++) sb.Append(t[k].Text); return sb.ToString().Trim(); }
 
-        private class Scope { public int Depth; public string Limit; public bool SelectList; public int ItemStart; public string Alias; }
+        private class Scope { public int Depth; public string Limit; public bool SelectList; public int ItemStart; public string Alias; public List<string> Into; }
 
         private static readonly Dictionary<string, string> s_units = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
@@ -196,10 +196,21 @@ namespace MariaDbAdapter
                 sb.Insert(k, " AS " + s.Alias);
                 s.Alias = null;
             };
+            string stmtFirst = null;
+            // SELECT @v = x (T-SQL's assignment, no result set) → SELECT x INTO @v.
+            Action closeInto = () =>
+            {
+                Scope s = scopes.Peek();
+                if (s.Into == null) return;
+                int k = sb.Length;
+                while (k > 0 && char.IsWhiteSpace(sb[k - 1])) k--;
+                sb.Insert(k, " INTO " + string.Join(", ", s.Into));
+                s.Into = null;
+            };
             Action closeScope = () =>
             {
                 Scope s = scopes.Peek();
-                if (s.SelectList) { closeItem(); s.SelectList = false; }
+                if (s.SelectList) { closeItem(); s.SelectList = false; closeInto(); }
                 if (s.Limit != null) { sb.Append(" LIMIT ").Append(s.Limit); s.Limit = null; }
             };
             for (int i = start; i < end; i++)
@@ -210,7 +221,7 @@ namespace MariaDbAdapter
                 {
                     if (tk.Text == "(") { depth++; sb.Append(tk.Text); scopes.Push(new Scope { Depth = depth }); continue; }
                     if (tk.Text == ")") { closeScope(); if (scopes.Count > 1) scopes.Pop(); depth--; sb.Append(tk.Text); continue; }
-                    if (tk.Text == ";") { closeScope(); sb.Append(tk.Text); if (depth == 0) stmtOpen = false; continue; }
+                    if (tk.Text == ";") { closeScope(); sb.Append(tk.Text); if (depth == 0) { stmtOpen = false; stmtFirst = null; } continue; }
                     if (tk.Text == "," && sc.SelectList) { closeItem(); sb.Append(tk.Text); SelectItem(t, ref i, end, sc, sb); continue; }
                     // String concatenation: '+' next to a string literal.
                     if (tk.Text == "+" && (Prev(t, i, start) == K.Str || (Next(t, i + 1, end) < end && t[Next(t, i + 1, end)].Kind == K.Str)))
@@ -228,7 +239,39 @@ namespace MariaDbAdapter
                 string w = tk.Text.ToUpperInvariant();
                 int nx = Next(t, i + 1, end);
                 bool call = nx < end && t[nx].Is("(");
-                if ((w == "FROM" || w == "WHERE" || w == "GROUP" || w == "ORDER" || w == "HAVING" || w == "UNION") && sc.SelectList) { closeItem(); sc.SelectList = false; sb.Append(tk.Text); continue; }
+                if ((w == "FROM" || w == "WHERE" || w == "GROUP" || w == "ORDER" || w == "HAVING" || w == "UNION") && sc.SelectList) { closeItem(); sc.SelectList = false; closeInto(); sb.Append(tk.Text); continue; }
+                // T-SQL batches of SELECT / SET / DECLARE one after another: ';' between them.
+                if (depth == 0 && (w == "SELECT" || w == "SET" || w == "DECLARE"))
+                {
+                    int p = i - 1; while (p >= start && (t[p].Kind == K.Ws || t[p].Kind == K.Comment)) p--;
+                    bool union = p >= start && (t[p].Is("UNION") || t[p].Is("ALL"));
+                    if (stmtOpen && !union && (stmtFirst == "SELECT" || stmtFirst == "SET" || stmtFirst == "DECLARE"))
+                    {
+                        closeScope();
+                        int k = sb.Length;
+                        while (k > 0 && char.IsWhiteSpace(sb[k - 1])) k--;
+                        sb.Insert(k, ";");
+                        stmtOpen = false;
+                    }
+                    if (!stmtOpen) { stmtFirst = w; stmtOpen = true; }
+                }
+                // DECLARE @a type, @b type(n) → SET @a = NULL, @b = NULL (a declared variable starts out NULL).
+                if (w == "DECLARE" && nx < end && t[nx].Kind == K.Var)
+                {
+                    var vars = new List<string>();
+                    int k = nx;
+                    while (k < end && t[k].Kind == K.Var)
+                    {
+                        vars.Add(t[k].Text + " = NULL");
+                        k = Next(t, k + 1, end);
+                        if (k < end && t[k].Is("AS")) k = Next(t, k + 1, end);
+                        if (k < end && t[k].IsName) k = Next(t, k + 1, end);
+                        if (k < end && t[k].Is("(")) k = Next(t, Close(t, k, end) + 1, end);
+                        if (k < end && t[k].Is(",")) k = Next(t, k + 1, end); else break;
+                    }
+                    sb.Append("SET ").Append(string.Join(", ", vars)).Append(" ");
+                    i = k - 1; continue;
+                }
                 if (w == "SELECT")
                 {
                     sb.Append(tk.Text);
@@ -315,6 +358,18 @@ namespace MariaDbAdapter
                         case "LEN": sb.Append("CHAR_LENGTH"); i = nx - 1; continue;
                         case "GETDATE": sb.Append("NOW()"); i = c; continue;
                         case "SCOPE_IDENTITY": sb.Append("LAST_INSERT_ID()"); i = c; continue;
+                        case "SUBSTRING":
+                        {
+                            // SQL Server counts a start below 1 into the length: SUBSTRING(x, 0, n) is SUBSTRING(x, 1, n - 1).
+                            var a = Args(t, nx, c);
+                            int iLen;
+                            if (a.Count == 3 && Raw(t, a[1][0], a[1][1]) == "0" && int.TryParse(Raw(t, a[2][0], a[2][1]), out iLen))
+                            {
+                                sb.Append("SUBSTRING(" + Emit(t, a[0][0], a[0][1]).Trim() + ", 1, " + (iLen - 1) + ")");
+                                i = c; continue;
+                            }
+                            break;
+                        }
                         case "DATEADD":
                         case "DATEDIFF":
                         {
@@ -380,6 +435,16 @@ namespace MariaDbAdapter
                 if (e < end && t[e].Kind == K.Punct && t[e].Text == "=")
                 {
                     sc.Alias = t[k].Text;
+                    sb.Append(" ");
+                    i = e;
+                }
+            }
+            else if (k < end && t[k].Kind == K.Var && !t[k].Text.StartsWith("@@"))
+            {
+                int e = Next(t, k + 1, end);
+                if (e < end && t[e].Kind == K.Punct && t[e].Text == "=")
+                {
+                    (sc.Into ?? (sc.Into = new List<string>())).Add(t[k].Text);
                     sb.Append(" ");
                     i = e;
                 }

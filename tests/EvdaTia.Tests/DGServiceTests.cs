@@ -29,13 +29,13 @@ namespace EvdaTia.Tests
             bool bOpen = false;
             Assert.True(cn.Hello(ref bOpen), cn.GetLastError());
             Assert.False(cn.Connect(1, 1, 0));
-            Assert.Contains("licence", cn.GetLastError(), StringComparison.OrdinalIgnoreCase);
+            Assert.Contains("Invalid license key", cn.GetLastError());
         }
 
         [Fact]
         public void ServerStatusNamesTheMachine()
         {
-            Assert.Contains(System.Environment.MachineName, _srv.Soap("GetServerStatus", null));
+            Assert.Contains(System.Environment.MachineName, _srv.Soap("GetServerStatus"));
         }
 
         [Fact]
@@ -50,7 +50,7 @@ namespace EvdaTia.Tests
 
             var companies = new DGXMLMessage(_srv.Soap("CompanyList", new DGXMLMessage("cred", sCred, "sqlserver", _srv.SqlServer).ToStream()));
             Assert.Contains(Connection.DefaultCompanyDatabase + "00[^]", companies.GetValue("list"));
-            var branches = new DGXMLMessage(_srv.Soap("BranchList", new DGXMLMessage("cred", sCred, "sqlserver", _srv.SqlServer, "company", Connection.DefaultCompanyDatabase).ToStream()));
+            var branches = new DGXMLMessage(_srv.Soap("BranchList", new DGXMLMessage("cred", sCred, "sqlserver", _srv.SqlServer, "company", Connection.DefaultCompanyDatabase, "user", "Admin").ToStream()));
             Assert.Contains(sName + ":", branches.GetValue("list"));
         }
 
@@ -75,10 +75,29 @@ namespace EvdaTia.Tests
         public void StoredSqlPasswordsNameTheServersItServes()
         {
             string sCred = Session();
-            var reply = new DGXMLMessage(_srv.Soap("ChangeSQLPWDS", new DGXMLMessage("cred", sCred, "sqlserver", _srv.SqlServer, "executivepwd", "x1", "readonlypwd", "r1").ToStream()));
+            // The passwords travel encrypted with the key the clients decrypt them with.
+            string sKey = DG.Common.Utils.Encryption.Legacy.UnMangle("ÅäòÞòt\u00A0ÆáÜ§è\u00A0ÞðÊî@ôÐå@óàåÆéÌéÊä@æÒìÊ.");
+            int iEnc = DG.Environment.Common.CurrentEncType;
+            var reply = new DGXMLMessage(_srv.Soap("ChangeSQLPWDS", new DGXMLMessage("cred", sCred, "sqlserver", _srv.SqlServer,
+                "executivepwd", DG.Common.Utils.Encryption.Legacy.SimpleCrypt(iEnc, "x1", sKey, true), "readonlypwd", DG.Common.Utils.Encryption.Legacy.SimpleCrypt(iEnc, "r1", sKey, true)).ToStream()));
             Assert.True(reply.GetValueBool("retval"));
             Assert.Equal("x1", new DGXMLMessage(_srv.Soap("SessionVal", new DGXMLMessage("cred", Session(), "sqlserver", _srv.SqlServer, "Key", "SQLPwd").ToStream())).GetValue("Value"));
             Assert.Contains(_srv.SqlServer, PasswordHelper.getSqlServerList());
+        }
+
+        [Fact]
+        public void SubscriptionCheckAsksTheSubscriptionServiceWhichHoldsNone()
+        {
+            var sub = new SubscriptionService.SubscriptionServer("http://127.0.0.1:" + _srv.SubscriptionPort + "/");
+            sub.Start();
+            try
+            {
+                var reply = new DGXMLMessage(_srv.Soap("ValidateSubscription", new DGXMLMessage("cred", Session(), "sqlserver", _srv.SqlServer,
+                    "feature", "7", "version", "12.1", "requestdata", "seats=3").ToStream()));
+                Assert.Contains("<Valid>false</Valid>", reply.GetValue("responsedata"));
+                Assert.Equal("seats=3", (string)sub.Requests.Single().Element("Data"));
+            }
+            finally { sub.Stop(); }
         }
 
         [Fact]

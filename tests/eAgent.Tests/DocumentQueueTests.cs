@@ -14,13 +14,13 @@ namespace eAgent.Tests
         [Fact]
         public void CustomerDocuments_EmailsApprovedInvoiceNotesItAndMovesItToHistory()
         {
-            f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName) VALUES (9601, 'DOCQ-A', 'Queue Co')");
-            f.Exec("INSERT INTO CMContacts (ContactID, CustomerID, Contact, Email) VALUES (9601, 9601, 'Pat Payer', 'pat@queue.example')");
-            f.Exec("INSERT INTO ARInvoices (InvoiceID, InvoiceNumber, BillToID, Date, DueDate, Total, Due) VALUES (9601, 'SI-9601', 9601, NOW(), NOW(), 80, 80)");
+            f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName) VALUES (8601, 'DOCQ-A', 'Queue Co')");
+            f.Exec("INSERT INTO CMContacts (ContactID, CustomerID, Contact, Email) VALUES (8601, 8601, 'Pat Payer', 'pat@queue.example')");
+            f.Exec("INSERT INTO ARInvoices (InvoiceID, InvoiceNumber, BillToID, Date, DueDate, Total, Due) VALUES (8601, 'SI-8601', 8601, NOW(), NOW(), 80, 80)");
             f.Exec("INSERT INTO SHDocumentQueue (DocumentQueueID, Approved, TypeID, Reference, DocumentID, ContactID, DocSendMethodID, Address, CustomerID) VALUES " +
-                   "(9601, 1, 1, 'SI-9601', 9601, 9601, 2, 'pat@queue.example', 9601), " +
-                   "(9602, 0, 1, 'SI-9602', 9601, 9601, 2, 'pat@queue.example', 9601), " +
-                   "(9603, 1, 6, 'MC-9603', 9601, 9601, 2, 'pat@queue.example', 9601)");
+                   "(8601, 1, 1, 'SI-8601', 8601, 8601, 2, 'pat@queue.example', 8601), " +
+                   "(8602, 0, 1, 'SI-8602', 8601, 8601, 2, 'pat@queue.example', 8601), " +
+                   "(8603, 1, 6, 'MC-8603', 8601, 8601, 2, 'pat@queue.example', 8601)");
             // Only sales invoices are ticked: the unapproved row and the misc. charge invoice stay queued.
             DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
             CoVWTask task = f.NewTask(21, "DocQ", "Email", "office@contoso.example", "SendMethod", "Email", "SalesInvoice", "1",
@@ -28,14 +28,14 @@ namespace eAgent.Tests
 
             Assert.Equal("", f.Run(task));
 
-            string sent = Assert.Single(f.Mails("Your invoice SI-9601"));
+            string sent = Assert.Single(f.Mails("Your invoice SI-8601"));
             Assert.Contains("To: pat@queue.example", sent);
             Assert.Contains("attachment", sent);
             Assert.Contains("1 document has been emailed from the document queue:", f.Mail(task.TaskName));
-            Assert.Equal(0, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueue WHERE DocumentQueueID = 9601")));
-            Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueueHistory WHERE DocumentQueueID = 9601 AND DocSendMethodID = 2")));
-            Assert.Equal("pat@queue.example", f.Value("SELECT MethodValue FROM ARInvoicePrintNotes WHERE InvoiceID = 9601 AND Method = 2"));
-            Assert.Equal(2, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueue WHERE DocumentQueueID IN (9602, 9603)")));
+            Assert.Equal(0, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueue WHERE DocumentQueueID = 8601")));
+            Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueueHistory WHERE DocumentQueueID = 8601 AND DocSendMethodID = 2")));
+            Assert.Equal("pat@queue.example", f.Value("SELECT MethodValue FROM ARInvoicePrintNotes WHERE InvoiceID = 8601 AND Method = 2"));
+            Assert.Equal(2, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueue WHERE DocumentQueueID IN (8602, 8603)")));
         }
 
         [Fact]
@@ -43,21 +43,21 @@ namespace eAgent.Tests
         {
             string sPath = Path.Combine(Path.GetTempPath(), "docq-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sPath);
-            f.Exec("INSERT INTO SHExportModules (ModuleName, Name, ConfigString) VALUES ('BravoRia', 'PO export 9701', '" + sPath + ",EA9701,0')");
+            f.Exec("INSERT INTO SHExportModules (ModuleName, Name, ConfigString) VALUES ('BravoRia', 'PO export 8701', '" + sPath + ",EA8701,0')");
             int iModuleID = Convert.ToInt32(f.Value("SELECT MAX(SHExportModuleID) FROM SHExportModules"));
-            f.Exec("INSERT INTO APVendors (VendorID, VendorNumber, VendorName, ExportModuleID) VALUES (9701, 'V-9701', 'Toner Supply', " + iModuleID + ")");
-            f.Exec("INSERT INTO GLBranches (BranchID, BranchNameExternal, Address, City, State, Zip) VALUES (9701, 'Main Office', '1 Main St', 'Springfield', 'IL', '62701')");
-            f.Exec("INSERT INTO ICItems (ItemID, Item) VALUES (9701, 'TONER-9701')");
-            f.Exec("INSERT INTO POOrders (POID, PONumber, Date, RemitBranchID, VendorID, ShipToTypeID, Remarks) VALUES (9701, 'PO9701', NOW(), 9701, 9701, 2, '')");
-            f.Exec("INSERT INTO POOrderDetails (POID, ItemID, Quantity, Price, Description, Remarks) VALUES (9701, 9701, 2, 10, 'Toner', '')");
-            f.Exec("INSERT INTO SHDocumentQueue (DocumentQueueID, Approved, TypeID, Reference, DocumentID, DocSendMethodID) VALUES (9701, 1, 9, 'PO9701', 9701, 4)");
+            f.Exec("INSERT INTO APVendors (VendorID, VendorNumber, VendorName, ExportModuleID) VALUES (8701, 'V-8701', 'Toner Supply', " + iModuleID + ")");
+            f.Exec("INSERT INTO GLBranches (BranchID, BranchNameExternal, Address, City, State, Zip) VALUES (8701, 'Main Office', '1 Main St', 'Springfield', 'IL', '62701')");
+            f.Exec("INSERT INTO ICItems (ItemID, Item) VALUES (8701, 'TONER-8701')");
+            f.Exec("INSERT INTO POOrders (POID, PONumber, Date, RemitBranchID, VendorID, ShipToTypeID, Remarks) VALUES (8701, 'PO8701', NOW(), 8701, 8701, 2, '')");
+            f.Exec("INSERT INTO POOrderDetails (POID, ItemID, Quantity, Price, Description, Remarks) VALUES (8701, 8701, 2, 10, 'Toner', '')");
+            f.Exec("INSERT INTO SHDocumentQueue (DocumentQueueID, Approved, TypeID, Reference, DocumentID, DocSendMethodID) VALUES (8701, 1, 9, 'PO8701', 8701, 4)");
             CoVWTask task = f.NewTask(22, "VendDocQ", "Email", "buyer@contoso.example", "SendMethod", "Export", "PurchaseOrder", "1");
 
             Assert.Equal("", f.Run(task));
 
-            Assert.Contains("BEG*00*SA*PO9701", File.ReadAllText(Path.Combine(sPath, "PO9701.txt")));
-            Assert.Equal(iModuleID, Convert.ToInt32(f.Value("SELECT ExportModuleID FROM POOrders WHERE POID = 9701")));
-            Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueueHistory WHERE DocumentQueueID = 9701")));
+            Assert.Contains("BEG*00*SA*PO8701", File.ReadAllText(Path.Combine(sPath, "PO8701.txt")));
+            Assert.Equal(iModuleID, Convert.ToInt32(f.Value("SELECT ExportModuleID FROM POOrders WHERE POID = 8701")));
+            Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueueHistory WHERE DocumentQueueID = 8701")));
             Assert.Contains("1 document has been exported from the document queue:", f.Mail(task.TaskName));
         }
     }

@@ -22,23 +22,41 @@ namespace eaAddIns.Tests
             FormManager.AddAlternateFormFactory((IFormFactory)Activator.CreateInstance(typeof(CoAddIn).Assembly.GetType("eaAddIns.ShDialogs"), true));
         }
 
-        /// <summary>Runs show(); once a form of the named class is up, runs act on it, then closes it.</summary>
+        /// <summary>Runs show(); once a form of the named class is up, runs act on it (whose clicks are posted).
+        /// Message boxes shown after that are answered with their first button; their texts are kept.</summary>
         static void WhenShown(string sForm, Action show, Action<Form> act)
         {
             Exception err = null;
+            bool bDone = false;
             var t = new Timer { Interval = 100 };
             t.Tick += (s, e) =>
             {
-                var frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == sForm);
-                if (frm == null) return;
-                t.Stop();
-                try { act(frm); } catch (Exception ex) { err = ex; }
-                if (!frm.IsDisposed && frm.Visible) frm.Close();
+                var forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList();
+                var frm = forms.FirstOrDefault(f => f.GetType().Name == sForm);
+                if (!bDone && frm != null)
+                {
+                    bDone = true;
+                    try { act(frm); } catch (Exception ex) { err = ex; frm.Close(); }
+                    return;
+                }
+                var box = forms.FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (bDone && box != null)
+                {
+                    Messages.Add(box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(box) as string);
+                    box.Close();
+                }
             };
+            // An error the form reports fails the test rather than waiting in a message box.
+            DG.Utils.ErrMod.DGErrorEventHandler onError = a => err = err ?? new Exception(a.Message);
+            DG.Utils.ErrMod.Error += onError;
             t.Start();
-            try { show(); } finally { t.Stop(); t.Dispose(); }
+            try { show(); } finally { t.Stop(); t.Dispose(); DG.Utils.ErrMod.Error -= onError; }
             if (err != null) throw new Exception("In the form: " + err.Message, err);
         }
+
+        static readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
+
+        static void Click(Form f, string sButton) { var b = Find<Button>(f, sButton); f.BeginInvoke((Action)(() => b.PerformClick())); }
 
         static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
         static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
@@ -59,7 +77,7 @@ namespace eaAddIns.Tests
             {
                 Find<TextBox>(f, "txtBudget").Text = sKey;
                 Find<TextBox>(f, "txtDescription").Text = "Plan " + sKey;
-                Find<Button>(f, "cmdOK").PerformClick();
+                Click(f, "cmdOK");
             });
             Assert.Equal("Plan " + sKey, Connection.GetSingleDBValueString("SELECT BudgetName FROM GLBudgets WHERE BudgetID = " + iBudget));
 
@@ -73,7 +91,7 @@ namespace eaAddIns.Tests
                 Find<TextBox>(f, "txtFiscalYear").Text = "2025";
                 Find<TextBox>(f, "txtPeriod01").Text = "100";
                 Find<TextBox>(f, "txtPeriod12").Text = "250.50";
-                Find<Button>(f, "cmdOK").PerformClick();
+                Click(f, "cmdOK");
             });
             Assert.Equal(13, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM GLBudgetDetails WHERE BudgetID = " + iBudget + " AND GLID = " + iAcct + " AND BranchID = " + iBranch));
             Assert.Equal(350.5m, Convert.ToDecimal(Connection.GetSingleDBValue("SELECT SUM(Amount) FROM GLBudgetDetails WHERE BudgetID = " + iBudget)));
@@ -86,7 +104,7 @@ namespace eaAddIns.Tests
                 Assert.Equal("R" + sKey, Find<TextBox>(f, "txtAccount").Text);
                 Assert.Equal("100.00", Find<TextBox>(f, "txtPeriod01").Text);
                 Find<TextBox>(f, "txtPeriod13").Text = "9.5";
-                Find<Button>(f, "cmdOK").PerformClick();
+                Click(f, "cmdOK");
             });
             Assert.Equal(360m, Convert.ToDecimal(Connection.GetSingleDBValue("SELECT SUM(Amount) FROM GLBudgetDetails WHERE BudgetID = " + iBudget)));
 
@@ -97,15 +115,15 @@ namespace eaAddIns.Tests
                 Find<DG.Controls.DGCalc>(f, "calcFiscalYearBase").NumericValue = 2025;
                 Find<DG.Controls.DGCalc>(f, "calcFiscalYearCreate").NumericValue = 2026;
                 Find<DG.Controls.DGCalc>(f, "calcRevenue").NumericValue = 0.1;
-                Find<Button>(f, "cmdOK").PerformClick();
-            }), f => { });
+                Click(f, "cmdOK");
+            }), f => f.BeginInvoke((Action)f.Close));
             Assert.Equal(110m, Convert.ToDecimal(Connection.GetSingleDBValue("SELECT Amount FROM GLBudgetDetails WHERE BudgetID = " + iBudget + " AND Period = 202601")));
             Assert.Equal(13, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM GLBudgetDetails WHERE BudgetID = " + iBudget + " AND FLOOR(Period / 100) = 2026"));
 
             // Deleting the budget takes its details along.
             frmBudget = (DGFormEntity)FormManager.GetForm(100010);
             bool bDeleted = false;
-            WhenShown("MessageBoxForm", () => bDeleted = frmBudget.Delete(null, iBudget), f => f.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick());
+            WhenShown("MessageBoxForm", () => bDeleted = frmBudget.Delete(null, iBudget), f => { var b = f.Controls.OfType<Button>().First(x => x.Text.Contains("Yes")); f.BeginInvoke((Action)(() => b.PerformClick())); });
             Assert.True(bDeleted);
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM GLBudgetDetails WHERE BudgetID = " + iBudget));
         }

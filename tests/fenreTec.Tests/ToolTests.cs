@@ -5,8 +5,6 @@ namespace fenreTec.Tests
 {
     public class ToolTests
     {
-        private static readonly object[] H = null;
-
         [Fact]
         public void ExcelRefresh_WritesTheRowsOfTheSheetsQuery()
         {
@@ -46,6 +44,9 @@ namespace fenreTec.Tests
             Assert.StartsWith("Entry FTJ2 does not balance", (string)Workbook.Cell(ws, 4, 7));
             Assert.Equal(1, Convert.ToInt32(Workbook.Value("SELECT COUNT(*) FROM GLJournalEntries WHERE Reference LIKE 'FTJ%'")));
             Assert.Equal(100m, Convert.ToDecimal(Workbook.Value("SELECT SUM(d.Credit) FROM GLJournalEntryDetails d JOIN GLJournalEntries e ON e.JournalEntryID = d.JournalEntryID WHERE e.Reference = 'FTJ1'")));
+
+            wb.SSI.GetGLImportObj().Import();
+            Assert.Equal("Entry FTJ1 is already entered.", Workbook.Cell(ws, 2, 7));
         }
 
         [Fact]

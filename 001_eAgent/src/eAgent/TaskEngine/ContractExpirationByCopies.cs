@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using DG.DB.Utils;
 using DG.EA.BL;
-using DG.EA.ResourceUtils;
-using DG.EA.Parameter.Interface;
 using DB = DG.DB;
 
 namespace eAgent.TaskEngine

@@ -15,7 +15,6 @@ using FaxUtils;
 using System.IO;
 using static eAgent.TaskEngine.HtmlUtils;
 using DG.Resources;
-using eAgent.WO;
 using RPF;
 
 namespace eAgent.TaskEngine

@@ -10,7 +10,6 @@ using DG.Common.Utils;
 using DataTable = System.Data.DataTable;
 using DataRow = System.Data.DataRow;
 using RPF;
-using static eAgent.EA.BL.CoServiceCall;
 using static eBusiness.IC.BL.CoItemWarehouse;
 using static eBusiness.IC.BL.CoItem;
 

@@ -51,6 +51,11 @@ namespace DG.Utils.UI
             {
                 return Basic.IsDateNull(((DGDateTimePicker)ctl).GetDatePickerValue());
             }
+            if (ctl is DGCalc)
+            {
+                // The calculator's own Text stays empty; its value is shown in the inner box.
+                return ((DGCalc)ctl).TextDisplayValue.Trim() == "";
+            }
             if (ctl is ComboBox)
             {
                 ComboBox cbo = (ComboBox)ctl;

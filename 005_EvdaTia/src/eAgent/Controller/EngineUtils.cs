@@ -18,7 +18,8 @@ namespace eAgent.Controller
         /// <summary>Calls one registered engine.</summary>
         internal static T Call<T>(string sEngine, Func<ITaskEngine, T> call)
         {
-            TaskEngineInfo tei = GetEngineList(false).FirstOrDefault(e => string.Equals(e.KeyName, sEngine, StringComparison.OrdinalIgnoreCase));
+            // "BUILTIN" (a task's default) is the engine that registered as the built-in one.
+            TaskEngineInfo tei = GetEngineList(false).FirstOrDefault(e => string.Equals(e.KeyName, sEngine, StringComparison.OrdinalIgnoreCase) || (sEngine == "BUILTIN" && e.BuiltIn));
             if (tei == null)
                 throw new DG.Exceptions.InformationalException("Task engine '" + sEngine + "' is not registered with this server.");
             var factory = new ChannelFactory<ITaskEngine>(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue, TransferMode = TransferMode.Streamed }, new EndpointAddress(tei.Uri));

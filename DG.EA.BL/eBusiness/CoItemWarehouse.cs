@@ -1,0 +1,7 @@
+namespace eBusiness.IC.BL
+{
+    /// <summary>An item's stock in one warehouse (ICItemWarehouses).</summary>
+    public class CoItemWarehouse
+    {
+    }
+}
