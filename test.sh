@@ -25,7 +25,7 @@ if [ ${#tests[@]} -gt 0 ]; then
     for dll in "${tests[@]}"; do
         log="$(mktemp)"
         set +e
-        timeout 1800 xvfb-run -a mono --debug "$runner" "$dll" -noshadow -parallel none -nologo 2>&1 | tee "$log"
+        timeout 900 xvfb-run -a mono --debug "$runner" "$dll" -noshadow -parallel none -nologo 2>&1 | tee "$log"
         rc=${PIPESTATUS[0]}
         set -e
         sum="$(grep -oE 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' "$log" | tail -1 || true)"

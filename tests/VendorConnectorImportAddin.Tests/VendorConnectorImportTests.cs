@@ -145,7 +145,12 @@ namespace VendorConnectorImportAddin.Tests
         static C Find<C>(Form f, string sName) where C : Control { return (C)f.Controls.Find(sName, true).Single(); }
         static DG.EA.UI.CustomFilteredList List(Form f) { return Find<DG.EA.UI.CustomFilteredList>(f, "lstImport"); }
         static void Later(Form f, Action a) { f.BeginInvoke(a); }
-        static void Button(frmVendorConnectorImportMain f, string sName) { Later(f, () => f.tbEditControls.Items[sName].PerformClick()); }
+        /// <summary>Clicks a toolbar button as the toolbar reports it (Mono's PerformClick does not raise ItemClicked).</summary>
+        static void Button(frmVendorConnectorImportMain f, string sName)
+        {
+            var onClicked = typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Later(f, () => onClicked.Invoke(f.tbEditControls, new object[] { new ToolStripItemClickedEventArgs(f.tbEditControls.Items[sName]) }));
+        }
 
         static void InvoiceMode(frmVendorConnectorImportMain f)
         {
