@@ -107,8 +107,8 @@ namespace eaAddIns
                 // Every call builds a new dialog. Only the reference is cached, never the form
                 // instance.
                 cDialog = cFormReference.NewInstance();
-                // A mode of 0 or below leaves the dialog's default mode. A positive mode needs the
-                // dialog to implement IFormEx, or the cast throws InvalidCastException.
+                // A mode of 0 or below leaves the dialog's default mode. A positive mode is passed on
+                // through IFormEx, which every dialog made here implements.
                 if (iInterfaceObjectMode > 0)
                 {
                     ((IFormEx)cDialog).Ex.InterfaceObjectMode = iInterfaceObjectMode;

@@ -5,26 +5,18 @@ using System.Threading;
 using System.Windows.Forms;
 using DG.Common.Utils.TrackedThreads;
 using DG;
-using DG.Common.Localization;
 using DG.Controls;
 using DG.DB;
 using DG.DB.Utils;
 using DG.EA;
 using DG.EA.BL;
-using DG.EA.Interfaces;
 using DG.EA.UI;
 using DG.Environment;
 using DG.Exceptions;
-using DG.IO.PDF;
 using DG.Resources;
-using DG.UI;
-using DG.UI.Print.Parameters;
 using DG.Utils;
 using DG.Utils.ProgressIndicatorUtils;
 using DG.Utils.UI;
-using DG.Utils.UI.SearchUtils.List;
-using DG.Utils.UI.SearchUtils.Search;
-using DG.Utils.UI.SearchUtils.Search.Framework;
 using Bitmap = System.Drawing.Bitmap;
 
 namespace eaAddIns

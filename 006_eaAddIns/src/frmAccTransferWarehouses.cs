@@ -11,9 +11,16 @@ using System.Windows.Forms;
 
 namespace eaAddIns
 {
-	public class frmAccTransferWarehouses : DGFormEntity
+	public class frmAccTransferWarehouses : DGFormEntity, DG.EA.UI.IFormEx
 	{
 		const string ME_NAME = "frmAccTransferWarehouses";
+		private DG.EA.UI.clsFormEXInterface _oFormEx = null;
+
+		// The list dialog sets its interface object mode here (ShDialogs casts every form it makes to IFormEx).
+		public DG.EA.UI.clsFormEXInterface Ex
+		{
+			get { return _oFormEx ?? (_oFormEx = new DG.EA.UI.clsFormEXInterface()); }
+		}
 		private System.ComponentModel.IContainer components = null;
 
 		public frmAccTransferWarehouses()

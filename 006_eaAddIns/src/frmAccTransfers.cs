@@ -11,8 +11,14 @@ using DG.EA.UI;
 using DG.Environment;
 
 namespace eaAddIns {
-	public class frmAccTransfers : DGFormEntity {
+	public class frmAccTransfers : DGFormEntity, DG.EA.UI.IFormEx {
 		private const string ME_NAME = "frmAccTransfers";
+		private DG.EA.UI.clsFormEXInterface _oFormEx = null;
+
+		// The list dialog sets its interface object mode here (ShDialogs casts every form it makes to IFormEx).
+		public DG.EA.UI.clsFormEXInterface Ex {
+			get { return _oFormEx ?? (_oFormEx = new DG.EA.UI.clsFormEXInterface()); }
+		}
 		private System.ComponentModel.IContainer components = null;
 		
 		public frmAccTransfers() {

@@ -1,14 +1,12 @@
-using DG.Comm;
 using DG.Controls;
 using DG.Controls.CustomLists;
 using DG.DB;
 using DG.DB.Utils;
-using DG.EA.MacroBusiness;
 using DG.EA.UI;
 using DG.Environment;
 using DG.Resources;
 using DG.Utils;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.Utils.UI;
 using System;
 using System.Drawing;

@@ -46,7 +46,7 @@ namespace VendorConnectorImportAddin.Tests
                         new XAttribute("Cost", "41.00"), new XAttribute("Freight", "1.50"), new XAttribute("TaxCode", "ST")))
             ).Save(sStore);
             Server = new VendorConnectorService.VendorConnectorServer(new Uri(VcUrl).GetLeftPart(UriPartial.Authority) + "/", sStore);
-            AppDomain.CurrentDomain.DomainUnload += (s, e) => { File.Delete(sStore); File.Delete(host.OutputAssembly); };
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => { Server.Dispose(); File.Delete(sStore); File.Delete(host.OutputAssembly); };
         }
 
         public VendorConnectorImportTests()
@@ -119,8 +119,6 @@ namespace VendorConnectorImportAddin.Tests
                     if (box != null)
                     {
                         iBoxes++;
-                        foreach (var fi in box.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(x => x.FieldType == typeof(string)))
-                            Console.Error.WriteLine("BOX " + fi.GetValue(box));
                         Button b = box.Controls.OfType<Button>().FirstOrDefault();
                         box.BeginInvoke((Action)(() => { if (b != null) b.PerformClick(); else box.Close(); }));
                     }
@@ -161,10 +159,12 @@ namespace VendorConnectorImportAddin.Tests
         /// <summary>Opens the screen through MainForm by its add-in name, runs steps on it, then closes it.</summary>
         static int OnScreen(params Func<frmVendorConnectorImportMain, bool>[] steps)
         {
-            var main = new MainForm();
+            Form screen = null;
             var all = steps.Select(st => (Func<bool>)(() => { var f = Open<frmVendorConnectorImportMain>(); return f != null && st(f); }))
-                .Concat(new Func<bool>[] { () => { var f = Open<frmVendorConnectorImportMain>(); if (f != null) f.Close(); return true; } }).ToArray();
-            return Drive(() => main.ShowScreen("VendorConnectorImport", 0, 0, 0, ""), all);
+                .Concat(new Func<bool>[] { () => { screen = Open<frmVendorConnectorImportMain>(); if (screen != null) screen.Close(); return true; } }).ToArray();
+            using (var main = new MainForm())
+                try { return Drive(() => main.ShowScreen("VendorConnectorImport", 0, 0, 0, ""), all); }
+                finally { if (screen != null) screen.Dispose(); }
         }
 
         [Fact]
@@ -172,6 +172,7 @@ namespace VendorConnectorImportAddin.Tests
         {
             StageReceipt("R-1", "AC-100", 3);
             var main = new MainForm();
+            Form screen = null;
             int iRows = -1;
             Drive(() => main.InitAndShow(true),
                 () =>
@@ -190,10 +191,13 @@ namespace VendorConnectorImportAddin.Tests
                     var f = Open<frmVendorConnectorImportMain>();
                     if (f == null) return false;
                     iRows = List(f).List.Rows.Count;
+                    screen = f;
                     f.Close();
                     return true;
                 },
                 () => { var f = Open<MainForm>(); if (f != null) f.Close(); return true; });
+            screen.Dispose();
+            main.Dispose();
             Assert.Equal(1, iRows);
         }
 

@@ -127,5 +127,13 @@ namespace eaAddIns.Tests
             Assert.True(bDeleted);
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM GLBudgetDetails WHERE BudgetID = " + iBudget));
         }
+
+        [Fact]
+        public void ShDialogs_passes_the_interface_mode_to_the_accessory_transfer_form()
+        {
+            // The list dialog asks for its form with the list's interface object mode.
+            using (var frm = FormManager.GetForm(100018, 2))
+                Assert.Equal(2, ((IFormEx)frm).Ex.InterfaceObjectMode);
+        }
     }
 }

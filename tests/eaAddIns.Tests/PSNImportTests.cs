@@ -43,6 +43,7 @@ namespace eaAddIns.Tests
             {
                 var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
                 if (top == null) return;
+                Console.Error.WriteLine("DBG " + string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "+" : "-"))) + " busy=" + bBusy);
                 try
                 {
                     if (top.GetType().Name.Contains("MessageBox"))

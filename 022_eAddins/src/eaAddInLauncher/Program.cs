@@ -95,6 +95,9 @@ namespace eaAddInLauncher {
                     // A command line without ".exe" is treated as having no arguments.
                     sCommandLine = "";
                 }
+                // Mono splits a started process's arguments on tabs too and rebuilds this line from them with
+                // spaces; the tab line (more than the space line's seven words) is put back from args.
+                if (Type.GetType("Mono.Runtime") != null && args.Length > 7 && !sCommandLine.Contains("--ai:")) sCommandLine = string.Join("\t", args);
 
                 var sAppINITArgs = "";
 

@@ -210,10 +210,11 @@ namespace eAgent.TaskEngine
 
         /// <summary>
         /// The due tasks of the open company assigned to this engine (its machine name or remote key) or to the
-        /// built-in engine (BUILTIN, or no engine), each run once.
+        /// built-in engine (BUILTIN, or no engine), each run once; none while the company is suspended (console).
         /// </summary>
         internal int RunDueTasks(DateTime dtNow)
         {
+            if (TaskUtils.CompanySuspended) return 0;
             List<int> ids = new List<int>();
             SQLString sql = new SQLString("SELECT TaskID FROM VWTasks WHERE Enabled = 1 AND (AssignedEngine IS NULL OR AssignedEngine IN ('', 'BUILTIN', [@Engine], [@EngineRemote])) ORDER BY TaskID");
             sql.addString("Engine", System.Environment.MachineName);
