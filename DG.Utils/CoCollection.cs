@@ -8,7 +8,7 @@ namespace DG.Utils
     /// A list of business objects kept in the order added, optionally also reachable by a key
     /// (keys ignore case). Add hands back the index the object lands at.
     /// </summary>
-    public class CoCollection<T> : IEnumerable<T> where T : class
+    public class CoCollection<T> : IEnumerable<T>, ICoCollection<T> where T : class
     {
         private readonly List<T> _lstItems = new List<T>();
         private readonly List<string> _lstKeys = new List<string>();

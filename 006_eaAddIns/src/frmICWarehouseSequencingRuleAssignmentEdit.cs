@@ -111,9 +111,9 @@ namespace eaAddIns
 			Icon = Images.IconGet(ME_NAME, "ico1EA");
 
 			Ex.LookupsHelper.Init(this);
-			Ex.LookupsHelper.AddLookupControl(lkupWarehouseSequencingRule, "IC_WAREHOUSE_SEQ_RULES");
-			Ex.LookupsHelper.AddLookupControl(lkupBaseWarehouse, "IC_WAREHOUSE");
-			Ex.LookupsHelper.AddLookupControl(lkupBranch, "GL_BRANCHES_NUMBER");
+			Ex.LookupsHelper.AddLookupControl(lkupWarehouseSequencingRule, "IC_WAREHOUSE_SEQ_RULES", false);
+			Ex.LookupsHelper.AddLookupControl(lkupBaseWarehouse, "IC_WAREHOUSE", false);
+			Ex.LookupsHelper.AddLookupControl(lkupBranch, "GL_BRANCHES_NUMBER", false);
 
 			lstWarehouseTypes.CheckBoxes = true;
 
@@ -449,7 +449,7 @@ namespace eaAddIns
 				cmdCancel.Text = Strings.ControlStringGet(ME_NAME, "Cancel", cmdCancel, Ops.Shortened);
 				lblWarehouseSequencingRule.Text = Strings.ControlStringGet(ME_NAME, "SequencingRule", lblWarehouseSequencingRule, Ops.Gridize);
 				lblBaseWarehouse.Text = Strings.ControlStringGet(ME_NAME, "Warehouse", lblBaseWarehouse, Ops.Gridize);
-				lblBranch.Text = Strings.ControlStringGet(ME_NAME, "Branch", lblBaseWarehouse, Ops.Gridize);
+				lblBranch.Text = Strings.ControlStringGet(ME_NAME, "Branch", lblBranch, Ops.Gridize);
 				lblSources.Text = Strings.ControlStringGet(ME_NAME, "Sources", lblSources, Ops.Gridize);
 				chkSalesOrders.Text = Strings.ControlStringGet(ME_NAME, "SalesOrders", chkSalesOrders, Ops.Gridize);
 				chkServiceCalls.Text = Strings.ControlStringGet(ME_NAME, "ServiceCalls", chkServiceCalls, Ops.Gridize);

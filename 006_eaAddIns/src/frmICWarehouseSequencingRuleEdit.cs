@@ -13,6 +13,7 @@ using DG.Resources;
 using DG.Utils;
 using DG.Utils.Conversion;
 using DG.Utils.UI;
+using static DG.Utils.Consts;
 namespace eaAddIns
 {
 	internal class frmICWarehouseSequencingRuleEdit : DGFormEntity, IFormEx, CustomBoundList<CoICWarehouseSequencingRuleDetail>.ICustomBoundListCallback

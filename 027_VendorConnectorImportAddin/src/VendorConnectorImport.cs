@@ -523,8 +523,8 @@ WHERE sii.InvoiceID = [@InvoiceID]
                                     if (DB.Connection.ExecuteSQLStringWithRs(sql, out rs)) {
                                         // Each item must resolve to exactly one staged tax row.
                                         // More than one row is rejected rather than picking one.
-                                        // The exception goes to the catch around Save's caller, so
-                                        // it is not counted as a failed invoice here.
+                                        // The exception fails this invoice (the catch around the
+                                        // invoice counts it) and the batch goes on.
                                         if (rs.RecordCount() > 1) {
                                             throw new ApplicationException("Multiple tax codes for a single item are unsupported");
                                         }

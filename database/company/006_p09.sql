@@ -79,3 +79,59 @@ BEGIN
     SELECT v_Updated + v_Inserted AS DetailsInsertedOrUpdated;
 END //
 DELIMITER ;
+
+-- Warehouse sequencing rules (CoICWarehouseSequencingRule, frmICWarehouseSequencingRuleEdit) and their assignments.
+CREATE TABLE IF NOT EXISTS ICWarehouses (WarehouseID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE ICWarehouses
+    ADD COLUMN IF NOT EXISTS Warehouse VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS Description VARCHAR(100) NULL,
+    ADD COLUMN IF NOT EXISTS WarehouseTypeID INT NULL;
+CREATE TABLE IF NOT EXISTS ICWarehouseTypes (WarehouseTypeID INT NOT NULL PRIMARY KEY);
+ALTER TABLE ICWarehouseTypes
+    ADD COLUMN IF NOT EXISTS WarehouseType VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS ProtectionFlag INT NOT NULL DEFAULT 0;
+CREATE TABLE IF NOT EXISTS ICWarehouseSequencingRules (WarehouseSequencingRuleID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE ICWarehouseSequencingRules
+    ADD COLUMN IF NOT EXISTS WarehouseSequencingRule VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS Description VARCHAR(255) NULL,
+    ADD COLUMN IF NOT EXISTS Active BIT NOT NULL DEFAULT 1,
+    ADD COLUMN IF NOT EXISTS CreatorID VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS CreateDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS UpdatorID VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS LastUpdate DATETIME NULL;
+CREATE TABLE IF NOT EXISTS ICWarehouseSequencingRuleDetails (WarehouseSequencingRuleDetailID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE ICWarehouseSequencingRuleDetails
+    ADD COLUMN IF NOT EXISTS WarehouseSequencingRuleID INT NOT NULL,
+    ADD COLUMN IF NOT EXISTS SortOrder INT NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS WarehouseID INT NOT NULL,
+    ADD COLUMN IF NOT EXISTS CreatorID VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS CreateDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS UpdatorID VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS LastUpdate DATETIME NULL;
+CREATE TABLE IF NOT EXISTS ICWarehouseSequencingRuleAssignments (WarehouseSequencingRuleAssignmentID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE ICWarehouseSequencingRuleAssignments
+    ADD COLUMN IF NOT EXISTS WarehouseSequencingRuleID INT NOT NULL,
+    ADD COLUMN IF NOT EXISTS BaseWarehouseID INT NULL,
+    ADD COLUMN IF NOT EXISTS BaseWarehouseBranchID INT NULL,
+    ADD COLUMN IF NOT EXISTS BaseWarehouseTypesFlag INT NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS SourceTypesFlag INT NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS CreatorID VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS CreateDate DATETIME NULL,
+    ADD COLUMN IF NOT EXISTS UpdatorID VARCHAR(50) NULL,
+    ADD COLUMN IF NOT EXISTS LastUpdate DATETIME NULL;
+ALTER TABLE GLBranches ADD COLUMN IF NOT EXISTS BranchName VARCHAR(100) NULL;
+
+DELETE FROM LookupCtrlTypes WHERE Type IN ('IC_WAREHOUSE', 'IC_WAREHOUSE_SEQ_RULES', 'GL_BRANCHES_NUMBER');
+INSERT INTO LookupCtrlTypes (Type, SQLSelect, SQLFrom, StaticBaseConstraints, SelectionConstraints, SearchCriteria, `Grouping`, ColumnString) VALUES
+ ('IC_WAREHOUSE', 'SELECT w.WarehouseID, w.Warehouse, w.Description', 'FROM ICWarehouses w', '', '', '', '', 'Warehouse,0,Description,0'),
+ ('IC_WAREHOUSE_SEQ_RULES', 'SELECT r.WarehouseSequencingRuleID, r.WarehouseSequencingRule, r.Description', 'FROM ICWarehouseSequencingRules r', '', '', '', '', 'Rule,0,Description,0'),
+ ('GL_BRANCHES_NUMBER', 'SELECT b.BranchID, b.BranchNumber, b.BranchName', 'FROM GLBranches b', '', '', '', '', 'Branch,0,Name,0');
+DELETE FROM ListDialogTypes WHERE DialogType IN ('IC_WAREHOUSE_SEQ_RULES', 'IC_WAREHOUSE_SEQ_RULES_ASSGN');
+INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, ColumnString, InterfaceObjectID) VALUES
+ ('IC_WAREHOUSE_SEQ_RULES', 'Warehouse Sequencing Rules',
+  'SELECT r.WarehouseSequencingRuleID AS ID, r.WarehouseSequencingRule AS Rule, r.Description, r.Active',
+  'FROM ICWarehouseSequencingRules r', 'Rule,0,Description,0,Active,1', 100013),
+ ('IC_WAREHOUSE_SEQ_RULES_ASSGN', 'Warehouse Sequencing Rule Assignments',
+  'SELECT a.WarehouseSequencingRuleAssignmentID AS ID, r.WarehouseSequencingRule AS Rule, w.Warehouse, b.BranchNumber AS Branch',
+  'FROM ICWarehouseSequencingRuleAssignments a LEFT JOIN ICWarehouseSequencingRules r ON r.WarehouseSequencingRuleID = a.WarehouseSequencingRuleID LEFT JOIN ICWarehouses w ON w.WarehouseID = a.BaseWarehouseID LEFT JOIN GLBranches b ON b.BranchID = a.BaseWarehouseBranchID',
+  'Rule,0,Warehouse,0,Branch,0', 100014);

@@ -502,6 +502,8 @@ namespace DG.Controls.Tests
             public int Count { get { return Items.Count; } }
             public Meter this[int i] { get { return Items[i]; } }
             public void ChangeKey(string sOldKey, string sNewKey) { }
+            public int Add(Meter o) { Items.Add(o); return Items.Count - 1; }
+            public void Remove(int i) { Items.RemoveAt(i); }
         }
 
         public class MeterForm : Form, CustomBoundList<Meter>.ICustomBoundListEvents

@@ -258,6 +258,19 @@ namespace VendorConnectorImportAddin.Tests
         }
 
         [Fact]
+        public void Create_receipts_adds_to_what_earlier_runs_received_of_a_staged_line()
+        {
+            int iID = StageReceipt("R-PART", "AC-100", 5);
+            Exec("UPDATE vendorexport.StagedShippingReceiptItems SET QtyReceived = 2 WHERE ShippingReceiptId = " + iID);
+            OnScreen(
+                f => { if (List(f).List.Rows.Count < 1) return false; Button(f, "CheckAll"); Button(f, "Create"); return true; },
+                f => List(f).List.Rows.Count == 0);
+
+            Assert.Equal(3, Int("SELECT Quantity FROM POReceiptDetails WHERE POID = 2701 AND PODetailID = 27011"));
+            Assert.Equal(5, Int("SELECT QtyReceived FROM vendorexport.StagedShippingReceiptItems WHERE ShippingReceiptId = " + iID));
+        }
+
+        [Fact]
         public void Create_vouchers_vouchers_the_received_lines_at_PO_cost_with_the_imported_tax()
         {
             Exec("INSERT INTO SHTaxFlags (TaxFlag) SELECT 'ST' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM SHTaxFlags WHERE TaxFlag = 'ST')");

@@ -18,7 +18,7 @@ namespace eAgent.Tests
             daily.Days = 1;
             daily.StartDate = DateTime.Now.AddDays(-1).AddMinutes(-5);
             daily.Save();
-            TaskUtils.CompanySuspend(true);
+            eAgent.TaskEngine.TaskUtils.CompanySuspend(true);
             try
             {
                 // The scheduler's work for the open company.
@@ -29,7 +29,7 @@ namespace eAgent.Tests
             }
             finally
             {
-                TaskUtils.CompanySuspend(false);
+                eAgent.TaskEngine.TaskUtils.CompanySuspend(false);
             }
         }
     }

@@ -24,10 +24,11 @@ namespace eaAddIns.Tests
 
         /// <summary>Runs show(); once a form of the named class is up, runs act on it (whose clicks are posted).
         /// Message boxes shown after that are answered with their first button; their texts are kept.</summary>
-        static void WhenShown(string sForm, Action show, Action<Form> act)
+        internal static void WhenShown(string sForm, Action show, Action<Form> act)
         {
             Exception err = null;
             bool bDone = false;
+            int nMessages = Messages.Count;
             var t = new Timer { Interval = 100 };
             t.Tick += (s, e) =>
             {
@@ -45,6 +46,8 @@ namespace eaAddIns.Tests
                     Messages.Add(box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(box) as string);
                     box.Close();
                 }
+                // A form left open after an error or a message is closed (as Cancel would).
+                else if (bDone && frm != null && (err != null || Messages.Count > nMessages)) frm.Close();
             };
             // An error the form reports fails the test rather than waiting in a message box.
             DG.Utils.ErrMod.DGErrorEventHandler onError = a => err = err ?? new Exception(a.Message);
@@ -56,7 +59,7 @@ namespace eaAddIns.Tests
 
         static readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
 
-        static void Click(Form f, string sButton) { var b = Find<Button>(f, sButton); f.BeginInvoke((Action)(() => b.PerformClick())); }
+        internal static void Click(Form f, string sButton) { var b = Find<Button>(f, sButton); f.BeginInvoke((Action)(() => b.PerformClick())); }
 
         static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
         static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
@@ -134,6 +137,35 @@ namespace eaAddIns.Tests
             // The list dialog asks for its form with the list's interface object mode.
             using (var frm = FormManager.GetForm(100018, 2))
                 Assert.Equal(2, ((IFormEx)frm).Ex.InterfaceObjectMode);
+        }
+
+        [Fact]
+        public void A_budget_number_in_use_is_refused_and_nothing_is_saved()
+        {
+            string sKey = Key();
+            Connection.Execute("INSERT INTO GLBudgets (BudgetID, BudgetNumber, BudgetName, Active) VALUES (" + (900000 + new Random().Next(99999)) + ", '" + sKey + "', 'First', 1)");
+            int nMessages = Messages.Count;
+            var frmBudget = (DGFormEntity)FormManager.GetForm(100010);
+            WhenShown("frmGLBudgetEdit", () => frmBudget.Add(null, false), f =>
+            {
+                Find<TextBox>(f, "txtBudget").Text = sKey;
+                Find<TextBox>(f, "txtDescription").Text = "Second";
+                Click(f, "cmdOK");
+            });
+            Assert.Equal(nMessages + 1, Messages.Count);
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM GLBudgets WHERE BudgetNumber = '" + sKey + "'"));
+        }
+
+        [Fact]
+        public void A_detail_line_of_an_unknown_account_is_refused_and_a_known_one_gets_all_13_periods()
+        {
+            string sKey = Key();
+            Seed("INSERT INTO GLAccounts (AccountNumber) VALUES ('A" + sKey + "')");
+            Seed("INSERT INTO GLBranches (BranchNumber) VALUES ('B" + sKey + "')");
+            Assert.Throws<DG.Exceptions.InformationalException>(() => CoGLBudgetDetail.LoadDetails(1, "X" + sKey, "", "B" + sKey, "2024", 0));
+            var lst = CoGLBudgetDetail.LoadDetails(1, "A" + sKey, "", "B" + sKey, "2024", 0);
+            Assert.Equal(Enumerable.Range(1, 13).Select(i => 202400 + i), lst.Select(d => d.Period));
+            Assert.All(lst, d => Assert.Equal(DG.DB.Utils.Basic.IDNull, d.BudgetDetailID));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace eaAddIns.Tests
             DG.Environment.Common.CompanyDatabase = "EATest";
             DG.Environment.Common.AppUserName = "tester";
             DG.Environment.Common.AppPassword = "pw";
-            var oAddIn = new eaAddIns.CoAddIn { AddInID = 3, AddInName = "JalviVioProbe", DisplayName = "Probe", AddInFileName = "eaAddInLauncher.exe", AddInFileType = eaAddIns.CoAddIn.enmTypeID.Executable };
+            var oAddIn = new DG.DB.Utils.ControlBL.CoAddIn { AddInID = 3, AddInName = "JalviVioProbe", DisplayName = "Probe", AddInFileName = "eaAddInLauncher.exe", AddInFileType = DG.DB.Utils.ControlBL.CoAddIn.enmTypeID.Executable };
             string sMessage = "";
             int iProcessID;
             try { iProcessID = CoListModalDialogTypes.RunAddIn(oAddIn, 100001, 42, ref sMessage); }

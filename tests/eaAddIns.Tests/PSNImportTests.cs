@@ -43,7 +43,6 @@ namespace eaAddIns.Tests
             {
                 var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
                 if (top == null) return;
-                Console.Error.WriteLine("DBG " + string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "+" : "-"))) + " busy=" + bBusy);
                 try
                 {
                     if (top.GetType().Name.Contains("MessageBox"))
@@ -60,8 +59,13 @@ namespace eaAddIns.Tests
                     else if (top.GetType().Name == "frmPSNImportMain" && !bBusy)
                     {
                         if (queue.Count == 0) { top.Close(); return; }
+                        // Run outside the tick, so the timer goes on answering the dialogs the step opens.
                         bBusy = true;
-                        try { queue.Dequeue()(top); } finally { bBusy = false; }
+                        var step = queue.Dequeue();
+                        top.BeginInvoke((Action)(() =>
+                        {
+                            try { step(top); } catch (Exception ex) { err = err ?? ex; } finally { bBusy = false; }
+                        }));
                     }
                 }
                 catch (Exception ex) { err = err ?? ex; top.Close(); }
@@ -140,6 +144,28 @@ namespace eaAddIns.Tests
                 Assert.Equal(1, Num("SELECT Invoiced FROM SHExportModulePSNInvoices WHERE VendorID = " + iVendor + " AND ItemNumber = 'FRT'"));
             }
             finally { Directory.Delete(sDir, true); }
+        }
+    
+        [Fact]
+        public void A_serialized_line_is_left_off_the_receipt_and_its_whole_shipment_marked_unreceivable()
+        {
+            string sKey = Guid.NewGuid().ToString("N").Substring(0, 8);
+            int iVendor = 700000 + new Random().Next(99999);
+            Connection.Execute("INSERT INTO APVendors (VendorID, VendorNumber, VendorName) VALUES (" + iVendor + ", 'V" + sKey + "', 'PSN Vendor')");
+            int iSer = Seed("INSERT INTO ICItems (Item, Serialized) VALUES ('S" + sKey + "', 1)");
+            int iPlain = Seed("INSERT INTO ICItems (Item) VALUES ('I" + sKey + "')");
+            Connection.Execute("INSERT INTO ICItemVendors (ItemID, VendorID, VendorItemNumber) VALUES (" + iSer + ", " + iVendor + ", 'SER" + sKey + "'), (" + iPlain + ", " + iVendor + ", 'VIN" + sKey + "')");
+            int iPO = Seed("INSERT INTO POOrders (PONumber, VendorID) VALUES ('P" + sKey + "', " + iVendor + ")");
+            Connection.Execute("INSERT INTO POOrderDetails (POID, ItemID, Quantity, Price, WarehouseID) VALUES (" + iPO + ", " + iSer + ", 3, 100, 1), (" + iPO + ", " + iPlain + ", 4, 5, 1)");
+            Connection.Execute("INSERT INTO SHExportModulePSNASNs (VendorID, ASNNumber, ASNDate, PONumber, ItemNumber, ShippedQuantity) VALUES (" +
+                iVendor + ", 'A', NOW(), 'P" + sKey + "', 'SER" + sKey + "', 3), (" + iVendor + ", 'A', NOW(), 'P" + sKey + "', 'VIN" + sKey + "', 4)");
+
+            RunScreen(Press("CheckAll"), Press("Create"));
+            Assert.Equal(1, Num("SELECT COUNT(*) FROM POReceiptDetails WHERE POID = " + iPO));
+            Assert.Equal(iPlain, Connection.GetSingleDBValueInt("SELECT ItemID FROM POReceiptDetails WHERE POID = " + iPO));
+            Assert.Equal(3, Num("SELECT UnReceivable FROM SHExportModulePSNASNs WHERE ItemNumber = 'SER" + sKey + "'"));
+            Assert.Equal(0, Num("SELECT Received FROM SHExportModulePSNASNs WHERE ItemNumber = 'SER" + sKey + "'"));
+            Assert.Contains("serial numbers", Connection.GetSingleDBValueString("SELECT n.Note FROM POReceiptNotes n INNER JOIN POReceiptDetails d ON d.ReceiptID = n.ReceiptID WHERE d.POID = " + iPO));
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using DG.WinUICTL;
-using DG.Controls.DataGrid;
 using DG.DB;
 
 namespace eaAddIns.ItemCatalogImport

@@ -1187,7 +1187,7 @@ namespace eaAddIns.ItemCatalogImport {
                         itemRecord.RoundPrice = "P";
                         itemRecord.PriceAdjustment = (DG.DB.currency)0.0;
                         itemRecord.Weight = (double)item["WEIGHT"];
-                        itemRecord.BarCode = (string)item["BarCode"];
+                        itemRecord.BarCode = Convert.ToString(item["BarCode"]);
                         itemRecord.OutCostGroupID = options.OutcostGroupID;
                         itemRecord.CategoryID = options.ItemCategoryID;
                         itemRecord.InventoryCodeID = options.InventoryCodeID;
@@ -1220,13 +1220,13 @@ namespace eaAddIns.ItemCatalogImport {
                             || itemRecord.UMID != itemUOMID
                             || itemRecord.Cost != (DG.DB.currency)(double)item["ItemCost"]
                             || itemRecord.Weight != (double)item["WEIGHT"]
-                            || itemRecord.BarCode != (string)item["BarCode"]) {
+                            || itemRecord.BarCode != Convert.ToString(item["BarCode"])) {
 
                             itemRecord.Description = (string)item["PDESC"];
                             itemRecord.UMID = itemUOMID;
                             itemRecord.Cost = (DG.DB.currency)(double)item["ItemCost"];
                             itemRecord.Weight = (double)item["WEIGHT"];
-                            itemRecord.BarCode = (string)item["BarCode"];
+                            itemRecord.BarCode = Convert.ToString(item["BarCode"]);
                             CreateAndRemovePricePlans(itemRecord, pricePlans, item, options, statistics, priceZeroLog);
 
                             itemRecord.Save();

@@ -443,7 +443,7 @@ namespace eaAddIns.ItemCatalogImport
                     {
                         // isCanada is always true here, because this branch is entered only for
                         // SPRichards.
-                        var spImport = new SPRichardsCatalog(isCanada: vendorCatalogType == VendorCatalogType.SPRichards);
+                        var spImport = new SPRichardsCatalog(isCanadian: vendorCatalogType == VendorCatalogType.SPRichards);
                         // The worker never lets an exception escape. It stores it in the captured
                         // variable, which is checked after the thread ends.
                         thread = DBThread.CreateWorkerThread("Vendor Item Catalog Import", 
@@ -452,7 +452,7 @@ namespace eaAddIns.ItemCatalogImport
                                 try {
                                     spImport.ImportCatalogFiles(txtCompleteFile.Text, txtStandardFile.Text, txtCustomFile.Text, 
                                         options: _options,
-                                        stats: stats, 
+                                        statistics: stats, 
                                         progress: (IImportProgress)progressDlg);
 
                                     // Set only after a successful import. It stays null on
@@ -490,7 +490,7 @@ namespace eaAddIns.ItemCatalogImport
                     progressDlg.Visible = false;
                     // The report is written to the configured statistics folder, and the returned
                     // text is shown to the user.
-                    var msg = stats.ExportReport(exportFolder: _options.StatisticsReportFolder);
+                    var msg = stats.ExportReport(folderName: _options.StatisticsReportFolder);
                     DGMessagebox.Show(msg, ME_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     if (loadedCatalog != null) {
                         frmItems.ShowImport(loadedCatalog, null);

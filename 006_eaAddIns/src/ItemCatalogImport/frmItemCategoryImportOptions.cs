@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using DG.Utils.DataAccess;
 using DG.Utils.UI;
-using DG.Utils.UI.Controls;
 
 namespace eaAddIns.ItemCatalogImport
 {

@@ -16,6 +16,9 @@ namespace DG.Utils.UI
 
         private readonly List<KeyValuePair<Control, Control>> _colControls = new List<KeyValuePair<Control, Control>>();
 
+        /// <summary>When false, a calculator holding 0 counts as empty.</summary>
+        public bool ZeroValidValue = true;
+
         public void AddControl(Control ctlField, Control ctlLabel)
         {
             _colControls.Add(new KeyValuePair<Control, Control>(ctlField, ctlLabel));
@@ -26,7 +29,7 @@ namespace DG.Utils.UI
         {
             foreach (KeyValuePair<Control, Control> oPair in _colControls)
             {
-                if (IsEmpty(oPair.Key))
+                if (IsEmpty(oPair.Key) || (!ZeroValidValue && oPair.Key is DGCalc && ((DGCalc)oPair.Key).NumericValue == 0))
                 {
                     string sName = oPair.Value == null ? oPair.Key.Name : oPair.Value.Text.Replace("&", "").TrimEnd(':', ' ');
                     DGMessagebox.Show(oPair.Key.FindForm(), Strings.MessageStringGet(ME_NAME, "AValueIsRequiredFor") + " " + sName,
