@@ -56,6 +56,8 @@ namespace eaAddIns.Tests
                 Find<DG.Controls.DGLookup>(f, "lkupWarehouseSequencingRule").SetIDFireLookupID(iRule);
                 Find<DG.Controls.DGLookup>(f, "lkupBranch").SetIDFireLookupID(iBranch);
                 Find<CheckBox>(f, "chkSalesOrders").Checked = true;
+                Find<CheckBox>(f, "chkServiceCalls").Checked = false;
+                Find<CheckBox>(f, "chkRestockingLevels").Checked = false;
                 Find<CheckBox>(f, "chkInventoryRequests").Checked = true;
                 var lst = Find<DG.Controls.CustomLists.CustomList>(f, "lstWarehouseTypes");
                 for (int i = 0; i < lst.Rows.Count; i++) lst.Rows[i].Checked = (int)lst.Rows[i].Tag == 16;
