@@ -45,32 +45,55 @@ namespace eaAddIns.Tests
                 if (!bEnded) p.Kill();
                 Assert.True(bEnded, "the launcher did not end (a message box of a misread command line?)");
             }
-            Assert.Contains("Launch", File.ReadAllText(sTrace));
+            string sTraced = File.ReadAllText(sTrace);
+            File.Delete(sTrace);
+            Assert.Contains("Launch", sTraced);
         }
 
         [Fact]
-        public void MainForm_opens_the_security_console_for_a_user_with_view_rights_on_users()
+        public void MainForm_opens_the_security_console_only_for_a_user_with_view_rights_on_users()
         {
+            // MainForm looks for add-ins beside the entry program that AddInTests' set-up starts.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AddInTests).TypeHandle);
             Connection.OpenConnection(null, Connection.DefaultCompanyDatabase, null, null);
-            DG.Environment.Common.AppUserName = "joinsview";
-            Connection.Execute("INSERT INTO CoSecuredObjects (ObjectName) SELECT 'CoUsers' WHERE NOT EXISTS (SELECT 1 FROM CoSecuredObjects WHERE ObjectName = 'CoUsers')");
-            Connection.Execute("DELETE FROM CoUserPermissions WHERE UserID = 'joinsview'");
+            DG.Environment.Common.CompanyDatabase = Connection.DefaultCompanyDatabase;
+            bool bAdded = Connection.Execute("INSERT INTO CoSecuredObjects (ObjectName) SELECT 'CoUsers' WHERE NOT EXISTS (SELECT 1 FROM CoSecuredObjects WHERE ObjectName = 'CoUsers')") > 0;
             Connection.Execute("INSERT INTO CoUserPermissions (UserID, SecuredObjectID, Rights) SELECT 'joinsview', SecuredObjectID, 1 FROM CoSecuredObjects WHERE ObjectName = 'CoUsers'");
             DG.DB.Utils.Core.Cache.Clear();
+            try
+            {
+                Assert.Equal("frmSecurity, users listed", Open("joinsview"));
+                // Without the right the message box comes instead of the console.
+                Assert.Equal("MessageBoxForm", Open("joinsnone"));
+            }
+            finally
+            {
+                Connection.Execute("DELETE FROM CoUserPermissions WHERE UserID = 'joinsview'");
+                if (bAdded) Connection.Execute("DELETE FROM CoSecuredObjects WHERE ObjectName = 'CoUsers'");
+                DG.DB.Utils.Core.Cache.Clear();
+            }
+        }
 
-            bool bShown = false;
+        /// <summary>Opens eaUserManagement through MainForm as the user; notes the modal form that came up, then closes it.</summary>
+        static string Open(string sUser)
+        {
+            DG.Environment.Common.AppUserName = sUser;
+            string sShown = null;
             var t = new Timer { Interval = 100 };
             t.Tick += (s, e) =>
             {
-                var frm = Application.OpenForms.OfType<eadmin.frmSecurity>().FirstOrDefault();
-                if (frm == null || !frm.Visible) return;
+                var frm = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && !(x is MainForm));
+                if (frm == null) return;
                 t.Stop();
-                bShown = ((CustomList)frm.Controls.Find("lstUsers", true).Single()).Rows.Any(r => r.Name == "Admin");
+                var sec = frm as eadmin.frmSecurity;
+                sShown = sec == null ? frm.GetType().Name
+                    : "frmSecurity" + (((CustomList)sec.Controls.Find("lstUsers", true).Single()).Rows.Any(r => r.Name == "Admin") ? ", users listed" : "");
                 frm.Close();
             };
             t.Start();
-            try { new MainForm().ShowScreen("eaUserManagement", 0, 0, 0, ""); } finally { t.Stop(); t.Dispose(); }
-            Assert.True(bShown);
+            var frmMain = new MainForm();
+            try { frmMain.ShowScreen("eaUserManagement", 0, 0, 0, ""); } finally { t.Stop(); t.Dispose(); frmMain.Dispose(); }
+            return sShown;
         }
     }
 }
