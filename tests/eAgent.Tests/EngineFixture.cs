@@ -26,6 +26,8 @@ namespace eAgent.Tests
             DG.Environment.Common.Company = Connection.DefaultCompanyDatabase;
             MailDir = Path.GetFullPath(ConfigurationManager.AppSettings["SMTPPickupDirectory"]);
             Directory.CreateDirectory(MailDir);
+            // Mails of an earlier run in this output folder would be read as this run's.
+            foreach (string sOld in Directory.GetFiles(MailDir, "*.eml")) File.Delete(sOld);
         }
 
         /// <summary>A new task of the type, with the settings given as name/value pairs, saved (an unscheduled task).</summary>

@@ -16,7 +16,7 @@ namespace eAgent.Tests
         [Fact]
         public void Engine_ServesItsContractAndRunsDueTasksOnSchedule()
         {
-            f.Exec("INSERT INTO ICWarehouses (WarehouseID, Description, Active) VALUES (9151, 'Engine WH', 1)");
+            f.Exec("INSERT INTO ICWarehouses (WarehouseID, Warehouse, Description, Active) VALUES (9151, 'EA-WH9151', 'Engine WH', 1)");
             f.Exec("INSERT INTO ICItems (ItemID, Item, Description, Active) VALUES (9151, 'ENGINE-LOW', 'Low stock', 1)");
             f.Exec("INSERT INTO ICItemWarehouses (ItemID, WarehouseID, StandardQty, StockMin, StockMax) VALUES (9151, 9151, 1, 5, 10)");
             CoVWTask daily = f.NewTask(5, "Daily", "Email", "buyer@contoso.example");

@@ -13,7 +13,7 @@ namespace eAgent.Tests
         [Fact]
         public void InventoryManagement_OrdersStockBelowMinimumFromTheItemsVendor()
         {
-            f.Exec("INSERT INTO ICWarehouses (WarehouseID, Description, Active) VALUES (8401, 'Logistics WH', 1)");
+            f.Exec("INSERT INTO ICWarehouses (WarehouseID, Warehouse, Description, Active) VALUES (8401, 'EA-WH8401', 'Logistics WH', 1)");
             f.Exec("INSERT INTO APVendors (VendorID, VendorNumber, VendorName) VALUES (8401, 'V-8401', 'Paper Mill')");
             f.Exec("INSERT INTO ICItems (ItemID, Item, Description, Active) VALUES (8401, 'IM-LOW', 'Low paper', 1), (8402, 'IM-NOVENDOR', 'No vendor', 1), (8403, 'IM-OK', 'Enough', 1)");
             f.Exec("INSERT INTO ICItemVendors (ItemID, VendorID, Cost) VALUES (8401, 8401, 3.5), (8403, 8401, 1)");

@@ -13,7 +13,7 @@ namespace eAgent.Tests
         [Fact]
         public void ItemReorderAlert_MailsItemsBelowMinimum()
         {
-            f.Exec("INSERT INTO ICWarehouses (WarehouseID, Description, Active) VALUES (9101, 'Reorder WH', 1)");
+            f.Exec("INSERT INTO ICWarehouses (WarehouseID, Warehouse, Description, Active) VALUES (9101, 'EA-WH9101', 'Reorder WH', 1)");
             f.Exec("INSERT INTO ICItems (ItemID, Item, Description, Active) VALUES (9101, 'TONER-LOW', 'Low toner', 1), (9102, 'TONER-OK', 'Enough toner', 1)");
             f.Exec("INSERT INTO ICItemWarehouses (ItemID, WarehouseID, StandardQty, Allocated, Ordered, StockMin, StockMax) VALUES (9101, 9101, 5, 2, 0, 4, 20), (9102, 9101, 50, 0, 0, 4, 20)");
             // Method 1: on hand less allocated (5 - 2 = 3) is below the minimum of 4.

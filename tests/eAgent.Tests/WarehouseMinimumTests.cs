@@ -13,7 +13,7 @@ namespace eAgent.Tests
         [Fact]
         public void WarehouseMinimums_SetsMinimumsFromTheUsageInTheRange()
         {
-            f.Exec("INSERT INTO ICWarehouses (WarehouseID, Description, Active) VALUES (8501, 'Mins WH', 1)");
+            f.Exec("INSERT INTO ICWarehouses (WarehouseID, Warehouse, Description, Active) VALUES (8501, 'EA-WH8501', 'Mins WH', 1)");
             f.Exec("INSERT INTO ICItems (ItemID, Item, Description, Active) VALUES (8501, 'MIN-BUSY', 'Busy item', 1), (8502, 'MIN-SLOW', 'Slow item', 1)");
             f.Exec("INSERT INTO ICItemWarehouses (ItemID, WarehouseID, StockMin) VALUES (8501, 8501, 4), (8502, 8501, 1)");
             f.Exec("INSERT INTO ARInvoices (InvoiceID, InvoiceNumber, BillToID, Date, DueDate, Total, Due) VALUES " +
