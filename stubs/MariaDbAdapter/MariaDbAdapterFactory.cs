@@ -162,7 +162,11 @@ namespace MariaDbAdapter
         public override void Cancel() { Inner.Cancel(); }
         public override int ExecuteNonQuery() { Rewrite(); return Inner.ExecuteNonQuery(); }
         public override object ExecuteScalar() { Rewrite(); return Inner.ExecuteScalar(); }
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { Rewrite(); return Inner.ExecuteReader(behavior); }
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+        {
+            if (Inner.CommandType == CommandType.Text) { DbDataReader xp = ExtendedProcedures.Answer(_text); if (xp != null) return xp; }
+            Rewrite(); return Inner.ExecuteReader(behavior);
+        }
         public override void Prepare() { }
         protected override DbParameter CreateDbParameter() { return Inner.CreateParameter(); }
         protected override void Dispose(bool disposing) { if (disposing) Inner.Dispose(); base.Dispose(disposing); }
