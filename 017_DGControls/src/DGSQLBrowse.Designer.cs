@@ -100,7 +100,7 @@ namespace DG.Controls
                 // Only do something if this node hasn't been expanded yet
                 if ( (e.Node.Nodes.Count == 1) &&  (e.Node.Nodes[0].Text == "Temp") )
                 {
-                    tvFileSystem.Nodes.Remove(e.Node.Nodes[0]); //kill the temp node
+                    e.Node.Nodes.Remove(e.Node.Nodes[0]); //kill the temp node
 
 				    //query SQL Server for directory list under this node
 				    string sPath = GetFilePath(e.Node);	
