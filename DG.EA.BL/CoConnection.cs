@@ -33,6 +33,10 @@ namespace DG.EA.BL
         /// <summary>Accounts payable.</summary>
         public CoAPConnection AP { get { return _ap; } }
 
+        private readonly CoSOConnection _so = new CoSOConnection();
+        /// <summary>Sales orders.</summary>
+        public CoSOConnection SO { get { return _so; } }
+
         private readonly CoSHConnection _sh = new CoSHConnection();
         /// <summary>System-wide (taxes).</summary>
         public CoSHConnection SH { get { return _sh; } }
