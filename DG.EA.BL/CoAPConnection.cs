@@ -5,5 +5,8 @@ namespace DG.EA.BL
     {
         /// <summary>AP posts into the G/L post period.</summary>
         public int GetPostPeriod() { return CoConnection.Instance.GL.GetPostPeriod(); }
+
+        /// <summary>A new, empty voucher.</summary>
+        public CoAPVoucher CreateVoucher() { return new CoAPVoucher(); }
     }
 }

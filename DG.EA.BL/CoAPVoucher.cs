@@ -7,9 +7,10 @@ namespace DG.EA.BL
 {
     /// <summary>
     /// A vendor invoice (APVouchers) with its purchase lines (APVoucherPODetails). Received lines are loaded by receipt; saving
-    /// marks what they voucher on the receipt lines (POReceiptDetails.QtyInvoiced).
+    /// marks what they voucher on the receipt lines (POReceiptDetails.QtyInvoiced). A voucher of expense lines
+    /// (APVoucherDetails, e.g. the sales-tax payable of the tax utility) is saved by Save(iQVoucherID).
     /// </summary>
-    public class CoAPVoucher
+    public class CoAPVoucher : CoDGInvoiceBase
     {
         public int VoucherID = Basic.IDNull;
         public string Module = "";
@@ -38,8 +39,19 @@ namespace DG.EA.BL
         public int TaxCodeID = Basic.IDNull;
         public int TaxExemptCodeID = Basic.IDNull;
         public bool Taxable;
-        public int TransactionTypeID;
         public currency Total;
+        public string SubType = "";
+        /// <summary>Where the voucher comes from (its type, for the tax utility's vouchers).</summary>
+        public string Source = "";
+        public string Batch = "";
+        /// <summary>The voucher's primary note (APVoucherNotes).</summary>
+        public int NoteID = Basic.IDNull;
+        /// <summary>The dates whose tax a sales-tax payable voucher pays.</summary>
+        public DateTime CoverageFromDate = Basic.DateNull;
+        public DateTime CoverageToDate = Basic.DateNull;
+        public int TaxUtilityTaxConsumptionTypeID = Basic.IDNull;
+        /// <summary>The expense lines.</summary>
+        public readonly CoCollection<CoAPVoucherDetail> APDetails = new CoCollection<CoAPVoucherDetail>();
         /// <summary>The taxes of the voucher's tax code (CoConnection.Instance.SH.GetTaxDetails), spread over the lines by TaxEngine.CalcTax.</summary>
         public CoShTaxDetails TaxDetails;
         public currency Tax;
@@ -88,6 +100,143 @@ namespace DG.EA.BL
             }
         }
 
+        /// <summary>Adds the header row (APVouchers) under the next VoucherID; "(Next)" takes that ID as its number.</summary>
+        private void InsertHeader()
+        {
+            VoucherID = Convert.ToInt32(Connection.GetSingleDBValue("SELECT COALESCE(MAX(VoucherID), 0) + 1 FROM APVouchers"));
+            if (VoucherNumber == "(Next)")
+                VoucherNumber = VoucherID.ToString();
+            SQLString sql = new SQLString("INSERT INTO APVouchers (VoucherID, VendorID, InvoiceNumber, VoucherNumber, `Date`, Total, Period, DatePeriod, Module, VoucherType, " +
+                "Description, DueDate, PurchaserID, GLID, APBranchID, JobID, TransactionTypeID, Remarks, ApplyToID, TermID, TermDiscountRate, TermDiscountDate, SubType, Source, Batch, NoteID, " +
+                "CoverageFromDate, CoverageToDate, TaxConsumptionTypeID) VALUES ([@ID], [@Vendor], [@Invoice], [@Number], [@Date], [@Total], [@Period], " +
+                "[@DatePeriod], [@Module], [@Type], [@Desc], [@Due], [@Purchaser], [@GLID], [@Branch], [@Job], [@TransType], [@Remarks], [@ApplyTo], [@Term], [@DiscRate], [@DiscDate], " +
+                "[@SubType], [@Source], [@Batch], [@Note], [@CovFrom], [@CovTo], [@ConsType])");
+            sql.addInt("ID", VoucherID);
+            sql.addInt("Vendor", VendorID);
+            sql.addString("Invoice", InvoiceNumber, 30);
+            sql.addString("Number", VoucherNumber, 30);
+            sql.addDate("Date", TransDate);
+            sql.addCurrency("Total", Total);
+            sql.addInt("Period", Period);
+            sql.addInt("DatePeriod", DatePeriod);
+            sql.addString("Module", Module);
+            sql.addString("Type", VoucherType);
+            sql.addString("Desc", Description);
+            sql.addDate("Due", DueDate);
+            sql.addID("Purchaser", PurchaserID);
+            sql.addID("GLID", GLID);
+            sql.addID("Branch", APBranchID);
+            sql.addID("Job", JobID);
+            sql.addInt("TransType", TransactionTypeID);
+            sql.addString("Remarks", Remarks);
+            sql.addID("ApplyTo", ApplyToID);
+            sql.addID("Term", TermID);
+            sql.addDouble("DiscRate", TermDiscountRate);
+            sql.addDate("DiscDate", TermDiscountDate);
+            sql.addString("SubType", SubType);
+            sql.addString("Source", Source);
+            sql.addString("Batch", Batch);
+            sql.addID("Note", NoteID);
+            sql.addDate("CovFrom", CoverageFromDate);
+            sql.addDate("CovTo", CoverageToDate);
+            sql.addID("ConsType", TaxUtilityTaxConsumptionTypeID);
+            Connection.Execute(sql);
+        }
+
+        /// <summary>
+        /// Saves a voucher of expense lines (APDetails, with the A/R and A/P tax they pay) made from the queued voucher
+        /// iQVoucherID (APQVouchers), which then leaves the queue. The total is the sum of the lines; the voucher
+        /// posts into its Period, which must not be closed.
+        /// </summary>
+        public int Save(int iQVoucherID)
+        {
+            if (VendorID == Basic.IDNull)
+                throw new DG.Exceptions.ValidationFieldValueException("The voucher has no vendor.");
+            SQLString sql = new SQLString("SELECT COUNT(*) FROM GLPeriods WHERE Period = [@Period] AND Closed = 1");
+            sql.addInt("Period", Period);
+            if (Connection.GetSingleDBValueInt(sql) > 0)
+                throw new DG.Exceptions.ValidationFieldValueException("Voucher " + VoucherNumber + ": period " + Period + " is closed.");
+            Total = 0;
+            for (int i = 0; i < APDetails.Count; i++)
+                Total += APDetails[i].Amount;
+            bool bStarted = false;
+            Connection.BeginTrans("APVoucher", ref bStarted);
+            try
+            {
+                InsertHeader();
+                for (int i = 0; i < APDetails.Count; i++)
+                {
+                    CoAPVoucherDetail d = APDetails[i];
+                    sql = new SQLString("INSERT INTO APVoucherDetails (VoucherID, GLAccountID, Amount, Description, DeptID, BranchID, DivisionID, BalanceSheetGroupID, " +
+                        "AssetID, ExcludeFromTermsDisc, TaxAuthorityID) VALUES ([@ID], [@GLID], [@Amount], [@Desc], [@Dept], [@Branch], [@Division], [@BSG], [@Asset], [@Excl], [@TA])");
+                    sql.addInt("ID", VoucherID);
+                    sql.addID("GLID", d.GLID);
+                    sql.addCurrency("Amount", d.Amount);
+                    sql.addString("Desc", d.Description);
+                    sql.addID("Dept", d.DeptID);
+                    sql.addID("Branch", d.BranchID);
+                    sql.addID("Division", d.DivisionID);
+                    sql.addID("BSG", d.BalanceSheetGroupID);
+                    sql.addID("Asset", d.AssetID);
+                    sql.addBool("Excl", d.ExcludeFromTermsDisc);
+                    sql.addID("TA", d.TaxUtilityTaxAuthorityID);
+                    Connection.Execute(sql);
+                    d.VoucherDetailID = Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()");
+                    foreach (CoAPVoucherARTaxDetail t in d.TaxUtilityTaxDetailsAR)
+                    {
+                        sql = new SQLString("INSERT INTO APVoucherARTaxDetails (VoucherID, VoucherDetailID, ApplicationReceivablePayableDistID, DistApplicationAmount, " +
+                            "DistTaxedAmount, DistNonTaxedAmount, Amount, InvoiceTaxDetailID) VALUES ([@ID], [@Detail], [@Dist], [@Applied], [@Taxed], [@NonTaxed], [@Amount], [@TaxDetail])");
+                        sql.addInt("ID", VoucherID);
+                        sql.addInt("Detail", d.VoucherDetailID);
+                        sql.addInt("Dist", t.ApplicationReceivablePayableDistID);
+                        sql.addCurrency("Applied", t.DistApplicationAmount);
+                        sql.addCurrency("Taxed", t.DistTaxedAmount);
+                        sql.addCurrency("NonTaxed", t.DistNonTaxedAmount);
+                        sql.addCurrency("Amount", t.Amount);
+                        sql.addID("TaxDetail", t.InvoiceTaxDetailID);
+                        Connection.Execute(sql);
+                    }
+                    foreach (CoAPVoucherAPTaxDetail t in d.TaxUtilityTaxDetailsAP)
+                    {
+                        sql = new SQLString("INSERT INTO APVoucherAPTaxDetails (VoucherID, VoucherDetailID, ApplicationReceivablePayableDistID, DistApplicationAmount, " +
+                            "DistTaxedAmount, DistNonTaxedAmount, Amount, VoucherTaxDetailID) VALUES ([@ID], [@Detail], [@Dist], [@Applied], [@Taxed], [@NonTaxed], [@Amount], [@TaxDetail])");
+                        sql.addInt("ID", VoucherID);
+                        sql.addInt("Detail", d.VoucherDetailID);
+                        sql.addInt("Dist", t.ApplicationReceivablePayableDistID);
+                        sql.addCurrency("Applied", t.DistApplicationAmount);
+                        sql.addCurrency("Taxed", t.DistTaxedAmount);
+                        sql.addCurrency("NonTaxed", t.DistNonTaxedAmount);
+                        sql.addCurrency("Amount", t.Amount);
+                        sql.addID("TaxDetail", t.VoucherTaxDetailID);
+                        Connection.Execute(sql);
+                    }
+                }
+                if (NoteID != Basic.IDNull)
+                {
+                    sql = new SQLString("UPDATE APVoucherNotes SET VoucherID = [@ID] WHERE NoteID = [@Note]");
+                    sql.addInt("ID", VoucherID);
+                    sql.addInt("Note", NoteID);
+                    Connection.Execute(sql);
+                }
+                if (iQVoucherID != Basic.IDNull)
+                {
+                    foreach (string sTable in new[] { "APQVoucherARTaxDetails", "APQVoucherAPTaxDetails", "APQVoucherDetails", "APQVouchers" })
+                    {
+                        sql = new SQLString("DELETE FROM " + sTable + " WHERE QVoucherID = [@QID]");
+                        sql.addInt("QID", iQVoucherID);
+                        Connection.Execute(sql);
+                    }
+                }
+                Connection.CommitTrans("APVoucher", ref bStarted);
+            }
+            catch
+            {
+                Connection.RollbackTrans("APVoucher", ref bStarted);
+                throw;
+            }
+            return VoucherID;
+        }
+
         public int Save()
         {
             if (VendorID == Basic.IDNull)
@@ -100,31 +249,8 @@ namespace DG.EA.BL
             Connection.BeginTrans("APVoucher", ref bStarted);
             try
             {
-                VoucherID = Convert.ToInt32(Connection.GetSingleDBValue("SELECT COALESCE(MAX(VoucherID), 0) + 1 FROM APVouchers"));
-                if (VoucherNumber == "(Next)")
-                    VoucherNumber = VoucherID.ToString();
-                SQLString sql = new SQLString("INSERT INTO APVouchers (VoucherID, VendorID, InvoiceNumber, VoucherNumber, `Date`, Total, Period, DatePeriod, Module, VoucherType, " +
-                    "Description, DueDate, PurchaserID, GLID, APBranchID, JobID, TransactionTypeID, Remarks) VALUES ([@ID], [@Vendor], [@Invoice], [@Number], [@Date], [@Total], [@Period], " +
-                    "[@DatePeriod], [@Module], [@Type], [@Desc], [@Due], [@Purchaser], [@GLID], [@Branch], [@Job], [@TransType], [@Remarks])");
-                sql.addInt("ID", VoucherID);
-                sql.addInt("Vendor", VendorID);
-                sql.addString("Invoice", InvoiceNumber, 30);
-                sql.addString("Number", VoucherNumber, 30);
-                sql.addDate("Date", TransDate);
-                sql.addCurrency("Total", Total);
-                sql.addInt("Period", Period);
-                sql.addInt("DatePeriod", DatePeriod);
-                sql.addString("Module", Module);
-                sql.addString("Type", VoucherType);
-                sql.addString("Desc", Description);
-                sql.addDate("Due", DueDate);
-                sql.addID("Purchaser", PurchaserID);
-                sql.addID("GLID", GLID);
-                sql.addID("Branch", APBranchID);
-                sql.addID("Job", JobID);
-                sql.addInt("TransType", TransactionTypeID);
-                sql.addString("Remarks", Remarks);
-                Connection.Execute(sql);
+                InsertHeader();
+                SQLString sql;
                 for (int i = 0; i < PODetails.Count; i++)
                 {
                     CoPOVoucherDetail d = PODetails[i];

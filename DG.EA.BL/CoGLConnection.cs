@@ -9,6 +9,10 @@ namespace DG.EA.BL
     /// </summary>
     public class CoGLConnection
     {
+        private readonly CoGLBranches _branches = new CoGLBranches();
+        /// <summary>The branches.</summary>
+        public CoGLBranches Branches { get { return _branches; } }
+
         /// <summary>The first open period; the current month when no period is defined.</summary>
         public int GetPostPeriod()
         {
@@ -41,5 +45,31 @@ namespace DG.EA.BL
         }
 
         internal static int DateToPeriod(DateTime dt) { return dt.Year * 100 + dt.Month; }
+
+        /// <summary>The posting periods of a year ("01", "02", ...: the last two digits of the GLPeriods numbers); the twelve months when no period is defined.</summary>
+        public DG.Utils.CoStrings GetPostPeriods()
+        {
+            DG.Utils.CoStrings colPeriods = new DG.Utils.CoStrings();
+            Results rs = null;
+            try
+            {
+                if (Connection.GetResults("SELECT DISTINCT MOD(Period, 100) AS PeriodNo FROM GLPeriods ORDER BY 1", out rs))
+                    for (; rs.HasMoreRecords(); rs.MoveNext())
+                        colPeriods.Add(rs.FieldValueInt(0).ToString("00"));
+            }
+            finally { Connection.CloseResults(rs); }
+            if (colPeriods.Count == 0)
+                for (int i = 1; i <= 12; i++)
+                    colPeriods.Add(i.ToString("00"));
+            return colPeriods;
+        }
+
+        private readonly CoGLDivisions _divisions = new CoGLDivisions();
+        /// <summary>The company's divisions.</summary>
+        public CoGLDivisions Divisions { get { return _divisions; } }
+
+        private readonly CoGLBalanceSheetGroups _balanceSheetGroups = new CoGLBalanceSheetGroups();
+        /// <summary>The balance sheet groups of branch and division pairs.</summary>
+        public CoGLBalanceSheetGroups BalanceSheetGroups { get { return _balanceSheetGroups; } }
     }
 }

@@ -11,6 +11,12 @@ namespace DG.EA.BL
     /// </summary>
     public class CoGroup
     {
+        /// <summary>The group type of a document line (SOOrderDetails.GroupTypeID): Line is a shipped item line.</summary>
+        public enum Type : byte
+        {
+            Line = 1
+        }
+
         public string Description = "";
         public bool Active = true;
         public CoPermissions Permissions = new CoPermissions();

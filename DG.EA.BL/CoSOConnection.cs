@@ -8,5 +8,8 @@ namespace DG.EA.BL
     /// </summary>
     public class CoSOConnection
     {
+        private readonly CoSOFulfills _fulfills = new CoSOFulfills();
+        /// <summary>The fulfillments of sales orders.</summary>
+        public CoSOFulfills Fulfills { get { return _fulfills; } }
     }
 }

@@ -7,6 +7,27 @@ namespace DG.EA.BL
     public static class TaxEngine
     {
         /// <summary>
+        /// Each tax of the fulfillment's code taxes what the lines bill whose tax flag has its bit; gives the
+        /// fulfillment's tax (each tax keeps what it taxed and its amount).
+        /// </summary>
+        public static currency CalcTax(CoSOFulfill f)
+        {
+            currency cTotal = 0;
+            if (f.TaxDetails == null) return cTotal;
+            for (int t = 0; t < f.TaxDetails.Count; t++)
+            {
+                CoShTaxDetail oTax = f.TaxDetails[t];
+                int iBit = CoDBUtilities.ClientRegistry.TaxFlagsCache.GetBitValue(oTax.TaxFlagID);
+                oTax.Taxed = 0;
+                for (int i = 0; i < f.Details.Count; i++)
+                    if ((f.Details[i].TaxFlag & iBit) != 0) oTax.Taxed += f.Details[i].BillAmount;
+                oTax.Amount = (currency)Math.Round((double)oTax.Taxed * oTax.Rate, 2);
+                cTotal += oTax.Amount;
+            }
+            return cTotal;
+        }
+
+        /// <summary>
         /// Each tax of the voucher's code taxes the cost of the taxable lines whose tax flag has its bit (not the exempt
         /// ones); each line's share becomes a distribution. Gives the voucher's tax.
         /// </summary>

@@ -133,6 +133,9 @@ namespace DG.EA.UI {
 		public void AddLookupControl(DG.Controls.DGLookup lkupControl, string strLookupCtrlType, bool bShowMenuButtons, int iLookupType) {
 			this.AddLookupControl(lkupControl, strLookupCtrlType,  bShowMenuButtons, iLookupType, null, "", "", "");
 		}
+		public void AddLookupControl(DG.Controls.DGLookup lkupControl, string strLookupCtrlType) {
+			this.AddLookupControl(lkupControl, strLookupCtrlType, false);
+		}
 		public void AddLookupControl(DG.Controls.DGLookup lkupControl, string strLookupCtrlType, bool bShowMenuButtons) {
 			// Lookup type defaults to 0 and account protection to none when the shorter overloads
 			// are used.

@@ -79,7 +79,7 @@ namespace eaAddIns {
 					Amount -= _oAdjARSalesTaxDetail.Amount;
 					AdjAmount = _oAdjARSalesTaxDetail.Amount;
 				} else {
-					// With no adjustment row, the defaults come from the voucher ledger settings
+					// With no adjustment row, the defaults come from the add-ins settings
 					// and Amount stays at the stored Total.
 					_oAdjARSalesTaxDetail = new CoAPQVoucherDetail();
 					_oAdjARSalesTaxDetail.Amount = (DG.DB.currency)0;

@@ -68,7 +68,7 @@ namespace eaAddIns
                                 oCommand.AddString("@vs_VendorInvoice", strVendorInvoice);
                                 oCommand.AddString("@vs_Description", strDescription);
                                 oCommand.AddString("@vs_Where", strWhere);
-								// These three flags are read from the point-of-sale registry
+								// These three flags are read from the add-ins registry
 								// settings on every call, so changing them between batches affects
 								// only the batches that follow.
 								oCommand.AddBool("@vb_CashBased", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxMethodIsCashBased"));

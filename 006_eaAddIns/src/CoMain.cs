@@ -213,6 +213,22 @@ namespace eaAddIns
             }
         }
 
+        /// <summary>How a two-digit year is read: NextCentury moves it forward (expiration dates).</summary>
+        public enum CenturyAdvance
+        {
+            None = 0,
+            NextCentury = 1
+        }
+
+        /// <summary>
+        /// The picker's date, or DateNull when unchecked. The picker always holds a four-digit year,
+        /// so there is no two-digit year for the century rule to move.
+        /// </summary>
+        public static System.DateTime GetDatePickerValue(DGDateTimePicker dtp, CenturyAdvance enmCenturyAdvance)
+        {
+            return GetDatePickerValue(dtp);
+        }
+
         public static System.DateTime GetDatePickerValue(DGDateTimePicker dtp)
         {
             return GetDatePickerValue(dtp, 0);

@@ -547,6 +547,10 @@ namespace eaAddIns
                 MiscChargeDescription = ConvertNull.Zns(oRs.FieldValueString("MiscChargeDescription"));
                 MiscChargeQuantity = oRs.NZFieldValueDouble("MiscChargeQuantity");
                 MiscChargeRate = oRs.NZFieldValueDouble("MiscChargeRate");
+                MiscChargeTaxFlagID = oRs.NZFieldValueInt("MiscChargeTaxFlagID");
+                MiscChargeTaxFlag = oRs.NZFieldValueInt("MiscChargeTaxFlag");
+                MiscChargeGLID = oRs.NZFieldValueInt("MiscChargeGLID");
+                MiscChargeDeptID = oRs.NZFieldValueInt("MiscChargeDeptID");
                 MiscChargeBillingEnabled = oRs.NZFieldValueBool("BillingEnabled");
                 MiscChargeBillCycleFlag = oRs.FieldValueInt("MiscChargeBillCycleFlag");
                 MiscContinuous = oRs.FieldValueBool("MiscContinuous");
@@ -1304,7 +1308,7 @@ namespace eaAddIns
                             CoSCQContractDetailMeter oContractMeter = Details.AllMeters[oContractDetail.Meters[j]];
 
                             // Get the expected monthly count here, since it is quicker to do it here than in the meters class
-                            if (oContractMeter.QContractMeterGroupIndex == Consts.INDEX_INVALID)
+                            if (oContractMeter.QContractMeterGroupIndex == DG.Utils.Consts.INDEX_INVALID)
                             {
                                 int iExpectedMonthlyCount = 0;
                                 string sMeterType = oContractMeter.MeterType;
@@ -1776,7 +1780,7 @@ namespace eaAddIns
                         qMeter.NewContractDetail = loopContractDetail;	// This assignment is required for later meter group link collection assignments
 
                         // Add the meter to addition available meters
-                        if (qMeter.QContractMeterGroupIndex == Consts.INDEX_INVALID)
+                        if (qMeter.QContractMeterGroupIndex == DG.Utils.Consts.INDEX_INVALID)
                         {
                             CoSCContractDetailMeter loopContractDetailMeter = new CoSCContractDetailMeter();
                             loopContractDetailMeter.MeterID = qMeter.MeterID;

@@ -386,9 +386,9 @@ namespace eaAddIns
                 _col = new CoCollection<CoSCQContractDetail>();
             }
 
-            // The loop body runs before the first check, so a non-null Results is expected to hold
-            // at least one row.
-            if (rs != null)
+            // The loop body runs before the first check, so an empty result set (a contract
+            // without details) is not entered.
+            if (rs != null && rs.HasMoreRecords())
             {
                 do
                 {

@@ -144,7 +144,7 @@ namespace eaAddIns
                 // where they are left null, capability lookups for that ID return 0.
                 switch (iFormID)
                 {
-#if SCQCONTRACTEDIT // the quoted-contract editor and its child editors: not in the build yet (they need the DG.EA.BL live-contract objects)
+#if SCQCONTRACTEDIT // the quoted-contract editor and its child editors
                     case 100001:
                         cFormReference.NewInstance = ()=> {return new frmSCQContractEdit(); };
                         cFormReference.GetFormCaps = frmSCQContractEdit.GetFormCaps;

@@ -67,7 +67,7 @@ namespace eaAddIns
 
         public void FormSetup()
         {
-            dtpDate.SetDatePickerValue(General.GetServerDate());
+            dtpDate.SetDatePickerValue(DG.DB.Utils.General.GetServerDate());
             // The suggested batch number is based on the posting date set just above.
             txtBatch.Text = CoUtilities.Co_GetNextBatchNumber(dtpDate.Value, "VoucherID", "APVouchers");
             optUseVendorTerms.Checked = true;
@@ -94,7 +94,7 @@ namespace eaAddIns
 
         private bool IsBatchUnique()
         {
-            return General.ValidateUnique("VoucherID", "APVouchers", "Batch = " + Basic.SQLQuotedString(txtBatch.Text),
+            return DG.DB.Utils.General.ValidateUnique("VoucherID", "APVouchers", "Batch = " + Basic.SQLQuotedString(txtBatch.Text),
                                           Basic.IDNull);
         }
 

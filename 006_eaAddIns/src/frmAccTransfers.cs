@@ -4,7 +4,7 @@ using DG.Utils.UI;
 using DG.DB;
 using DG.DB.Utils;
 using DG.Utils;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.Resources;
 using DG.EA.BL;
 using DG.EA.UI;

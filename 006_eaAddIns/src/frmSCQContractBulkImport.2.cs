@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using coshCTL;
-using shDBI;
 using DG.Utils;
 using DG.Utils.UI;
 using System.Windows.Forms;
-using eAddInsAPP.SCQBulkContractImporter;
 using System.Data.OleDb;
 
 namespace eaAddIns

@@ -1,11 +1,4 @@
-using CoreUTIL;
-using DBHelper;
-using DBInterface;
 using DG.Utils.UI;
-using eaAddInsCore;
-using GeneralUTIL;
-using LiveGlobal;
-using LiveGlobal.Util;
 using System;
 using System.Collections;
 using System.Data;

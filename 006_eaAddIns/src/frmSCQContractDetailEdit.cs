@@ -7,11 +7,13 @@ using DG.EA.UI;
 using DG.EA.BL;
 using DG.Resources;
 using DG.Utils.UI;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.Utils;
 using DG.Environment;
 using DG.DB;
 using DG.DB.Utils;
+using DB = DG.DB;
+using Resources = DG.Resources;
 
 namespace eaAddIns
 {
@@ -46,7 +48,7 @@ namespace eaAddIns
 
 		//bLoading is true while the contents are being loaded, so that event procedures
 		//will not do extra work while the user control is being loaded
-		private int _iTaxCodeID = IDNull;
+		private int _iTaxCodeID = Basic.IDNull;
 		private string _sTaxCode = "";
 		private bool _bInUnitBaseRateMode = false;
 

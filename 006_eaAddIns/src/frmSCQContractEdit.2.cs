@@ -8,15 +8,15 @@ using DG.EA.UI;
 using DG.Environment;
 using DG.Resources;
 using DG.Utils;
-using DG.Utils.Consts;
+using static DG.Utils.Consts;
 using DG.Utils.UI;
-using DG.Utils.UI.winApi;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using DG.Common.Utils.TrackedThreads;
+using DG.Utils.ProgressIndicatorUtils;
 
 namespace eaAddIns
 {
@@ -114,6 +114,7 @@ namespace eaAddIns
 			lstMeterGroupsListSurface.InitCustomBoundListToSurface(lstMeterGroups);
 			lstMeterGroups.Init(this, null);
 			lstMeterGroups.MultiSelect = true;
+			InitializeListEvents();
 			_oAddress = new CoAddress();
 			Ex.LookupsHelper.Init(this);
 			Ex.LookupsHelper.AddLookupControl(lkupCustomer, "AR_CUSTOMER_ACTIVE", false);

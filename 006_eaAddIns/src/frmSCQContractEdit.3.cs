@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using DataRowEX = DG.DB.BL.DataRowEX;
 
-using DGForm = DG.Utils.UI.DGForm;
 using DGTextbox = DG.Controls.DGTextbox;
 using DGLabel = DG.Controls.DGLabel;
 using DGLookup = DG.Controls.DGLookup;
@@ -30,14 +29,8 @@ using coUI = DG.Utils.UI.Forms;
 using coll = DG.Utils;
 using coMsg = DG.Utils.UI;
 using coColl = DG.Utils.Collections;
-using coSQL = DG.DB.Utils.Connection.SQL;
-using coAlign = DG.Utils.UI.Alignment;
 using coSet = DG.Utils.UI.MachineSettings;
-using coGrids = DG.Utils.UI.Grids;
-using coDialog = DG.Utils.UI.Dialogs;
 using coTools = DG.DB.Utils.Tools;
-using coConn = DG.DB.Utils.Connection;
-using UIConst = DG.Utils.UI.DGMessageConsts;
 using coMsgBox = DG.Utils.UI.DGMessagebox;
 using coDB = DG.DB;
 using DG.Controls.CustomLists;
@@ -246,14 +239,15 @@ namespace eaAddIns
         this.cboBaseRatePeriodType.Items.Clear();
         this.PopulatecboBaseRatePeriodType();
 
-        // Any period type other than Days selects the second entry.
+        // Days selects the second entry ("Day"), any other period type the first ("Month"), as
+        // GetBaseRatePeriodType reads them back.
         if (this._oQContract.BaseRatePeriodType == DG.EA.BL.CoSCContract.enumBaseRatePeriodType.Days)
         {
-          this.cboBaseRatePeriodType.SelectedIndex = 0;
+          this.cboBaseRatePeriodType.SelectedIndex = 1;
         }
         else
         {
-          this.cboBaseRatePeriodType.SelectedIndex = 1;
+          this.cboBaseRatePeriodType.SelectedIndex = 0;
         }
 
         // The period type list is rebuilt again when the loaded period is above 1, after the

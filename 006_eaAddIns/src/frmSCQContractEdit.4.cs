@@ -6,18 +6,14 @@ using DG.DB.Contracts;
 using DG.DB.Inventory;
 using DG.DB.ServiceCalls;
 using DG.EA.UI;
-using DG.EA.UI.Notes.Displayer;
 using DG.Environment;
-using DG.Licensing;
 using DG.Resources;
 using DG.Utils;
 using DG.Utils.Conversion;
 using DG.Utils.UI;
-using DG.Controls.BrowserWrapper;
 using DG.Controls.CustomLists;
 using System.Collections.Generic;
 using DG.DB.Utils;
-using DG.Controls.DGGrid;
 using DG.EA;
 using DG.DB.Inventory.WarrantyCounting;
 

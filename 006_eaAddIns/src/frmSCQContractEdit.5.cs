@@ -5,7 +5,6 @@ using DG.Utils;
 using DG.Utils.UI;
 using DG.Exceptions;
 using DG.Controls;
-using DG.EA.Core;
 using DG.EA.BL;
 using DG.DB.Utils;
 
@@ -420,7 +419,7 @@ namespace eaAddIns
 
             // The period shown ends the day before the next cycle starts; for a monthly cycle
             // starting 1 March this shows 31 March.
-            lblBaseNextBill.Text = Obsolete.Format.Co_FormatDate(_dBaseToBillDate.AddDays(-1));
+            lblBaseNextBill.Text = DG.Utils.Obsolete.Format.Co_FormatDate(_dBaseToBillDate.AddDays(-1));
             lblBillDateBaseValue.Text = GetNextBillingDate();
             lblBillingOnBase.Visible = true;
         }
@@ -445,7 +444,7 @@ namespace eaAddIns
             _oQContract.OverageBillingCycleID = lkupOverageBillingCycle.ID;
             dDate = _oQContract.OverageBillingCycle.AddCycleCount(dDate, 1);
 
-            lblOverageNextBill.Text = Obsolete.Format.Co_FormatDate(dDate.AddDays(-1));
+            lblOverageNextBill.Text = DG.Utils.Obsolete.Format.Co_FormatDate(dDate.AddDays(-1));
             lblBillDateOverageValue.Text = dDate.ToLongDateString();
             lblBillingOnOverage.Visible = true;
         }

@@ -13,8 +13,6 @@ using DG.Common.Equipment.eServiceUI;
 using DG.Common.Equipment.ServiceQuote;
 using DG.Common.NLog;
 using DG.Resources;
-using DG.SP.DGClient;
-using DG.UI;
 using DG.Utils;
 using DG.Utils.Resources;
 using DG.Utils.Storage;

@@ -12,6 +12,7 @@ using DG.Resources;
 using DG.Utils;
 using DG.Utils.Net;
 using DG.Utils.UI;
+using DG.Utils.ProgressIndicatorUtils;
 
 namespace eaAddIns
 {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using DG.DB;
-using DG.EA.Depends.Stubs;
 using DG.EA.UI;
 using DG.Utils;
 using DG.Utils.UI;

@@ -162,10 +162,13 @@ ALTER TABLE ARCustomers
     ADD COLUMN IF NOT EXISTS ShippingContactID INT NULL;
 
 -- Inventory tools: transfers, serialized units, devaluations, PO receipts, count batches.
-CREATE TABLE IF NOT EXISTS ICTransfers (TransferID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, TransferDate DATETIME NOT NULL, ItemID INT NOT NULL,
-    FromWarehouseID INT NOT NULL, ToWarehouseID INT NOT NULL, Quantity DECIMAL(19,4) NOT NULL, SerialNumber VARCHAR(50) NULL);
+-- (A transfer of 006's CoICTransfer is a header, its lines in ICTransferDetails: it leaves ItemID .. Quantity empty.)
+CREATE TABLE IF NOT EXISTS ICTransfers (TransferID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, TransferDate DATETIME NOT NULL, ItemID INT NULL,
+    FromWarehouseID INT NULL, ToWarehouseID INT NULL, Quantity DECIMAL(19,4) NULL, SerialNumber VARCHAR(50) NULL,
+    TransferNumber VARCHAR(20) NULL, DatePeriod INT NULL, Period INT NULL, Description VARCHAR(255) NULL, TransferTypeID INT NULL,
+    BranchID INT NULL, CreatorID VARCHAR(50) NULL, CreateDate DATETIME NULL);
 CREATE TABLE IF NOT EXISTS ICSerialNumbers (SerialNumberID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, SerialNumber VARCHAR(50) NOT NULL,
-    ItemID INT NOT NULL, WarehouseID INT NULL);
+    ItemID INT NOT NULL, WarehouseID INT NULL, BinID INT NULL);
 CREATE TABLE IF NOT EXISTS ICDevaluations (DevaluationID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, DevaluationDate DATETIME NOT NULL,
     ItemID INT NOT NULL, WarehouseID INT NOT NULL, Quantity DECIMAL(19,4) NOT NULL, OldCost DECIMAL(19,4) NOT NULL, NewCost DECIMAL(19,4) NOT NULL);
 CREATE TABLE IF NOT EXISTS POOrders (POID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);

@@ -13,7 +13,8 @@ namespace MariaDbAdapter
     /// '+' beside a string literal → '||' (concatenation), DELETE t → DELETE FROM t, UPDATE a SET .. FROM t a JOIN .. →
     /// UPDATE t a JOIN .. SET .., table hints WITH (NOLOCK) dropped, ';' between statements written one after another, SCOPE_IDENTITY()/@@IDENTITY → LAST_INSERT_ID(),
     /// EXEC p args → CALL p(args), db..t / db.dbo.t → db.t, dbo.t → t, SELECT alias = expr → SELECT expr AS alias,
-    /// and a backslash in a string literal doubled (SQL Server takes it as it stands).
+    /// a backslash in a string literal doubled (SQL Server takes it as it stands), a date literal 'mm/dd/yyyy' → 'yyyy-mm-dd',
+    /// SET NOCOUNT dropped, and #temp tables as the session's temporary tables (SELECT ... INTO #t → CREATE TEMPORARY TABLE).
     /// </summary>
     public static class SqlRewriter
     {
@@ -74,9 +75,27 @@ namespace MariaDbAdapter
             sql = System.Text.RegularExpressions.Regex.Replace(sql,
                 @"^\s*IF\s+NOT\s+EXISTS\s*\(\s*SELECT\s+\*\s+FROM\s+syscolumns\s+WHERE\s+Name\s*=\s*'(\w+)'\s+AND\s+object_id\s*\(\s*'[^']*'\s*\)\s*=\s*id\s*\)\s*ALTER\s+TABLE\s+(\S+)\s+ADD\s+\1\b",
                 "ALTER TABLE $2 ADD COLUMN IF NOT EXISTS $1", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            sql = TableDdl(sql);
             var t = Tokenize(sql);
             Names(t);
+            TempTables(t);
             return Emit(t, 0, t.Count);
+        }
+
+        /// <summary>
+        /// T-SQL table DDL (006 frmAccTransferWarehouses): IF dbo.ObjectExists('t', 'U') = 1 DROP TABLE t → DROP TABLE IF
+        /// EXISTS t; and in CREATE TABLE text: IDENTITY(s, i) → AUTO_INCREMENT UNIQUE (MariaDB's needs a key), a named
+        /// default CONSTRAINT [n] DEFAULT → DEFAULT, and ';' between CREATE TABLEs written one after another.
+        /// </summary>
+        private static string TableDdl(string sql)
+        {
+            const System.Text.RegularExpressions.RegexOptions ic = System.Text.RegularExpressions.RegexOptions.IgnoreCase;
+            sql = System.Text.RegularExpressions.Regex.Replace(sql,
+                @"\bIF\s+(?:dbo\s*\.\s*)?ObjectExists\s*\(\s*'[^']+'\s*,\s*'U'\s*\)\s*=\s*1\s+DROP\s+TABLE\s+((?:\[?dbo\]?\.)?\[?\w+\]?)", "DROP TABLE IF EXISTS $1;", ic);
+            if (!System.Text.RegularExpressions.Regex.IsMatch(sql, @"^\s*CREATE\s+TABLE\b", ic)) return sql;
+            sql = System.Text.RegularExpressions.Regex.Replace(sql, @"\bIDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)", "AUTO_INCREMENT UNIQUE", ic);
+            sql = System.Text.RegularExpressions.Regex.Replace(sql, @"\bCONSTRAINT\s+(?:\[[^\]]*\]|\w+)\s+DEFAULT\b", "DEFAULT", ic);
+            return System.Text.RegularExpressions.Regex.Replace(sql, @"\)(\s*)CREATE\s+TABLE\b", ");$1CREATE TABLE", ic);
         }
 
         /// <summary>db..t and db.dbo.t → db.t, dbo.t → t.</summary>
@@ -90,6 +109,52 @@ namespace MariaDbAdapter
                 { t.RemoveRange(i + 1, 2); continue; }
                 if (t[i].Name.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 2 < t.Count && t[i + 1].Is(".") && t[i + 2].IsName && (i == 0 || !t[i - 1].Is(".")))
                 { t.RemoveRange(i, 2); }
+            }
+        }
+
+        /// <summary>
+        /// SET NOCOUNT ON/OFF: dropped (MariaDB counts nothing it would print). A local temporary table #name is the
+        /// session's temporary table `#name` (MariaDB opens a temporary table twice in one statement, as a join or
+        /// UNION of SQL Server's batches does); SELECT ... INTO #name FROM ... (the first SELECT of a UNION naming the
+        /// table of the whole UNION) → CREATE TEMPORARY TABLE `#name` AS SELECT ... FROM ...
+        /// </summary>
+        private static void TempTables(List<Tok> t)
+        {
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (t[i].Is("SET"))
+                {
+                    int a = Next(t, i + 1, t.Count), b = Next(t, a + 1, t.Count);
+                    if (b < t.Count && t[a].Is("NOCOUNT") && (t[b].Is("ON") || t[b].Is("OFF"))) { t.RemoveRange(i, b + 1 - i); i--; continue; }
+                }
+                if (t[i].Kind == K.Word && t[i].Text.StartsWith("#") && !t[i].Text.StartsWith("##") && t[i].Text.Length > 1)
+                    t[i] = new Tok(K.Ident, "`" + t[i].Text + "`");
+            }
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (!t[i].Is("SELECT")) continue;
+                int d = 0;
+                for (int k = i + 1; k < t.Count; k++)
+                {
+                    if (t[k].Is("(")) d++;
+                    else if (t[k].Is(")")) { if (--d < 0) break; }
+                    else if (d > 0) continue;
+                    else if (t[k].Is("FROM") || t[k].Is(";") || t[k].Is("SELECT") || t[k].Is("UNION") || t[k].Is("INSERT") || t[k].Is("UPDATE")
+                        || t[k].Is("DELETE") || t[k].Is("DROP") || t[k].Is("CREATE") || t[k].Is("SET") || t[k].Is("EXEC")) break;
+                    else if (t[k].Is("INTO"))
+                    {
+                        int n = Next(t, k + 1, t.Count);
+                        if (n < t.Count && t[n].Kind == K.Ident && t[n].Name.StartsWith("#"))
+                        {
+                            Tok name = t[n];
+                            t.RemoveRange(k, n + 1 - k);
+                            t.InsertRange(i, new[] { new Tok(K.Word, "CREATE"), new Tok(K.Ws, " "), new Tok(K.Word, "TEMPORARY"), new Tok(K.Ws, " "),
+                                new Tok(K.Word, "TABLE"), new Tok(K.Ws, " "), name, new Tok(K.Ws, " "), new Tok(K.Word, "AS"), new Tok(K.Ws, " ") });
+                            i += 10;
+                        }
+                        break;
+                    }
+                }
             }
         }
 
@@ -180,6 +245,22 @@ namespace MariaDbAdapter
             }
         }
 
+        private static readonly System.Text.RegularExpressions.Regex s_usDate = new System.Text.RegularExpressions.Regex(
+            @"^'(\d{1,2})/(\d{1,2})/(\d{4})((?: \d{1,2}:\d{2}(?::\d{2})?)?)'$");
+
+        /// <summary>
+        /// A date literal in SQL Server's default (us_english) form 'mm/dd/yyyy[ hh:mm[:ss]]' → 'yyyy-mm-dd[ hh:mm[:ss]]':
+        /// SQL Server takes the first as a date wherever it meets one; MariaDB only the second.
+        /// </summary>
+        private static string UsDate(string sLiteral)
+        {
+            var m = s_usDate.Match(sLiteral);
+            if (!m.Success) return sLiteral;
+            int iMonth = int.Parse(m.Groups[1].Value), iDay = int.Parse(m.Groups[2].Value);
+            if (iMonth < 1 || iMonth > 12 || iDay < 1 || iDay > 31) return sLiteral;
+            return "'" + m.Groups[3].Value + "-" + iMonth.ToString("00") + "-" + iDay.ToString("00") + m.Groups[4].Value + "'";
+        }
+
         private static string Emit(List<Tok> t, int start, int end)
         {
             var sb = new StringBuilder();
@@ -231,7 +312,7 @@ namespace MariaDbAdapter
                 // SQL Server takes a backslash in a literal as it stands; MariaDB reads it as an escape.
                 // MariaDB takes "--" as a comment only when a blank follows it; as /* */ nothing added after it is lost.
                 if (tk.Kind == K.Comment && tk.Text.StartsWith("--")) { sb.Append("/*").Append(tk.Text.Substring(2).Replace("*/", "* /")).Append("*/"); continue; }
-                if (tk.Kind == K.Str) { sb.Append(tk.Text.Replace(@"\", @"\\")); continue; }
+                if (tk.Kind == K.Str) { sb.Append(UsDate(tk.Text).Replace(@"\", @"\\")); continue; }
                 if (tk.Kind == K.Var && tk.Text.Equals("@@IDENTITY", StringComparison.OrdinalIgnoreCase)) { sb.Append("LAST_INSERT_ID()"); continue; }
                 if (tk.Kind == K.Var && tk.Text.Equals("@@SERVERNAME", StringComparison.OrdinalIgnoreCase)) { sb.Append("@@hostname"); continue; }
                 if (tk.Kind != K.Word) { sb.Append(tk.Text); continue; }
@@ -245,7 +326,8 @@ namespace MariaDbAdapter
                 {
                     int p = i - 1; while (p >= start && (t[p].Kind == K.Ws || t[p].Kind == K.Comment)) p--;
                     bool union = p >= start && (t[p].Is("UNION") || t[p].Is("ALL"));
-                    if (stmtOpen && !union && (stmtFirst == "SELECT" || stmtFirst == "SET" || stmtFirst == "DECLARE"))
+                    bool created = stmtFirst == "CREATE" && w == "SELECT" && !(p >= start && t[p].Is("AS"));
+                    if (stmtOpen && !union && (stmtFirst == "SELECT" || stmtFirst == "SET" || stmtFirst == "DECLARE" || created))
                     {
                         closeScope();
                         int k = sb.Length;
@@ -254,6 +336,17 @@ namespace MariaDbAdapter
                         stmtOpen = false;
                     }
                     if (!stmtOpen) { stmtFirst = w; stmtOpen = true; }
+                }
+                if (depth == 0 && (w == "CREATE" || w == "DROP") && nx < end && (t[nx].Is("TABLE") || t[nx].Is("TEMPORARY")))
+                {
+                    if (stmtOpen)
+                    {
+                        closeScope();
+                        int k = sb.Length;
+                        while (k > 0 && char.IsWhiteSpace(sb[k - 1])) k--;
+                        sb.Insert(k, ";");
+                    }
+                    stmtFirst = w; stmtOpen = true;
                 }
                 // DECLARE @a type, @b type(n) → SET @a = NULL, @b = NULL (a declared variable starts out NULL).
                 if (w == "DECLARE" && nx < end && t[nx].Kind == K.Var)
@@ -323,7 +416,8 @@ namespace MariaDbAdapter
                         else if (d == 0 && t[k].Is(";")) stop = k;
                         else if (d == 0 && set < 0 && t[k].Is("SET")) set = k;
                         else if (d == 0 && set >= 0 && from < 0 && t[k].Is("FROM")) from = k;
-                        else if (d == 0 && (t[k].Is("WHERE") || t[k].Is("DELETE") || t[k].Is("INSERT") || t[k].Is("UPDATE") || t[k].Is("EXEC"))) stop = k;
+                        else if (d == 0 && (t[k].Is("WHERE") || t[k].Is("DELETE") || t[k].Is("INSERT") || t[k].Is("UPDATE") || t[k].Is("EXEC")
+                            || t[k].Is("SELECT") || t[k].Is("CREATE") || t[k].Is("DROP"))) stop = k;
                     }
                     if (set > 0 && from > set)
                     {

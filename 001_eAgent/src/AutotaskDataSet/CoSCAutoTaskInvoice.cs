@@ -12,7 +12,7 @@ using DG.DB.Utils;
 using DG.DB;
 using static DG.DB.Connection;
 using DG.EA.BL;
-using DG.EA.BL.CoDBUtilities;
+using static DG.EA.BL.CoDBUtilities;
 
 namespace AutotaskDataSet
 {

@@ -3,7 +3,6 @@ using System.Text;
 
 using DG.DB.Utils;
 
-using SH.DBI;
 
 using net = eAgent.TaskEngine.net;
 

@@ -1,7 +1,4 @@
-using SH.DBI;
 using DG.DB.Utils;
-using SH.RSRC.TE.DS;
-using SH.UTL;
 namespace AutotaskDataSet
 {
     /// <summary>

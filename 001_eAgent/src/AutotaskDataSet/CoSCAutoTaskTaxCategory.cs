@@ -1,8 +1,6 @@
-using SH.DBI;
 
 using DG.DB.Utils;
 
-using SH.RSRC.TE.DS;
 
 namespace AutotaskDataSet
 {

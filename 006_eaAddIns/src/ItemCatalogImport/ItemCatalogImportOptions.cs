@@ -212,6 +212,12 @@ namespace eaAddIns.ItemCatalogImport
 		public bool LoadedFromXLSFile()
 		{
 			bool validFile = true;
+			// Mono has no OLE DB: its OleDbConnection throws from the constructor and again from its
+			// finalizer, which ends the process. There the file is read as spreadsheet XML only.
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				return false;
+			}
 			OleDbConnection linkExcel = new OleDbConnection(OleDbConnectionString);
 			try
 			{

@@ -297,7 +297,7 @@ namespace eaAddIns.ItemCatalogImport
             // The SPRichards enum value is used directly as the list position. That holds only
             // while the enum values run from zero without gaps, in the sorted order GetValues
             // returns them.
-            foreach (int val in Enum.GetValues(typeof(VendorCatalogType))) {
+            foreach (int val in System.Enum.GetValues(typeof(VendorCatalogType))) {
                 cbCatalogType.Items.Add((VendorCatalogType)val);
                 if (val == (int)VendorCatalogType.SPRichards) defaultIndex = val;
             }

@@ -352,13 +352,13 @@ namespace eaAddIns.SCContractAccrualAmortizations
                         {
                             if (cPincipalTotal > cAmountFinanced)
                             {
-                                cPinciPaid = cPinciPaid - (currency)System.Math.Abs(cAmountFinanced - cPincipalTotal);
-                                cInterestAccrued = cInterestAccrued + (currency)System.Math.Abs(cAmountFinanced - cPincipalTotal);
+                                cPinciPaid = cPinciPaid - (currency)System.Math.Abs((decimal)(cAmountFinanced - cPincipalTotal));
+                                cInterestAccrued = cInterestAccrued + (currency)System.Math.Abs((decimal)(cAmountFinanced - cPincipalTotal));
                             }
                             else
                             {
-                                cPinciPaid = cPinciPaid + (currency)System.Math.Abs(cAmountFinanced - cPincipalTotal);
-                                cInterestAccrued = cInterestAccrued - (currency)System.Math.Abs(cAmountFinanced - cPincipalTotal);
+                                cPinciPaid = cPinciPaid + (currency)System.Math.Abs((decimal)(cAmountFinanced - cPincipalTotal));
+                                cInterestAccrued = cInterestAccrued - (currency)System.Math.Abs((decimal)(cAmountFinanced - cPincipalTotal));
                             }
                         }
                         cBalance = 0;

@@ -27,12 +27,11 @@ namespace eaAddIns.SifImport
         private frmItemDefaults _ItemDefaults;
 
         /// <summary>
-        /// Each item builds its own defaults form, and every option and lookup used in getItemID is
-        /// read from it.
+        /// Every option and lookup used in getItemID is read from the defaults form the user set.
         /// </summary>
-        public sifItem()
+        public sifItem(frmItemDefaults ItemDefaults)
         {
-            this._ItemDefaults = new frmItemDefaults();
+            this._ItemDefaults = ItemDefaults;
         }
 
         /// <summary>
@@ -173,10 +172,12 @@ namespace eaAddIns.SifImport
     class sifItems
     {
         private List<sifItem> _cItems;
+        private frmItemDefaults _ItemDefaults;
 
-        public sifItems()
+        public sifItems(frmItemDefaults ItemDefaults)
         {
             this._cItems = new List<sifItem>();
+            this._ItemDefaults = ItemDefaults;
         }
 
         public int Count
@@ -201,7 +202,7 @@ namespace eaAddIns.SifImport
         /// </summary>
         public sifItem CreateNewItem()
         {
-            sifItem itm = new sifItem();
+            sifItem itm = new sifItem(this._ItemDefaults);
             this._cItems.Add(itm);
             return itm;
         }

@@ -919,8 +919,8 @@ namespace eaAddIns.SifImport
             int iExportID = DG.DB.Connection.GetSingleDBValueNZInt("SHExportModuleID", "SHExportModules", "Name Like 'OFUSA%'");
             BravoRia.Export export = new BravoRia.Export();
             string sConn = "Data Source=" + DG.Environment.Common.SqlServerName +
-                ";Initial Catalog=Co" + DG.Environment.Common.Company +
-                ";User ID=coexecutive;password=<<" + DG.Environment.Common.SqlPassword + ">>;";
+                ";Initial Catalog=" + DG.Environment.Common.CompanyDatabase +
+                ";User ID=" + DG.Environment.Common.SqlUserName + ";password=<<" + DG.Environment.Common.SqlPassword + ">>;";
             string[] saPOIDs;
             // Each PO created by createPOs on this instance is exported once, in save order.
             saPOIDs = sPOIDs.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);

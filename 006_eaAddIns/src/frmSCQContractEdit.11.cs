@@ -1,0 +1,144 @@
+using System;
+using System.Windows.Forms;
+using DG.DB.Utils;
+using DG.EA.BL;
+using DG.Resources;
+using DG.Utils.UI;
+
+namespace eaAddIns
+{
+	/// <summary>
+	/// The save side of the editor: the screen back into _oQContract (the reverse of ObjectToScreen),
+	/// the save, and the delete.
+	/// </summary>
+	public partial class frmSCQContractEdit
+	{
+		protected override bool ScreenToObject()
+		{
+			CFieldRequired oFieldReq = new CFieldRequired();
+			oFieldReq.AddControl(lkupCustomer, lblCustomer);
+			if (!oFieldReq.CheckRequiredControls())
+			{
+				return false;
+			}
+
+			_oQContract.ContractNumber = txtContractMajor.Text;
+			_oQContract.CustomerID = lkupCustomer.ID;
+			_oQContract.BillToID = lkupBillTo.ID;
+			_oQContract.BillToAttn = _oAddress.Attention;
+			_oQContract.BillToAddress = _oAddress.Street;
+			_oQContract.BillToCity = _oAddress.City;
+			_oQContract.BillToState = _oAddress.State;
+			_oQContract.BillToZip = _oAddress.Zip;
+			_oQContract.BillToCountry = _oAddress.Country;
+			_oQContract.SyncBillToAddress = _oAddress.SyncWithSource;
+			_oQContract.Description = txtDescription.Text;
+			_oQContract.UseAlternateOvgBillTo = chkUseAlternateBillTo.Checked;
+			_oQContract.BillCodeID = lkupBillCode.ID;
+			_oQContract.ContractCodeID = lkupContractCode.ID;
+			_oQContract.BillGroupID = lkupBillGroup.ID;
+			_oQContract.SalesRepID = lkupSalesRep.ID;
+			_oQContract.ReportGroupID = lkupReportGroup.ID;
+			_oQContract.ContactID = lkupContact.ID;
+			_oQContract.PONumber = txtPONumber.Text;
+			_oQContract.TaxCodeID = lkupTaxCode.ID;
+			_oQContract.Taxable = chkTaxable.Checked;
+			_oQContract.TaxExemptCodeID = lkupTaxExemptCode.ID;
+			_oQContract.UseIndividualTaxCodes = chkUseIndividualTaxCodes.Checked;
+			_oQContract.AllowMeterEstimation = chkAllowMeterEstimation.Checked;
+			_oQContract.GroupInvoices = chkGroupInvoices.Checked;
+			_oQContract.StartDate = dtpStart.Value.Date;
+			// An unchecked expiration picker means the contract does not expire.
+			_oQContract.ExpDate = dtpExpiration.Checked ? dtpExpiration.Value.Date : Basic.DateNull;
+			_oQContract.Renewable = chkRenewable.Checked;
+			_oQContract.PooledUsageLimit = chkPoolItemUsage.Checked;
+			_oQContract.EnableAgentUsageAlert = chkEnableUsageAlert.Checked;
+			_oQContract.RenewalCycleID = lkupRenewalCycle.ID;
+			_oQContract.ServiceHourCodeID = lkupServiceHourCode.ID;
+			_oQContract.SumIndividualBaseRates = chkSumIndividualBaseRates.Checked;
+			if (!chkSumIndividualBaseRates.Checked)
+			{
+				_oQContract.BaseRate = calcBaseRate.NumericValue;
+			}
+			_oQContract.BaseRatePeriod = (int)calcBaseRatePeriod.NumericValue;
+			_oQContract.BaseRatePeriodType = GetBaseRatePeriodType();
+			_oQContract.BaseArrears = chkBaseArrears.Checked;
+			_oQContract.BaseBillingCycleID = lkupBaseBillingCycle.ID;
+			_oQContract.BaseStartBillingDate = dtpBaseStart.Checked ? dtpBaseStart.Value.Date : Basic.DateNull;
+			// Index 0 counts the pre-billing lead in months, index 1 in days (as ObjectToScreen reads it).
+			if (cboPreBill.SelectedIndex == 1)
+			{
+				_oQContract.BasePreBillingNoDays = (int)calcBasePreBilling.NumericValue;
+				_oQContract.BasePreBillingNoMonths = 0;
+			}
+			else
+			{
+				_oQContract.BasePreBillingNoMonths = (int)calcBasePreBilling.NumericValue;
+				_oQContract.BasePreBillingNoDays = 0;
+			}
+			_oQContract.Notes = txtNotes.Text;
+			_oQContract.QContractStatusID = lkupStatus.ID;
+			_oQContract.LeaseSchedule = txtLeaseSchedule.Text;
+			_oQContract.OverageBillingCycleID = lkupOverageBillingCycle.ID;
+			_oQContract.OverageStartBillingDate = dtpOverageStart.Checked ? dtpOverageStart.Value.Date : Basic.DateNull;
+			_oQContract.JobID = lkupJob.ID;
+			_oQContract.ChargeAccountID = lkupCustomerChargeAccount.ID;
+			_oQContract.Bill = chkBill.Checked;
+			_oQContract.Remarks = txtRemarks.Text;
+			_oQContract.OneTimeRemark = txtOneTimeRemark.Text;
+			_oQContract.BranchID = lkupBranch.ID;
+			_oQContract.DivisionID = lkupDivision.ID;
+			_oQContract.ContractAdjCodeID = lkupAdjCode.ID;
+
+			_oQContract.MiscChargeCodeID = lkupMiscChargeCode.ID;
+			_oQContract.MiscChargeDescription = txtMiscChargeDescription.Text;
+			_oQContract.MiscChargeQuantity = calcMiscChargeQuantity.NumericValue;
+			_oQContract.MiscChargeRate = calcMiscChargeRate.NumericValue;
+			_oQContract.MiscContinuous = rdoBillAlways.Checked;
+			_oQContract.MiscChargeBillingEnabled = chkEnableBilling.Checked;
+			// Indexes 0 to 2 are the flags 1 to 3 (base, overage, base and overage).
+			if (cboBillWith.SelectedIndex >= 0)
+			{
+				_oQContract.MiscChargeBillCycleFlag = cboBillWith.SelectedIndex + 1;
+			}
+			if (rdoBillAlways.Checked)
+			{
+				_oQContract.BillFrequencyID = MiscChargeBillFrequencies.AlwaysBill;
+			}
+			else if (rdoBillOnlyOnce.Checked)
+			{
+				_oQContract.BillFrequencyID = MiscChargeBillFrequencies.OnceOnly;
+			}
+
+			_oQContract.TermID = lkupTerms.ID;
+			_oQContract.ChargeMethodID = lkupChargeMethod.ID;
+			_oQContract.Contact = txtContact.Text;
+			_oQContract.Phone = txtPhone.Text;
+			_oQContract.Fax = txtFax.Text;
+			return true;
+		}
+
+		protected override bool ObjectSave()
+		{
+			_iID = _oQContract.Save();
+			GUIStateSave();
+			return true;
+		}
+
+		protected override void ObjectPostSave()
+		{
+			_iIDLastAdded = _iID;
+		}
+
+		protected override bool EntityDelete()
+		{
+			if (DGMessagebox.Show(Strings.MessageStringGet(ME_NAME, "AreYouSureYouWantToDeleteTheItemnameItemtext", Strings.StringGet(ME_NAME, "Record"), _oQContract.ContractNumber),
+					Strings.StringGet(ME_NAME, "AreYouSure"), MessageBoxButtons.YesNo) != DialogResult.Yes)
+			{
+				return false;
+			}
+			_oQContract.Delete(_iID);
+			return true;
+		}
+	}
+}
