@@ -42,10 +42,6 @@ namespace DG.EA.BL
             return o;
         }
 
-        /// <summary>
-        /// The company's default branch: the one marked IsDefault, else the first. A company without branches gets an
-        /// empty branch (nothing allowed).
-        /// </summary>
         /// <summary>The branch A/R documents of the branch post to (GLBranches.ARBranchID); the branch itself when it has none.</summary>
         public int GetARBranchID(int iBranchID)
         {
@@ -55,6 +51,10 @@ namespace DG.EA.BL
             return iAR == DG.DB.Utils.Basic.IDNull ? iBranchID : iAR;
         }
 
+        /// <summary>
+        /// The company's default branch: the one marked IsDefault, else the first. A company without branches gets an
+        /// empty branch (nothing allowed).
+        /// </summary>
         public CoGLBranch DefaultBranch_obj
         {
             get

@@ -46,10 +46,14 @@ namespace DG.EA.BL
             }
         }
 
-        /// <summary>Fills the fulfillment from the sales order and its lines that are not fully fulfilled (only iSODetailID's when given).</summary>
+        /// <summary>
+        /// Fills the fulfillment from the sales order (its freight less what earlier fulfillments billed) and its lines that are
+        /// not fully fulfilled (only iSODetailID's when given).
+        /// </summary>
         public void CreateFromSalesOrder(int iSOID, int iSODetailID)
         {
-            SQLString sql = new SQLString("SELECT SONumber, CustomerID, BillToID, BranchID, OrderDate, TaxCodeID, Freight, FreightCost FROM SOOrders WHERE SOID = [@SOID]");
+            SQLString sql = new SQLString("SELECT o.SONumber, o.CustomerID, o.BillToID, o.BranchID, o.OrderDate, o.TaxCodeID, o.FreightCost, " +
+                "o.Freight - IFNULL((SELECT SUM(f.Freight) FROM SOFulfills f WHERE f.SOID = o.SOID), 0) AS Freight FROM SOOrders o WHERE o.SOID = [@SOID]");
             sql.addInt("SOID", iSOID);
             Results rs = null;
             try

@@ -325,7 +325,7 @@ namespace eaAddIns
                         break;
 
 #endif
-#if SCCONTRACTAMORTIZATIONS // frmSCContractAccrualAmortizationEdit is missing
+#if SCCONTRACTAMORTIZATIONS // contract accrual amortization (issue P08, #9)
                     case "SCContractAmortizations":
                         if (DG.DB.Utils.Core.HasRights("SCContracts", DG.DB.Utils.Core.CO_RIGHTS_ENUM.APPROVE, DG.Environment.Common.AppUserName))
                         {

@@ -237,7 +237,7 @@ namespace eaAddIns
                         cFormReference.GetFormCapsEx = frmAccTransferWarehouses.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-#if ACCTRANSFERS // frmAccTransfers needs CoICTransfer, of a later issue
+#if ACCTRANSFERS // accessory transfer list (issue P09, #10)
                     case 100019:
                         cFormReference.NewInstance = () => { return new frmAccTransfers(); };
                         cFormReference.GetFormCaps = frmAccTransfers.GetFormCaps;

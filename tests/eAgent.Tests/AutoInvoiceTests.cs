@@ -175,5 +175,33 @@ namespace eAgent.Tests
             Assert.Equal(3, Convert.ToInt32(f.Value("SELECT SendInvoiceToTech FROM SCCalls WHERE CallID = 7411")));
             Assert.Equal("onsite@tech.example", f.Value("SELECT MethodValue FROM ARInvoicePrintNotes WHERE Method = 2 AND InvoiceID = " + oInvoiceID));
         }
+    
+
+        [Fact]
+        public void AutoInvoiceContracts_EstimatesAMissingReadingFromTheMetersUseAndBillsIt()
+        {
+            Customer(7321, "Estimate Co", false);
+            DueContract(7321, 7321, 0);
+            // Read 2000 ninety days ago and 5000 (billed) thirty days ago: 50 a day, so 6500 by today.
+            f.Exec("INSERT INTO MTMeterReadingGroups (MeterReadingGroupID, ReadingDate) VALUES (7321, DATE_SUB(CURDATE(), INTERVAL 90 DAY)), (7322, DATE_SUB(CURDATE(), INTERVAL 30 DAY))");
+            f.Exec("INSERT INTO MTMeterReadings (MeterID, MeterReadingGroupID, Display, IsValid) VALUES (7321, 7321, 2000, 1), (7321, 7322, 5000, 1)");
+            var eKey = DG.DB.Utils.Core.REG_SUBKEY_ENUM.REG_METER_ESTIMATES;
+            DG.DB.Utils.Core.SetRegValueEZBool(eKey, "MeterEstimatesEnabled", true);
+            DG.DB.Utils.Core.SetRegValueEZInt(eKey, "MeterEstimatesNoOfSequentialEstimates", 2);
+            DG.DB.Utils.Core.SetRegValueEZString(eKey, "MeterEstimatesMinDaysOfHistory", "10");
+            DG.DB.Utils.Core.SetRegValueEZString(eKey, "MeterEstimatesPrefDaysOfHistory", "60");
+            DG.DB.Utils.Core.SetRegValueEZString(eKey, "MeterEstimatesMaxDaysOfHistory", "365");
+            DG.DB.Utils.Core.SetRegValueEZInt(eKey, "MeterEstimatesMaxDaysBillingDateAndLastReading", 60);
+            CoVWTask task = f.NewTask(12, "InvoiceEstimate", "Email", "billing@contoso.example", "EstimateMeters", "1");
+
+            Assert.Equal("", f.Run(task));
+
+            Assert.Equal(6500m, Convert.ToDecimal(f.Value("SELECT Display FROM MTMeterReadings WHERE MeterID = 7321 AND IsEstimate = 1")));
+            Assert.Equal(1500m, Convert.ToDecimal(f.Value("SELECT Copies FROM SCBillingContracts WHERE ContractID = 7321")));
+            Assert.Equal(105m, Convert.ToDecimal(f.Value("SELECT i.Total FROM ARInvoices i INNER JOIN SCBillingContracts bc ON bc.InvoiceID = i.InvoiceID WHERE bc.ContractID = 7321")));
+            string mail = f.Mail(task.TaskName);
+            Assert.Contains("Meter readings were estimated in bulk.", mail);
+            Assert.Contains("Meter readings were estimated.", mail);
+        }
     }
 }

@@ -60,23 +60,29 @@ namespace eAgent.Tests
                 engineSettings["coeaTE_net_autotask_webservices5_ATWS"] = sUrl;
                 int iPort = new Uri(sUrl).Port;
                 s_server = new AutotaskService.AutotaskServer(iPort, sStore);
+                f.Exec("INSERT INTO SHAgents (AgentID, AgentNumber, Email) VALUES (13101, 'T13', 'tech13@contoso.example')");
+                f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName, Address, City, State, Zip, Active, ATAccountID, BranchID) VALUES " +
+                       "(13101, 'AT-CUST-13101', 'Linked Co', '1 Main St', 'Springfield', 'IL', '62701', 1, 501, 1), " +
+                       "(13102, 'AT-CUST-13102', 'Numbered Co', '2 Main St', 'Springfield', 'IL', '62701', 1, NULL, 1)");
+                f.Exec("INSERT INTO SCCustomers (CustomerID, TaxCodeID) VALUES (13101, NULL)");
+                f.Exec("INSERT INTO PRActivityCodes (ActivityCodeID, ActivityCode, Description, TaxFlag, Active) VALUES (13101, 'LAB13', 'Field labor', 0, 1)");
+                f.Exec("INSERT INTO SCCallTypes (CallTypeID, Description, ActivityCodeID, PriorityID) VALUES (13101, 'Autotask', 13101, 2)");
+                f.Exec("INSERT INTO SCBillCodes (BillCodeID, Description, LaborRate) VALUES (13101, 'Time and materials', 70)");
             }
+        }
+
+        private static readonly string s_sSince = DateTime.Today.AddDays(-7).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.GetCultureInfo("en-US"));
+
+        private CoVWTask NewTask(string sTestMode)
+        {
+            return f.NewTask(28, "Autotask", "Email", "service@contoso.example", "TestMode", sTestMode, "AutotaskUserName", USER,
+                "AutotaskPassword", PASSWORD, "LastRequestDate", s_sSince, "CallTypeID", "13101", "BillCodeID", "13101", "OnHoldCodeID", "7");
         }
 
         [Fact]
         public void ImportAutotaskInvoices_MakesWorkOrdersFromTheInvoicesSinceTheLastRun()
         {
-            f.Exec("INSERT INTO SHAgents (AgentID, AgentNumber, Email) VALUES (13101, 'T13', 'tech13@contoso.example')");
-            f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName, Address, City, State, Zip, Active, ATAccountID, BranchID) VALUES " +
-                   "(13101, 'AT-CUST-13101', 'Linked Co', '1 Main St', 'Springfield', 'IL', '62701', 1, 501, 1), " +
-                   "(13102, 'AT-CUST-13102', 'Numbered Co', '2 Main St', 'Springfield', 'IL', '62701', 1, NULL, 1)");
-            f.Exec("INSERT INTO SCCustomers (CustomerID, TaxCodeID) VALUES (13101, NULL)");
-            f.Exec("INSERT INTO PRActivityCodes (ActivityCodeID, ActivityCode, Description, TaxFlag, Active) VALUES (13101, 'LAB13', 'Field labor', 0, 1)");
-            f.Exec("INSERT INTO SCCallTypes (CallTypeID, Description, ActivityCodeID, PriorityID) VALUES (13101, 'Autotask', 13101, 2)");
-            f.Exec("INSERT INTO SCBillCodes (BillCodeID, Description, LaborRate) VALUES (13101, 'Time and materials', 70)");
-            string sSince = DateTime.Today.AddDays(-7).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.GetCultureInfo("en-US"));
-            CoVWTask task = f.NewTask(28, "Autotask", "Email", "service@contoso.example", "TestMode", "0", "AutotaskUserName", USER,
-                "AutotaskPassword", PASSWORD, "LastRequestDate", sSince, "CallTypeID", "13101", "BillCodeID", "13101", "OnHoldCodeID", "7");
+            CoVWTask task = NewTask("0");
             DateTime dtStart = DateTime.Now.AddSeconds(-1);
 
             Assert.Equal("", f.Run(task));
@@ -108,6 +114,21 @@ namespace eAgent.Tests
             CoVWTask saved = new CoVWTask();
             saved.Load(task.TaskID);
             Assert.True(saved.Settings["LastRequestDate"].ParamValueDateTime >= dtStart);
+        }
+
+        [Fact]
+        public void ImportAutotaskInvoices_InTestModeWritesNothingAndKeepsTheLastRequestDate()
+        {
+            int iWorkOrders = Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SCWorkOrders"));
+            CoVWTask task = NewTask("1");
+
+            Assert.Equal("", f.Run(task));
+
+            Assert.Equal(iWorkOrders, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SCWorkOrders")));
+            Assert.Single(f.Mails(task.TaskName + " (IN TEST MODE)"));
+            CoVWTask saved = new CoVWTask();
+            saved.Load(task.TaskID);
+            Assert.Equal(DateTime.Today.AddDays(-7), saved.Settings["LastRequestDate"].ParamValueDateTime);
         }
     }
 }

@@ -35,7 +35,8 @@ namespace eaAddIns.Tests
             var t = new Timer { Interval = 100 };
             t.Tick += (s, e) =>
             {
-                if (System.Environment.GetEnvironmentVariable("P09IC_DEBUG") != null) Console.Error.WriteLine(string.Join(",", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + ":" + x.Visible + ":" + x.Text)));
+                // After an error the forms of the steps are closed, so the job ends instead of waiting.
+                if (err != null) { foreach (Form f in seen.Where(x => x.Visible).ToList()) f.Close(); return; }
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Visible && !seen.Contains(x)).ToList())
                     for (int i = 0; i < steps.Length; i++)
                         if (!used.Contains(i) && steps[i].Key(f))
@@ -45,7 +46,7 @@ namespace eaAddIns.Tests
                             break;
                         }
             };
-            DG.Utils.ErrMod.DGErrorEventHandler onError = a => err = err ?? new Exception(a.Message);
+            DG.Utils.ErrMod.DGErrorEventHandler onError = a => err = err ?? a.Exception ?? new Exception(a.Message);
             DG.Utils.ErrMod.Error += onError;
             t.Start();
             try { show(); } finally { t.Stop(); t.Dispose(); DG.Utils.ErrMod.Error -= onError; }
@@ -87,23 +88,32 @@ namespace eaAddIns.Tests
             return iItem;
         }
 
-        /// <summary>The job from the warehouse list: CreateList (confirmed) on the warehouse, then in the accessory list
-        /// every row of the warehouse marked and Transfer run with the description; the summary message is kept.</summary>
+        /// <summary>A click on a list's toolbar button (Mono's PerformClick does not reach the tool strip's ItemClicked).</summary>
+        static void ClickToolbar(Form f, string sKey)
+        {
+            var tb = (ToolStrip)f.Controls.Find("tbEditControls", true).First();
+            var onClicked = typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            f.BeginInvoke((Action)(() => onClicked.Invoke(tb, new object[] { new ToolStripItemClickedEventArgs(tb.Items[sKey]) })));
+        }
+
+        /// <summary>The job as MainForm "AccessoryTransfer" opens it: the warehouse list (narrowed to the warehouse) runs
+        /// Create List (confirmed), the accessory list it opens gets every row of the warehouse marked and runs Transfer
+        /// with the description; the summary message is kept.</summary>
         static void RunJob(int iWh, string sDescription)
         {
             var lstWarehouses = new frmListModalEz();
             lstWarehouses.RefreshListOnLoad = true;
+            lstWarehouses.ShowExtendedFormCaps = true;
             lstWarehouses.Init(null, "IC_WAREHOUSES_ACCTRAN", "", "w.WarehouseID = " + iWh);
-            var frmWarehouses = (DGFormEntity)FormManager.GetForm(100018, 0);
             Form frmList = null;
-            Steps(() => frmWarehouses.OtherCommand(lstWarehouses, "CreateList", 0),
+            Steps(() => lstWarehouses.ShowDialog(),
+                new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f == lstWarehouses, f => ClickToolbar(f, "CreateList")),
                 Step("MessageBoxForm", box => { var b = box.Controls.OfType<Button>().First(x => x.Text.Contains("Yes")); box.BeginInvoke((Action)(() => b.PerformClick())); }),
-                Step("frmListModalEz", f =>
+                new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is frmListModalEz && f != lstWarehouses, f =>
                 {
                     frmList = f;
                     Connection.Execute("UPDATE ICAccessoryTransfer SET DoTransfer = 1 WHERE HostWarehouseID = " + iWh);
-                    var tb = (ToolStrip)f.Controls.Find("tbEditControls", true).First();
-                    f.BeginInvoke((Action)(() => tb.Items["Transfer"].PerformClick()));
+                    ClickToolbar(f, "Transfer");
                 }),
                 Step("frmTransferAccessories", f =>
                 {
@@ -111,7 +121,16 @@ namespace eaAddIns.Tests
                     ((DateTimePicker)f.Controls.Find("dtpTransDate", true).First()).Value = new DateTime(2026, 3, 15);
                     GLBudgetTests.Click(f, "cmdOK");
                 }),
-                Step("MessageBoxForm", box => { Messages.Add(BoxText(box)); box.Close(); frmList.BeginInvoke((Action)frmList.Close); }));
+                Step("MessageBoxForm", box =>
+                {
+                    Messages.Add(BoxText(box));
+                    box.Close();
+                    // The lists are closed once the command has returned (the list refreshes itself first).
+                    var tClose = new Timer { Interval = 500 };
+                    tClose.Tick += (s, e) => { tClose.Stop(); tClose.Dispose(); frmList.Close(); lstWarehouses.BeginInvoke((Action)lstWarehouses.Close); };
+                    tClose.Start();
+                }));
+            FormManager.FormUnload(lstWarehouses);
         }
 
         [Fact]
@@ -151,6 +170,31 @@ namespace eaAddIns.Tests
             // Created again, the list holds only what is not yet with its host: the tray (not serialized, untracked).
             RunJob(iWh, "Again");
             Assert.Equal(iTray.ToString(), Connection.GetSingleDBValueString("SELECT GROUP_CONCAT(AccItemID) FROM ICAccessoryTransfer WHERE HostWarehouseID = " + iWh));
+        }
+
+        [Fact]
+        public void A_host_whose_accessory_is_not_in_stock_fails_alone_and_nothing_of_its_transfer_stays()
+        {
+            string sKey = Guid.NewGuid().ToString("N").Substring(0, 8);
+            int iWh, iAvail, iAssembled, iBranch;
+            SeedWarehouse(sKey, out iWh, out iAvail, out iAssembled, out iBranch);
+            int iGood = Seed("INSERT INTO SCEquipments (EquipmentNumber, SerialNumber, WarehouseID, BinID, Active) VALUES ('OK" + sKey + "', 'H1', " + iWh + ", " + iAssembled + ", 1)");
+            int iBad = Seed("INSERT INTO SCEquipments (EquipmentNumber, SerialNumber, WarehouseID, BinID, Active) VALUES ('NO" + sKey + "', 'H2', " + iWh + ", " + iAssembled + ", 1)");
+            SeedAccessory(iGood, iWh, iAvail, "G" + sKey, 1, 0);
+            // The bad host has two accessories: one in stock, one whose unit is listed in the bin but the bin's count is 0.
+            int iInStock = SeedAccessory(iBad, iWh, iAvail, "I" + sKey, 1, 0);
+            SeedAccessory(iBad, iWh, iAvail, "Z" + sKey, 0, 0);
+
+            RunJob(iWh, "Try");
+
+            Assert.Equal("Accessory transfers completed: 1 transferred, 1 failed.", Messages.Last());
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM ICTransfers WHERE Description LIKE 'OK" + sKey + "%'"));
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM ICTransfers WHERE Description LIKE 'NO" + sKey + "%'"));
+            // Both rows of the failed host carry the reason and stay marked; its accessory in stock did not move.
+            Assert.Equal(2, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM ICAccessoryTransfer WHERE HostEquipmentID = " + iBad + " AND DoTransfer = 1 AND Status LIKE 'Transfer failed: Bin AV" + sKey + " holds 0%'"));
+            Assert.Equal(1m, Dec("SELECT QtyOnHand FROM ICItemBins WHERE ItemID = " + iInStock + " AND BinID = " + iAvail));
+            Assert.Equal(iAvail, Connection.GetSingleDBValueInt("SELECT BinID FROM ICSerialNumbers WHERE ItemID = " + iInStock));
+            Assert.Equal("Transferred", Connection.GetSingleDBValueString("SELECT Status FROM ICAccessoryTransfer WHERE HostEquipmentID = " + iGood));
         }
     }
 }

@@ -14,10 +14,18 @@ namespace eaAddIns.Tests
     /// equipment editor (100004), and the bulk import of quoted contracts from tab-delimited text files.
     /// Past the lease: the database and the environment are opened directly.
     /// </summary>
-    public class QContractEditorTests
+    public class QContractEditorTests : IDisposable
     {
+        /// <summary>The errors the screens report (ErrMod) while a test runs; a test expects none.</summary>
+        readonly System.Collections.Generic.List<string> _lstErrors = new System.Collections.Generic.List<string>();
+
+        void OnError(DG.Utils.ErrMod.DGErrorEventArgs e) { _lstErrors.Add(e.Message + " " + e.Exception); }
+
+        public void Dispose() { DG.Utils.ErrMod.Error -= OnError; }
+
         public QContractEditorTests()
         {
+            DG.Utils.ErrMod.Error += OnError;
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AddInTests).TypeHandle);
             Connection.OpenConnection(null, Connection.DefaultCompanyDatabase, null, null);
             DG.Environment.Common.AppUserName = "tester";
@@ -75,15 +83,16 @@ namespace eaAddIns.Tests
             int iCustomer;
             int iQContract = NewContract(sKey, out iCustomer);
 
-            WhenShown("frmSCQContractEdit", () => Editor().Edit(null, iQContract), f =>
+            bool bSaved = false;
+            WhenShown("frmSCQContractEdit", () => bSaved = Editor().Edit(null, iQContract), f =>
             {
                 Assert.Equal("Q" + sKey, Find<TextBox>(f, "txtContractMajor").Text);
                 Assert.Equal("Quote " + sKey, Find<TextBox>(f, "txtDescription").Text);
                 Assert.Equal(iCustomer, Find<DG.Controls.DGLookup>(f, "lkupCustomer").ID);
                 Find<TextBox>(f, "txtDescription").Text = "Edited " + sKey;
                 Find<Button>(f, "cmdOK").PerformClick();
-                Assert.False(f.Visible);
             });
+            Assert.True(bSaved);
             Assert.Equal("Edited " + sKey, Connection.GetSingleDBValueString("SELECT Description FROM SCQContracts WHERE QContractID = " + iQContract));
             Assert.Equal(iCustomer, Connection.GetSingleDBValueInt("SELECT CustomerID FROM SCQContracts WHERE QContractID = " + iQContract));
         }
@@ -129,6 +138,7 @@ namespace eaAddIns.Tests
 
             WhenShown("frmSCQContractEdit", () => Editor().Edit(null, iQContract), f =>
             {
+                Find<DG.Controls.DGTabControl>(f, "tabMain").SelectedIndex = 1;
                 WhenShown("frmSCQContractDetailEdit", () => Find<Button>(f, "cmdEquipmentAdd").PerformClick(), d =>
                 {
                     Find<CheckBox>(d, "chkCreateOnSave").Checked = false;
@@ -136,6 +146,7 @@ namespace eaAddIns.Tests
                     Find<TextBox>(d, "txtRemarks").Text = "Lobby " + sKey;
                     Find<Button>(d, "cmdOK").PerformClick();
                 });
+                Assert.Empty(_lstErrors);
                 Find<Button>(f, "cmdOK").PerformClick();
             });
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContractDetails WHERE QContractID = " + iQContract + " AND SerialNumber = 'SN" + sKey + "'"));
