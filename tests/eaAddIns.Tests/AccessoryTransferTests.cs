@@ -32,11 +32,13 @@ namespace eaAddIns.Tests
             var used = new HashSet<int>();
             var seen = new HashSet<Form>();
             Exception err = null;
+            DateTime dtGiveUp = DateTime.Now.AddMinutes(1);
             var t = new Timer { Interval = 100 };
             t.Tick += (s, e) =>
             {
-                // After an error the forms of the steps are closed, so the job ends instead of waiting.
-                if (err != null) { foreach (Form f in seen.Where(x => x.Visible).ToList()) f.Close(); return; }
+                // After an error (or a minute without the job ending) the open forms are closed, so the job ends instead of waiting.
+                if (err == null && DateTime.Now > dtGiveUp) err = new TimeoutException("The job did not end.");
+                if (err != null) { foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Visible).ToList()) f.Close(); return; }
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Visible && !seen.Contains(x)).ToList())
                     for (int i = 0; i < steps.Length; i++)
                         if (!used.Contains(i) && steps[i].Key(f))

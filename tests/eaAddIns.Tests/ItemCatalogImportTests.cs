@@ -186,6 +186,13 @@ namespace eaAddIns.Tests
                 Item(s4, "Discontinued pen", "D", "EA", "    1EAEA", "         ", "00100", "0001000"),
                 Plan(s4, "STANDARD", "ST", "0000500", "0000500", "0000500", "0000000"),
             });
+            // STANDARD names the pens again with one more plan: it joins the item loaded from COMPLETE.
+            string sStandard = Path.Combine(sDir, "standard.txt");
+            File.WriteAllLines(sStandard, new[]
+            {
+                Item(s1, "Ballpoint pens, blue", "A", "BX", "   12EABX", "   10BXCT", "00500", "0012990"),
+                Plan(s1, "Government", "GV", "0005000", "0004800", "0004600", "0008250"),
+            });
 
             var lstShown = new List<DataSetInfo>();
             List<string> lstMessages;
@@ -196,6 +203,7 @@ namespace eaAddIns.Tests
                     frm =>
                     {
                         Find<TextBox>(frm, "txtCompleteFile").Text = sComplete;
+                        Find<TextBox>(frm, "txtStandardFile").Text = sStandard;
                         Find<Button>(frm, "btnImport").PerformClick();
                     });
             }
@@ -237,8 +245,9 @@ namespace eaAddIns.Tests
             Assert.Equal("BX", item.Vendors[0].PurchaseUM);
             Assert.Equal(12.0, item.Vendors[0].ConvFactor);
             Assert.Equal(4.5m, (decimal)item.Vendors[0].Cost);
-            Assert.Equal(new[] { "ST:12.9900", "AB:9.5000" }, item.Prices.Select(p => p.PriceLevel + ":" + ((decimal)p.Price).ToString("0.0000", System.Globalization.CultureInfo.InvariantCulture)).ToArray());
+            Assert.Equal(new[] { "ST:12.9900", "AB:9.5000", "GV:8.2500" }, item.Prices.Select(p => p.PriceLevel + ":" + ((decimal)p.Price).ToString("0.0000", System.Globalization.CultureInfo.InvariantCulture)).ToArray());
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM ARPriceLevels WHERE PriceLevel = 'AB'"));
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM ARPriceLevels WHERE PriceLevel = 'GV'"));
 
             // The stapler has no cross-reference record: it is imported all the same, without a bar code.
             var stapler = DG.EA.BL.CoConnection.Instance.IC.Items[DG.EA.BL.CoICItem.GetIDForNumber(s2)];
@@ -258,12 +267,61 @@ namespace eaAddIns.Tests
             Assert.False(Convert.ToBoolean(Value("SELECT Active FROM ICItems WHERE ItemID = " + iGone)));
             Assert.True(Convert.ToBoolean(Value("SELECT Active FROM ICItems WHERE ItemID = " + iOther)));
 
-            // The statistics report: 4 items, 2 cross references and 5 plans read; 3 active items, 2 added, 1 updated;
+            // The statistics report: 4 items, 2 cross references and 6 plans read; 3 active items, 2 added, 1 updated;
             // 1 deactivated.
             string sReport = File.ReadAllText(Directory.GetFiles(sDir, "ItemImportStatistics_*.txt").Single());
-            Assert.Contains("Records read:                     Total  Items   XRef Pricing" + Environment.NewLine + "                                     11      4      2      5", sReport);
+            Assert.Contains("Records read:                     Total  Items   XRef Pricing" + Environment.NewLine + "                                     12      4      2      6", sReport);
             Assert.Contains("Active item record stats:         Total  Added  Updated" + Environment.NewLine + "                                      3      2      1", sReport);
             Assert.Contains("Deactivation item record stats:   Total  Deactivated" + Environment.NewLine + "                                      1      1", sReport);
+            Directory.Delete(sDir, true);
+        }
+
+        /// <summary>
+        /// A stock number twice in one catalog file stops the import while the files are read: the error is shown,
+        /// nothing is written (not even the item before it) and no statistics report is made.
+        /// </summary>
+        [Fact]
+        public void Import_StockNumberTwiceInOneFile_StopsBeforeWriting()
+        {
+            string sTag = new Random().Next(10000, 99999).ToString();
+            string sVendorNumber = "SPR" + sTag;
+            string sDir = Path.Combine(Path.GetTempPath(), "sprdup_" + sTag);
+            Directory.CreateDirectory(sDir);
+            string sOptions = Application.StartupPath + "\\ItemCatalogImportOptions.xls";
+            int iVendorID, iCategoryID;
+            SeedLookups(sVendorNumber, out iVendorID, out iCategoryID);
+            string s1 = "ACM" + sTag + "1", s2 = "ACM" + sTag + "2";
+            string sComplete = Path.Combine(sDir, "complete.txt");
+            File.WriteAllLines(sComplete, new[]
+            {
+                Item(s1, "Scissors", "A", "EA", "    1EAEA", "         ", "00200", "0009990"),
+                Plan(s1, "STANDARD", "ST", "0004000", "0003900", "0003800", "0000000"),
+                Item(s2, "Ruler", "A", "EA", "    1EAEA", "         ", "00100", "0002990"),
+                Plan(s2, "STANDARD", "ST", "0001000", "0000900", "0000800", "0000000"),
+                Item(s2, "Ruler", "A", "EA", "    1EAEA", "         ", "00100", "0002990"),
+            });
+
+            var lstShown = new List<DataSetInfo>();
+            List<string> lstMessages;
+            try
+            {
+                lstMessages = RunScreen(FillOptions(sDir, sVendorNumber, "*"), lstShown,
+                    frm => Find<Button>(frm, "btnConfigure").PerformClick(),
+                    frm =>
+                    {
+                        Find<TextBox>(frm, "txtCompleteFile").Text = sComplete;
+                        Find<Button>(frm, "btnImport").PerformClick();
+                    });
+            }
+            finally
+            {
+                File.Delete(sOptions);
+            }
+
+            Assert.Contains(lstMessages, m => m.Contains("same prefixed and butted stock number [" + s2 + "] seen more than once"));
+            Assert.Empty(lstShown);
+            Assert.Equal(0, DG.EA.BL.CoICItem.GetIDForNumber(s1));
+            Assert.Empty(Directory.GetFiles(sDir, "ItemImportStatistics_*.txt"));
             Directory.Delete(sDir, true);
         }
 

@@ -21,15 +21,38 @@ namespace eaAddIns.Tests
 
         void OnError(DG.Utils.ErrMod.DGErrorEventArgs e) { _lstErrors.Add(e.Message + " " + e.Exception); }
 
-        public void Dispose() { DG.Utils.ErrMod.Error -= OnError; }
+        /// <summary>Closes the message boxes the screens put up, keeping their text as errors.</summary>
+        readonly Timer _tmrMessages = new Timer { Interval = 200 };
+
+        void OnMessageTick(object sender, EventArgs e)
+        {
+            foreach (Form frm in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name.Contains("MessageBox")).ToList())
+            {
+                _lstErrors.Add(frm.GetType().Name + ": " + string.Join(" | ", frm.Controls.Cast<Control>().Select(c => c.Text)));
+                frm.Close();
+            }
+        }
+
+        public void Dispose()
+        {
+            _tmrMessages.Stop();
+            _tmrMessages.Dispose();
+            DG.Utils.ErrMod.Error -= OnError;
+            DG.Utils.Net.DGClient.Instance.KillConnectionInstance(9997);
+        }
 
         public QContractEditorTests()
         {
             DG.Utils.ErrMod.Error += OnError;
+            _tmrMessages.Tick += OnMessageTick;
+            _tmrMessages.Start();
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AddInTests).TypeHandle);
             Connection.OpenConnection(null, Connection.DefaultCompanyDatabase, null, null);
             DG.Environment.Common.AppUserName = "tester";
             FormManager.AddAlternateFormFactory((IFormFactory)Activator.CreateInstance(typeof(CoAddIn).Assembly.GetType("eaAddIns.ShDialogs"), true));
+            // The editor's list commands ask the application server for a sub-feature; this server does not
+            // answer, so they are refused (the licence check stays in force).
+            DG.Utils.Net.DGClient.Instance.CreateConnectionInstance(9997, "test", "127.0.0.1", 1, "127.0.0.1", "tester", "EATest");
             foreach (string sObject in new[] { "SCQContracts", "SCQContractStatuses", "SCContracts" })
             {
                 Connection.Execute("INSERT INTO CoSecuredObjects (ObjectName) SELECT '" + sObject + "' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM CoSecuredObjects WHERE ObjectName = '" + sObject + "')");

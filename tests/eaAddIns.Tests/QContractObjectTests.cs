@@ -110,6 +110,20 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
+        public void A_draft_without_equipment_loads_again()
+        {
+            string sKey = Key();
+            var q = new CoSCQContract { CustomerID = SeedCustomer(sKey, 0), ContractNumber = "Q" + sKey };
+            int iID = q.Save();
+
+            var l = new CoSCQContract();
+            l.Load(iID);   // the empty detail set is not read as a row
+            Assert.Equal("Q" + sKey, l.ContractNumber);
+            Assert.Equal(0, l.Details.Count);
+            Assert.Equal(0, l.Details.AllMeters.Count);
+        }
+
+        [Fact]
         public void A_sales_order_is_imported_once_per_serial_number_and_not_twice()
         {
             string sKey = Key();
@@ -187,8 +201,13 @@ namespace eaAddIns.Tests
             int iEquipment; int[] aMeters;
             CoSCQContract q = DraftForConversion(sKey, c, iCustomer, out iEquipment, out aMeters);
             q.UseIndividualTaxCodes = true;
+            int iCycle = Connection.GetSingleDBValueInt("SELECT COALESCE(MAX(BillingCycleID), 0) + 1 FROM SCBillingCycles");
+            Connection.Execute("INSERT INTO SCBillingCycles (BillingCycleID, Description, Years, Months, Days) VALUES (" + iCycle + ", 'Quarterly', 0, 3, 0)");
+            q.BaseBillingCycleID = iCycle;
+            q.BaseStartBillingDate = new DateTime(2026, 1, 31);
             q.Details[0].TaxCodeID = 999999;   // stale: the conversion takes the location's tax code
             q.Details[1].TaxCodeID = 999999;
+            q.Details[1].Remarks = "Install " + sKey;   // becomes the note of the new equipment
             q.Save();
 
             var errors = new StringBuilder();
@@ -200,6 +219,7 @@ namespace eaAddIns.Tests
             Assert.True(iNewEquipment > 0);
             Assert.Equal(2, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM MTMeters WHERE EquipmentID = " + iNewEquipment));
             Assert.Equal(iCustomer, Connection.GetSingleDBValueInt("SELECT LocationID FROM SCEquipments WHERE EquipmentID = " + iNewEquipment));
+            Assert.Equal("Install " + sKey, Connection.GetSingleDBValueString("SELECT n.Note FROM SCEquipments e INNER JOIN SCContractDetailNotes n ON n.NoteID = e.NoteID WHERE e.EquipmentID = " + iNewEquipment));
 
             string sError = "";
             CoSCContract k = q.ConvertToContract(ref sError);
@@ -209,6 +229,8 @@ namespace eaAddIns.Tests
 
             Assert.Equal("Q" + sKey + "-07", Connection.GetSingleDBValueString("SELECT ContractNumber FROM SCContracts WHERE ContractID = " + iContract));
             Assert.Equal(iCustomer, Connection.GetSingleDBValueInt("SELECT CustomerID FROM SCContracts WHERE ContractID = " + iContract));
+            // The base billing starts from the draft's start billing date; the next billing is one cycle later.
+            Assert.Equal(new DateTime(2026, 4, 30), Connection.GetSingleDBValueDateTime("SELECT BaseNextBillingDate FROM SCContracts WHERE ContractID = " + iContract));
             Assert.Equal(2, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCContractDetails WHERE TaxCodeID = " + iTax + " AND ContractID = " + iContract));
             Assert.Equal(iContract, Connection.GetSingleDBValueInt("SELECT ContractID FROM SCEquipments WHERE EquipmentID = " + iEquipment));
             Assert.Equal(iContract, Connection.GetSingleDBValueInt("SELECT ContractID FROM SCEquipments WHERE EquipmentID = " + iNewEquipment));

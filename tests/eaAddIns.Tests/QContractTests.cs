@@ -22,6 +22,9 @@ namespace eaAddIns.Tests
             Connection.OpenConnection(null, Connection.DefaultCompanyDatabase, null, null);
             DG.Environment.Common.AppUserName = "tester";
             FormManager.AddAlternateFormFactory((IFormFactory)Activator.CreateInstance(typeof(CoAddIn).Assembly.GetType("eaAddIns.ShDialogs"), true));
+            // The quoted-contract list asks the application server for sub-feature 515 (bulk commands); the
+            // add-in's connection points at a server that does not answer, so the sub-feature is refused.
+            DG.Utils.Net.DGClient.Instance.CreateConnectionInstance(9998, "test", "127.0.0.1", 1, "127.0.0.1", "tester", "EATest");
             foreach (string sObject in new[] { "SCQContractStatuses", "SADeviceItems" })
             {
                 Connection.Execute("INSERT INTO CoSecuredObjects (ObjectName) SELECT '" + sObject + "' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM CoSecuredObjects WHERE ObjectName = '" + sObject + "')");

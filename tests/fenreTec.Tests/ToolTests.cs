@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace fenreTec.Tests
@@ -128,7 +129,8 @@ namespace fenreTec.Tests
             Assert.Null(Workbook.Cell(wsVendors, 2, 1));
             tool.Export(SSIItemImport.IC_ITEM_VENDORS);
             Assert.Equal("Vendor", Workbook.Cell(wsVendors, 1, 2));
-            Assert.Contains("FT-V2", new[] { Workbook.Cell(wsVendors, 2, 2), Workbook.Cell(wsVendors, 3, 2), Workbook.Cell(wsVendors, 4, 2) });
+            int iRows = Convert.ToInt32(Workbook.Value("SELECT COUNT(*) FROM ICItemVendors"));
+            Assert.Contains("FT-V2", Enumerable.Range(2, iRows).Select(r => Workbook.Cell(wsVendors, r, 2)));
         }
 
         [Fact]

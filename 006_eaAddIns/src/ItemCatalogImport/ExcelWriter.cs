@@ -33,13 +33,13 @@ namespace eaAddIns.ItemCatalogImport
 		{
 			_xmlWriter.WriteStartDocument();
 			_xmlWriter.WriteProcessingInstruction("mso-application", "progid=\"Excel.Sheet\"");
-			_xmlWriter.WriteStartElement("Workbook", NS_SPREADSHEET);
+			_xmlWriter.WriteStartElement("", "Workbook", NS_SPREADSHEET);
 			_xmlWriter.WriteAttributeString("xmlns", "ss", null, NS_SPREADSHEET);
-			_xmlWriter.WriteStartElement("Styles", NS_SPREADSHEET);
-			_xmlWriter.WriteStartElement("Style", NS_SPREADSHEET);
-			_xmlWriter.WriteAttributeString("ID", NS_SPREADSHEET, STYLE_DATE);
-			_xmlWriter.WriteStartElement("NumberFormat", NS_SPREADSHEET);
-			_xmlWriter.WriteAttributeString("Format", NS_SPREADSHEET, "General Date");
+			_xmlWriter.WriteStartElement("", "Styles", NS_SPREADSHEET);
+			_xmlWriter.WriteStartElement("", "Style", NS_SPREADSHEET);
+			_xmlWriter.WriteAttributeString("ss", "ID", NS_SPREADSHEET, STYLE_DATE);
+			_xmlWriter.WriteStartElement("", "NumberFormat", NS_SPREADSHEET);
+			_xmlWriter.WriteAttributeString("ss", "Format", NS_SPREADSHEET, "General Date");
 			_xmlWriter.WriteEndElement();
 			_xmlWriter.WriteEndElement();
 			_xmlWriter.WriteEndElement();
@@ -53,9 +53,9 @@ namespace eaAddIns.ItemCatalogImport
 
 		public void WriteStartWorksheet(string name)
 		{
-			_xmlWriter.WriteStartElement("Worksheet", NS_SPREADSHEET);
-			_xmlWriter.WriteAttributeString("Name", NS_SPREADSHEET, name);
-			_xmlWriter.WriteStartElement("Table", NS_SPREADSHEET);
+			_xmlWriter.WriteStartElement("", "Worksheet", NS_SPREADSHEET);
+			_xmlWriter.WriteAttributeString("ss", "Name", NS_SPREADSHEET, name);
+			_xmlWriter.WriteStartElement("", "Table", NS_SPREADSHEET);
 		}
 
 		public void WriteEndWorksheet()
@@ -66,7 +66,7 @@ namespace eaAddIns.ItemCatalogImport
 
 		public void WriteStartRow()
 		{
-			_xmlWriter.WriteStartElement("Row", NS_SPREADSHEET);
+			_xmlWriter.WriteStartElement("", "Row", NS_SPREADSHEET);
 		}
 
 		public void WriteEndRow()
@@ -99,13 +99,13 @@ namespace eaAddIns.ItemCatalogImport
 
 		private void WriteCell(string type, string value, string styleID)
 		{
-			_xmlWriter.WriteStartElement("Cell", NS_SPREADSHEET);
+			_xmlWriter.WriteStartElement("", "Cell", NS_SPREADSHEET);
 			if (styleID != null)
 			{
-				_xmlWriter.WriteAttributeString("StyleID", NS_SPREADSHEET, styleID);
+				_xmlWriter.WriteAttributeString("ss", "StyleID", NS_SPREADSHEET, styleID);
 			}
-			_xmlWriter.WriteStartElement("Data", NS_SPREADSHEET);
-			_xmlWriter.WriteAttributeString("Type", NS_SPREADSHEET, type);
+			_xmlWriter.WriteStartElement("", "Data", NS_SPREADSHEET);
+			_xmlWriter.WriteAttributeString("ss", "Type", NS_SPREADSHEET, type);
 			_xmlWriter.WriteString(value ?? "");
 			_xmlWriter.WriteEndElement();
 			_xmlWriter.WriteEndElement();

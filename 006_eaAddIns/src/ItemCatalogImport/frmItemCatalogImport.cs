@@ -441,7 +441,7 @@ namespace eaAddIns.ItemCatalogImport
 
                     if (vendorCatalogType == VendorCatalogType.SPRichards) 
                     {
-                        // isCanada is always true here, because this branch is entered only for
+                        // isCanadian is always true here, because this branch is entered only for
                         // SPRichards.
                         var spImport = new SPRichardsCatalog(isCanadian: vendorCatalogType == VendorCatalogType.SPRichards);
                         // The worker never lets an exception escape. It stores it in the captured

@@ -314,7 +314,7 @@ namespace eaAddIns.SCContractAccrualAmortizations
 		{
 			c.Name = sName;
 			c.Location = new System.Drawing.Point(x, y);
-			c.Size = new System.Drawing.Size(w, 21);
+			c.Size = new System.Drawing.Size(w, c is Button ? 23 : 21);
 			Controls.Add(c);
 			return c;
 		}
@@ -328,6 +328,7 @@ namespace eaAddIns.SCContractAccrualAmortizations
 			lkupContract = Place(new DGLookup(), "lkupContract", 148, 12, 250);
 			lkupContract.LookupID += new DGLookup.DGLookupIDEventHandler(lkupContract_LookupID);
 			lblContract = Place(new Label(), "lblContract", 410, 15, 420);
+			lblContract.AutoEllipsis = true;
 			lblFundingDate = NewLabel("lblFundingDate", "FundingDate", 12, 42);
 			dtpFundingDate = Place(new DGDateTimePicker(), "dtpFundingDate", 148, 42, 120);
 			dtpFundingDate.Format = DateTimePickerFormat.Short;
