@@ -79,6 +79,7 @@ namespace MariaDbAdapter
             var t = Tokenize(sql);
             Names(t);
             TempTables(t);
+            UnionOrderBy(t);
             return Emit(t, 0, t.Count);
         }
 
@@ -156,6 +157,51 @@ namespace MariaDbAdapter
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// ORDER BY a.col after a top-level UNION (SQL Server takes it from the first SELECT; MariaDB refuses a table name
+        /// there, and the bare column may be ambiguous): each such item becomes a column __obN added to every SELECT of
+        /// the UNION (a.col AS __obN), and the ORDER BY names that column.
+        /// </summary>
+        private static void UnionOrderBy(List<Tok> t)
+        {
+            int d = 0, iOrder = -1;
+            bool bUnion = false;
+            var froms = new List<int>();
+            bool bInSelect = false;
+            for (int k = 0; k < t.Count; k++)
+            {
+                if (t[k].Is("(")) { d++; continue; }
+                if (t[k].Is(")")) { d--; continue; }
+                if (d != 0) continue;
+                if (t[k].Is("UNION")) bUnion = true;
+                else if (t[k].Is("SELECT")) bInSelect = true;
+                else if (t[k].Is("FROM") && bInSelect) { froms.Add(k); bInSelect = false; }
+                else if (t[k].Is("ORDER") && bUnion) { int b = Next(t, k + 1, t.Count); if (b < t.Count && t[b].Is("BY")) iOrder = b; }
+                else if (t[k].Is(";")) break;
+            }
+            if (iOrder < 0 || froms.Count < 2) return;
+            int end = iOrder + 1;
+            while (end < t.Count && !t[end].Is(";") && !t[end].Is("LIMIT")) end++;
+            var items = Args(t, iOrder, end);
+            var exprs = new List<string>();
+            for (int a = items.Count - 1; a >= 0; a--)
+            {
+                int i0 = Next(t, items[a][0], items[a][1]);
+                int i1 = Next(t, i0 + 1, items[a][1]);
+                int i2 = Next(t, i1 + 1, items[a][1]);
+                if (i2 >= items[a][1] || !t[i0].IsName || !t[i1].Is(".") || !t[i2].IsName) continue;
+                string sAlias = "__ob" + (a + 1);
+                exprs.Add(t[i0].Text + "." + t[i2].Text + " AS " + sAlias);
+                t.RemoveRange(i0, i2 + 1 - i0);
+                t.Insert(i0, new Tok(K.Word, sAlias));
+            }
+            if (exprs.Count == 0) return;
+            exprs.Reverse();
+            string sAdd = ", " + string.Join(", ", exprs) + " ";
+            for (int f = froms.Count - 1; f >= 0; f--)
+                t.Insert(froms[f], new Tok(K.Word, sAdd));
         }
 
         private static K Prev(List<Tok> t, int i, int start)

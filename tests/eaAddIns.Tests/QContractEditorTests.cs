@@ -28,7 +28,7 @@ namespace eaAddIns.Tests
         {
             foreach (Form frm in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name.Contains("MessageBox")).ToList())
             {
-                _lstErrors.Add(frm.GetType().Name + ": " + string.Join(" | ", frm.Controls.Cast<Control>().Select(c => c.Text)));
+                _lstErrors.Add(frm.GetType().Name + ": " + frm.Text + " " + string.Join(" | ", All(frm).Select(c => c.Text)));
                 frm.Close();
             }
         }
@@ -80,6 +80,7 @@ namespace eaAddIns.Tests
             if (err != null) throw new Exception("In " + sForm + ": " + err.Message, err);
         }
 
+        static System.Collections.Generic.IEnumerable<Control> All(Control c) { return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x))); }
         static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
         static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
         static string Key() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
