@@ -421,7 +421,7 @@ namespace eaAddIns
                             DGMessagebox.Show(this, "The license to use this feature has not been acquired.  Contact your account manager to purchase a license at sales@vendor.example.", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
 
-#if SIFIMPORT // SifImport.frmSIFMain is missing
+#if SIFIMPORT // SIF import (SifImport.frmSIFMain)
                     // This case, ItemCatalogImport, AccessoryTransfer and PSNImport open without
                     // any rights or licence check.
                     case "SIFImportTool":

@@ -296,7 +296,8 @@ namespace DG.DB.Utils
             }
         }
 
-        /// <summary>The rights a user holds on an object: -1 (all) when the object is not secured.</summary>
+        /// <summary>The rights a user holds on an object (his own and his groups', less the ones denied to him): -1 (all)
+        /// when the object is not secured.</summary>
         private static int ReadRights(string sUser, string sObject)
         {
             var sql = new SQLString("SELECT SecuredObjectID FROM CoSecuredObjects WHERE ObjectName = [@Object]");
@@ -306,16 +307,16 @@ namespace DG.DB.Utils
             int iObjectID = rs.FieldValueInt(0);
             Connection.CloseResults(rs);
 
-            sql = new SQLString("SELECT Rights FROM CoUserPermissions WHERE UserID = [@User] AND SecuredObjectID = [@ID] " +
-                "UNION ALL SELECT p.Rights FROM CoGroupPermissions p INNER JOIN CoUserGroups ug ON ug.GroupID = p.GroupID " +
+            sql = new SQLString("SELECT Rights, Denials FROM CoUserPermissions WHERE UserID = [@User] AND SecuredObjectID = [@ID] " +
+                "UNION ALL SELECT p.Rights, 0 FROM CoGroupPermissions p INNER JOIN CoUserGroups ug ON ug.GroupID = p.GroupID " +
                 "WHERE ug.UserID = [@User] AND p.SecuredObjectID = [@ID]");
             sql.addString("@User", sUser);
             sql.addInt("@ID", iObjectID);
-            int iRights = 0;
+            int iRights = 0, iDenials = 0;
             Connection.ExecuteSQLStringWithRs(sql, out rs);
-            for (; rs.HasMoreRecords(); rs.MoveNext()) iRights |= rs.FieldValueInt(0);
+            for (; rs.HasMoreRecords(); rs.MoveNext()) { iRights |= rs.FieldValueInt(0); iDenials |= rs.NZFieldValueInt(1); }
             Connection.CloseResults(rs);
-            return iRights;
+            return iRights & ~iDenials;
         }
 
         /// <summary>

@@ -28,7 +28,8 @@ namespace eaAddIns.Tests
         {
             foreach (Form frm in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name.Contains("MessageBox")).ToList())
             {
-                _lstErrors.Add(frm.GetType().Name + ": " + frm.Text + " " + string.Join(" | ", All(frm).Select(c => c.Text)));
+                _lstErrors.Add(frm.GetType().Name + ": " + frm.Text + " " + string.Join(" | ", frm.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Where(fi => fi.FieldType == typeof(string)).Select(fi => (string)fi.GetValue(frm))));
                 frm.Close();
             }
         }
@@ -165,6 +166,12 @@ namespace eaAddIns.Tests
                 Find<DG.Controls.DGTabControl>(f, "tabMain").SelectedIndex = 1;
                 WhenShown("frmSCQContractDetailEdit", () => Find<Button>(f, "cmdEquipmentAdd").PerformClick(), d =>
                 {
+                    // The line's branch and division (the contract's) get a balance sheet group, which a company
+                    // with several groups asks for.
+                    int iBranch = Find<DG.Controls.DGLookup>(d, "lkupBranch").ID, iDivision = Find<DG.Controls.DGLookup>(d, "lkupDivision").ID;
+                    if (iBranch > 0 && iDivision > 0)
+                        Connection.Execute("INSERT INTO GLBalanceSheetGroupDetails (BalanceSheetGroupID, BranchID, DivisionID) SELECT MIN(BalanceSheetGroupID), " + iBranch + ", " + iDivision +
+                            " FROM GLBalanceSheetGroups HAVING COUNT(*) > 0 AND NOT EXISTS (SELECT 1 FROM GLBalanceSheetGroupDetails WHERE BranchID = " + iBranch + " AND DivisionID = " + iDivision + ")");
                     Find<CheckBox>(d, "chkCreateOnSave").Checked = false;
                     Find<TextBox>(d, "txtSerialNumber").Text = "SN" + sKey;
                     Find<TextBox>(d, "txtRemarks").Text = "Lobby " + sKey;

@@ -152,6 +152,12 @@ namespace eadmin.Tests
             Assert.Equal(1, Int("SELECT COUNT(*) FROM CoUserGroups WHERE UserID = 'eadmnew' AND GroupID = 'EADMGRP'"));
             Assert.Equal(1, Int("SELECT Rights FROM CoUserPermissions WHERE UserID = 'eadmnew' AND SecuredObjectID = " + _iObjA));
             Assert.Equal(8, Int("SELECT Denials FROM CoUserPermissions WHERE UserID = 'eadmnew' AND SecuredObjectID = " + _iObjB));
+            // The group's delete right on B is denied to the user; his view right on A holds.
+            Connection.Execute("INSERT INTO CoGroupPermissions (GroupID, SecuredObjectID, Rights) VALUES ('EADMGRP', " + _iObjB + ", 15)");
+            Core.Cache.Clear();
+            Assert.True(Core.HasRights("EadmObjA", Core.CO_RIGHTS_ENUM.VIEW, "eadmnew"));
+            Assert.True(Core.HasRights("EadmObjB", Core.CO_RIGHTS_ENUM.UPDATE, "eadmnew"));
+            Assert.False(Core.HasRights("EadmObjB", Core.CO_RIGHTS_ENUM.DELETE, "eadmnew"));
             var stored = DGProtectedData.Instance.Get(DGProtectedDataValue.enmCategory.UserPass, "eadmnew");
             Assert.True(DGProtectedData.Instance.TestValue(DGProtectedData.ParseContext("test"), "eadmnew", stored, "Secret1x"));
         }

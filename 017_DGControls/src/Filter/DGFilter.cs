@@ -70,77 +70,11 @@ namespace DG.Controls.Filter
             lblSummary.Text = string.Empty;
         }
 
-        /// <summary>The condition (without WHERE) of the filter's rows; "" for no filter.</summary>
+        /// <summary>The condition (without WHERE) of the filter's rows; "" for no filter (built, macros resolved, by
+        /// CoListDialogFilterSet.CreateWhereStatementFromXML, as the list dialogs do).</summary>
         public string GetWhere(out bool bUseExtendedFrom)
         {
-            bUseExtendedFrom = false;
-            StringBuilder sb = new StringBuilder();
-            string sPendingLogic = string.Empty;
-            foreach (XmlElement elRow in _docState.DocumentElement.SelectNodes("row"))
-            {
-                XmlElement elField = (XmlElement)elRow.SelectSingleNode("field");
-                XmlElement elRelation = (XmlElement)elRow.SelectSingleNode("relation");
-                XmlElement elValues = (XmlElement)elRow.SelectSingleNode("values");
-                XmlElement elLogic = (XmlElement)elRow.SelectSingleNode("logic");
-                string sLogic = elLogic == null ? string.Empty : elLogic.GetAttribute("value").Trim();
-                if (elField == null || elRelation == null)
-                {
-                    // A logic-only row holds a bracket.
-                    if (sLogic == "(" || sLogic == ")")
-                    {
-                        if (sLogic == "(" && sb.Length > 0) sb.Append(" " + (sPendingLogic == "" ? "AND" : sPendingLogic) + " ");
-                        sb.Append(sLogic);
-                        sPendingLogic = sLogic == ")" ? "" : "(";
-                    }
-                    continue;
-                }
-                string sColumn = elField.GetAttribute("alias");
-                if (sColumn == "") sColumn = elField.GetAttribute("value");
-                string sCondition = Condition(sColumn, elRelation.GetAttribute("value"), elRelation.GetAttribute("datatype"),
-                    elValues == null ? "" : elValues.GetAttribute("from"), elValues == null ? "" : elValues.GetAttribute("to"));
-                if (sb.Length > 0 && sPendingLogic != "(")
-                {
-                    sb.Append(" " + (sPendingLogic == "" ? "AND" : sPendingLogic) + " ");
-                }
-                sb.Append(sCondition);
-                sPendingLogic = sLogic.ToUpperInvariant() == "OR" ? "OR" : "AND";
-            }
-            return sb.ToString();
-        }
-
-        private static string Value(string sValue, string sDataType)
-        {
-            switch (sDataType.ToUpperInvariant())
-            {
-                case "INTEGER":
-                case "MONEY":
-                case "PERCENT":
-                    return double.Parse(sValue, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
-                case "BOOLEAN":
-                    return sValue == "1" || sValue.Equals("true", StringComparison.OrdinalIgnoreCase) ? "1" : "0";
-                default:
-                    return Basic.SQLQuotedString(sValue);
-            }
-        }
-
-        private static string Condition(string sColumn, string sRelation, string sDataType, string sFrom, string sTo)
-        {
-            string sLike = sFrom;
-            switch (sRelation.ToUpperInvariant())
-            {
-                case "CONTAI": return sColumn + " LIKE " + Basic.SQLQuotedString("%" + sLike + "%");
-                case "DOESNO": return sColumn + " NOT LIKE " + Basic.SQLQuotedString("%" + sLike + "%");
-                case "BEGWTH": return sColumn + " LIKE " + Basic.SQLQuotedString(sLike + "%");
-                case "ENDWTH": return sColumn + " LIKE " + Basic.SQLQuotedString("%" + sLike);
-                case "DBEGWTH": return sColumn + " NOT LIKE " + Basic.SQLQuotedString(sLike + "%");
-                case "DENDWTH": return sColumn + " NOT LIKE " + Basic.SQLQuotedString("%" + sLike);
-                case "GRTTHN": return sColumn + " > " + Value(sFrom, sDataType);
-                case "LSSTHN": return sColumn + " < " + Value(sFrom, sDataType);
-                case "NOTEQU": return sColumn + " <> " + Value(sFrom, sDataType);
-                case "INRNG": return sColumn + " BETWEEN " + Value(sFrom, sDataType) + " AND " + Value(sTo, sDataType);
-                case "NOTINRNG": return sColumn + " NOT BETWEEN " + Value(sFrom, sDataType) + " AND " + Value(sTo, sDataType);
-                default: return sColumn + " = " + Value(sFrom, sDataType);
-            }
+            return new CoListDialogFilterSet().CreateWhereStatementFromXML(_docState.OuterXml, out bUseExtendedFrom);
         }
 
         #region Filter rows (the editor: one FilterRow per condition, on the columns of a filter set)
