@@ -8,7 +8,7 @@ namespace DG.EA.UI
     public class frmMain : Form
     {
         private MenuStrip mnuMain;
-        private ToolStripMenuItem mnuFile, mnuFileExit, mnuHelp, mnuHelpAbout;
+        private ToolStripMenuItem mnuFile, mnuFileExit, mnuReports, mnuHelp, mnuHelpAbout;
         private StatusStrip stsMain;
         private ToolStripStatusLabel stsCompany, stsDatabase, stsUser, stsServer;
 
@@ -26,10 +26,11 @@ namespace DG.EA.UI
         {
             mnuFileExit = new ToolStripMenuItem("E&xit") { Name = "mnuFileExit" };
             mnuFile = new ToolStripMenuItem("&File", null, mnuFileExit) { Name = "mnuFile" };
+            mnuReports = new ToolStripMenuItem("&Reports") { Name = "mnuReports" };
             mnuHelpAbout = new ToolStripMenuItem("&About") { Name = "mnuHelpAbout" };
             mnuHelp = new ToolStripMenuItem("&Help", null, mnuHelpAbout) { Name = "mnuHelp" };
             mnuMain = new MenuStrip { Name = "mnuMain" };
-            mnuMain.Items.AddRange(new ToolStripItem[] { mnuFile, CoListDialogGroupsMenu.CreateMenu(this), mnuHelp });
+            mnuMain.Items.AddRange(new ToolStripItem[] { mnuFile, CoListDialogGroupsMenu.CreateMenu(this), mnuReports, mnuHelp });
 
             stsCompany = new ToolStripStatusLabel { Name = "stsCompany" };
             stsDatabase = new ToolStripStatusLabel { Name = "stsDatabase" };
@@ -48,6 +49,16 @@ namespace DG.EA.UI
             Name = "frmMain";
 
             mnuFileExit.Click += (s, e) => Close();
+            // The stored reports (RPF's report console), in this window.
+            mnuReports.Click += (s, e) =>
+            {
+                if (RPF.CoMain.g_rptrpf == null)
+                {
+                    RPF.CoMain.g_rptrpf = new RPF.CoReportRPF();
+                    RPF.CoMain.g_rptrpf.Init(this);
+                }
+                RPF.CoMain.g_rptrpf.OpenReportConsole(false, this);
+            };
             mnuHelpAbout.Click += (s, e) =>
             {
                 using (DG.Utils.UI.Logon.frmAbout oAbout = new DG.Utils.UI.Logon.frmAbout()) oAbout.ShowDialog(this);

@@ -131,6 +131,32 @@ namespace DG.EA.UI.Tests
         }
 
         [Fact]
+        public void The_Reports_menu_opens_the_report_console_on_the_stored_reports()
+        {
+            Connection.OpenConnection();
+            Connection.Execute("DELETE FROM RPReports WHERE ReportName = 'StartTestsReport'");
+            Connection.Execute("INSERT INTO RPReports (ReportName, DisplayName) VALUES ('StartTestsReport', 'Start tests report')");
+            Connection.CloseConnections();
+            string[] aReports = null;
+            RunUI(() => CoStartup.Main2(Profile(Connection.DefaultCompanyDatabase)), () =>
+            {
+                frmMain f = Application.OpenForms.OfType<frmMain>().FirstOrDefault();
+                if (f == null) return false;
+                Form c = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Name == "frmReportConsole");
+                if (c == null)
+                {
+                    ((ToolStripMenuItem)Find<MenuStrip>(f, "mnuMain").Items["mnuReports"]).PerformClick();
+                    return false;
+                }
+                aReports = Find<ListView>(c, "lstReports").Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
+                f.Close();
+                return true;
+            });
+
+            Assert.Contains("StartTestsReport", aReports);
+        }
+
+        [Fact]
         public void CoStartup_refuses_a_company_CoSystem_does_not_know()
         {
             Connection.OpenConnection();
