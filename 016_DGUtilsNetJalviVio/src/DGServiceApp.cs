@@ -73,11 +73,27 @@ namespace DG.Utils.Net.JalviVio
                 : base(sPage, ctx.Request.Url.Query.TrimStart('?'), TextWriter.Null)
             {
                 _ctx = ctx;
-                // The file is the path up to the first segment with an extension (pages, services, handlers); the rest is path info.
+                // The file is the path up to the first segment with an extension that is not a folder (pages, services,
+                // handlers; static files under folders such as res/redist/jquery.jqGrid-4.6.0/); the rest is path info.
                 string sPath = ctx.Request.Url.AbsolutePath;
-                var m = System.Text.RegularExpressions.Regex.Match(sPath, @"^(.*?/[^/]+\.[^/]+)(/.*)?$");
-                _sFilePath = m.Success ? m.Groups[1].Value : sPath;
-                _sPathInfo = m.Success ? m.Groups[2].Value : "";
+                _sFilePath = sPath;
+                _sPathInfo = "";
+                foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(sPath, @"/[^/]+\.[^/]+(?=/|$)"))
+                {
+                    string sFile = sPath.Substring(0, m.Index + m.Length);
+                    if (System.IO.Directory.Exists(Translate(sFile)))
+                        continue;
+                    _sFilePath = sFile;
+                    _sPathInfo = sPath.Substring(sFile.Length);
+                    break;
+                }
+            }
+
+            /// <summary>The physical path of a virtual path under the application.</summary>
+            private static string Translate(string sVirtualPath)
+            {
+                string sRel = sVirtualPath.Substring(HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/').Length).TrimStart('/');
+                return Path.Combine(HttpRuntime.AppDomainAppPath, sRel.Replace('/', Path.DirectorySeparatorChar));
             }
 
             public override string GetUriPath() { return _ctx.Request.Url.AbsolutePath; }
@@ -85,11 +101,7 @@ namespace DG.Utils.Net.JalviVio
             public override string GetPathInfo() { return _sPathInfo; }
             public override string GetQueryString() { return _ctx.Request.Url.Query.TrimStart('?'); }
 
-            public override string GetFilePathTranslated()
-            {
-                string sRel = _sFilePath.Substring(HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/').Length).TrimStart('/');
-                return Path.Combine(HttpRuntime.AppDomainAppPath, sRel.Replace('/', Path.DirectorySeparatorChar));
-            }
+            public override string GetFilePathTranslated() { return Translate(_sFilePath); }
 
             public override string GetHttpVerbName() { return _ctx.Request.HttpMethod; }
             public override string GetHttpVersion() { return "HTTP/" + _ctx.Request.ProtocolVersion; }

@@ -74,5 +74,26 @@ namespace EvdaTia.Tests
             Assert.Contains("Package file may be invalid, unable to import.", sResult);
             Assert.False(Directory.Exists(Path.Combine(_srv.SiteDir, "res", "public", "packages", "unsigned_pkg")));
         }
+
+        [Fact]
+        public void EveryThirdPartyScriptAndStylesheetThePagesNameIsServed()
+        {
+            var http = new HttpClient();
+            int iCount = 0;
+            foreach (string sPage in new[] { "Default.aspx", "eagent/Login.aspx" })
+                foreach (Match m in Regex.Matches(http.GetStringAsync(_srv.Url(sPage)).Result, "(?:src|href)='(/web/res/redist/[^'?]*)"))
+                {
+                    string sUrl = "http://127.0.0.1:" + _srv.Port + m.Groups[1].Value;
+                    HttpResponseMessage resp = http.GetAsync(sUrl).Result;
+                    Assert.True(resp.IsSuccessStatusCode, sUrl + " " + resp.StatusCode);
+                    Assert.Contains(sUrl.EndsWith(".css") ? "text/css" : "javascript", resp.Content.Headers.ContentType.MediaType);
+                    iCount++;
+                    if (!sUrl.EndsWith(".css")) continue;
+                    // the images the stylesheet names, beside it
+                    foreach (Match img in Regex.Matches(resp.Content.ReadAsStringAsync().Result, @"url\(""?(images/[^)""]+)"))
+                        Assert.Equal("image", http.GetAsync(sUrl.Substring(0, sUrl.LastIndexOf('/') + 1) + img.Groups[1].Value).Result.Content.Headers.ContentType.MediaType.Split('/')[0]);
+                }
+            Assert.Equal(15, iCount); // Default.aspx names 10, the console's logon 5
+        }
     }
 }

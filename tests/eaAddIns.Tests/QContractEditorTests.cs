@@ -182,5 +182,76 @@ namespace eaAddIns.Tests
             });
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContractDetails WHERE QContractID = " + iQContract + " AND SerialNumber = 'SN" + sKey + "'"));
         }
+            static readonly string[] ContractColumns = { "ContractTag", "ContractNumber", "CustomerNumber", "Description", "ContractType", "BillCode", "RenewalCycle", "Renewable",
+            "BaseBillingCycle", "BaseRatePeriodType", "BaseArrears", "UseEquipmentBaseRates", "OverageBillingCycle", "AllowBulkMeterEstimation", "Bill", "GroupInvoices",
+            "BillingGroup", "BranchNumber", "DivisionNumber", "BillToNumber", "ContactNumber", "Contact", "Phone", "FAX", "BlanketPO", "Taxable", "TaxCode", "TaxExemptCode",
+            "UseEquipmentTaxCode", "Term", "SalesRepNumber", "ReportGroup", "ChargeMethod", "CardToBill", "UseAlternateOverageBillTo", "AlternateOverageBillToNumber",
+            "AlternateOverageBillToTaxable", "AlternateOverageBillToTaxCode", "AlternateOverageBillToTaxExemptCode", "AlternateOverageBillToUseEquipmentTaxCodes",
+            "AlternateOverageBillToTerm", "AlternateOverageBillToReportGroup", "AlternateOverageBillToChargeMethod", "AlternateOverageBillToCardToBill", "Job",
+            "LeaseScheduleNumber", "MiscChargeCode", "MiscChargeDescription", "MiscChargeBillingEnabled", "MiscChargeBillAlways", "MiscChargeBillCycleFlag",
+            "ContractAdjustmentCode", "ServiceHours", "UseEAgentContractItemUsageAlerts", "PoolItemUsage", "RecurringRemark", "OneTimeRemark", "ImportNotes", "StartDate",
+            "ExpirationDate", "BaseStartBillingDate", "OverageStartBillingDate", "BaseRate", "MiscChargeQuantity", "MiscChargeRate", "BaseRatePeriod",
+            "BasePreBillingNoDays", "BasePreBillingNoMonths" };
+        static readonly string[] EquipmentColumns = { "ContractTag", "EquipmentTag", "EquipmentNumber", "Item", "Make", "Model", "SerialNumber", "LocationNumber",
+            "LocationRemarks", "IPAddress", "MACAddress", "BillCode", "ServiceHours", "BaseDistributionCode", "BranchNumber", "DivisionNumber", "Notes", "StartCoverageDate",
+            "StartBaseBillingDate", "BaseRate" };
+        static readonly string[] MeterGroupColumns = { "ContractTag", "MeterGroupTag", "MeterGroup", "Description", "BillMeterGroupBaseAmount", "OverageMethod",
+            "OverageBillingCycle", "OverageDistributionCode", "BaseDistributionCode", "OverageRate", "CreditRate", "RoundBaseAmountDigits" };
+        static readonly string[] DetailMeterColumns = { "ContractTag", "EquipmentTag", "MeterGroupTag", "MeterTag", "MeterType", "StartMeterReadingIsEstimate",
+            "StartMeterReadingDate", "StartMeterReadingOverrideBillingDate", "StartMeterReadingDisplay", "ExpectedMonthlyVolume" };
+
+        /// <summary>A tab-delimited import file: the header line, then one line per record (column -> value; the rest empty).</summary>
+        static string WriteSheet(string sDir, string sName, string[] columns, params System.Collections.Generic.Dictionary<string, string>[] records)
+        {
+            string sFile = Path.Combine(sDir, sName + ".txt");
+            File.WriteAllLines(sFile, new[] { string.Join("\t", columns) }.Concat(records.Select(r => string.Join("\t", columns.Select(c => r.ContainsKey(c) ? r[c] : "")))));
+            return sFile;
+        }
+
+        static System.Collections.Generic.Dictionary<string, string> Rec(params string[] pairs)
+        {
+            var d = new System.Collections.Generic.Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
+            return d;
+        }
+
+        /// <summary>Runs the bulk import dialog on the four text files; returns the issues file's text.</summary>
+        string BulkImport(string sDir, bool bOnlyIfNoErrors)
+        {
+            var frm = new frmSCQContractBulkImport();
+            frm.Init(null);
+            WhenShown("frmSCQContractBulkImport", () => frm.ShowDialog(), b =>
+            {
+                Find<RadioButton>(b, "optImportFromText").Checked = true;
+                Find<TextBox>(b, "txtContractsFile").Text = Path.Combine(sDir, "contracts.txt");
+                Find<TextBox>(b, "txtEquipmentFile").Text = Path.Combine(sDir, "equipment.txt");
+                Find<TextBox>(b, "txtMeterGroupsFile").Text = Path.Combine(sDir, "metergroups.txt");
+                Find<TextBox>(b, "txtDetailMetersFile").Text = Path.Combine(sDir, "detailmeters.txt");
+                Find<TextBox>(b, "txtIssuesfile").Text = Path.Combine(sDir, "issues.txt");
+                Find<CheckBox>(b, "chkImportOnlyIfNoErrors").Checked = bOnlyIfNoErrors;
+                Find<Button>(b, "cmdOK").PerformClick();
+            });
+            _lstErrors.RemoveAll(s => s.StartsWith("MessageBoxForm"));
+            return File.ReadAllText(Path.Combine(sDir, "issues.txt"));
+        }
+
+        [Fact]
+        public void A_bulk_import_with_an_invalid_record_adds_nothing_when_only_clean_imports_are_allowed()
+        {
+            string sKey = Key();
+            string sDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bulk" + sKey)).FullName;
+            Seed("INSERT INTO ARCustomers (CustomerNumber, CustomerName, Active) VALUES ('C" + sKey + "', 'Customer " + sKey + "', 1)");
+            WriteSheet(sDir, "contracts", ContractColumns,
+                Rec("ContractTag", "K1", "ContractNumber", "B" + sKey, "CustomerNumber", "C" + sKey, "StartDate", "2026-02-01"),
+                Rec("ContractTag", "K2", "ContractNumber", "X" + sKey, "StartDate", "2026-02-01"));
+            WriteSheet(sDir, "equipment", EquipmentColumns);
+            WriteSheet(sDir, "metergroups", MeterGroupColumns);
+            WriteSheet(sDir, "detailmeters", DetailMeterColumns);
+
+            string sIssues = BulkImport(sDir, true);
+
+            Assert.Contains("is missing required [CustomerNumber]", sIssues);
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber IN ('B" + sKey + "', 'X" + sKey + "')"));
+        }
     }
 }

@@ -15,8 +15,10 @@ namespace eaAddIns.Tests
     /// posted sales order with the file attached, a work order with its call, one PO per vendor (with the OFUSA EDI
     /// file of each through 021's export) and a job.
     /// </summary>
-    public class SifImportTests
+    public class SifImportTests : IDisposable
     {
+        static readonly string Root = Path.Combine(Path.GetTempPath(), "sifimport_tests");
+
         // The key the hosts encrypt the SQL password with (006 CoAddIn, 022 launcher).
         private const string KEY = "ÅäòÞòt\u00A0ÆáÜ§è\u00A0ÞðÊî@ôÐå@óàåÆéÌéÊä@æÒìÊ.";
 
@@ -30,6 +32,11 @@ namespace eaAddIns.Tests
             DG.Environment.Common.SqlUserName = Connection.DefaultUser;
             DG.Environment.Common.SqlPassword = DG.Common.Utils.Encryption.Legacy.SimpleCrypt(1, Connection.DefaultPassword, DG.Common.Utils.Encryption.Legacy.UnMangle(KEY), true);
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AddInTests).TypeHandle);
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(Root)) Directory.Delete(Root, true);
         }
 
         static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
@@ -75,7 +82,7 @@ namespace eaAddIns.Tests
                 Connection.Execute("INSERT INTO SCTechnicians (TechnicianID, Active) VALUES (" + TechID + ", 1)");
                 PriorityID = Seed("INSERT INTO SCPriorities (Description) VALUES ('High " + Tag + "')");
                 CallTypeID = Seed("INSERT INTO SCCallTypes (Description) VALUES ('Install " + Tag + "')");
-                ExportPath = Path.Combine(Path.GetTempPath(), "sifedi_" + Tag);
+                ExportPath = Path.Combine(Root, Tag);
                 Directory.CreateDirectory(ExportPath);
                 Connection.Execute("UPDATE SHExportModules SET ConfigString = '" + ExportPath + ",EA123,0' WHERE Name LIKE 'OFUSA%'");
             }

@@ -161,7 +161,7 @@ namespace eaAddIns.SifImport
                     objCmd = new DG.DB.SQLStatement("SIFManufacturerMap");
                     objCmd.addString("ManCode", txtManCode.Text);
                     objCmd.Where.Append("ManCodeID = [@ManCodeID]");
-			        objCmd.Where.addInt("ManCodeID", _iMCID);
+			        objCmd.Where.addInt("@ManCodeID", _iMCID);
                     DG.DB.Connection.ExecuteStatement(objCmd, DG.DB.SQLStatement.StatementType.Update, false);
                     objCmd = null;
                 }

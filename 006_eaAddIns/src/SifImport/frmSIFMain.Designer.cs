@@ -10,6 +10,10 @@ namespace eaAddIns.SifImport
             {
                 components.Dispose();
             }
+            if (disposing && (_frmItemDefaults != null))
+            {
+                _frmItemDefaults.Dispose();
+            }
             base.Dispose(disposing);
         }
 
