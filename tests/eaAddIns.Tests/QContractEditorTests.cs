@@ -21,7 +21,7 @@ namespace eaAddIns.Tests
 
         void OnError(DG.Utils.ErrMod.DGErrorEventArgs e) { _lstErrors.Add(e.Message + " " + e.Exception); }
 
-        /// <summary>Closes the message boxes the screens put up, keeping their text as errors.</summary>
+        /// <summary>Answers the message boxes the screens put up, keeping their text as errors.</summary>
         readonly Timer _tmrMessages = new Timer { Interval = 200 };
 
         void OnMessageTick(object sender, EventArgs e)
@@ -30,7 +30,9 @@ namespace eaAddIns.Tests
             {
                 _lstErrors.Add(frm.GetType().Name + ": " + frm.Text + " " + string.Join(" | ", frm.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Where(fi => fi.FieldType == typeof(string)).Select(fi => (string)fi.GetValue(frm))));
-                frm.Close();
+                // A question is answered Yes (a confirmation the job asks for), a notice OK.
+                var btn = frm.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Contains("Yes")) ?? frm.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Contains("OK"));
+                if (btn != null) btn.PerformClick(); else frm.Close();
             }
         }
 
@@ -252,6 +254,121 @@ namespace eaAddIns.Tests
 
             Assert.Contains("is missing required [CustomerNumber]", sIssues);
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber IN ('B" + sKey + "', 'X" + sKey + "')"));
+        }
+            /// <summary>An item of a new make and model (with one model meter), as imports and equipment lines need it.</summary>
+        static int NewItem(string sKey, out int iModel)
+        {
+            int iMake = Seed("INSERT INTO ICMakes (Description, Make, Active) VALUES ('Acme', 'A" + sKey + "', 1)");
+            int iCategory = Seed("INSERT INTO ICModelCategories (ModelCategory) VALUES ('Copiers " + sKey + "')");
+            iModel = Seed("INSERT INTO ICModels (Model, Description, MakeID, Active, ModelCategoryID) VALUES ('M" + sKey + "', 'Copier model', " + iMake + ", 1, " + iCategory + ")");
+            return Seed("INSERT INTO ICItems (Item, Description, ModelID, Active, Serialized) VALUES ('I" + sKey + "', 'Copier', " + iModel + ", 1, 1)");
+        }
+
+        [Fact]
+        public void The_equipment_of_a_sales_order_is_imported_into_the_contract()
+        {
+            string sKey = Key();
+            int iCustomer, iModel;
+            int iQContract = NewContract(sKey, out iCustomer);
+            int iItem = NewItem(sKey, out iModel);
+            int iSO = Seed("INSERT INTO SOOrders (SONumber, CustomerID, BillToID, BranchID, OrderDate, Status) VALUES ('SO" + sKey + "', " + iCustomer + ", " + iCustomer + ", 1, NOW(), 'O')");
+            int iLine = Seed("INSERT INTO SOOrderDetails (SOID, ItemID, Description, Quantity, Price) VALUES (" + iSO + ", " + iItem + ", 'Copier', 2, 150)");
+            Connection.Execute("INSERT INTO SOOrderDetailBins (SODetailID, SerialNumber, Quantity) VALUES (" + iLine + ", 'A" + sKey + "', 1), (" + iLine + ", 'B" + sKey + "', 1)");
+
+            WhenShown("frmSCQContractEdit", () => Editor().Edit(null, iQContract), f =>
+            {
+                Find<DG.Controls.DGTabControl>(f, "tabMain").SelectedIndex = 1;
+                WhenShown("frmSCQContractImport", () => Find<Button>(f, "cmdImport").PerformClick(), i =>
+                {
+                    Find<RadioButton>(i, "optSalesOrder").Checked = true;
+                    Find<TextBox>(i, "txtNumber").Text = "SO" + sKey;
+                    Find<Button>(i, "cmdOK").PerformClick();
+                    Assert.Equal(2, ((frmSCQContractImport)i).ImportedCount);
+                });
+                Find<Button>(f, "cmdOK").PerformClick();
+            });
+            Assert.Equal("A" + sKey + ",B" + sKey, Connection.GetSingleDBValueString("SELECT GROUP_CONCAT(SerialNumber ORDER BY SerialNumber) FROM SCQContractDetails WHERE QContractID = " + iQContract));
+            Assert.Empty(_lstErrors);
+        }
+
+        [Fact]
+        public void The_alternate_bill_to_of_the_overages_is_saved_with_the_contract()
+        {
+            string sKey = Key();
+            int iCustomer;
+            int iQContract = NewContract(sKey, out iCustomer);
+            int iAlt = Seed("INSERT INTO ARCustomers (CustomerNumber, CustomerName, Address, City, State, Zip, Active) VALUES ('B" + sKey + "', 'Bill-to " + sKey + "', '9 Side St', 'Peoria', 'IL', '61602', 1)");
+            int iGroup = Seed("INSERT INTO RPReportDefinitionGroups (ReportDefinitionGroup) VALUES ('R" + sKey + "')");
+
+            WhenShown("frmSCQContractEdit", () => Editor().Edit(null, iQContract), f =>
+            {
+                Find<DG.Controls.DGTabControl>(f, "tabMain").SelectedIndex = 4;
+                Find<CheckBox>(f, "chkUseAlternateBillTo").Checked = true;
+                WhenShown("frmSCQContractEdit_AlternateBillTo", () => Find<Button>(f, "cmdAlternateBillTo").PerformClick(), a =>
+                {
+                    Find<CheckBox>(a, "chkUseAlternateBillTo").Checked = true;
+                    Find<DG.Controls.DGLookup>(a, "lkupBillTo").SetIDFireLookupID(iAlt);
+                    Find<DG.Controls.DGLookup>(a, "lkupReportGroup").ID = iGroup;
+                    Find<Button>(a, "cmdOK").PerformClick();
+                });
+                Assert.Equal("B" + sKey + " - Bill-to " + sKey, Find<Control>(f, "lblAltBillToName").Text);
+                Find<Button>(f, "cmdOK").PerformClick();
+            });
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT UseAlternateOvgBillTo FROM SCQContracts WHERE QContractID = " + iQContract));
+            Assert.Equal(iAlt, Connection.GetSingleDBValueInt("SELECT OvgBillToID FROM SCQContracts WHERE QContractID = " + iQContract));
+            Assert.Equal("Peoria", Connection.GetSingleDBValueString("SELECT OvgBillToCity FROM SCQContracts WHERE QContractID = " + iQContract));
+            Assert.Equal(iGroup, Connection.GetSingleDBValueInt("SELECT OvgBillToReportDefinitionGroupID FROM SCQContracts WHERE QContractID = " + iQContract));
+        }
+
+        [Fact]
+        public void Create_contract_turns_the_ready_quote_into_a_live_contract()
+        {
+            string sKey = Key();
+            int iCustomer, iModel;
+            int iQContract = NewContract(sKey, out iCustomer);
+            int iItem = NewItem(sKey, out iModel);
+            int iBillCode = Seed("INSERT INTO SCBillCodes (BillCode, Description, Active) VALUES ('B" + sKey + "', 'Service', 1)");
+            int iContractCode = Connection.GetSingleDBValueInt("SELECT COALESCE(MAX(ContractCodeID), 0) + 1 FROM SCContractCodes");
+            Connection.Execute("INSERT INTO SCContractCodes (ContractCodeID, ContractCode, Description, Active) VALUES (" + iContractCode + ", 'K" + sKey + "', 'Full service', 1)");
+            int iGroup = Seed("INSERT INTO RPReportDefinitionGroups (ReportDefinitionGroup) VALUES ('R" + sKey + "')");
+            int iBranch = Connection.GetSingleDBValueInt("SELECT MIN(BranchID) FROM GLBranches");
+            int iDivision = Connection.GetSingleDBValueInt("SELECT MIN(DivisionID) FROM GLDivisions");
+
+            // The quote gets its equipment (made on save) and what a live contract needs, and is saved.
+            WhenShown("frmSCQContractEdit", () => Editor().Edit(null, iQContract), f =>
+            {
+                Find<DG.Controls.DGTabControl>(f, "tabMain").SelectedIndex = 1;
+                WhenShown("frmSCQContractDetailEdit", () => Find<Button>(f, "cmdEquipmentAdd").PerformClick(), d =>
+                {
+                    int iB = Find<DG.Controls.DGLookup>(d, "lkupBranch").ID, iD = Find<DG.Controls.DGLookup>(d, "lkupDivision").ID;
+                    if (iB > 0 && iD > 0)
+                        Connection.Execute("INSERT INTO GLBalanceSheetGroupDetails (BalanceSheetGroupID, BranchID, DivisionID) SELECT MIN(BalanceSheetGroupID), " + iB + ", " + iD +
+                            " FROM GLBalanceSheetGroups HAVING COUNT(*) > 0 AND NOT EXISTS (SELECT 1 FROM GLBalanceSheetGroupDetails WHERE BranchID = " + iB + " AND DivisionID = " + iD + ")");
+                    Find<ComboBox>(d, "cboEquipmentSource").SelectedIndex = 0;
+                    Find<CheckBox>(d, "chkCreateOnSave").Checked = true;
+                    Find<DG.Controls.DGLookup>(d, "lkupItem").SetIDFireLookupID(iItem);
+                    Find<DG.Controls.DGLookup>(d, "lkupLocation").SetIDFireLookupID(iCustomer);
+                    Find<TextBox>(d, "txtSerialNumber").Text = "S" + sKey;
+                    Find<Button>(d, "cmdOK").PerformClick();
+                });
+                Find<DG.Controls.DGLookup>(f, "lkupBillTo").SetIDFireLookupID(iCustomer);
+                Find<DG.Controls.DGLookup>(f, "lkupContractCode").SetIDFireLookupID(iContractCode);
+                Find<DG.Controls.DGLookup>(f, "lkupBillCode").ID = iBillCode;
+                Find<DG.Controls.DGLookup>(f, "lkupBranch").ID = iBranch;
+                Find<DG.Controls.DGLookup>(f, "lkupDivision").ID = iDivision;
+                Find<DG.Controls.DGLookup>(f, "lkupReportGroup").ID = iGroup;
+                Find<Button>(f, "cmdOK").PerformClick();
+            });
+            Assert.True(Connection.GetSingleDBValueInt("SELECT EquipmentID FROM SCQContractDetails WHERE QContractID = " + iQContract) > 0);
+
+            bool bCreated = false;
+            WhenShown("frmSCQContractEdit", () => bCreated = Editor().Edit(null, iQContract), f => Find<Button>(f, "cmdCreateContract").PerformClick());
+            Assert.True(bCreated, string.Join("; ", _lstErrors));
+            Assert.Contains(_lstErrors, s => s.Contains("has been created"));
+            int iContract = Connection.GetSingleDBValueInt("SELECT ContractID FROM SCContracts WHERE ContractNumber = 'Q" + sKey + "-01'");
+            Assert.True(iContract > 0);
+            Assert.Equal(iContract, Connection.GetSingleDBValueInt("SELECT ContractID FROM SCQContracts WHERE QContractID = " + iQContract));
+            Assert.Equal(iCustomer, Connection.GetSingleDBValueInt("SELECT CustomerID FROM SCContracts WHERE ContractID = " + iContract));
         }
     }
 }
