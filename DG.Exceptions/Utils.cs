@@ -27,10 +27,13 @@ namespace DG.Exceptions
 
         /// <summary>
         /// Throws a new exception whose message is sPrefix followed by the message of ex, with ex kept
-        /// as the inner exception (for exceptions caught on another thread).
+        /// as the inner exception (for exceptions caught on another thread). Nothing happens when ex is null (the
+        /// other thread ended without one).
         /// </summary>
         public static void ReissueException(Exception ex, string sPrefix)
         {
+            if (ex == null)
+                return;
             if (ex is InformationalException)
                 throw new InformationalException(sPrefix + ex.Message, ex);
             throw new GeneralException(sPrefix + ex.Message, ex);

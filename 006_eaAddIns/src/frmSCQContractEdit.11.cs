@@ -22,8 +22,12 @@ namespace eaAddIns
 				return false;
 			}
 
+			// The fields the equipment and meter group rules read (customer, dates, cycles, base rate, codes,
+			// branch and division, the billing start dates kept only with their cycles) go over as the child
+			// editors get them; the rest of the screen follows.
+			UpdateContractClassForEquipmentAndMeterGroupUse();
+
 			_oQContract.ContractNumber = txtContractMajor.Text;
-			_oQContract.CustomerID = lkupCustomer.ID;
 			_oQContract.BillToID = lkupBillTo.ID;
 			_oQContract.BillToAttn = _oAddress.Attention;
 			_oQContract.BillToAddress = _oAddress.Street;
@@ -34,7 +38,6 @@ namespace eaAddIns
 			_oQContract.SyncBillToAddress = _oAddress.SyncWithSource;
 			_oQContract.Description = txtDescription.Text;
 			_oQContract.UseAlternateOvgBillTo = chkUseAlternateBillTo.Checked;
-			_oQContract.BillCodeID = lkupBillCode.ID;
 			_oQContract.ContractCodeID = lkupContractCode.ID;
 			_oQContract.BillGroupID = lkupBillGroup.ID;
 			_oQContract.SalesRepID = lkupSalesRep.ID;
@@ -44,27 +47,10 @@ namespace eaAddIns
 			_oQContract.TaxCodeID = lkupTaxCode.ID;
 			_oQContract.Taxable = chkTaxable.Checked;
 			_oQContract.TaxExemptCodeID = lkupTaxExemptCode.ID;
-			_oQContract.UseIndividualTaxCodes = chkUseIndividualTaxCodes.Checked;
 			_oQContract.AllowMeterEstimation = chkAllowMeterEstimation.Checked;
 			_oQContract.GroupInvoices = chkGroupInvoices.Checked;
-			_oQContract.StartDate = dtpStart.Value.Date;
-			// An unchecked expiration picker means the contract does not expire.
-			_oQContract.ExpDate = dtpExpiration.Checked ? dtpExpiration.Value.Date : Basic.DateNull;
-			_oQContract.Renewable = chkRenewable.Checked;
 			_oQContract.PooledUsageLimit = chkPoolItemUsage.Checked;
 			_oQContract.EnableAgentUsageAlert = chkEnableUsageAlert.Checked;
-			_oQContract.RenewalCycleID = lkupRenewalCycle.ID;
-			_oQContract.ServiceHourCodeID = lkupServiceHourCode.ID;
-			_oQContract.SumIndividualBaseRates = chkSumIndividualBaseRates.Checked;
-			if (!chkSumIndividualBaseRates.Checked)
-			{
-				_oQContract.BaseRate = calcBaseRate.NumericValue;
-			}
-			_oQContract.BaseRatePeriod = (int)calcBaseRatePeriod.NumericValue;
-			_oQContract.BaseRatePeriodType = GetBaseRatePeriodType();
-			_oQContract.BaseArrears = chkBaseArrears.Checked;
-			_oQContract.BaseBillingCycleID = lkupBaseBillingCycle.ID;
-			_oQContract.BaseStartBillingDate = dtpBaseStart.Checked ? dtpBaseStart.Value.Date : Basic.DateNull;
 			// Index 0 counts the pre-billing lead in months, index 1 in days (as ObjectToScreen reads it).
 			if (cboPreBill.SelectedIndex == 1)
 			{
@@ -79,18 +65,13 @@ namespace eaAddIns
 			_oQContract.Notes = txtNotes.Text;
 			_oQContract.QContractStatusID = lkupStatus.ID;
 			_oQContract.LeaseSchedule = txtLeaseSchedule.Text;
-			_oQContract.OverageBillingCycleID = lkupOverageBillingCycle.ID;
-			_oQContract.OverageStartBillingDate = dtpOverageStart.Checked ? dtpOverageStart.Value.Date : Basic.DateNull;
 			_oQContract.JobID = lkupJob.ID;
 			_oQContract.ChargeAccountID = lkupCustomerChargeAccount.ID;
 			_oQContract.Bill = chkBill.Checked;
 			_oQContract.Remarks = txtRemarks.Text;
 			_oQContract.OneTimeRemark = txtOneTimeRemark.Text;
-			_oQContract.BranchID = lkupBranch.ID;
-			_oQContract.DivisionID = lkupDivision.ID;
 			_oQContract.ContractAdjCodeID = lkupAdjCode.ID;
 
-			_oQContract.MiscChargeCodeID = lkupMiscChargeCode.ID;
 			_oQContract.MiscChargeDescription = txtMiscChargeDescription.Text;
 			_oQContract.MiscChargeQuantity = calcMiscChargeQuantity.NumericValue;
 			_oQContract.MiscChargeRate = calcMiscChargeRate.NumericValue;

@@ -75,6 +75,13 @@ namespace MariaDbAdapter
             sql = System.Text.RegularExpressions.Regex.Replace(sql,
                 @"^\s*IF\s+NOT\s+EXISTS\s*\(\s*SELECT\s+\*\s+FROM\s+syscolumns\s+WHERE\s+Name\s*=\s*'(\w+)'\s+AND\s+object_id\s*\(\s*'[^']*'\s*\)\s*=\s*id\s*\)\s*ALTER\s+TABLE\s+(\S+)\s+ADD\s+\1\b",
                 "ALTER TABLE $2 ADD COLUMN IF NOT EXISTS $1", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            // IF [NOT] EXISTS (SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 't' AND COLUMN_NAME = 'c') ALTER TABLE t
+            // ADD c ... / DROP COLUMN c → ALTER TABLE t ADD COLUMN IF NOT EXISTS c ... / DROP COLUMN IF EXISTS c (006's bulk import).
+            const string sColumnExists = @"EXISTS\s*\(\s*SELECT\s+\*\s+FROM\s+INFORMATION_SCHEMA\.COLUMNS\s+WHERE\s+TABLE_NAME\s*=\s*'(\w+)'\s+AND\s+COLUMN_NAME\s*=\s*'(\w+)'\s*\)\s*ALTER\s+TABLE\s+(?:\[?dbo\]?\.)?\[?\1\]?\s+";
+            sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*IF\s+NOT\s+" + sColumnExists + @"ADD\s+\2\b",
+                "ALTER TABLE $1 ADD COLUMN IF NOT EXISTS $2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*IF\s+" + sColumnExists + @"DROP\s+COLUMN\s+\2\b",
+                "ALTER TABLE $1 DROP COLUMN IF EXISTS $2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             sql = TableDdl(sql);
             var t = Tokenize(sql);
             Names(t);
@@ -162,15 +169,40 @@ namespace MariaDbAdapter
         /// <summary>
         /// ORDER BY a.col after a top-level UNION (SQL Server takes it from the first SELECT; MariaDB refuses a table name
         /// there, and the bare column may be ambiguous): each such item becomes a column __obN added to every SELECT of
-        /// the UNION (a.col AS __obN), and the ORDER BY names that column.
+        /// the UNION (a.col AS __obN), and the ORDER BY names that column. Each statement of a batch is looked at alone
+        /// (SQL Server's need no ';': a top-level SELECT not after UNION [ALL] starts one, as do the other statement words).
         /// </summary>
         private static void UnionOrderBy(List<Tok> t)
+        {
+            var segs = new List<int[]>();
+            int d = 0, st = 0;
+            for (int k = 0; k < t.Count; k++)
+            {
+                if (t[k].Is("(")) { d++; continue; }
+                if (t[k].Is(")")) { d--; continue; }
+                if (d != 0) continue;
+                bool bStart = t[k].Is(";") || t[k].Is("INSERT") || t[k].Is("UPDATE") || t[k].Is("DELETE") || t[k].Is("DROP") || t[k].Is("CREATE")
+                    || t[k].Is("SET") || t[k].Is("EXEC") || t[k].Is("CALL") || t[k].Is("DECLARE");
+                if (!bStart && t[k].Is("SELECT"))
+                {
+                    int p = k - 1;
+                    while (p >= 0 && (t[p].Kind == K.Ws || t[p].Kind == K.Comment)) p--;
+                    bStart = p < 0 || !(t[p].Is("UNION") || t[p].Is("ALL") || t[p].Is("DISTINCT") || t[p].Is("AS"));
+                }
+                if (bStart && k > st) { segs.Add(new[] { st, k }); st = k; }
+            }
+            segs.Add(new[] { st, t.Count });
+            for (int i = segs.Count - 1; i >= 0; i--)
+                UnionOrderBy(t, segs[i][0], segs[i][1]);
+        }
+
+        private static void UnionOrderBy(List<Tok> t, int start, int stop)
         {
             int d = 0, iOrder = -1;
             bool bUnion = false;
             var froms = new List<int>();
             bool bInSelect = false;
-            for (int k = 0; k < t.Count; k++)
+            for (int k = start; k < stop; k++)
             {
                 if (t[k].Is("(")) { d++; continue; }
                 if (t[k].Is(")")) { d--; continue; }
@@ -178,12 +210,11 @@ namespace MariaDbAdapter
                 if (t[k].Is("UNION")) bUnion = true;
                 else if (t[k].Is("SELECT")) bInSelect = true;
                 else if (t[k].Is("FROM") && bInSelect) { froms.Add(k); bInSelect = false; }
-                else if (t[k].Is("ORDER") && bUnion) { int b = Next(t, k + 1, t.Count); if (b < t.Count && t[b].Is("BY")) iOrder = b; }
-                else if (t[k].Is(";")) break;
+                else if (t[k].Is("ORDER") && bUnion) { int b = Next(t, k + 1, stop); if (b < stop && t[b].Is("BY")) iOrder = b; }
             }
             if (iOrder < 0 || froms.Count < 2) return;
             int end = iOrder + 1;
-            while (end < t.Count && !t[end].Is(";") && !t[end].Is("LIMIT")) end++;
+            while (end < stop && !t[end].Is(";") && !t[end].Is("LIMIT")) end++;
             var items = Args(t, iOrder, end);
             var exprs = new List<string>();
             for (int a = items.Count - 1; a >= 0; a--)

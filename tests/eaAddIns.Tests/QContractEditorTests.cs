@@ -11,8 +11,9 @@ namespace eaAddIns.Tests
 {
     /// <summary>
     /// The quoted-contract editor (P08 screens): form 100001 opened on a contract as the list opens it, its
-    /// equipment editor (100004), and the bulk import of quoted contracts from tab-delimited text files.
-    /// Past the lease: the database and the environment are opened directly.
+    /// equipment editor (100004), the import from a sales order, the alternate bill-to, Create Contract, and the
+    /// bulk import of quoted contracts from tab-delimited text files. Past the lease: the database and the
+    /// environment are opened directly.
     /// </summary>
     public class QContractEditorTests : IDisposable
     {
@@ -83,7 +84,6 @@ namespace eaAddIns.Tests
             if (err != null) throw new Exception("In " + sForm + ": " + err.Message, err);
         }
 
-        static System.Collections.Generic.IEnumerable<Control> All(Control c) { return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x))); }
         static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
         static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
         static string Key() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
@@ -238,6 +238,34 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
+        public void A_bulk_import_from_text_files_adds_the_contract_with_its_equipment_meter_group_and_meter()
+        {
+            string sKey = Key();
+            string sDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bulk" + sKey)).FullName;
+            int iCustomer = Seed("INSERT INTO ARCustomers (CustomerNumber, CustomerName, Active) VALUES ('C" + sKey + "', 'Customer " + sKey + "', 1)");
+            Seed("INSERT INTO MTMeterTypes (MeterType, Description, Active) VALUES ('T" + sKey + "', 'Total', 1)");
+            WriteSheet(sDir, "contracts", ContractColumns, Rec("ContractTag", "K1", "ContractNumber", "B" + sKey, "CustomerNumber", "C" + sKey,
+                "Description", "Bulk " + sKey, "StartDate", "2026-02-01", "Bill", "Yes", "BaseRate", "99.5"));
+            WriteSheet(sDir, "equipment", EquipmentColumns, Rec("ContractTag", "K1", "EquipmentTag", "E1", "SerialNumber", "S" + sKey, "LocationNumber", "C" + sKey, "Notes", "Front office"));
+            WriteSheet(sDir, "metergroups", MeterGroupColumns, Rec("ContractTag", "K1", "MeterGroupTag", "G1", "MeterGroup", "G" + sKey, "Description", "Total copies", "OverageRate", "0.01"));
+            WriteSheet(sDir, "detailmeters", DetailMeterColumns, Rec("ContractTag", "K1", "EquipmentTag", "E1", "MeterGroupTag", "G1", "MeterTag", "M1", "MeterType", "T" + sKey,
+                "StartMeterReadingDate", "2026-02-01", "StartMeterReadingDisplay", "1200", "ExpectedMonthlyVolume", "3000"));
+
+            string sIssues = BulkImport(sDir, true);
+
+            int iQContract = Connection.GetSingleDBValueInt("SELECT QContractID FROM SCQContracts WHERE ContractNumber = 'B" + sKey + "'");
+            Assert.True(iQContract > 0, sIssues);
+            Assert.Equal(iCustomer, Connection.GetSingleDBValueInt("SELECT CustomerID FROM SCQContracts WHERE QContractID = " + iQContract));
+            Assert.Equal("Bulk " + sKey, Connection.GetSingleDBValueString("SELECT Description FROM SCQContracts WHERE QContractID = " + iQContract));
+            int iDetail = Connection.GetSingleDBValueInt("SELECT QContractDetailID FROM SCQContractDetails WHERE QContractID = " + iQContract + " AND SerialNumber = 'S" + sKey + "'");
+            Assert.True(iDetail > 0, sIssues);
+            int iGroup = Connection.GetSingleDBValueInt("SELECT QContractMeterGroupID FROM SCQContractMeterGroups WHERE QContractID = " + iQContract + " AND QContractMeterGroup = 'G" + sKey + "'");
+            Assert.True(iGroup > 0, sIssues);
+            Assert.Equal(1200, Connection.GetSingleDBValueInt("SELECT StartMeterReadingDisplay FROM SCQContractDetailMeters WHERE QContractDetailID = " + iDetail + " AND QContractMeterGroupID = " + iGroup));
+            Assert.Empty(_lstErrors);
+        }
+
+        [Fact]
         public void A_bulk_import_with_an_invalid_record_adds_nothing_when_only_clean_imports_are_allowed()
         {
             string sKey = Key();
@@ -252,7 +280,7 @@ namespace eaAddIns.Tests
 
             string sIssues = BulkImport(sDir, true);
 
-            Assert.Contains("is missing required [CustomerNumber]", sIssues);
+            Assert.True(sIssues.Contains("is missing required [CustomerNumber]"), sIssues);
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber IN ('B" + sKey + "', 'X" + sKey + "')"));
         }
             /// <summary>An item of a new make and model (with one model meter), as imports and equipment lines need it.</summary>
@@ -331,8 +359,11 @@ namespace eaAddIns.Tests
             int iContractCode = Connection.GetSingleDBValueInt("SELECT COALESCE(MAX(ContractCodeID), 0) + 1 FROM SCContractCodes");
             Connection.Execute("INSERT INTO SCContractCodes (ContractCodeID, ContractCode, Description, Active) VALUES (" + iContractCode + ", 'K" + sKey + "', 'Full service', 1)");
             int iGroup = Seed("INSERT INTO RPReportDefinitionGroups (ReportDefinitionGroup) VALUES ('R" + sKey + "')");
-            int iBranch = Connection.GetSingleDBValueInt("SELECT MIN(BranchID) FROM GLBranches");
-            int iDivision = Connection.GetSingleDBValueInt("SELECT MIN(DivisionID) FROM GLDivisions");
+            int iBranch = Seed("INSERT INTO GLBranches (Branch, BranchName, BranchNumber) VALUES ('B" + sKey + "', 'Branch " + sKey + "', 'B" + sKey + "')");
+            int iDivision = Seed("INSERT INTO GLDivisions (Division, DivisionNumber) VALUES ('D" + sKey + "', 'D" + sKey + "')");
+            // A company with several balance sheet groups needs the group of the contract's branch and division.
+            Connection.Execute("INSERT INTO GLBalanceSheetGroupDetails (BalanceSheetGroupID, BranchID, DivisionID) SELECT MIN(BalanceSheetGroupID), " + iBranch + ", " + iDivision +
+                " FROM GLBalanceSheetGroups HAVING COUNT(*) > 0");
 
             // The quote gets its equipment (made on save) and what a live contract needs, and is saved.
             WhenShown("frmSCQContractEdit", () => Editor().Edit(null, iQContract), f =>

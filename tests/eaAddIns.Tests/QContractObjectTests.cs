@@ -172,6 +172,9 @@ namespace eaAddIns.Tests
                 Seed("INSERT INTO MTMeters (EquipmentID, MeterTypeID) VALUES (" + iEquipment + ", " + c.Color + ")")
             };
             var q = new CoSCQContract { CustomerID = iCustomer, ContractNumber = "Q" + sKey + "-07", Description = "Convert " + sKey };
+            // The header's branch (the default one) and division need a balance sheet group once there are several.
+            Connection.Execute("INSERT INTO GLBalanceSheetGroupDetails (BalanceSheetGroupID, BranchID, DivisionID) SELECT MIN(BalanceSheetGroupID), " + q.BranchID + ", " + q.DivisionID +
+                " FROM GLBalanceSheetGroups HAVING COUNT(*) > 1 AND NOT EXISTS (SELECT 1 FROM GLBalanceSheetGroupDetails WHERE BranchID = " + q.BranchID + " AND DivisionID = " + q.DivisionID + ")");
             int iNoMeters = q.Details.AllMeters.Count;   // the editor's meter list exists before details are added
             CoSCQContractDetail dOld = NewDetail(c, iCustomer, "OLD" + sKey);
             dOld.EquipmentID = iEquipment;

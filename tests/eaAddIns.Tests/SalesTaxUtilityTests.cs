@@ -183,6 +183,31 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
+        public void CreatePayables_from_the_list_makes_a_voucher_of_each_listed_queued_voucher_on_the_worker_thread()
+        {
+            // More than one record: the payables are made on a worker thread behind the progress window, and the
+            // form raises the worker's exception only when there was one.
+            var s1 = new TaxSetup();
+            var s2 = new TaxSetup();
+            s1.Invoice(DateTime.Today.AddDays(-20), 100, 10);
+            s2.Invoice(DateTime.Today.AddDays(-20), 200, 20);
+            CreateQueue(s1, DateTime.Today);
+
+            var frmList = new frmListModalEz();
+            frmList.Init(null, "AP_QUEUE_VOUCHERS_TAXES", "Sales Tax", "v.VendorID IN (" + s1.VendorID + ", " + s2.VendorID + ")");
+            GLBudgetTests.WhenShown("frmARSalesTaxCreatePayable", () => Utility().OtherCommand(frmList, "CreatePayables", 0), f =>
+            {
+                Find<TextBox>(f, "txtBatch").Text = "L" + s1.Key;
+                GLBudgetTests.Click(f, "cmdOK");
+            });
+            FormManager.FormUnload(frmList);
+
+            Assert.Equal(10m, Num("SELECT Total FROM APVouchers WHERE Batch = 'L" + s1.Key + "' AND VendorID = " + s1.VendorID));
+            Assert.Equal(20m, Num("SELECT Total FROM APVouchers WHERE Batch = 'L" + s1.Key + "' AND VendorID = " + s2.VendorID));
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM APQVouchers WHERE VendorID IN (" + s1.VendorID + ", " + s2.VendorID + ")"));
+        }
+
+        [Fact]
         public void PrintReports_prints_the_sales_tax_of_the_queued_vouchers_by_authority()
         {
             var s = new TaxSetup();
