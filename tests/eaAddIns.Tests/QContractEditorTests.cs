@@ -37,8 +37,16 @@ namespace eaAddIns.Tests
             }
         }
 
+        /// <summary>The screens the test showed; disposed at its end (children first), as the program unloads them.</summary>
+        static readonly System.Collections.Generic.List<Form> _lstShown = new System.Collections.Generic.List<Form>();
+
         public void Dispose()
         {
+            for (int i = _lstShown.Count - 1; i >= 0; i--)
+            {
+                if (!_lstShown[i].IsDisposed) _lstShown[i].Dispose();
+            }
+            _lstShown.Clear();
             _tmrMessages.Stop();
             _tmrMessages.Dispose();
             DG.Utils.ErrMod.Error -= OnError;
@@ -76,6 +84,7 @@ namespace eaAddIns.Tests
                 var frm = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == sForm);
                 if (frm == null) return;
                 t.Stop();
+                if (!_lstShown.Contains(frm)) _lstShown.Add(frm);
                 try { act(frm); } catch (Exception ex) { err = ex; }
                 if (!frm.IsDisposed && frm.Visible) frm.Close();
             };
@@ -359,8 +368,14 @@ namespace eaAddIns.Tests
             int iContractCode = Connection.GetSingleDBValueInt("SELECT COALESCE(MAX(ContractCodeID), 0) + 1 FROM SCContractCodes");
             Connection.Execute("INSERT INTO SCContractCodes (ContractCodeID, ContractCode, Description, Active) VALUES (" + iContractCode + ", 'K" + sKey + "', 'Full service', 1)");
             int iGroup = Seed("INSERT INTO RPReportDefinitionGroups (ReportDefinitionGroup) VALUES ('R" + sKey + "')");
-            int iBranch = Seed("INSERT INTO GLBranches (Branch, BranchName, BranchNumber) VALUES ('B" + sKey + "', 'Branch " + sKey + "', 'B" + sKey + "')");
-            int iDivision = Seed("INSERT INTO GLDivisions (Division, DivisionNumber) VALUES ('D" + sKey + "', 'D" + sKey + "')");
+            // Without branches (divisions) in use the screen shows the default branch (the main division).
+            var gl = DG.EA.BL.CoDBUtilities.cocn.GL;
+            int iBranch = gl.Branches.ShowBranching ? Seed("INSERT INTO GLBranches (Branch, BranchName, BranchNumber) VALUES ('B" + sKey + "', 'Branch " + sKey + "', 'B" + sKey + "')")
+                : gl.Branches.DefaultBranchID;
+            if (!gl.Divisions.ShowDivisions && gl.Divisions.MainDivisionID == 0)
+                Seed("INSERT INTO GLDivisions (Division, DivisionNumber, MainDivision) VALUES ('D" + sKey + "', 'D" + sKey + "', 1)");
+            int iDivision = gl.Divisions.ShowDivisions ? Seed("INSERT INTO GLDivisions (Division, DivisionNumber) VALUES ('D" + sKey + "', 'D" + sKey + "')")
+                : gl.Divisions.MainDivisionID;
             // A company with several balance sheet groups needs the group of the contract's branch and division.
             Connection.Execute("INSERT INTO GLBalanceSheetGroupDetails (BalanceSheetGroupID, BranchID, DivisionID) SELECT MIN(BalanceSheetGroupID), " + iBranch + ", " + iDivision +
                 " FROM GLBalanceSheetGroups HAVING COUNT(*) > 0");

@@ -52,6 +52,15 @@ namespace DG.Utils.UI
             get { return null; }
         }
 
+        /// <summary>A disposed form lets go of the forms it owns first: on Mono a forgotten owned form, finalized later,
+        /// would otherwise take itself off this disposed owner and lay it out again.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                foreach (Form f in OwnedForms) f.Owner = null;
+            base.Dispose(disposing);
+        }
+
         /// <summary>Runs FormInitOnce the first time only.</summary>
         public void EnsureFormInitOnce()
         {
