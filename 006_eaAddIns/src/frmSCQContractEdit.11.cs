@@ -121,5 +121,31 @@ namespace eaAddIns
 			_oQContract.Delete(_iID);
 			return true;
 		}
+
+		/// <summary>
+		/// The equipment list's right-click menu: Update Item sets an item on the selected lines (UpdateItem, which
+		/// offers the DQM device-item bulk update).
+		/// </summary>
+		private void lstEquipment_MouseUp(object sender, MouseEventArgs e)
+		{
+			try
+			{
+				if (e.Button != MouseButtons.Right)
+				{
+					return;
+				}
+				PopupMenu oPopupMenu = new PopupMenu();
+				oPopupMenu.Init(lstEquipment);
+				oPopupMenu.AddPopUpItem(Strings.StringGet(ME_NAME, "UpdateItem"), "UpdateItem");
+				if (oPopupMenu.ShowPopupMenuAndReturnKey(e.X, e.Y) == "UpdateItem")
+				{
+					UpdateItem();
+				}
+			}
+			catch (Exception oException)
+			{
+				DG.Utils.ErrMod.DisplayError(oException);
+			}
+		}
 	}
 }

@@ -1084,6 +1084,7 @@ namespace eaAddIns
 		private void InitializeListEvents()
 		{
 			this.lstEquipment.DoubleClick += this.lstEquipment_DoubleClick;
+			this.lstEquipment.MouseUp += this.lstEquipment_MouseUp;
 			this.lstEquipment.SelectedIndexChanged += this.lstEquipment_SelectedIndexChanged;
 			this.lstMeterGroups.DoubleClick += this.lstMeterGroups_DoubleClick;
 			this.lstMeterGroups.DragDrop += this.lstMeterGroups_DragDrop;
