@@ -301,6 +301,63 @@ namespace eaAddIns.Tests
             return Seed("INSERT INTO ICItems (Item, Description, ModelID, Active, Serialized) VALUES ('I" + sKey + "', 'Copier', " + iModel + ", 1, 1)");
         }
 
+        /// <summary>While show() runs, picks the entry sKey of the right-click menu it puts up.</summary>
+        static void WhenMenuShown(string sKey, Action show)
+        {
+            var t = new Timer { Interval = 100 };
+            t.Tick += (s, e) =>
+            {
+                // Mono keeps every tool strip made in ToolStripManager.toolstrips (weak references).
+                var lst = (System.Collections.Generic.List<WeakReference>)typeof(ToolStripManager)
+                    .GetField("toolstrips", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+                ContextMenuStrip mnu = lst.Select(w => w.Target).OfType<ContextMenuStrip>().FirstOrDefault(m => m.Visible && m.Items.ContainsKey(sKey));
+                if (mnu == null) return;
+                t.Stop();
+                typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(mnu, new object[] { new ToolStripItemClickedEventArgs(mnu.Items[sKey]) });
+                mnu.Close();
+            };
+            t.Start();
+            try { show(); } finally { t.Stop(); t.Dispose(); }
+        }
+
+        [Fact]
+        public void Update_item_from_the_equipment_menu_relinks_the_lines_and_the_DQM_master_model()
+        {
+            string sKey = Key();
+            int iCustomer, iOldModel, iNewModel;
+            int iQContract = NewContract(sKey, out iCustomer);
+            int iOldItem = NewItem(sKey, out iOldModel);
+            int iNewItem = NewItem(Key(), out iNewModel);
+            var q = new CoSCQContract();
+            q.Load(iQContract);
+            q.Details.Add(new CoSCQContractDetail { ItemID = iOldItem, Item = "I" + sKey, ModelID = iOldModel, Make = "Old make " + sKey, Model = "Old model " + sKey,
+                LocationID = iCustomer, BranchID = 1, DivisionID = 1, Quantity = 1, EquipmentNumber = "(Next)", StartDate = DateTime.Today });
+            q.Save();
+            int iDeviceItem = Seed("INSERT INTO SADeviceItems (Make, Model, Active, ItemID) VALUES ('Old make " + sKey + "', 'Old model " + sKey + "', 1, " + iOldItem + ")");
+
+            WhenShown("frmSCQContractEdit", () => Editor().Edit(null, iQContract), f =>
+            {
+                Find<DG.Controls.DGTabControl>(f, "tabMain").SelectedIndex = 1;
+                var lst = (DG.Controls.CustomLists.CustomList)f.GetType().GetField("lstEquipment", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f);
+                lst.SelectAll();
+                // Right-click, Update Item, the new item, then OK on the master models offered.
+                WhenShown("frmSADeviceItemBulkUpdate", () =>
+                    WhenMenuShown("UpdateItem", () =>
+                        WhenShown("frmCoLookupSelect", () =>
+                            typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                                .Invoke(lst, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) }), l =>
+                            {
+                                Find<DG.Controls.DGLookup>(l, "lkupLookup").ID = iNewItem;
+                                Find<Button>(l, "cmdOK").PerformClick();
+                            })),
+                    b => Find<Button>(b, "cmdOK").PerformClick());
+                Find<Button>(f, "cmdOK").PerformClick();
+            });
+            Assert.Equal(iNewItem, Connection.GetSingleDBValueInt("SELECT ItemID FROM SCQContractDetails WHERE QContractID = " + iQContract));
+            Assert.Equal(iNewItem, Connection.GetSingleDBValueInt("SELECT ItemID FROM SADeviceItems WHERE DeviceItemID = " + iDeviceItem));
+        }
+
         [Fact]
         public void The_equipment_of_a_sales_order_is_imported_into_the_contract()
         {
