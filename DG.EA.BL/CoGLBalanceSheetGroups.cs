@@ -35,10 +35,8 @@ namespace DG.EA.BL
         /// <summary>The group of the branch and division; throws, naming sSource, when the pair has none.</summary>
         public int GetBalanceSheetGroupIDOrThrow(int iBranchID, int iDivisionID, string sSource)
         {
-            SQLString sql = new SQLString("SELECT MIN(BalanceSheetGroupID) FROM GLBalanceSheetGroupDetails WHERE BranchID = [@BranchID] AND DivisionID = [@DivisionID]");
-            sql.addInt("BranchID", iBranchID);
-            sql.addInt("DivisionID", iDivisionID);
-            int iGroupID = Connection.GetSingleDBValueInt(sql);
+            string sMessage = "";
+            int iGroupID = GetBalanceSheetGroupID(iBranchID, iDivisionID, ref sMessage);
             if (iGroupID == DG.DB.Utils.Basic.IDNull)
                 throw new DG.Exceptions.InformationalException(sSource + ": branch " + iBranchID + " and division " + iDivisionID + " belong to no balance sheet group.");
             return iGroupID;

@@ -31,6 +31,7 @@ namespace DG.EA.BL
                 if (Connection.ExecuteSQLStringWithRs(sql, out rs))
                 {
                     Load(rs);
+                    BillCodeID = rs.NZFieldValueInt("BillCodeID");
                     DefaultWarehouseID = rs.NZFieldValueID("DefaultWarehouseID");
                     CustomerID = rs.NZFieldValueID("CustomerID");
                     // A branch with no remit branch of its own remits POs itself.

@@ -27,18 +27,7 @@ namespace DG.EA.BL
         public CoGLBranch GetBranch(int iBranchID)
         {
             CoGLBranch o = new CoGLBranch();
-            SQLString sql = new SQLString("SELECT BranchID, BillCodeID FROM GLBranches WHERE BranchID = [@BranchID]");
-            sql.addInt("@BranchID", iBranchID);
-            Results rs = null;
-            try
-            {
-                if (Connection.GetResults(sql, out rs) && rs.HasMoreRecords())
-                {
-                    o.BranchID = rs.FieldValueInt("BranchID");
-                    o.BillCodeID = rs.NZFieldValueInt("BillCodeID");
-                }
-            }
-            finally { Connection.CloseResults(rs); }
+            o.Load(iBranchID);
             return o;
         }
 

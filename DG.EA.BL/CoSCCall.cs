@@ -92,7 +92,7 @@ namespace DG.EA.BL
         public DateTime EstStartDate = DG.DB.Utils.Basic.DateNull;
         public string Description = "";
         public string Notes = "";
-        public readonly CoSCCallAddress CallAddress = new CoSCCallAddress();
+        public readonly CoAddress CallAddress = new CoAddress();
         public string EquipSerialNumber = "";
         public string EquipItemDescription = "";
         public DateTime EquipWarrantyDate = DG.DB.Utils.Basic.DateNull;
