@@ -6,6 +6,7 @@ using DG.DB;
 using DG.EA.UI;
 using DG.Utils.UI;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -22,7 +23,6 @@ namespace eaAddIns.Tests
             FormManager.AddAlternateFormFactory((IFormFactory)Activator.CreateInstance(typeof(CoAddIn).Assembly.GetType("eaAddIns.ShDialogs"), true));
         }
 
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
         static decimal Dec(string sSQL) { return Convert.ToDecimal(Connection.GetSingleDBValue(sSQL)); }
         static readonly List<string> Messages = new List<string>();
 

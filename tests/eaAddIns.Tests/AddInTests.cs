@@ -9,6 +9,7 @@ using DG.DB;
 using DG.Utils.UI;
 using eaAddIns;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -177,8 +178,6 @@ public class A : solvoFen.IAddin {
             Assert.Equal(new[] { "CreateList", "ShowList" }, Enumerable.Range(0, caps.Count).Select(i => caps[i].FormCap));
             Assert.Null(FormManager.GetForm(100099));
         }
-
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
 
         [Fact]
         public void Call_procedures_put_the_steps_of_the_chosen_procedure_into_the_calls_note()

@@ -5,6 +5,7 @@ using DG.DB;
 using DG.Utils.UI;
 using eaAddIns.SCContractAccrualAmortizations;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -20,9 +21,7 @@ namespace eaAddIns.Tests
             DG.Environment.Common.AppUserName = "Admin";
         }
 
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
         static decimal Dec(string sSQL) { return Convert.ToDecimal(Connection.GetSingleDBValue(sSQL)); }
-        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
 
         /// <summary>A contract of a customer billed to another, its code's accrual account iAccrualGL.</summary>
         static int SeedContract(string sKey, out int iAccrualGL)

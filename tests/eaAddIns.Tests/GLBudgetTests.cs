@@ -6,6 +6,7 @@ using DG.EA.UI;
 using DG.Utils.UI;
 using eaAddIns;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -60,10 +61,6 @@ namespace eaAddIns.Tests
         static readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
 
         internal static void Click(Form f, string sButton) { var b = Find<Button>(f, sButton); f.BeginInvoke((Action)(() => b.PerformClick())); }
-
-        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
-        static string Key() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
 
         [Fact]
         public void A_budget_is_added_its_detail_line_entered_and_a_year_set_up_from_it()

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using DG.DB;
 using eaAddIns.ItemCatalogImport;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -26,9 +27,7 @@ namespace eaAddIns.Tests
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AddInTests).TypeHandle);
         }
 
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
         static object Value(string sSQL) { return Connection.GetSingleDBValue(sSQL); }
-        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
 
         #region Catalog records
         /// <summary>A record of the catalog file: 256 blanks with the fields put at their offsets.</summary>

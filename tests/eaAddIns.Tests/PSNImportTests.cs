@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using DG.DB;
 using eaAddIns;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -24,9 +25,7 @@ namespace eaAddIns.Tests
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AddInTests).TypeHandle);
         }
 
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
         static double Num(string sSQL) { return Convert.ToDouble(Connection.GetSingleDBValue(sSQL)); }
-        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
 
         /// <summary>
         /// Shows the import screen through MainForm and runs the steps on it one by one. Dialogs that come up meanwhile are

@@ -6,6 +6,7 @@ using DG.DB;
 using DG.Utils.UI;
 using eaAddIns;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -92,10 +93,6 @@ namespace eaAddIns.Tests
             try { show(); } finally { t.Stop(); t.Dispose(); }
             if (err != null) throw new Exception("In " + sForm + ": " + err.Message, err);
         }
-
-        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
-        static string Key() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
 
         /// <summary>A customer and a draft quoted contract of it, saved through CoSCQContract.</summary>
         static int NewContract(string sKey, out int iCustomer)

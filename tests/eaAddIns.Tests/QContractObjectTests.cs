@@ -4,6 +4,7 @@ using DG.DB;
 using DG.EA.BL;
 using eaAddIns;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -23,9 +24,6 @@ namespace eaAddIns.Tests
             Connection.Execute("INSERT INTO CoUserPermissions (UserID, SecuredObjectID, Rights) SELECT 'tester', SecuredObjectID, 15 FROM CoSecuredObjects WHERE ObjectName = 'SCQContracts'");
             DG.DB.Utils.Core.Cache.Clear();
         }
-
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
-        static string Key() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
 
         /// <summary>A copier item with its model (two meters: black and color), make and category.</summary>
         class Copier { public int ItemID, ModelID, Black, Color; public string Item; }

@@ -6,6 +6,7 @@ using DG.EA.UI;
 using DG.Utils.UI;
 using eaAddIns;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -51,10 +52,6 @@ namespace eaAddIns.Tests
             try { show(); } finally { t.Stop(); t.Dispose(); }
             if (err != null) throw new Exception("In the form: " + err.Message, err);
         }
-
-        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
-        static string Key() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
 
         [Fact]
         public void A_status_is_listed_added_edited_and_deleted()

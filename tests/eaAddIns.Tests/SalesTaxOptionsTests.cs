@@ -6,6 +6,7 @@ using DG.DB;
 using DG.DB.Utils;
 using DG.Utils.UI;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -20,9 +21,6 @@ namespace eaAddIns.Tests
             Connection.OpenConnection(null, Connection.DefaultCompanyDatabase, null, null);
             DG.Environment.Common.AppUserName = "tester";
         }
-
-        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
 
         static DGFormBase Show(Action<Form> act)
         {

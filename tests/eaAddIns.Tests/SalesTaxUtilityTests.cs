@@ -9,6 +9,7 @@ using DG.EA.UI;
 using DG.Utils.ProgressIndicatorUtils;
 using DG.Utils.UI;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -28,8 +29,6 @@ namespace eaAddIns.Tests
             Core.SetRegValueEZBool(Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxCycles", false);
         }
 
-        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
         static int NextID(string sField, string sTable) { return Connection.GetSingleDBValueInt("SELECT IFNULL(MAX(" + sField + "), 0) + 1 FROM " + sTable); }
         static decimal Num(string sSQL) { return Convert.ToDecimal(Connection.GetSingleDBValue(sSQL)); }
         static string D(DateTime dt) { return "'" + dt.ToString("yyyy-MM-dd") + "'"; }

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using DG.Controls;
 using DG.DB;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -39,11 +40,9 @@ namespace eaAddIns.Tests
             if (Directory.Exists(Root)) Directory.Delete(Root, true);
         }
 
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
         static string Str(string sSQL) { return Convert.ToString(Connection.GetSingleDBValue(sSQL)); }
         static int Int(string sSQL) { return Connection.GetSingleDBValueInt(sSQL); }
         static double Num(string sSQL) { return Convert.ToDouble(Connection.GetSingleDBValue(sSQL)); }
-        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
         static void Check(Form frm, string sName, bool b) { Find<CheckBox>(frm, sName).Checked = b; }
         static void Pick(Form frm, string sName, int iID)
         {

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using DG.DB;
 using DG.Utils.UI;
 using Xunit;
+using static eaAddIns.Tests.TestUtils;
 
 namespace eaAddIns.Tests
 {
@@ -16,9 +17,6 @@ namespace eaAddIns.Tests
             DG.Environment.Common.AppUserName = "tester";
             FormManager.AddAlternateFormFactory((IFormFactory)Activator.CreateInstance(typeof(CoAddIn).Assembly.GetType("eaAddIns.ShDialogs"), true));
         }
-
-        static int Seed(string sSQL) { Connection.Execute(sSQL); return Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()"); }
-        static C Find<C>(Form frm, string sName) where C : Control { return (C)frm.Controls.Find(sName, true).First(); }
 
         [Fact]
         public void A_rule_is_saved_with_its_warehouses_in_the_order_added()
