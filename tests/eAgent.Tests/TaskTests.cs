@@ -305,14 +305,15 @@ namespace eAgent.Tests
 
             // Test mode: the request goes to the task's own address and nothing is marked as asked.
             Assert.Equal("", f.Run(task));
-            Assert.Contains("To: admin@contoso.example", f.Mails(task.TaskObject.TaskTypeName + " - Mia Meter, Customer 9981")[0]);
+            // The subject names the task type, then the contact and the customer.
+            Assert.Contains("To: admin@contoso.example", f.Mails("Meter reading request - Mia Meter, Customer 9981")[0]);
             Assert.True(f.Value("SELECT LastMeterRequest FROM SCEquipments WHERE EquipmentID = 9981") is DBNull);
 
             task.Settings["TestMode"].ParamValueMultipleSet("TestMode", false);
             task.Save();
             Assert.Equal("", f.Run(task));
 
-            string request = f.Mails(task.TaskObject.TaskTypeName + " - Mia Meter, Customer 9981").Find(m => m.Contains("To: meters@contoso.example"));
+            string request = f.Mails("Meter reading request - Mia Meter, Customer 9981").Find(m => m.Contains("To: meters@contoso.example"));
             Assert.Contains("S9981", request);
             Assert.DoesNotContain("S9982", request);
             Assert.False(f.Value("SELECT LastMeterRequest FROM SCEquipments WHERE EquipmentID = 9981") is DBNull);

@@ -254,7 +254,7 @@ namespace eaAddIns.Tests
 
             var errors = new StringBuilder();
             Assert.False(q.IsReadyForConversionToContract(false, false, errors, new StringBuilder()));
-            Assert.Contains("AllEquipmentMustValidateBeforeProceeding", errors.ToString());
+            Assert.Contains("All equipment must pass validation before you can go on.", errors.ToString());
             Assert.Equal(DG.DB.Utils.Basic.IDNull, q.Details[1].EquipmentID);
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCEquipments WHERE SerialNumber = 'NEW" + sKey + "'"));
         }
