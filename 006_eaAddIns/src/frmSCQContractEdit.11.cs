@@ -101,6 +101,12 @@ namespace eaAddIns
 
 		protected override bool ObjectSave()
 		{
+			string sMessage = "";
+			if (!_oQContract.PrepareAndValidateNewEquipmentForSave(ref sMessage))
+			{
+				DGMessagebox.Show(sMessage, DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				return false;
+			}
 			_iID = _oQContract.Save();
 			GUIStateSave();
 			return true;

@@ -418,6 +418,8 @@ namespace eaAddIns.Tests
             int iCustomer, iModel;
             int iQContract = NewContract(sKey, out iCustomer);
             int iItem = NewItem(sKey, out iModel);
+            int iMeterType = Seed("INSERT INTO MTMeterTypes (MeterType, Active) VALUES ('T" + sKey + "', 1)");
+            Connection.Execute("INSERT INTO MTModelMeters (ModelID, MeterTypeID) VALUES (" + iModel + ", " + iMeterType + ")");
             int iBillCode = Seed("INSERT INTO SCBillCodes (BillCode, Description, Active) VALUES ('B" + sKey + "', 'Service', 1)");
             int iContractCode = Connection.GetSingleDBValueInt("SELECT COALESCE(MAX(ContractCodeID), 0) + 1 FROM SCContractCodes");
             Connection.Execute("INSERT INTO SCContractCodes (ContractCodeID, ContractCode, Description, Active) VALUES (" + iContractCode + ", 'K" + sKey + "', 'Full service', 1)");
@@ -459,7 +461,11 @@ namespace eaAddIns.Tests
                 Find<DG.Controls.DGLookup>(f, "lkupReportGroup").ID = iGroup;
                 Find<Button>(f, "cmdOK").PerformClick();
             });
-            Assert.True(Connection.GetSingleDBValueInt("SELECT EquipmentID FROM SCQContractDetails WHERE QContractID = " + iQContract) > 0);
+            int iEquipment = Connection.GetSingleDBValueInt("SELECT EquipmentID FROM SCQContractDetails WHERE QContractID = " + iQContract);
+            Assert.True(iEquipment > 0);
+            // The equipment made on save has the line's item, model, serial number and customer, and the model's meter.
+            Assert.Equal(iItem + "|" + iModel + "|S" + sKey + "|" + iCustomer, Connection.GetSingleDBValueString("SELECT CONCAT(ItemID, '|', ModelID, '|', SerialNumber, '|', CustomerID) FROM SCEquipments WHERE EquipmentID = " + iEquipment));
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM MTMeters WHERE EquipmentID = " + iEquipment));
 
             bool bCreated = false;
             WhenShown("frmSCQContractEdit", () => bCreated = Editor().Edit(null, iQContract), f => Find<Button>(f, "cmdCreateContract").PerformClick());
@@ -469,6 +475,7 @@ namespace eaAddIns.Tests
             Assert.True(iContract > 0);
             Assert.Equal(iContract, Connection.GetSingleDBValueInt("SELECT ContractID FROM SCQContracts WHERE QContractID = " + iQContract));
             Assert.Equal(iCustomer, Connection.GetSingleDBValueInt("SELECT CustomerID FROM SCContracts WHERE ContractID = " + iContract));
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCContractDetailMeters cm INNER JOIN MTMeters m ON m.MeterID = cm.MeterID WHERE cm.ContractID = " + iContract + " AND m.EquipmentID = " + iEquipment));
         }
     }
 }
