@@ -425,6 +425,9 @@ namespace DG.Controls.Tests
             Assert.StartsWith("6231110000254012345678       0000000000", lines[4]);
             Assert.StartsWith("8200000003", lines[5]);
             Assert.StartsWith("9000001", lines[6]);
+            // the batch and file totals: no debit (no self-debit offset), the two payments as credits
+            Assert.Equal("000000000000000000196025", lines[5].Substring(20, 24));
+            Assert.Equal("000000000000000000196025", lines[6].Substring(31, 24));
             Assert.Equal(0, lines.Length % 10);
 
             Assert.Equal(DateTime.Now.ToString("yyyyMMdd") + "-0", Connection.GetSingleDBValueString("SELECT Value FROM CoRegValues WHERE Name = 'EFTLastBatchNumber'"));

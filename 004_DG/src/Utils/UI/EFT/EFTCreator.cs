@@ -469,8 +469,8 @@ namespace DG.Utils.UI.EFT
             _eftFileWriter.WriteLine("8200" +
                    PadLeft(_DetailCount.ToString(), 6, "0") +
                    hashTotal +
-                   FormatAmount(_TotalAmount, 12) +
                    (_bIncludeSelfDebit ? FormatAmount(_TotalAmount, 12) : "000000000000") +
+                   FormatAmount(_TotalAmount, 12) +
                    PadLeft(_strCompanyID, 10, "0") +
                    "                         " +
                    _strTraceNumber +
@@ -488,8 +488,8 @@ namespace DG.Utils.UI.EFT
                    PadLeft(lBlocks.ToString(), 6, "0") +
                    PadLeft(_DetailCount.ToString(), 8, "0") +
                    hashTotal +
-                   FormatAmount(_TotalAmount, 12) +
                    (_bIncludeSelfDebit ? FormatAmount(_TotalAmount, 12) : "000000000000") +
+                   FormatAmount(_TotalAmount, 12) +
                    "                                       ");
 
             int lFillerLines = 0;
