@@ -102,6 +102,8 @@ namespace ElementExpress
             Dictionary<string, string> res = new Dictionary<string, string>();
             if (!CredentialsOK(op)) Set(res, "102", "INVALID ACCOUNT CREDENTIALS");
             else Dispatch(op, res);
+            // The transaction host's replies carry the Transaction block, declines and refusals too.
+            if (op.NamespaceURI == "https://transaction.elementexpress.com" && !res.ContainsKey("Transaction/TransactionID")) res["Transaction/TransactionID"] = "";
             Reply(ctx, 200, "text/xml; charset=utf-8", Envelope(op.LocalName, op.NamespaceURI, res));
         }
 

@@ -395,6 +395,27 @@ namespace CCPInterface.Tests
         }
 
         [Fact]
+        public void ProcessCard_RefusedByTheGateway_ReportsItsAnswer()
+        {
+            ElementSettingsStored();
+            Processor p = NewProcessor(Processor.enmVaultSystems.Element);
+            p.oCC.PaymentAccountID = CardInVault("4111111111111111", "08", "30");
+            p.oCC.Amount = 0m;
+            p.oCC.TransType = enmTransType.CreditCardSale;
+            Assert.False(Run(p.ProcessCard));
+            Assert.Equal(101, p.oCC.ResultCode);
+            Assert.Equal("TransactionAmount INVALID", p.oCC.ResultMessage);
+
+            Processor ach = NewProcessor(Processor.enmVaultSystems.Element);
+            ach.oCC.IsACHType = true;
+            Assert.True(Run(ach.EnterCard, BankAccount("011000015", "5550009876", true)));
+            ach.oCC.Amount = 5.00m;
+            ach.oCC.TransType = enmTransType.CreditCardCredit;
+            Assert.False(Run(ach.ProcessCard));
+            Assert.Equal(103, ach.oCC.ResultCode);
+        }
+
+        [Fact]
         public void ProcessCard_AuthorizeBankAccount_IsRefusedWithoutCallingTheVault()
         {
             ElementSettingsStored();
