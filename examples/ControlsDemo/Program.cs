@@ -30,7 +30,7 @@ namespace ControlsDemo
             DGCalc calAmount = new DGCalc { Width = 160, TextFormat = DGCalc.DGCalcNumericFormat.CURRENCY };
             calAmount.NumericValue = 1550;
             DGDateTimePicker dtpDate = new DGDateTimePicker { Width = 160 };
-            dtpDate.SetDatePickerValue(DG.DB.Utils.Basic.DateNull);
+            dtpDate.SetDatePickerValue(DateTime.Today);
             DGComboBox cboTerms = new DGComboBox { Width = 160, DropDownStyle = ComboBoxStyle.DropDownList };
             cboTerms.Items.AddRange(new object[] { "Net 30", "Net 60", "Due on receipt" });
             cboTerms.SelectedIndex = 0;
@@ -73,8 +73,9 @@ namespace ControlsDemo
 
         private static void AddRow(TableLayoutPanel tbl, string sLabel, Control ctl)
         {
-            tbl.Controls.Add(new DGLabel { Text = sLabel, AutoSize = true, Anchor = AnchorStyles.Left });
-            tbl.Controls.Add(ctl);
+            int iRow = tbl.Controls.Count / 2;
+            tbl.Controls.Add(new DGLabel { Text = sLabel, AutoSize = true, Anchor = AnchorStyles.Left }, 0, iRow);
+            tbl.Controls.Add(ctl, 1, iRow);
         }
     }
 }
