@@ -74,13 +74,15 @@ namespace SpreadsheetTool
             return 0;
         }
 
-        /// <summary>An argument as the macro would pass it: true/false and whole numbers typed, the rest text.</summary>
+        /// <summary>An argument as the macro would pass it: true/false, whole numbers and dates (yyyy-MM-dd) typed, the rest text.</summary>
         private static object Argument(string s)
         {
             bool b;
             int i;
+            DateTime dt;
             if (bool.TryParse(s, out b)) return b;
             if (int.TryParse(s, out i)) return i;
+            if (DateTime.TryParseExact(s, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dt)) return dt;
             return s;
         }
     }
