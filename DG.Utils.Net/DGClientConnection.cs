@@ -134,6 +134,7 @@ namespace DG.Utils.Net
             oRequest.AddValue("ipaddress", LocalAddress());
             oRequest.AddValue("processid", Process.GetCurrentProcess().Id);
             oRequest.AddValue("machinename", System.Environment.MachineName);
+            oRequest.AddValue("uniqueid", "");
             oRequest.AddValue("major", _iMajor);
             oRequest.AddValue("minor", _iMinor);
             return oRequest;
