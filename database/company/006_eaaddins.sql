@@ -2,6 +2,14 @@
 -- their lookup, call notes. Tables other parts may also create are made with IF NOT EXISTS and get
 -- their columns added.
 
+-- CoAddIn.Init: the company's name is its main branch's external name; the database's version (Config
+-- "Version", CheckCompatibility) is the programs' own major.minor (0.0).
+CREATE TABLE IF NOT EXISTS GLBranches (BranchID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
+ALTER TABLE GLBranches
+    ADD COLUMN IF NOT EXISTS BranchNameExternal VARCHAR(100) NULL,
+    ADD COLUMN IF NOT EXISTS MainBranch BIT NOT NULL DEFAULT 0;
+INSERT IGNORE INTO CoRegValues (ParentID, SubKey, Name, Type, Value) VALUES (0, 'Config', 'Version', 'S', '0.0.0');
+
 -- Tax flags (DG.EA.BL.CoSHTaxFlags, loaded by CoAddIn.Init).
 CREATE TABLE IF NOT EXISTS SHTaxFlags (TaxFlagID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
 ALTER TABLE SHTaxFlags ADD COLUMN IF NOT EXISTS TaxFlag VARCHAR(10) NULL;
