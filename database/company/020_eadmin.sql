@@ -29,6 +29,16 @@ CREATE TABLE IF NOT EXISTS CoUserPermissions (
     PRIMARY KEY (UserID, SecuredObjectID)
 );
 ALTER TABLE CoUserPermissions ADD COLUMN IF NOT EXISTS Denials INT NOT NULL DEFAULT 0;
+-- The objects the add-ins check rights on (006 MainForm, Core.HasRights).
+INSERT IGNORE INTO CoSecuredObjects (ObjectName, Description) VALUES
+ ('CoUsers', 'System Users'),
+ ('SA', 'System Admin'),
+ ('SCCalls', 'Service Calls'),
+ ('ARCustomers', 'Customers'),
+ ('SCContracts', 'Service Contracts'),
+ ('GLBudgets', 'G/L Budgets'),
+ ('ICWarehouseSequencingRules', 'Inventory Warehouse Sequencing Rules'),
+ ('ICWarehouseSeqRuleAssignments', 'Inventory Warehouse Sequencing Rule Assignments');
 
 -- The employee (or contractor) a user is linked to.
 CREATE TABLE IF NOT EXISTS SHAgents (AgentID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
