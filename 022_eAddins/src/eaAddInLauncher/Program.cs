@@ -83,7 +83,7 @@ namespace eaAddInLauncher {
                         sCommandLine = sCommandLine.Substring(sCommandLine.IndexOf(".exe ") + 5).Trim();
                     } else {
                         // Debugging in VS without command lines at all
-                        sCommandLine = sCommandLine.Substring(sCommandLine.IndexOf(".exe") + 5).Trim();
+                        sCommandLine = sCommandLine.Substring(Math.Min(sCommandLine.IndexOf(".exe") + 5, sCommandLine.Length)).Trim();
                     }
                     // Only the whole remaining text, in any case, selects this mode. Clearing it
                     // sends the flow to the configuration and logon branch.
@@ -194,7 +194,7 @@ namespace eaAddInLauncher {
             // logon dialog path uses.
             oProf.BranchID = 1;
             oProf.CurrentApplicationID = 0;
-            sAddinName = dctArgs["AddInName"];
+            dctArgs.TryGetValue("AddInName", out sAddinName);
             // Stage4 and Stage4Init hand this profile to CoAddIn, so it must be set before either
             // runs.
             _oProfile = oProf;
