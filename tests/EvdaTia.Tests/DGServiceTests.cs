@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
 using DG.DB;
 using DG.Utils.Net;
 using DG.Utils.Net.JalviVio;
@@ -30,6 +32,32 @@ namespace EvdaTia.Tests
             Assert.True(cn.Hello(ref bOpen), cn.GetLastError());
             Assert.False(cn.Connect(1, 1, 0));
             Assert.Contains("Invalid license key", cn.GetLastError());
+        }
+
+        [Fact]
+        public void ForcedLeaseTakeOverIsRefusedByTheLicenceEngine()
+        {
+            DGClient.Instance.CreateConnectionInstance(1, "test", "127.0.0.1", _srv.Port, _srv.SqlServer, "Admin", "EATest");
+            DGClientConnection cn = DGClient.Instance.Connection;
+            bool bOpen = false;
+            Assert.True(cn.Hello(ref bOpen), cn.GetLastError());
+            Assert.False(cn.ControlLease(1, 1));
+            Assert.Contains("Unable to take control of the lease", cn.GetLastError());
+        }
+
+        [Fact]
+        public void MainClientsReleaseCheckAnswersItsReleaseFromTheLoadedCompanyAndTheSitesPackage()
+        {
+            // What Install.EnsureClientPackageVersion asks at logon, for the main client (requestor, version, ReleaseID as built).
+            string sBin = AppDomain.CurrentDomain.BaseDirectory;
+            string sClientRelease = XDocument.Load(Path.Combine(sBin, "DG.EA.UI.exe.config")).Root.Element("appSettings").Elements("add")
+                .Single(a => (string)a.Attribute("key") == "ReleaseID").Attribute("value").Value;
+            string sVersion = AssemblyName.GetAssemblyName(Path.Combine(sBin, "DG.EA.UI.exe")).Version.ToString();
+            DGClient.Instance.CreateConnectionInstance(1, "test", "127.0.0.1", _srv.Port, _srv.SqlServer, "Admin", "EATest");
+            DGClientConnection cn = DGClient.Instance.Connection;
+            bool bOpen = false;
+            Assert.True(cn.Hello(ref bOpen), cn.GetLastError());
+            Assert.Equal(sClientRelease, cn.CheckSystemReleaseID("DG.EA.UI", Connection.DefaultCompanyDatabase, sVersion));
         }
 
         [Fact]

@@ -102,6 +102,46 @@ public class A : solvoFen.IAddin {
         }
 
         [Fact]
+        public void Launcher_started_without_arguments_shows_the_logon()
+        {
+            // Mono's command line of a start without arguments is the program path alone. A program started so runs the
+            // launcher's Main in its own process and names the first logon or message box that opens.
+            string sHost = Path.Combine(Bin, "eaAddInsNoArgsHost.exe");
+            var pars = new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll" }, sHost) { GenerateExecutable = true };
+            Assert.False(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(pars, @"
+class H {
+    [System.STAThread]
+    static void Main() {
+        new System.Threading.Thread(() => {
+            for (int i = 0; i < 120; i++) {
+                System.Threading.Thread.Sleep(500);
+                try {
+                    foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
+                        if (f.GetType().Name == ""frmLogonNew"" || f.GetType().Name.Contains(""MessageBox"")) { System.Console.WriteLine(f.GetType().Name); System.Environment.Exit(0); }
+                } catch (System.InvalidOperationException) { }
+            }
+            System.Environment.Exit(0);
+        }) { IsBackground = true }.Start();
+        System.AppDomain.CurrentDomain.ExecuteAssembly(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, ""eaAddInLauncher.exe""));
+    }
+}").Errors.HasErrors);
+            File.Copy(Path.Combine(Bin, "eaAddInLauncher.exe.config"), sHost + ".config", true);
+            try
+            {
+                var psi = new ProcessStartInfo("mono", sHost) { UseShellExecute = false, RedirectStandardOutput = true };
+                using (var p = Process.Start(psi))
+                {
+                    var output = p.StandardOutput.ReadToEndAsync();
+                    bool bEnded = p.WaitForExit(90000);
+                    if (!bEnded) p.Kill();
+                    Assert.True(bEnded, "the host did not end");
+                    Assert.Equal("frmLogonNew", output.Result.Trim());
+                }
+            }
+            finally { File.Delete(sHost); File.Delete(sHost + ".config"); }
+        }
+
+        [Fact]
         public void Launcher_reads_the_tab_line_of_RunAddIn_and_the_space_line()
         {
             // The line 003's CoListModalDialogTypes.RunAddIn passes: server, app server, port, company database,
@@ -127,9 +167,9 @@ public class A : solvoFen.IAddin {
         [Fact]
         public void Launcher_client_dll_entries_refuse_Init_without_a_lease_and_show_screens_with_their_arguments()
         {
+            // The six fields 003's RunAddIn passes to a DLL add-in's Init: no add-in, record or form.
             var line = string.Join("\t", "127.0.0.1", "127.0.0.1", "1", "EATest", "tester",
-                DG.Common.Utils.Encryption.Legacy.SimpleCrypt(DG.Environment.Common.CurrentEncType, "pw", DG.Common.Utils.Encryption.Legacy.UnMangle(KEY), true),
-                "0", "0", "0", "");
+                DG.Common.Utils.Encryption.Legacy.SimpleCrypt(DG.Environment.Common.CurrentEncType, "pw", DG.Common.Utils.Encryption.Legacy.UnMangle(KEY), true));
             var ex = Assert.Throws<ApplicationException>(() => Call("Init", line));
             Assert.Contains("application server", ex.Message);
 
@@ -139,6 +179,34 @@ public class A : solvoFen.IAddin {
 
             Call("Disconnect");
             Assert.False(Connection.IsOpen());
+        }
+
+        static object Step(string sMethod, params object[] args)
+        {
+            try { return typeof(CoAddIn).GetMethod(sMethod, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args); }
+            catch (TargetInvocationException ex) { throw ex.InnerException; }
+        }
+
+        [Fact]
+        public void Init_steps_after_the_lease_run_on_the_loaded_database()
+        {
+            // Init past ConnectToJalviVio, which no lease passes: CoSystem opened directly, then Init's steps in its order.
+            DG.DB.Utils.DGProtectedData.Instance.Set(DG.DB.Utils.DGProtectedDataValue.enmCategory.UserPass, "Admin", "pw");
+            Connection.CloseConnection();
+            Connection.OpenConnection(null, DG.Environment.Common.SystemDatabaseName, null, null);
+            DG.Environment.Common.AppUserName = "Admin";
+            DG.Environment.Common.AppPassword = "pw";
+            DG.Environment.Common.Company = Connection.DefaultCompanyDatabase;
+            Step("GetCompanyInformation");
+            Connection.ChangeDatabase(DG.Environment.Common.CompanyDatabase, true);
+            DG.Environment.Common.DBVersionString = DG.DB.Utils.Core.GetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.cCORE, "Version").Trim();
+            Assert.True((bool)Step("CheckCompatibility"), "database version " + DG.Environment.Common.DBVersionString);
+            Assert.True((bool)Step("ValidateUserLogin", "Admin", "pw", ""));
+            DG.EA.BL.CoConnection.Instance.InitOpen();
+            DG.DB.Utils.Core.InsertRegKey(DG.DB.Utils.Core.REG_KEY.HKLM, "Users\\Admin");
+            new DG.EA.BL.CoSHTaxFlags().Load();
+            CoAddIn.InitConnections();
+            Assert.Equal(Connection.DefaultCompanyDatabase, Connection.DatabaseName, StringComparer.OrdinalIgnoreCase);
         }
 
         [Fact]

@@ -163,6 +163,30 @@ namespace eadmin.Tests
         }
 
         [Fact]
+        public void UserEditor_ListsTheObjectsTheAddInsCheckRightsOn()
+        {
+            string[] aObjects = null;
+            Console(() =>
+            {
+                if (Sec == null) return false;
+                ClickLater(Find<Control>(Sec, "cmdAddUser"));
+                return true;
+            },
+            () =>
+            {
+                Form f = Open("frmUserProperties");
+                if (f == null) return false;
+                aObjects = List(f, "lstPermissions").Rows.Select(r => r.Fields[0].Text.Trim()).ToArray();
+                Click(Find<Control>(f, "cmdCancel"));
+                return true;
+            },
+            () => Open("frmUserProperties") == null && CloseConsole());
+            Assert.Subset(new System.Collections.Generic.HashSet<string>(aObjects), new System.Collections.Generic.HashSet<string> {
+                "System Users", "System Admin", "Service Calls", "Customers", "Service Contracts", "G/L Budgets",
+                "Inventory Warehouse Sequencing Rules", "Inventory Warehouse Sequencing Rule Assignments" });
+        }
+
+        [Fact]
         public void GroupEditor_AddsGroupWithMembersRightsAndFieldLevelSecurity()
         {
             Console(() =>
