@@ -20,6 +20,7 @@ namespace eaAddIns.Tests
         {
             Connection.OpenConnection(null, Connection.DefaultCompanyDatabase, null, null);
             DG.Environment.Common.AppUserName = "tester";
+            Grant("tester", "GLBudgets", 15);
             FormManager.AddAlternateFormFactory((IFormFactory)Activator.CreateInstance(typeof(CoAddIn).Assembly.GetType("eaAddIns.ShDialogs"), true));
         }
 

@@ -15,6 +15,8 @@ namespace eaAddIns.Tests
         {
             Connection.OpenConnection(null, Connection.DefaultCompanyDatabase, null, null);
             DG.Environment.Common.AppUserName = "tester";
+            Grant("tester", "ICWarehouseSequencingRules", 15);
+            Grant("tester", "ICWarehouseSeqRuleAssignments", 15);
             FormManager.AddAlternateFormFactory((IFormFactory)Activator.CreateInstance(typeof(CoAddIn).Assembly.GetType("eaAddIns.ShDialogs"), true));
         }
 
