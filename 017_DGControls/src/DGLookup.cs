@@ -3515,7 +3515,10 @@ namespace DG.Controls
         // The hint window opens only when there is a record or the user is typing.
         if (_lstMatchedRow.Count > 0 || this._bEditing == true)
         {
+          // Mono gives the shown form the focus (ShowWithoutActivation notwithstanding): the box keeps it.
+          bool bEditFocused = txtEdit.Focused;
           _frmHints.Show(this);
+          if (bEditFocused) txtEdit.Focus();
           SizeHints();
         }
       }

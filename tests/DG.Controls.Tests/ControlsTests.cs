@@ -303,6 +303,55 @@ namespace DG.Controls.Tests
             lkp.FindForm().Close();
         }
 
+        /// <summary>
+        /// A typed character as the keyboard gives it: to the window that has the focus now (SendKeys needs a
+        /// window manager's active window, which Xvfb lacks).
+        /// </summary>
+        private static void PressKey(char ch)
+        {
+            System.Reflection.BindingFlags bf = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            Type tXplat = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+            Type tMsg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+            IntPtr hFocus = (IntPtr)tXplat.GetMethod("GetFocus", bf).Invoke(null, null);
+            System.Reflection.MethodInfo miPost = tXplat.GetMethod("PostMessage", bf, null, new[] { typeof(IntPtr), tMsg, typeof(IntPtr), typeof(IntPtr) }, null);
+            miPost.Invoke(null, new object[] { hFocus, Enum.ToObject(tMsg, 0x102), (IntPtr)ch, IntPtr.Zero });
+            for (int i = 0; i < 5; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void DGLookup_finds_a_vendor_code_typed_key_by_key()
+        {
+            Connection.Execute("INSERT INTO APVendors (VendorID, VendorNumber, VendorName) VALUES (901, 'ZQ901', 'Zulu One'), (902, 'ZQ902', 'Zulu Two')");
+            try
+            {
+                Form frm = new Form { Width = 600, Height = 200 };
+                TextBox txtNext = new TextBox { Dock = DockStyle.Bottom };
+                frm.Controls.Add(txtNext);
+                DGLookup lkp = OnForm(new DGLookup(), frm);
+                lkp.SetControlType(new CoLookupCtrlType("AP_VENDOR"));
+                lkp.Select();
+                Application.DoEvents();
+                // The hint window comes up after the first key; the keys after it must still reach the box, and leaving it
+                // keeps the vendor they name.
+                foreach (char ch in "zq902")
+                    PressKey(ch);
+                txtNext.Select();
+                Application.DoEvents();
+
+                Assert.Equal(902, lkp.ID);
+                Assert.Equal("ZQ902", lkp.CodeField);
+                frm.Close();
+            }
+            finally
+            {
+                Connection.Execute("DELETE FROM APVendors WHERE VendorID IN (901, 902)");
+            }
+        }
+
         [Fact]
         public void DGDBDropdown_takes_a_value_the_type_query_finds()
         {
