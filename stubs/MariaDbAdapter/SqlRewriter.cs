@@ -14,7 +14,7 @@ namespace MariaDbAdapter
     /// UPDATE t a JOIN .. SET .., table hints WITH (NOLOCK) dropped, ';' between statements written one after another, SCOPE_IDENTITY()/@@IDENTITY → LAST_INSERT_ID(),
     /// EXEC p args → CALL p(args), db..t / db.dbo.t → db.t, dbo.t → t, SELECT alias = expr → SELECT expr AS alias,
     /// a backslash in a string literal doubled (SQL Server takes it as it stands), a date literal 'mm/dd/yyyy' → 'yyyy-mm-dd',
-    /// SET NOCOUNT dropped, and #temp tables as the session's temporary tables (SELECT ... INTO #t → CREATE TEMPORARY TABLE).
+    /// SET NOCOUNT dropped, IF @@ROWCOUNT > 0 RETURN at the end of a batch dropped, and #temp tables as the session's temporary tables (SELECT ... INTO #t → CREATE TEMPORARY TABLE).
     /// </summary>
     public static class SqlRewriter
     {
@@ -82,6 +82,8 @@ namespace MariaDbAdapter
                 "ALTER TABLE $1 ADD COLUMN IF NOT EXISTS $2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*IF\s+" + sColumnExists + @"DROP\s+COLUMN\s+\2\b",
                 "ALTER TABLE $1 DROP COLUMN IF EXISTS $2", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            // IF @@ROWCOUNT > 0 RETURN ending a batch has nothing after it to skip: dropped.
+            sql = System.Text.RegularExpressions.Regex.Replace(sql, @";?\s*IF\s+@@ROWCOUNT\s*>\s*0\s+RETURN\s*;?\s*$", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             sql = TableDdl(sql);
             var t = Tokenize(sql);
             Names(t);

@@ -120,6 +120,18 @@ namespace EvdaTia.Tests
         }
 
         [Fact]
+        public void TheLookupHandlerFindsAVendorByName()
+        {
+            HttpClient http = Login();
+            // "Toner" begins no vendor number: the handler falls back to the name.
+            foreach (string sAct in new[] { "search", "id" })
+            {
+                string s = http.GetStringAsync(_srv.Url("SvcControls.ashx?async=lkup&type=AP_VENDOR_NUMBER&act=" + sAct + "&term=Toner")).Result;
+                Assert.Contains("Bravo Toner Co", s);
+            }
+        }
+
+        [Fact]
         public void NewTaskListsTaskTypesAndOptionsSaveTheMailSettings()
         {
             HttpClient http = Login();
