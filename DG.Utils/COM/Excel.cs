@@ -16,8 +16,8 @@ namespace DG.Utils.COM
         private static readonly string[] CONFIG_KEYS = { "AppSource", "DialogType", "Query", "FilterState", "AdditionalWhere", "Title", "FilterName" };
 
         /// <summary>
-        /// Opens a new workbook in Excel holding dt (only the columns named in colColumns, in that
-        /// order, when given) under the title sName, remembers the query behind it, and shows Excel.
+        /// Opens a new workbook in Excel holding dt (its first columns headed by colColumns, when
+        /// given) under the title sName, remembers the query behind it, and shows Excel.
         /// </summary>
         public static void ExportSQLCommandToExcel(string sAppSource, string sDialogType, string sQuery, string sFilterState,
                                                    string sAdditionalWhere, string sName, DataTable dt, List<string> colColumns,
@@ -60,8 +60,8 @@ namespace DG.Utils.COM
 
         /// <summary>
         /// Replaces the contents of the sheet objWs with dt: the column names in the first row, the
-        /// records below. colColumns (null for all) names the columns and their order; names the
-        /// table lacks are left out. The sheet is named after sTitle.
+        /// records below. colColumns (null for all, named as in the table) heads the table's columns
+        /// in their order, as a list shows them. The sheet is named after sTitle.
         /// </summary>
         public static void ExportDataToExcelWorksheet(DGLateBoundComObject objExcel, DGLateBoundComObject objWb, DGLateBoundComObject objWs,
                                                       DataTable dt, string sTitle, List<string> colColumns)
@@ -74,9 +74,8 @@ namespace DG.Utils.COM
             }
             else
             {
-                foreach (string sCol in colColumns)
-                    if (dt.Columns.Contains(sCol))
-                        cols.Add(dt.Columns[sCol]);
+                for (int c = 0; c < colColumns.Count && c < dt.Columns.Count; c++)
+                    cols.Add(dt.Columns[c]);
             }
 
             DGLateBoundComObject objCells = objWs.GetPropertyObject("Cells");
@@ -85,7 +84,7 @@ namespace DG.Utils.COM
                 objWs.SetProperty("Name", SheetName(sTitle));
 
             for (int c = 0; c < cols.Count; c++)
-                objCells.GetPropertyObject("Item", 1, c + 1).SetProperty("Value", cols[c].ColumnName);
+                objCells.GetPropertyObject("Item", 1, c + 1).SetProperty("Value", colColumns == null ? cols[c].ColumnName : colColumns[c]);
             for (int r = 0; r < dt.Rows.Count; r++)
             {
                 for (int c = 0; c < cols.Count; c++)

@@ -288,11 +288,10 @@ namespace DG.EA.UI.Tests
         {
             string sFolder = Path.Combine(Path.GetTempPath(), "ldt_export_" + Guid.NewGuid().ToString("N"));
             System.Environment.SetEnvironmentVariable("EXCEL_STANDIN_FOLDER", sFolder);
-            int iGroups = FormsUI.Int("SELECT COUNT(*) FROM ListDialogGroups");
             FormsUI.Run(() =>
             {
                 frmListModalEz f = new frmListModalEz();
-                f.Init(null, "CO_LISTDIALOGGROUPS", "", "g.GroupName = 'Lists'");
+                f.Init(null, "AP_VENDORS", "", "v.VendorID = 2");
                 f.Show();
             }, iStep =>
             {
@@ -310,11 +309,11 @@ namespace DG.EA.UI.Tests
             ns.AddNamespace("ss", "urn:schemas-microsoft-com:office:spreadsheet");
             string[][] aRows = doc.SelectNodes("//ss:Row", ns).Cast<System.Xml.XmlNode>()
                 .Select(r => r.SelectNodes("ss:Cell/ss:Data", ns).Cast<System.Xml.XmlNode>().Select(d => d.InnerText).ToArray()).ToArray();
-            // The additional where limits the export as it limits the list.
+            // The additional where limits the export as it limits the list; every column the list shows is there under
+            // its header, whatever the query names it.
             Assert.Equal(2, aRows.Length);
-            Assert.Equal(new[] { "ID", "Group", "Dialogs" }, aRows[0]);
-            Assert.Equal("Lists", aRows[1][1]);
-            Assert.Equal("2", aRows[1][2]);
+            Assert.Equal(new[] { "ID", "Number", "Name", "City" }, aRows[0]);
+            Assert.Equal(new[] { "2", "V0002", "Bravo Toner Co", "Shelbyville" }, aRows[1]);
         }
 
         [Fact]
