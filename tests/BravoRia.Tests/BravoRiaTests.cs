@@ -21,14 +21,14 @@ namespace BravoRia.Tests
             return s;
         }
 
-        /// <summary>One purchase order with one line for branch 2101; the PO id is iPOID.</summary>
+        /// <summary>One purchase order with one line (no remarks) for branch 2101; the PO id is iPOID.</summary>
         private static void MakePO(int iPOID, string sPONumber, string sDescription)
         {
             Host.Exec("DELETE FROM POOrderDetails WHERE POID = @p0", iPOID);
             Host.Exec("DELETE FROM POOrders WHERE POID = @p0", iPOID);
             Host.Exec("INSERT INTO POOrders (POID, PONumber, Date, RemitBranchID, VendorID, ShipMethodID, PurchaserID, ShipToID, ShipToTypeID, Remarks, ReqDate) " +
                       "VALUES (@p0, @p1, @p2, 2101, 2101, NULL, NULL, NULL, 2, @p3, NULL)", iPOID, sPONumber, new DateTime(2026, 3, 5), "Deliver to the back door");
-            Host.Exec("INSERT INTO POOrderDetails (DetailID, POID, ItemID, Quantity, Price, Description, Remarks) VALUES (@p0, @p1, 2101, 3, 12.5, @p2, '')",
+            Host.Exec("INSERT INTO POOrderDetails (DetailID, POID, ItemID, Quantity, Price, Description) VALUES (@p0, @p1, 2101, 3, 12.5, @p2)",
                       iPOID * 10, iPOID, sDescription);
         }
 

@@ -93,6 +93,9 @@ namespace VendorConnector.Tests
         public void ShipMethodMapping_maps_a_ship_method_to_a_vendors_carrier()
         {
             Host.Exec("DELETE FROM SHExportModulePOProcessorShipMethodMap");
+            // A ship method with no description is listed and mapped as well.
+            Host.Exec("DELETE FROM SHShipMethods WHERE ShipMethodID = 2303");
+            Host.Exec("INSERT INTO SHShipMethods (ShipMethodID, ShipMethod) VALUES (2303, 'WILLCALL')");
 
             Configure(
                 On("frmConfig", f => Host.Click(f, "cmdShipMethodMapping")),
@@ -101,12 +104,14 @@ namespace VendorConnector.Tests
                     Host.Choose(f, "cmbEAutoShippingMethods", "UPS-G - UPS Ground");
                     Host.Choose(f, "cmbPOProcessorShippingMethods", "ACME-FDX2 - FedEx 2Day");
                     Host.Control<Button>(f, "cmdAdd").PerformClick();
+                    Host.Choose(f, "cmbEAutoShippingMethods", "WILLCALL - ");
+                    Host.Control<Button>(f, "cmdAdd").PerformClick();
                     Host.Click(f, "cmdOK");
                 }),
                 On("frmConfig", f => Host.Click(f, "cmdCancel")));
 
-            Assert.Equal("2301|FDX2|FedEx 2Day|ACME", Host.Value(
-                "SELECT GROUP_CONCAT(CONCAT_WS('|', eautomateShipMethodID, POProcessorShipViaCode, POProcessorCarrier, POProcessorVendor)) FROM SHExportModulePOProcessorShipMethodMap"));
+            Assert.Equal("2301|FDX2|FedEx 2Day|ACME,2303|FDX2|FedEx 2Day|ACME", Host.Value(
+                "SELECT GROUP_CONCAT(CONCAT_WS('|', eautomateShipMethodID, POProcessorShipViaCode, POProcessorCarrier, POProcessorVendor) ORDER BY eautomateShipMethodID) FROM SHExportModulePOProcessorShipMethodMap"));
         }
     }
 }
