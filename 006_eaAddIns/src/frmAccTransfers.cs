@@ -60,9 +60,21 @@ namespace eaAddIns {
 			var transfersByEq = new System.Collections.Generic.List<TransferWithATIDs>();
 			string sDesc = "";
 			DateTime sDate = DateTime.Now.Date;
+			// The rows checked in the list are the ones marked for transfer (read first: on Mono the dialog below
+			// disables the list's form, which queries the list again and clears its checks).
+			var lstCheckedIDs = new System.Collections.Generic.List<int>();
+			foreach (DG.Controls.CustomLists.ListRow oRow in _frmParent.EntityList.CheckedRows) {
+				lstCheckedIDs.Add(Convert.ToInt32(oRow.Tag));
+			}
 			// When the dialog is cancelled nothing is read or saved.
 			if (GetDescription(ref sDesc, ref sDate) == false) {
 				return 0;
+			}
+			Connection.Execute("UPDATE ICAccessoryTransfer SET DoTransfer = 0");
+			foreach (int iCheckedID in lstCheckedIDs) {
+				SQLString sqlMark = new SQLString("UPDATE ICAccessoryTransfer SET DoTransfer = 1 WHERE AccessoryTransferID = [@ID]");
+				sqlMark.addInt("@ID", iCheckedID);
+				Connection.Execute(sqlMark);
 			}
 			
 			var sSQL = ((frmListModalEz)_frmParent).GetListQuery();

@@ -85,16 +85,17 @@ DELIMITER ;
 
 -- The list dialogs: the warehouses to build the list from (form 100018), the queued accessories (form 100019).
 -- frmAccTransfers reads the aliases at, e, w, a2 (the bin the accessory goes to) and a3 (the bin it comes from), and takes
--- the list's FROM at the first "FROM " of its query: no column alias may hold that word.
+-- the list's FROM at the first "FROM " of its query: no column alias may hold that word. The accessory list's last column
+-- (format hint 1) gives its rows check boxes: the rows checked are the ones Transfer marks (DoTransfer) and transfers.
 DELETE FROM ListDialogTypes WHERE DialogType IN ('IC_WAREHOUSES_ACCTRAN', 'IC_ACCESSORY_TRANSFER');
 INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, ColumnString, InterfaceObjectID) VALUES
  ('IC_WAREHOUSES_ACCTRAN', 'Accessory Transfer Warehouses',
   'SELECT w.WarehouseID AS ID, w.WarehouseID, w.Warehouse, w.Description',
   'FROM ICWarehouses w', 'Warehouse ID,1,Warehouse,0,Description,0', 100018),
  ('IC_ACCESSORY_TRANSFER', 'Accessory Transfers',
-  'SELECT at.AccessoryTransferID AS ID, e.EquipmentNumber AS Equipment, e.SerialNumber AS [Serial Number], w.Warehouse, i.Item AS Accessory, at.AccSerialNumber AS [Accessory Serial], at.AccQuantity AS Quantity, a3.Bin AS [Source Bin], at.AvailableQty AS Available, a2.Bin AS [To Bin], at.DoTransfer AS Transfer, at.Status',
+  'SELECT at.AccessoryTransferID AS ID, e.EquipmentNumber AS Equipment, e.SerialNumber AS [Serial Number], w.Warehouse, i.Item AS Accessory, at.AccSerialNumber AS [Accessory Serial], at.AccQuantity AS Quantity, a3.Bin AS [Source Bin], at.AvailableQty AS Available, a2.Bin AS [To Bin], at.Status, at.DoTransfer AS Transfer',
   'FROM ICAccessoryTransfer at INNER JOIN SCEquipments e ON e.EquipmentID = at.HostEquipmentID INNER JOIN ICWarehouses w ON w.WarehouseID = at.HostWarehouseID INNER JOIN ICItems i ON i.ItemID = at.AccItemID LEFT JOIN ICBins a2 ON a2.BinID = at.AssembledBinID LEFT JOIN ICBins a3 ON a3.BinID = at.AvailableBinID',
-  'Equipment,0,Serial Number,0,Warehouse,0,Accessory,0,Accessory Serial,0,Quantity,1,Source Bin,0,Available,1,To Bin,0,Transfer,2,Status,0', 100019);
+  'Equipment,0,0,Serial Number,0,0,Warehouse,0,0,Accessory,0,0,Accessory Serial,0,0,Quantity,1,0,Source Bin,0,0,Available,1,0,To Bin,0,0,Status,0,0,Transfer,2,1', 100019);
 
 -- Contract accrual amortization: a contract's lease schedule terms (SHAmortizations, the schedule itself is computed),
 -- the contract fields the schedule sets, the accrual account of the contract code, the lease interest misc charge.

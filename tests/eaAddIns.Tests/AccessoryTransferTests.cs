@@ -99,7 +99,7 @@ namespace eaAddIns.Tests
         }
 
         /// <summary>The job as MainForm "AccessoryTransfer" opens it: the warehouse list (narrowed to the warehouse) runs
-        /// Create List (confirmed), the accessory list it opens gets every row of the warehouse marked and runs Transfer
+        /// Create List (confirmed), the accessory list it opens gets every row checked and runs Transfer
         /// with the description; the summary message is kept.</summary>
         static void RunJob(int iWh, string sDescription)
         {
@@ -114,7 +114,17 @@ namespace eaAddIns.Tests
                 new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is frmListModalEz && f != lstWarehouses, f =>
                 {
                     frmList = f;
-                    Connection.Execute("UPDATE ICAccessoryTransfer SET DoTransfer = 1 WHERE HostWarehouseID = " + iWh);
+                    // A click on the check box of every row of the list.
+                    f.Refresh();
+                    DG.Controls.CustomLists.DBCustomVList lst = ((frmListModalEz)f).EntityList;
+                    var onMouseDown = typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    for (int y = 0; y < lst.Height; y++)
+                    {
+                        DG.Controls.CustomLists.ListRow oRow = lst.GetRowAt(y);
+                        if (oRow != null && !oRow.Checked)
+                            onMouseDown.Invoke(lst, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 3, y, 0) });
+                    }
+                    Assert.Equal(Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM ICAccessoryTransfer"), lst.CheckedRows.Count);
                     ClickToolbar(f, "Transfer");
                 }),
                 Step("frmTransferAccessories", f =>

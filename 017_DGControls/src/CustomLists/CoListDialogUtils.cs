@@ -8,7 +8,7 @@ namespace DG.EA.UI
     {
         /// <summary>
         /// One list column per definition column, in order. A column hinted as the check column
-        /// becomes the list's check column header instead of a list column (the rows carry it
+        /// gives the list its check boxes, under that header, instead of a list column (the rows carry it
         /// ahead of the display fields).
         /// </summary>
         public static void CreateColumnsOnList(CustomVList lst, CoListDialog oDlgType)
@@ -19,6 +19,7 @@ namespace DG.EA.UI
                 if (DG.Common.Utils.Enum.HasFlag(ci.FormatHint, DG.Common.Utils.Format.DataFormatHint.Checkbox))
                 {
                     lst.CheckColumnText = ci.ColumnName;
+                    lst.CheckBoxes = true;
                     continue;
                 }
                 ListColumn col;
