@@ -176,9 +176,10 @@ BEGIN
           AND NOT EXISTS (SELECT 1 FROM RPUserReportParamDetails x WHERE x.UserReportParamID = urp.UserReportParamID AND x.ReportParamDetailID = rpd.ReportParamDetailID);
 END //
 
--- Removes a report with its filters, user copies, objects, standard params and rights.
+-- Removes a report with its filters, user copies, objects, standard params and rights. The report script passes a
+-- second argument (1), which DeleteReport leaves out (NULL): the removal is the same.
 DROP PROCEDURE IF EXISTS RP_DeleteReport //
-CREATE PROCEDURE RP_DeleteReport(IN vi_ReportID INT)
+CREATE PROCEDURE RP_DeleteReport(IN vi_ReportID INT, IN vi_Option INT)
 BEGIN
     DELETE urpd FROM RPUserReportParamDetails urpd INNER JOIN RPUserReportParams urp ON urp.UserReportParamID = urpd.UserReportParamID
         INNER JOIN RPReportParams rp ON rp.ReportParamID = urp.ReportParamID WHERE rp.ReportID = vi_ReportID;

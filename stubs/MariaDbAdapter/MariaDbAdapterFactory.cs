@@ -156,7 +156,17 @@ namespace MariaDbAdapter
                     Inner.Parameters.Add(new MySqlParameter("@" + n, DBNull.Value) { Direction = dp.Direction });
                 }
             }
-            else Inner.CommandText = SqlRewriter.Rewrite(_text);
+            else Inner.CommandText = SqlRewriter.PadCalls(SqlRewriter.Rewrite(_text), ProcParamCount);
+        }
+
+        /// <summary>The number of parameters of the procedure sName (of database sDb, else the current one).</summary>
+        private int ProcParamCount(string sName, string sDb)
+        {
+            var probe = new MySqlCommand("SELECT COUNT(*) FROM information_schema.PARAMETERS WHERE SPECIFIC_SCHEMA = IFNULL(@db, DATABASE()) " +
+                "AND SPECIFIC_NAME = @name AND ROUTINE_TYPE = 'PROCEDURE'", Inner.Connection) { Transaction = Inner.Transaction };
+            probe.Parameters.AddWithValue("@db", (object)sDb ?? DBNull.Value);
+            probe.Parameters.AddWithValue("@name", sName);
+            return Convert.ToInt32(probe.ExecuteScalar());
         }
 
         public override void Cancel() { Inner.Cancel(); }

@@ -12,9 +12,10 @@ namespace MariaDbAdapter
     /// TIMESTAMPADD/TIMESTAMPDIFF, CONVERT(type, x) → CAST(x AS type) (and CAST to types MariaDB lacks: BIT, MONEY, ...),
     /// '+' beside a string literal → '||' (concatenation), DELETE t → DELETE FROM t, UPDATE a SET .. FROM t a JOIN .. →
     /// UPDATE t a JOIN .. SET .., table hints WITH (NOLOCK) dropped, ';' between statements written one after another, SCOPE_IDENTITY()/@@IDENTITY → LAST_INSERT_ID(),
-    /// EXEC p args → CALL p(args), db..t / db.dbo.t → db.t, dbo.t → t, SELECT alias = expr → SELECT expr AS alias,
+    /// EXEC p args → CALL p(args) (PadCalls: the arguments left out as NULL), db..t / db.dbo.t → db.t, dbo.t → t, SELECT alias = expr → SELECT expr AS alias,
     /// a backslash in a string literal doubled (SQL Server takes it as it stands), a date literal 'mm/dd/yyyy' → 'yyyy-mm-dd',
-    /// SET NOCOUNT dropped, IF @@ROWCOUNT > 0 RETURN at the end of a batch dropped, and #temp tables as the session's temporary tables (SELECT ... INTO #t → CREATE TEMPORARY TABLE).
+    /// SET NOCOUNT dropped, IF @@ROWCOUNT > 0 RETURN at the end of a batch dropped, #temp tables as the session's temporary tables
+    /// (SELECT ... INTO #t → CREATE TEMPORARY TABLE), and a batch with T-SQL's IF (IF ... BEGIN ... END ELSE ...) as a compound statement.
     /// </summary>
     public static class SqlRewriter
     {
@@ -89,7 +90,121 @@ namespace MariaDbAdapter
             Names(t);
             TempTables(t);
             UnionOrderBy(t);
-            return Emit(t, 0, t.Count);
+            return ControlFlow(t) ?? Emit(t, 0, t.Count);
+        }
+
+        /// <summary>
+        /// CALL p(args) with fewer arguments than p has parameters (a T-SQL caller leaves out those with a default, which
+        /// MariaDB's procedures lack): the rest are passed as NULL. fnParamCount(name, database or null) counts p's parameters.
+        /// </summary>
+        public static string PadCalls(string sql, Func<string, string, int> fnParamCount)
+        {
+            if (string.IsNullOrEmpty(sql) || sql.IndexOf("CALL", StringComparison.OrdinalIgnoreCase) < 0) return sql;
+            var t = Tokenize(sql);
+            bool bPadded = false;
+            for (int i = t.Count - 1; i >= 0; i--)
+            {
+                int n = Next(t, i + 1, t.Count);
+                if (!t[i].Is("CALL") || n >= t.Count || !t[n].IsName) continue;
+                string sDb = null, sName = t[n].Name;
+                if (n + 2 < t.Count && t[n + 1].Is(".") && t[n + 2].IsName) { sDb = sName; sName = t[n + 2].Name; n += 2; }
+                int open = Next(t, n + 1, t.Count);
+                if (open >= t.Count || !t[open].Is("(")) continue;
+                int close = Close(t, open, t.Count);
+                int iGiven = Next(t, open + 1, close) == close ? 0 : Args(t, open, close).Count;
+                int iMissing = fnParamCount(sName, sDb) - iGiven;
+                if (iMissing <= 0) continue;
+                t.Insert(close, new Tok(K.Word, (iGiven > 0 ? ", " : "") + string.Join(", ", Enumerable.Repeat("NULL", iMissing))));
+                bPadded = true;
+            }
+            return bPadded ? string.Concat(t.Select(x => x.Text)) : sql;
+        }
+
+        private static readonly HashSet<string> s_ddlIf = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        { "TABLE", "COLUMN", "PROCEDURE", "FUNCTION", "VIEW", "INDEX", "TRIGGER", "DATABASE", "SCHEMA", "EVENT", "SEQUENCE" };
+
+        /// <summary>T-SQL's statement IF (IF cond statement), not MariaDB's IF() nor the IF [NOT] EXISTS of its DDL.</summary>
+        private static bool StatementIf(List<Tok> t, int i)
+        {
+            if (!t[i].Is("IF")) return false;
+            int n = Next(t, i + 1, t.Count), p = i - 1;
+            while (p >= 0 && (t[p].Kind == K.Ws || t[p].Kind == K.Comment)) p--;
+            return n < t.Count && !t[n].Is("(") && (p < 0 || !s_ddlIf.Contains(t[p].Text));
+        }
+
+        /// <summary>
+        /// A batch of T-SQL with control of flow (a script's IF cond statement, IF cond BEGIN ... END ELSE BEGIN ... END):
+        /// MariaDB's anonymous compound statement BEGIN NOT ATOMIC ... END, each statement ended by ';', IF cond THEN ...
+        /// [ELSE ...] END IF. Null when the batch has no statement IF.
+        /// </summary>
+        private static string ControlFlow(List<Tok> t)
+        {
+            int d = 0, i = 0;
+            for (; i < t.Count; i++)
+            {
+                if (t[i].Is("(")) d++; else if (t[i].Is(")")) d--;
+                else if (d == 0 && StatementIf(t, i)) break;
+            }
+            if (i == t.Count) return null;
+            var sb = new StringBuilder("BEGIN NOT ATOMIC\n");
+            int k = 0;
+            while (Next(t, k, t.Count) < t.Count) sb.Append(FlowStatement(t, ref k)).Append("\n");
+            return sb.Append("END").ToString();
+        }
+
+        /// <summary>The statement, BEGIN ... END block or IF at k, in MariaDB's compound form; k moves past it.</summary>
+        private static string FlowStatement(List<Tok> t, ref int k)
+        {
+            int s = Next(t, k, t.Count);
+            k = s + 1;
+            if (t[s].Is("BEGIN"))
+            {
+                var sb = new StringBuilder();
+                for (int n = Next(t, k, t.Count); n < t.Count && !t[n].Is("END"); n = Next(t, k, t.Count))
+                    sb.Append(FlowStatement(t, ref k)).Append(" ");
+                k = Next(t, k, t.Count) + 1;
+                return sb.ToString();
+            }
+            int j = StatementEnd(t, s);
+            if (StatementIf(t, s))
+            {
+                string sIf = "IF " + Emit(t, s + 1, j).Trim() + " THEN ";
+                k = j;
+                sIf += FlowStatement(t, ref k);
+                int e = Next(t, k, t.Count);
+                if (e < t.Count && t[e].Is("ELSE")) { k = e + 1; sIf += " ELSE " + FlowStatement(t, ref k); }
+                return sIf + " END IF;";
+            }
+            k = j < t.Count && t[j].Is(";") ? j + 1 : j;
+            return Emit(t, s, j).Trim() + ";";
+        }
+
+        /// <summary>
+        /// Where the statement (or an IF's condition) at s ends: at ';', END, ELSE or the start of the next statement at its
+        /// level (a SELECT after UNION, after an INSERT's column list or within CASE ... END, and an UPDATE's SET do not start one).
+        /// </summary>
+        private static int StatementEnd(List<Tok> t, int s)
+        {
+            int d = 0, iCase = 0;
+            bool bValues = false;
+            for (int j = s + 1; j < t.Count; j++)
+            {
+                if (t[j].Is("(")) { d++; continue; }
+                if (t[j].Is(")")) { d--; continue; }
+                if (d != 0 || t[j].Kind != K.Word && !t[j].Is(";")) continue;
+                if (t[j].Is("CASE")) { iCase++; continue; }
+                if (t[j].Is("END") && iCase > 0) { iCase--; continue; }
+                if (t[j].Is("VALUES")) bValues = true;
+                if (iCase > 0) continue;
+                int p = j - 1;
+                while (p > s && (t[p].Kind == K.Ws || t[p].Kind == K.Comment)) p--;
+                if (t[j].Is(";") || t[j].Is("END") || t[j].Is("ELSE") || t[j].Is("BEGIN") || StatementIf(t, j) || t[j].Is("INSERT") || t[j].Is("UPDATE")
+                    || t[j].Is("DELETE") || t[j].Is("EXEC") || t[j].Is("EXECUTE") || t[j].Is("DECLARE")
+                    || (t[j].Is("SET") && !t[s].Is("UPDATE"))
+                    || (t[j].Is("SELECT") && !t[p].Is("UNION") && !t[p].Is("ALL") && !(t[s].Is("INSERT") && !bValues)))
+                    return j;
+            }
+            return t.Count;
         }
 
         /// <summary>

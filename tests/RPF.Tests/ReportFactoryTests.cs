@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using DG.DB;
 using Xunit;
@@ -72,12 +73,18 @@ namespace RPF.Tests
 
             string sScript = oFactory.CreateScript(sName);
             Assert.Contains("/* BEGIN rpf_RPFTest Copy Copy.sql */", sScript);
-            Assert.Contains("'CallFilter'", sScript);
-            Assert.Contains("'@vs_CallWhere'", sScript);
+            // The script run batch by batch (split at GO, as a query tool runs it) replaces the report with itself.
+            foreach (string sBatch in System.Text.RegularExpressions.Regex.Split(sScript, @"^GO\r?$", System.Text.RegularExpressions.RegexOptions.Multiline))
+                if (sBatch.Split('\n').Any(l => l.Trim().Length > 0 && !l.Trim().StartsWith("--") && !l.Trim().StartsWith("/*")))
+                    Connection.Execute(sBatch);
+            int iScriptedID = ReportID(sName);
+            Assert.True(iScriptedID > iCopyID);
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM RPReportParams WHERE ReportID = " + iCopyID));
+            Assert.Equal("CallID > 0", Connection.GetSingleDBValueString("SELECT d.Value FROM RPReportParamDetails d INNER JOIN RPReportParams p ON p.ReportParamID = d.ReportParamID WHERE p.ParamName = 'CallFilter' AND p.ReportID = " + iScriptedID));
 
             oFactory.DeleteReport(sName);
             Assert.Equal(0, ReportID(sName));
-            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM RPReportParams WHERE ReportID = " + iCopyID));
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM RPReportParams WHERE ReportID = " + iScriptedID));
         }
 
         [Fact]
