@@ -98,7 +98,7 @@ END //
 DELIMITER ;
 
 -- The list dialogs of the list definitions themselves, shown in the main window's "Lists" group.
--- Columns are named as their headers (an export matches them by name; the first is the row ID).
+-- Columns are named as their headers; the first is the row ID.
 INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, ColumnString) VALUES
  ('CO_LISTDIALOGTYPES', 'List Dialogs',
   'SELECT t.DialogTypeID AS ID, t.DialogType AS [Dialog Type], t.DialogTitle AS Title, t.InterfaceObjectID AS Form',
