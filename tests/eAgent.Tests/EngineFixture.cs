@@ -10,8 +10,8 @@ using Xunit;
 namespace eAgent.Tests
 {
     /// <summary>
-    /// Shared setup: the company database of tests/App.config (loaded by database/load), the e-Agent user,
-    /// and helpers to make a task through CoVWTask, run it through the engine and read the mail it wrote.
+    /// Shared setup: the company database of tests/App.config (loaded by database/load), and helpers
+    /// to make a task through CoVWTask, run it through the engine and read the mail it wrote.
     /// </summary>
     public class EngineFixture
     {
@@ -20,7 +20,6 @@ namespace eAgent.Tests
 
         public EngineFixture()
         {
-            DG.Environment.Common.AppUserName = "Admin";
             Connection.OpenConnection(Connection.DefaultServer, Connection.DefaultCompanyDatabase, Connection.DefaultUser, Connection.DefaultPassword);
             DG.Environment.Common.CompanyDatabase = Connection.DefaultCompanyDatabase;
             DG.Environment.Common.Company = Connection.DefaultCompanyDatabase;
@@ -30,13 +29,14 @@ namespace eAgent.Tests
             foreach (string sOld in Directory.GetFiles(MailDir, "*.eml")) File.Delete(sOld);
         }
 
-        /// <summary>A new task of the type, with the settings given as name/value pairs, saved (an unscheduled task).</summary>
+        /// <summary>A new task of the type run as Admin, with the settings given as name/value pairs, saved (an unscheduled task).</summary>
         public CoVWTask NewTask(int iTaskTypeID, string sName, params string[] settings)
         {
             CoVWTask task = new CoVWTask();
             task.LoadNew(iTaskTypeID);
             task.TaskName = sName + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
             task.Enabled = true;
+            task.AssignedUser = "Admin";
             for (int i = 0; i < settings.Length; i += 2)
                 task.Settings.AddOrUpdateString(settings[i], settings[i + 1]);
             task.Save();

@@ -32,6 +32,8 @@ namespace eAgent.Tests
                 ITaskEngine client = new ChannelFactory<ITaskEngine>(new BasicHttpBinding(), new EndpointAddress(engine.ServiceUri)).CreateChannel();
                 // The application server is not running: registration failed, the engine serves anyway.
                 Assert.StartsWith("READY", client.Status());
+                // Each fax software once, whatever aliases its name has.
+                Assert.Equal(new[] { FaxSoftwares.VSIFax, FaxSoftwares.GoldFax, FaxSoftwares.WinFax, FaxSoftwares.MSFax }, client.GetSupportedFaxSoftwares());
 
                 Assert.Equal("", client.ExecuteTask("", f.Company, manual.TaskID));
                 Assert.Contains("ENGINE-LOW", f.Mail(manual.TaskName));

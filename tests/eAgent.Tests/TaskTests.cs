@@ -172,7 +172,8 @@ namespace eAgent.Tests
 
             Assert.Equal("", f.Run(task));
 
-            Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueue WHERE TypeID = 7 AND CustomerID = 9901 AND Approved = 1")));
+            // Queued by the user the task runs as.
+            Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueue WHERE TypeID = 7 AND CustomerID = 9901 AND Approved = 1 AND CreatorID = 'Admin'")));
             Assert.Equal(0, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueue WHERE CustomerID = 9902")));
             Assert.Matches("e-Agent has sent [1-9][0-9]* customer statements? to the document queue.", f.Mail(task.TaskName));
         }

@@ -187,6 +187,7 @@ namespace eAgent.TaskEngine
                 CoVWTask.UpdateTaskExecutionStatus(task.TaskID, CoVWTask.TaskExecutionStatus.RUNNING);
                 try
                 {
+                    DG.Environment.Common.AppUserName = task.AssignedUser;
                     task.TaskObject.OnExecute(task);
                     task.PostSuccessfulRun(dtStart);
                     return "";
@@ -322,7 +323,7 @@ namespace eAgent.TaskEngine
 
         public FaxSoftwares[] GetSupportedFaxSoftwares()
         {
-            return (FaxSoftwares[])Enum.GetValues(typeof(FaxSoftwares));
+            return ((FaxSoftwares[])Enum.GetValues(typeof(FaxSoftwares))).Distinct().ToArray();
         }
 
         public void SendTestEmail(string sSQLServer, string sCompanyID, string sToEmailAddr)
