@@ -120,6 +120,29 @@ namespace EvdaTia.Tests
         }
 
         [Fact]
+        public void EngineThatStoppedWithoutSigningOff_IsInactiveAfterTheControllersNextRound()
+        {
+            HttpClient http = Login();
+            // The engine serves, but its registration and sign-off go to an application server that is not there.
+            var engine = new TaskEngine(new EngineSettings {
+                { "TaskEnginePort", ServerFixture.FreePort().ToString() }, { "TaskEngineJalviVio", "127.0.0.1" }, { "TaskEngineJalviVioPort", ServerFixture.FreePort().ToString() },
+                { "TaskEngineSchedulerSeconds", "3600" }, { "TaskEngineWorkingPath", Path.Combine(Path.GetTempPath(), "evdatia-engine") } });
+            engine.Start();
+            _srv.Soap("TaskEngineConnect", new DGXMLMessage("KeyName", "engine-gone", "BuiltIn", "false", "Uri", engine.ServiceUri, "EngineVersion", "1.0").ToStream());
+            Func<string> linkStatus = () => new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<List<Dictionary<string, string>>>(Async(http, "Options.aspx", "e-list").resultData)
+                .Where(e => e["KeyName"] == "engine-gone").Select(e => e["LinkStatus"] + " " + e["Status"]).Single();
+            string sStatus = "";
+            for (int i = 0; i < 50 && sStatus != "Active READY"; i++) { Thread.Sleep(200); sStatus = linkStatus(); }
+            Assert.Equal("Active READY", sStatus);
+
+            engine.Stop();
+            // The controller asks the engines again every minute.
+            for (int i = 0; i < 90 && sStatus.StartsWith("Active"); i++) { Thread.Sleep(1000); sStatus = linkStatus(); }
+            Assert.StartsWith("Inactive", sStatus);
+            Assert.True(Async(http, "Options.aspx", "e-del&engine=engine-gone").succeeded);
+        }
+
+        [Fact]
         public void NewTaskListsTaskTypesAndOptionsSaveTheMailSettings()
         {
             HttpClient http = Login();
