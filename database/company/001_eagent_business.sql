@@ -61,7 +61,7 @@ ALTER TABLE ARInvoiceDetails
     ADD COLUMN IF NOT EXISTS WarehouseID INT NULL,
     ADD COLUMN IF NOT EXISTS Quantity DECIMAL(19,4) NOT NULL DEFAULT 0;
 
--- Inventory management: item vendors with their cost, purchase orders of a logistics batch.
+-- Inventory management: item vendors with their cost, purchase and transfer orders of a logistics batch.
 CREATE TABLE IF NOT EXISTS ICItemVendors (ItemVendorID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
 ALTER TABLE ICItemVendors
     ADD COLUMN IF NOT EXISTS ItemID INT NULL,
@@ -77,6 +77,9 @@ ALTER TABLE POOrderDetails
     ADD COLUMN IF NOT EXISTS ItemID INT NULL,
     ADD COLUMN IF NOT EXISTS Quantity DECIMAL(19,4) NULL,
     ADD COLUMN IF NOT EXISTS Price DECIMAL(19,4) NULL;
+CREATE TABLE IF NOT EXISTS ICTransferOrders (TransferOrderID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, BatchNumber VARCHAR(64) NULL,
+    TransDate DATETIME NOT NULL, ItemID INT NOT NULL, FromWarehouseID INT NOT NULL, ToWarehouseID INT NOT NULL,
+    Quantity DECIMAL(19,4) NOT NULL, Transfered DECIMAL(19,4) NOT NULL DEFAULT 0, CreatorID VARCHAR(50) NULL);
 
 -- Contracts: term and renewal, final billing and its events, the cost of the items used.
 ALTER TABLE SCContracts
@@ -171,6 +174,15 @@ INSERT INTO VWTaskTypeParams (ParamID, TaskTypeID, Name, DisplayKey, ParamTypeID
     (2606, 26, 'Copies', 'Copies', 7, '1', 'General', 'D', 2, NULL),
     (2607, 26, 'PickingList', 'PickingList', 4, '0', 'General', 'D', 3, NULL),
     (2608, 26, 'PackingList', 'PackingList', 4, '0', 'General', 'D', 4, NULL),
+    (2609, 26, 'DoSales', 'DoSales', 4, '0', 'General', 'B', 2, NULL),
+    (2610, 26, 'DoService', 'DoService', 4, '0', 'General', 'B', 3, NULL),
+    (2611, 26, 'DoRequests', 'DoRequests', 4, '0', 'General', 'B', 4, NULL),
+    (2612, 26, 'StopAtTransferOrder', 'StopAtTransferOrder', 4, '0', 'General', 'B', 5, NULL),
+    (2613, 26, 'SetPreferredVendor', 'SetPreferredVendor', 4, '1', 'General', 'B', 6, NULL),
+    (2614, 26, 'SOFilterItems', 'SOFilterItems', 4, '0', 'General', 'C', 3, NULL),
+    (2615, 26, 'SCCallFilterItems', 'SCCallFilterItems', 4, '0', 'General', 'C', 4, NULL),
+    (2616, 26, 'OrderFilterState', 'OrderFilterState', 10, '', 'General', 'C', 5, 'SOOrders'),
+    (2617, 26, 'ServiceCallFilterState', 'ServiceCallFilterState', 10, '', 'General', 'C', 6, 'SCCalls'),
     (2701, 27, 'Email', 'Email', 5, '', 'General', 'A', 1, NULL),
     (2702, 27, 'TestMode', 'TestMode', 4, '1', 'General', 'A', 2, NULL),
     (2703, 27, 'DaysOnHand', 'DaysOnHand', 7, '10', 'General', 'B', 1, NULL),
@@ -312,11 +324,19 @@ BEGIN
     DROP TEMPORARY TABLE tmpUsage;
 END //
 
--- Inventory logistics run: with vb_DoStockLevels, each item-warehouse (within the item and warehouse filters)
--- whose available quantity (on hand less allocated plus ordered) is below its minimum is ordered up to its
--- maximum (or minimum, when that is higher) from the item's first vendor, one purchase order per vendor and
--- warehouse, all stamped with a new batch number; the quantity ordered goes onto the warehouse's Ordered.
--- Returns the batch (one row), then the lines made (TransactionType 'PO'). Items without a vendor are left.
+-- Inventory logistics run, all it makes stamped with a new batch number. Needed per item and warehouse (within the
+-- warehouse filter; within the item filter for stock levels and requests, and with vb_SOFilterItems / vb_SCCallFilterItems
+-- for order lines / call parts), against what the warehouse has free (on hand less allocated plus ordered, transfers
+-- included): with vb_DoSales, the unfulfilled quantity of the lines of the open sales orders vs_SOWhere selects; with
+-- vb_DoService, the parts of the open calls vs_SCCallWhere selects, in their technician's warehouse; with vb_DoRequests,
+-- the open quantity of the inventory request lines; with vb_DoStockLevels, a warehouse left below its minimum is filled
+-- up to its maximum (or minimum, when that is higher). A need is transfer-ordered first from the other warehouse with
+-- the most free stock above its minimum: with vb_StopAtTransferOrder the transfer stays ordered (TransferOrdered at
+-- the destination, TransferAllocated at the source), else it is made at once (logged in ICTransfers). The rest is
+-- purchase-ordered, one order per vendor and warehouse: with vb_SetPreferredVendor from the item's first vendor (items
+-- without one are left), else without a vendor; the quantity goes onto the warehouse's Ordered. Request lines note
+-- what was transfer- and purchase-ordered for them, in line order. Returns the batch (one row), then the lines made
+-- (TransactionType 'PO', then 'TO', with the documents they serve as LinkedTransactionNumber).
 CREATE OR REPLACE PROCEDURE IC_Logistics_Auto(IN vs_UserID VARCHAR(20), IN vs_ItemWhere TEXT, IN vs_BinWhere TEXT, IN vs_WarehouseWhere TEXT,
     IN vs_BranchWhere TEXT, IN vs_SOWhere TEXT, IN vs_SCCallWhere TEXT, IN vb_DoSales BIT, IN vb_DoService BIT, IN vb_DoRequests BIT,
     IN vb_DoStockLevels BIT, IN vb_SetPreferredVendor BIT, IN vb_SOFilterItems BIT, IN vb_SOIncludeDropship BIT, IN vb_SOIncludeSpecialOrder BIT,
@@ -324,34 +344,118 @@ CREATE OR REPLACE PROCEDURE IC_Logistics_Auto(IN vs_UserID VARCHAR(20), IN vs_It
     OUT rs_BatchNumber VARCHAR(64))
 BEGIN
     DECLARE vBatch VARCHAR(64) DEFAULT CONCAT('IM', DATE_FORMAT(NOW(6), '%Y%m%d%H%i%s%f'));
+    DROP TEMPORARY TABLE IF EXISTS tmpDemand;
+    CREATE TEMPORARY TABLE tmpDemand (ItemID INT NOT NULL, WarehouseID INT NOT NULL, Quantity DECIMAL(19,4) NOT NULL, Link VARCHAR(50) NULL, RequestDetailID INT NULL);
+    IF vb_DoStockLevels = 1 THEN
+        SET @agnt_sql = CONCAT('INSERT INTO tmpDemand SELECT iw.ItemID, iw.WarehouseID, 0, NULL, NULL FROM ICItemWarehouses iw WHERE 1 = 1',
+            agnt_FilterIn('iw.ItemID', 'ICItems', 'ItemID', vs_ItemWhere));
+        EXECUTE IMMEDIATE @agnt_sql;
+    END IF;
+    IF vb_DoSales = 1 THEN
+        SET @agnt_sql = CONCAT('INSERT INTO tmpDemand SELECT d.ItemID, d.WarehouseID, d.Quantity - d.QtyFulfilled, o.SONumber, NULL
+             FROM SOOrderDetails d INNER JOIN SOOrders o ON o.SOID = d.SOID
+             WHERE o.Status = ''O'' AND d.ItemID IS NOT NULL AND d.WarehouseID IS NOT NULL AND d.Quantity > d.QtyFulfilled',
+            agnt_FilterIn('o.SOID', 'SOOrders', 'SOID', vs_SOWhere), IF(vb_SOFilterItems = 1, agnt_FilterIn('d.ItemID', 'ICItems', 'ItemID', vs_ItemWhere), ''));
+        EXECUTE IMMEDIATE @agnt_sql;
+    END IF;
+    IF vb_DoService = 1 THEN
+        SET @agnt_sql = CONCAT('INSERT INTO tmpDemand SELECT p.ItemID, t.WarehouseID, p.Quantity, c.CallNumber, NULL
+             FROM SCCallParts p INNER JOIN SCCalls c ON c.CallID = p.CallID INNER JOIN SCTechnicians t ON t.TechnicianID = c.TechnicianID
+             WHERE c.Status <> ''C'' AND p.AddSub = ''A'' AND t.WarehouseID IS NOT NULL',
+            agnt_FilterIn('c.CallID', 'SCCalls', 'CallID', vs_SCCallWhere), IF(vb_SCCallFilterItems = 1, agnt_FilterIn('p.ItemID', 'ICItems', 'ItemID', vs_ItemWhere), ''));
+        EXECUTE IMMEDIATE @agnt_sql;
+    END IF;
+    IF vb_DoRequests = 1 THEN
+        SET @agnt_sql = CONCAT('INSERT INTO tmpDemand SELECT d.ItemID, d.WarehouseID, d.Quantity - d.Transfered - d.Canceled - d.TransferOrdered - d.PurchaseOrdered,
+                    r.RequestNumber, d.RequestDetailID
+             FROM ICRequestDetails d INNER JOIN ICRequests r ON r.RequestID = d.RequestID
+             WHERE d.WarehouseID IS NOT NULL AND d.Quantity - d.Transfered - d.Canceled - d.TransferOrdered - d.PurchaseOrdered > 0',
+            agnt_FilterIn('d.ItemID', 'ICItems', 'ItemID', vs_ItemWhere));
+        EXECUTE IMMEDIATE @agnt_sql;
+    END IF;
     DROP TEMPORARY TABLE IF EXISTS tmpNeeds;
     SET @agnt_sql = CONCAT(
         'CREATE TEMPORARY TABLE tmpNeeds AS
-         SELECT iw.ItemID, iw.WarehouseID, GREATEST(iw.StockMax, iw.StockMin) - (iw.StandardQty - iw.Allocated + iw.Ordered) AS Quantity,
-                (SELECT v.VendorID FROM ICItemVendors v WHERE v.ItemID = iw.ItemID ORDER BY v.ItemVendorID LIMIT 1) AS VendorID,
-                (SELECT IFNULL(v.Cost, 0) FROM ICItemVendors v WHERE v.ItemID = iw.ItemID ORDER BY v.ItemVendorID LIMIT 1) AS Cost,
-                CAST(NULL AS INT) AS POID
-         FROM ICItemWarehouses iw
-         WHERE ', IFNULL(vb_DoStockLevels, 0) + 0, ' = 1 AND iw.StandardQty - iw.Allocated + iw.Ordered < iw.StockMin',
-        agnt_FilterIn('iw.ItemID', 'ICItems', 'ItemID', vs_ItemWhere),
-        agnt_FilterIn('iw.WarehouseID', 'ICWarehouses', 'WarehouseID', vs_WarehouseWhere));
+         SELECT x.*, CASE WHEN ', vb_DoStockLevels + 0, ' = 1 AND x.Free - x.Demand < x.StockMin
+                          THEN GREATEST(x.StockMax, x.StockMin) - (x.Free - x.Demand) ELSE x.Demand - x.Free END AS Quantity,
+                CAST(NULL AS INT) AS FromWarehouseID, CAST(0 AS DECIMAL(19,4)) AS TOQty, CAST(0 AS DECIMAL(19,4)) AS POQty,
+                CAST(NULL AS INT) AS VendorID, CAST(0 AS DECIMAL(19,4)) AS Cost, CAST(NULL AS INT) AS POID
+         FROM (SELECT d.ItemID, d.WarehouseID, SUM(d.Quantity) AS Demand, GROUP_CONCAT(DISTINCT d.Link ORDER BY d.Link SEPARATOR '', '') AS Links,
+                      IFNULL(MAX(iw.StandardQty - iw.Allocated - iw.TransferAllocated + iw.Ordered + iw.TransferOrdered), 0) AS Free,
+                      IFNULL(MAX(iw.StockMin), 0) AS StockMin, IFNULL(MAX(iw.StockMax), 0) AS StockMax
+               FROM tmpDemand d LEFT JOIN ICItemWarehouses iw ON iw.ItemID = d.ItemID AND iw.WarehouseID = d.WarehouseID
+               WHERE 1 = 1', agnt_FilterIn('d.WarehouseID', 'ICWarehouses', 'WarehouseID', vs_WarehouseWhere), '
+               GROUP BY d.ItemID, d.WarehouseID) x');
     EXECUTE IMMEDIATE @agnt_sql;
-    DELETE FROM tmpNeeds WHERE VendorID IS NULL OR Quantity <= 0;
+    -- What each warehouse can give: its free stock above its minimum and its own demand.
+    DROP TEMPORARY TABLE IF EXISTS tmpSources;
+    CREATE TEMPORARY TABLE tmpSources AS
+    SELECT iw.ItemID, iw.WarehouseID, iw.StandardQty - iw.Allocated - iw.TransferAllocated + iw.Ordered + iw.TransferOrdered - iw.StockMin - IFNULL(n.Demand, 0) AS Surplus
+    FROM ICItemWarehouses iw LEFT JOIN tmpNeeds n ON n.ItemID = iw.ItemID AND n.WarehouseID = iw.WarehouseID
+    WHERE iw.StandardQty - iw.Allocated - iw.TransferAllocated + iw.Ordered + iw.TransferOrdered - iw.StockMin - IFNULL(n.Demand, 0) > 0;
+    DELETE FROM tmpNeeds WHERE Quantity <= 0;
+    UPDATE tmpNeeds n SET n.FromWarehouseID = (SELECT s.WarehouseID FROM tmpSources s WHERE s.ItemID = n.ItemID AND s.WarehouseID <> n.WarehouseID
+                                               ORDER BY s.Surplus DESC, s.WarehouseID LIMIT 1);
+    -- Needs of one item drawing on one source share its surplus in warehouse order.
+    DROP TEMPORARY TABLE IF EXISTS tmpTO;
+    CREATE TEMPORARY TABLE tmpTO AS
+    SELECT n.ItemID, n.WarehouseID, n.FromWarehouseID, n.Links,
+           LEAST(n.Quantity, GREATEST(0, s.Surplus - IFNULL(SUM(n.Quantity) OVER (PARTITION BY n.ItemID, n.FromWarehouseID ORDER BY n.WarehouseID
+                                                         ROWS BETWEEN UNBOUNDED PRECEDING AND 1 PRECEDING), 0))) AS Quantity
+    FROM tmpNeeds n INNER JOIN tmpSources s ON s.ItemID = n.ItemID AND s.WarehouseID = n.FromWarehouseID;
+    DELETE FROM tmpTO WHERE Quantity <= 0;
+    UPDATE tmpNeeds n INNER JOIN tmpTO t ON t.ItemID = n.ItemID AND t.WarehouseID = n.WarehouseID SET n.TOQty = t.Quantity;
+    INSERT INTO ICTransferOrders (BatchNumber, TransDate, ItemID, FromWarehouseID, ToWarehouseID, Quantity, Transfered, CreatorID)
+    SELECT vBatch, NOW(), ItemID, FromWarehouseID, WarehouseID, Quantity, IF(vb_StopAtTransferOrder = 1, 0, Quantity), vs_UserID FROM tmpTO;
+    IF vb_StopAtTransferOrder = 1 THEN
+        UPDATE ICItemWarehouses iw INNER JOIN tmpTO t ON t.ItemID = iw.ItemID AND t.WarehouseID = iw.WarehouseID SET iw.TransferOrdered = iw.TransferOrdered + t.Quantity;
+        UPDATE ICItemWarehouses iw INNER JOIN tmpTO t ON t.ItemID = iw.ItemID AND t.FromWarehouseID = iw.WarehouseID SET iw.TransferAllocated = iw.TransferAllocated + t.Quantity;
+    ELSE
+        UPDATE ICItemWarehouses iw INNER JOIN tmpTO t ON t.ItemID = iw.ItemID AND t.WarehouseID = iw.WarehouseID SET iw.StandardQty = iw.StandardQty + t.Quantity;
+        UPDATE ICItemWarehouses iw INNER JOIN tmpTO t ON t.ItemID = iw.ItemID AND t.FromWarehouseID = iw.WarehouseID SET iw.StandardQty = iw.StandardQty - t.Quantity;
+        INSERT INTO ICTransfers (TransferDate, ItemID, FromWarehouseID, ToWarehouseID, Quantity, Description, CreatorID, CreateDate)
+        SELECT NOW(), ItemID, FromWarehouseID, WarehouseID, Quantity, CONCAT('Inventory management batch ', vBatch), vs_UserID, NOW() FROM tmpTO;
+    END IF;
+    -- The rest is purchased.
+    UPDATE tmpNeeds n SET n.POQty = n.Quantity - n.TOQty,
+        n.VendorID = IF(vb_SetPreferredVendor = 1, (SELECT v.VendorID FROM ICItemVendors v WHERE v.ItemID = n.ItemID ORDER BY v.ItemVendorID LIMIT 1), NULL),
+        n.Cost = IFNULL((SELECT v.Cost FROM ICItemVendors v WHERE v.ItemID = n.ItemID ORDER BY v.ItemVendorID LIMIT 1), 0);
+    UPDATE tmpNeeds SET POQty = 0 WHERE vb_SetPreferredVendor = 1 AND VendorID IS NULL;
     INSERT INTO POOrders (PONumber, Date, VendorID, ShipToID, ShipToTypeID, Remarks, BatchNumber)
-    SELECT DISTINCT CONCAT(vBatch, '-', VendorID, '-', WarehouseID), NOW(), VendorID, WarehouseID, 1, CONCAT('Stock level order by ', vs_UserID), vBatch FROM tmpNeeds;
-    UPDATE tmpNeeds n INNER JOIN POOrders p ON p.BatchNumber = vBatch AND p.VendorID = n.VendorID AND p.ShipToID = n.WarehouseID SET n.POID = p.POID;
+    SELECT DISTINCT CONCAT(vBatch, '-', IFNULL(VendorID, 0), '-', WarehouseID), NOW(), VendorID, WarehouseID, 1, CONCAT('Inventory management order by ', vs_UserID), vBatch
+    FROM tmpNeeds WHERE POQty > 0;
+    UPDATE tmpNeeds n INNER JOIN POOrders p ON p.BatchNumber = vBatch AND p.VendorID <=> n.VendorID AND p.ShipToID = n.WarehouseID SET n.POID = p.POID WHERE n.POQty > 0;
     UPDATE POOrders SET PONumber = CAST(POID AS CHAR) WHERE BatchNumber = vBatch;
-    INSERT INTO POOrderDetails (POID, ItemID, Quantity, Price) SELECT POID, ItemID, Quantity, Cost FROM tmpNeeds;
-    UPDATE ICItemWarehouses iw INNER JOIN tmpNeeds n ON n.ItemID = iw.ItemID AND n.WarehouseID = iw.WarehouseID SET iw.Ordered = iw.Ordered + n.Quantity;
+    INSERT INTO POOrderDetails (POID, ItemID, Quantity, Price) SELECT POID, ItemID, POQty, Cost FROM tmpNeeds WHERE POQty > 0;
+    UPDATE ICItemWarehouses iw INNER JOIN tmpNeeds n ON n.ItemID = iw.ItemID AND n.WarehouseID = iw.WarehouseID SET iw.Ordered = iw.Ordered + n.POQty;
+    -- Request lines, in line order, take the transferred and then the purchased quantity of their item and warehouse.
+    UPDATE ICRequestDetails rd INNER JOIN (
+        SELECT y.RequestDetailID, y.TOPart, LEAST(y.Quantity - y.TOPart, GREATEST(0, y.TOQty + y.POQty - y.Prior - y.TOPart)) AS POPart
+        FROM (SELECT x.*, LEAST(x.Quantity, GREATEST(0, x.TOQty - x.Prior)) AS TOPart
+              FROM (SELECT d.RequestDetailID, d.Quantity, n.TOQty, n.POQty,
+                           IFNULL(SUM(d.Quantity) OVER (PARTITION BY d.ItemID, d.WarehouseID ORDER BY d.RequestDetailID ROWS BETWEEN UNBOUNDED PRECEDING AND 1 PRECEDING), 0) AS Prior
+                    FROM tmpDemand d INNER JOIN tmpNeeds n ON n.ItemID = d.ItemID AND n.WarehouseID = d.WarehouseID
+                    WHERE d.RequestDetailID IS NOT NULL) x) y) r ON r.RequestDetailID = rd.RequestDetailID
+    SET rd.TransferOrdered = rd.TransferOrdered + r.TOPart, rd.PurchaseOrdered = rd.PurchaseOrdered + r.POPart;
     SET rs_BatchNumber = vBatch;
-    SELECT vBatch AS BatchNumber, COUNT(*) AS LineCount FROM tmpNeeds;
-    SELECT 'PO' AS TransactionType, p.PONumber AS TransactionNumber, p.Date AS TransDate, IFNULL(v.VendorName, '') AS Source,
-           IFNULL(w.Description, '') AS DestinationWarehouse, IFNULL(w.Description, '') AS ShipTo, i.Item, n.Quantity, n.Cost,
-           '' AS Notes, '' AS LinkedTransactionNumber
-    FROM tmpNeeds n INNER JOIN POOrders p ON p.POID = n.POID INNER JOIN ICItems i ON i.ItemID = n.ItemID
-    LEFT JOIN APVendors v ON v.VendorID = n.VendorID LEFT JOIN ICWarehouses w ON w.WarehouseID = n.WarehouseID
-    ORDER BY p.POID, i.Item;
+    SELECT vBatch AS BatchNumber, COUNT(*) AS LineCount FROM tmpNeeds WHERE TOQty + POQty > 0;
+    SELECT x.* FROM (
+        SELECT 'PO' AS TransactionType, p.PONumber AS TransactionNumber, p.Date AS TransDate, IFNULL(v.VendorName, '') AS Source,
+               IFNULL(w.Description, '') AS DestinationWarehouse, IFNULL(w.Description, '') AS ShipTo, i.Item, n.POQty AS Quantity, n.Cost,
+               '' AS Notes, IFNULL(n.Links, '') AS LinkedTransactionNumber, p.POID AS DocID
+        FROM tmpNeeds n INNER JOIN POOrders p ON p.POID = n.POID INNER JOIN ICItems i ON i.ItemID = n.ItemID
+        LEFT JOIN APVendors v ON v.VendorID = n.VendorID LEFT JOIN ICWarehouses w ON w.WarehouseID = n.WarehouseID
+        UNION ALL
+        SELECT 'TO', CAST(t.TransferOrderID AS CHAR), t.TransDate, IFNULL(f.Description, ''), IFNULL(w.Description, ''), IFNULL(w.Description, ''),
+               i.Item, t.Quantity, 0, IF(t.Transfered < t.Quantity, 'Transfer ordered', 'Transferred'), IFNULL(x.Links, ''), t.TransferOrderID
+        FROM ICTransferOrders t INNER JOIN tmpTO x ON x.ItemID = t.ItemID AND x.WarehouseID = t.ToWarehouseID INNER JOIN ICItems i ON i.ItemID = t.ItemID
+        LEFT JOIN ICWarehouses f ON f.WarehouseID = t.FromWarehouseID LEFT JOIN ICWarehouses w ON w.WarehouseID = t.ToWarehouseID
+        WHERE t.BatchNumber = vBatch) x
+    ORDER BY x.TransactionType, x.DocID, x.Item;
+    DROP TEMPORARY TABLE tmpTO;
+    DROP TEMPORARY TABLE tmpSources;
     DROP TEMPORARY TABLE tmpNeeds;
+    DROP TEMPORARY TABLE tmpDemand;
 END //
 
 -- Active contracts with a copy limit whose equipment's meters (last less first valid reading) reached it, with
