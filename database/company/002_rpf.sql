@@ -141,13 +141,7 @@ CREATE TABLE IF NOT EXISTS ARInvoices (
 );
 ALTER TABLE ARInvoices ADD COLUMN IF NOT EXISTS ContractID INT NULL;
 
--- The service documents the SC reports print (SCServiceInvoiceSummary, SCCall).
-CREATE TABLE IF NOT EXISTS SCInvoices (
-    InvoiceID INT NOT NULL PRIMARY KEY
-);
-ALTER TABLE SCInvoices ADD COLUMN IF NOT EXISTS InvoiceNumber VARCHAR(20) NULL;
-ALTER TABLE SCInvoices ADD COLUMN IF NOT EXISTS InvoiceDate DATETIME NULL;
-ALTER TABLE SCInvoices ADD COLUMN IF NOT EXISTS Amount DECIMAL(19,4) NULL;
+-- The service calls the call ticket (SCCall) prints.
 CREATE TABLE IF NOT EXISTS SCCalls (
     CallID INT NOT NULL PRIMARY KEY
 );
@@ -192,12 +186,32 @@ BEGIN
     DELETE FROM RPReports WHERE ReportID = vi_ReportID;
 END //
 
--- Data of the service invoice report: the invoices the where text (without WHERE) selects.
+-- Data of the service invoice report: the invoices (ARInvoices) the where text (without WHERE) selects, with their lines.
 DROP PROCEDURE IF EXISTS SCServiceInvoiceSummary //
 CREATE PROCEDURE SCServiceInvoiceSummary(IN vs_Invoice_Where TEXT)
 BEGIN
-    SET @rp_sql = CONCAT('SELECT InvoiceID, InvoiceNumber, InvoiceDate, Amount FROM SCInvoices WHERE ',
-                         IF(IFNULL(vs_Invoice_Where, '') = '', '1 = 1', vs_Invoice_Where), ' ORDER BY InvoiceNumber');
+    SET @rp_sql = CONCAT('SELECT i.InvoiceID, i.InvoiceNumber, i.Date AS InvoiceDate, c.CustomerName, d.Description, d.Quantity, d.Price, d.Amount, i.Tax, i.Total
+                          FROM ARInvoices i LEFT JOIN ARCustomers c ON c.CustomerID = i.BillToID LEFT JOIN ARInvoiceDetails d ON d.InvoiceID = i.InvoiceID
+                          WHERE i.InvoiceID IN (SELECT InvoiceID FROM ARInvoices WHERE ',
+                         IF(IFNULL(vs_Invoice_Where, '') = '', '1 = 1', vs_Invoice_Where), ') ORDER BY i.InvoiceNumber, d.InvoiceDetailID');
+    PREPARE rp_stmt FROM @rp_sql;
+    EXECUTE rp_stmt;
+    DEALLOCATE PREPARE rp_stmt;
+END //
+
+-- Data of the sales order picking list: the lines of the shipments the where text (without WHERE, on SOShipments)
+-- selects, else of the order's shipments; only the warehouse's lines when one is given.
+DROP PROCEDURE IF EXISTS SOPickingList //
+CREATE PROCEDURE SOPickingList(IN vi_SOID INT, IN vs_Where TEXT, IN vi_WarehouseID INT)
+BEGIN
+    SET @rp_sql = CONCAT('SELECT s.ShipmentID, o.SONumber, s.ShipDate, w.Description AS Warehouse, it.Item, IFNULL(d.Description, it.Description) AS Description, fd.Quantity
+                          FROM SOShipments s INNER JOIN SOOrders o ON o.SOID = s.SOID INNER JOIN SOFulfillDetails fd ON fd.FulfillID = s.FulfillID
+                          LEFT JOIN SOOrderDetails d ON d.SODetailID = fd.SODetailID LEFT JOIN ICItems it ON it.ItemID = fd.ItemID
+                          LEFT JOIN ICWarehouses w ON w.WarehouseID = d.WarehouseID
+                          WHERE s.ShipmentID IN (SELECT ShipmentID FROM SOShipments WHERE ',
+                         IF(IFNULL(vs_Where, '') = '', CONCAT('SOID = ', IFNULL(vi_SOID, 0)), vs_Where), ')',
+                         IF(IFNULL(vi_WarehouseID, 0) > 0, CONCAT(' AND d.WarehouseID = ', vi_WarehouseID), ''),
+                         ' ORDER BY s.ShipmentID, d.LineNumber, fd.FulfillDetailID');
     PREPARE rp_stmt FROM @rp_sql;
     EXECUTE rp_stmt;
     DEALLOCATE PREPARE rp_stmt;

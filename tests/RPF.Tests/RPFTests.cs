@@ -15,12 +15,12 @@ namespace RPF.Tests
         static RPFTests()
         {
             Setup.Open();
-            Connection.Execute("DELETE FROM SCInvoices WHERE InvoiceID IN (5001, 5002)");
-            Connection.Execute("INSERT INTO SCInvoices (InvoiceID, InvoiceNumber, InvoiceDate, Amount) VALUES (5001, 'SI-5001', '2026-03-02', 120.5), (5002, 'SI-5002', '2026-03-03', 80)");
             Connection.Execute("DELETE FROM SCContracts WHERE ContractID = 5001");
             Connection.Execute("INSERT INTO SCContracts (ContractID, ReportDefinitionGroupID) VALUES (5001, 1)");
-            Connection.Execute("DELETE FROM ARInvoices WHERE InvoiceID = 5001");
-            Connection.Execute("INSERT INTO ARInvoices (InvoiceID, ContractID) VALUES (5001, 5001)");
+            Connection.Execute("DELETE FROM ARInvoices WHERE InvoiceID IN (5001, 5002)");
+            Connection.Execute("INSERT INTO ARInvoices (InvoiceID, InvoiceNumber, Date, Total, ContractID) VALUES (5001, 'SI-5001', '2026-03-02', 120.5, 5001), (5002, 'SI-5002', '2026-03-03', 80, NULL)");
+            Connection.Execute("DELETE FROM ARInvoiceDetails WHERE InvoiceID IN (5001, 5002)");
+            Connection.Execute("INSERT INTO ARInvoiceDetails (InvoiceID, Description, Quantity, Price, Amount) VALUES (5001, 'Service call C-5001', 1, 120.5, 120.5)");
         }
 
         public RPFTests()
@@ -50,8 +50,53 @@ namespace RPF.Tests
             Assert.Equal("InvoiceID = 5001", Param(sText, "@vs_Invoice_Where").Trim());
             Assert.Equal("True", Param(sText, "ShowDetails"));
             Assert.Equal((iPrintID + 1).ToString(), Param(sText, "@vi_PrintID"));
-            Assert.Contains("SI-5001", sText);
+            // The invoice as the service invoices are written (ARInvoices), with its lines.
+            Assert.Contains("5001\tSI-5001\t", sText);
+            Assert.Contains("\tService call C-5001\t1.0000\t120.5000\t120.5000", sText);
             Assert.DoesNotContain("SI-5002", sText);
+        }
+
+        [Fact]
+        public void SalesQuote_ToDisk_HoldsTheQuotesLines()
+        {
+            Connection.Execute("DELETE FROM SOQuotes WHERE QuoteID = 5011");
+            Connection.Execute("DELETE FROM SOQuoteDetails WHERE QuoteID = 5011");
+            Connection.Execute("INSERT INTO SOQuotes (QuoteID, QuoteNumber, TransDate) VALUES (5011, 'Q-5011', '2026-03-04')");
+            Connection.Execute("INSERT INTO SOQuoteDetails (QuoteID, LineNumber, Description, Quantity, Price) VALUES (5011, 1, 'Copier lease', 1, 99), (5011, 2, 'Toner', 3, 20)");
+            string sFile = "";
+            new rptSO().SalesQuote(null, 5011, "", CoRPReportDirect.ReportDestination.Disk, ref sFile);
+
+            string sText = Setup.Text(sFile);
+            Assert.StartsWith("Q-5011\t", sText.Split('\n').First(l => l.Contains("Copier lease")));
+            Assert.Contains("\tToner\t3.0000\t20.0000\t60.0000", sText);
+        }
+
+        [Fact]
+        public void SalesOrder_ToDisk_HoldsTheOrdersLines()
+        {
+            Connection.Execute("DELETE FROM SOOrders WHERE SOID = 5021");
+            Connection.Execute("DELETE FROM SOOrderDetails WHERE SOID = 5021");
+            Connection.Execute("INSERT INTO SOOrders (SOID, SONumber, OrderDate) VALUES (5021, 'SO-5021', '2026-03-05')");
+            Connection.Execute("INSERT INTO SOOrderDetails (SOID, LineNumber, Description, Quantity, Price) VALUES (5021, 1, 'Staples', 4, 2.5)");
+            string sFile = "";
+            new rptSO().SalesOrder(null, 5021, "", CoRPReportDirect.ReportDestination.Disk, ref sFile);
+
+            Assert.Contains("SO-5021\t", Setup.Text(sFile));
+            Assert.Contains("\tStaples\t4.0000\t2.5000\t10.0000", Setup.Text(sFile));
+        }
+
+        [Fact]
+        public void MiscChargeInvoice_ToDisk_HoldsTheInvoicesLines()
+        {
+            Connection.Execute("DELETE FROM ARInvoices WHERE InvoiceID = 5031");
+            Connection.Execute("DELETE FROM ARInvoiceDetails WHERE InvoiceID = 5031");
+            Connection.Execute("INSERT INTO ARInvoices (InvoiceID, InvoiceNumber, Date, Total) VALUES (5031, 'MC-5031', '2026-03-06', 35)");
+            Connection.Execute("INSERT INTO ARInvoiceDetails (InvoiceID, Description, Quantity, Price, Amount) VALUES (5031, 'Late fee', 1, 35, 35)");
+            string sFile = "";
+            new rptAR().MiscChargeInvoice(null, 5031, "", CoRPReportDirect.ReportDestination.Disk, ref sFile);
+
+            Assert.Contains("MC-5031\t", Setup.Text(sFile));
+            Assert.Contains("\tLate fee\t1.0000\t35.0000\t35.0000", Setup.Text(sFile));
         }
 
         [Fact]

@@ -132,8 +132,9 @@ namespace eAgent.Tests
                    "(7501, 'Toner', 1, 2, 25, 1), (7501, 'Setup', 2, 1, 15, 0), (7502, 'Paper', 1, 1, 5, 0)");
             Reports();
             string sPrinter = "P13Packing" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string sPickPrinter = "P13Picking" + Guid.NewGuid().ToString("N").Substring(0, 6);
             CoVWTask task = f.NewTask(14, "InvoiceOrders", "Email", "sales@contoso.example", "SendToDocQueue", "1",
-                "PrintPackingList", "1", "PackingPrinter", sPrinter);
+                "PrintPackingList", "1", "PackingPrinter", sPrinter, "PrintPickingList", "1", "PickingPrinter", sPickPrinter);
 
             Assert.Equal("", f.Run(task));
 
@@ -144,7 +145,12 @@ namespace eAgent.Tests
             Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SOShipments WHERE SOID = 7501")));
             Assert.Equal("C", f.Value("SELECT Status FROM SOOrders WHERE SOID = 7501"));
             Assert.Equal("ap7501@customer.example", f.Value("SELECT Address FROM SHDocumentQueue WHERE TypeID = 1 AND DocSendMethodID = 2 AND DocumentID = " + oInvoiceID));
-            Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CrystalPrinter", sPrinter)));
+            // The packing list holds the order's lines shipped; the picking list the shipment's lines.
+            string sPacking = System.IO.File.ReadAllText(Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CrystalPrinter", sPrinter))));
+            Assert.Contains("SO-7501\t", sPacking);
+            Assert.Contains("\tToner\t2.0000\t2.0000\t0.0000\t0.0000", sPacking);
+            string sPicking = System.IO.File.ReadAllText(Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CrystalPrinter", sPickPrinter))));
+            Assert.Contains("\tToner\t2.0000", sPicking);
             // The order on hold is reported, not fulfilled.
             Assert.Equal(0, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SOFulfills WHERE SOID = 7502")));
             string mail = f.Mail(task.TaskName);

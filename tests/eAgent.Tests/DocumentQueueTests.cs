@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using eAgent.TaskEngine;
 using Xunit;
 
@@ -17,6 +18,7 @@ namespace eAgent.Tests
             f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName) VALUES (8601, 'DOCQ-A', 'Queue Co')");
             f.Exec("INSERT INTO CMContacts (ContactID, CustomerID, Contact, Email) VALUES (8601, 8601, 'Pat Payer', 'pat@queue.example')");
             f.Exec("INSERT INTO ARInvoices (InvoiceID, InvoiceNumber, BillToID, Date, DueDate, Total, Due) VALUES (8601, 'SI-8601', 8601, NOW(), NOW(), 80, 80)");
+            f.Exec("INSERT INTO ARInvoiceDetails (InvoiceID, Description, Quantity, Price, Amount) VALUES (8601, 'Toner cartridge', 2, 40, 80)");
             f.Exec("INSERT INTO SHDocumentQueue (DocumentQueueID, Approved, TypeID, Reference, DocumentID, ContactID, DocSendMethodID, Address, CustomerID) VALUES " +
                    "(8601, 1, 1, 'SI-8601', 8601, 8601, 2, 'pat@queue.example', 8601), " +
                    "(8602, 0, 1, 'SI-8602', 8601, 8601, 2, 'pat@queue.example', 8601), " +
@@ -31,6 +33,8 @@ namespace eAgent.Tests
             string sent = Assert.Single(f.Mails("Your invoice SI-8601"));
             Assert.Contains("To: pat@queue.example", sent);
             Assert.Contains("attachment", sent);
+            Assert.Contains("SI-8601\t", f.Attachment("Your invoice SI-8601"));
+            Assert.Contains("\tToner cartridge\t2.0000\t40.0000\t80.0000", f.Attachment("Your invoice SI-8601"));
             Assert.Contains("1 document has been emailed from the document queue:", f.Mail(task.TaskName));
             Assert.Equal(0, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueue WHERE DocumentQueueID = 8601")));
             Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueueHistory WHERE DocumentQueueID = 8601 AND DocSendMethodID = 2")));
@@ -59,6 +63,28 @@ namespace eAgent.Tests
             Assert.Equal(iModuleID, Convert.ToInt32(f.Value("SELECT ExportModuleID FROM POOrders WHERE POID = 8701")));
             Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueueHistory WHERE DocumentQueueID = 8701")));
             Assert.Contains("1 document has been exported from the document queue:", f.Mail(task.TaskName));
+        }
+
+        [Fact]
+        public void VendorDocuments_FaxesQueuedPurchaseOrderWithItsLines()
+        {
+            f.Exec("INSERT INTO APVendors (VendorID, VendorNumber, VendorName) VALUES (8711, 'V-8711', 'Paper Supply')");
+            f.Exec("INSERT INTO ICItems (ItemID, Item, Description) VALUES (8711, 'PAPER-8711', 'Copy paper')");
+            f.Exec("INSERT INTO POOrders (POID, PONumber, Date, VendorID) VALUES (8711, 'PO8711', NOW(), 8711)");
+            f.Exec("INSERT INTO POOrderDetails (POID, ItemID, Quantity, Price, Description) VALUES (8711, 8711, 12, 4.5, 'Copy paper, case')");
+            f.Exec("INSERT INTO SHDocumentQueue (DocumentQueueID, Approved, TypeID, Reference, DocumentID, DocSendMethodID, Address) VALUES (8711, 1, 9, 'PO8711', 8711, 3, '555-0187')");
+            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
+            CoVWTask task = f.NewTask(22, "VendFax", "Email", "buyer@contoso.example", "SendMethod", "Fax", "PurchaseOrder", "1");
+            task.Settings["FaxSettings"].ParamValueMultipleSet("FaxApplication", "MSFax");
+            task.Save();
+
+            Assert.Equal("", f.Run(task));
+
+            string sOutbox = System.Configuration.ConfigurationManager.AppSettings["FaxServerOutbox"] ?? Path.Combine(Path.GetTempPath(), "FaxServer", "Outbox");
+            string sJob = Directory.GetFiles(sOutbox, "*.fax.txt").OrderBy(File.GetLastWriteTimeUtc).Select(File.ReadAllText).Last(j => j.Contains("FaxNumber=5550187"));
+            string sFaxed = File.ReadAllText(Path.Combine(sOutbox, System.Text.RegularExpressions.Regex.Match(sJob, "Body=(.*)").Groups[1].Value.Trim()));
+            Assert.Contains("PO8711\t", sFaxed);
+            Assert.Contains("\tPaper Supply\tPAPER-8711\tCopy paper, case\t12.0000\t4.5000\t54.0", sFaxed);
         }
     }
 }

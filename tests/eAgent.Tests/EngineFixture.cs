@@ -66,6 +66,16 @@ namespace eAgent.Tests
             return System.Text.RegularExpressions.Regex.Replace(s, "=([0-9A-F]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
         }
 
+        /// <summary>The text of the attachment of the only mail with this subject (base64 undone).</summary>
+        public string Attachment(string sSubject)
+        {
+            List<string> mails = Mails(sSubject);
+            Assert.Single(mails);
+            var m = System.Text.RegularExpressions.Regex.Match(mails[0], "content-disposition: attachment[^\r\n]*\r\n\r\n([A-Za-z0-9+/=\r\n]+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            Assert.True(m.Success, "The mail has no attachment.");
+            return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(m.Groups[1].Value.Replace("\r\n", "")));
+        }
+
         public int Exec(string sSQL) { return Connection.Execute(sSQL); }
         public object Value(string sSQL) { return Connection.GetSingleDBValue(sSQL); }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using eAgent.TaskEngine;
 using Xunit;
 
@@ -52,8 +53,10 @@ namespace eAgent.Tests
             Assert.Contains("No transactions were affected.", f.Mail(off.TaskName));
 
             // SO-8411 needs 8 more than the sales warehouse has: 4 are transfer-ordered from the spare warehouse, 4 purchased.
+            string sPrinter = "IMLists" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
             CoVWTask on = f.NewTask(26, "Logistics sales on", "Email", "buyer@contoso.example", "DoStockLevels", "0", "DoSales", "1", "OrderFilterState", sOrder,
-                "StopAtTransferOrder", "1");
+                "StopAtTransferOrder", "1", "Printer", sPrinter, "PickingList", "1", "PackingList", "1");
             Assert.Equal("", f.Run(on));
             Assert.Equal("8412>8411 4.0000 0.0000", f.Value("SELECT CONCAT(FromWarehouseID, '>', ToWarehouseID, ' ', Quantity, ' ', Transfered) FROM ICTransferOrders WHERE ItemID = 8411"));
             Assert.Equal("4.0000 4.0000", f.Value("SELECT CONCAT(TransferOrdered, ' ', Ordered) FROM ICItemWarehouses WHERE ItemID = 8411 AND WarehouseID = 8411"));
@@ -63,6 +66,13 @@ namespace eAgent.Tests
             Assert.Contains("The following Transfer orders were affected:", mail);
             Assert.Contains("<td>SO-8411</td>", mail);
             Assert.DoesNotContain("SO-8412", mail);
+            // The picking and packing lists of the batch hold its transfer.
+            string[] lists = System.IO.Directory.GetFiles(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CrystalPrinter", sPrinter)).Select(System.IO.File.ReadAllText).OrderBy(t => t).ToArray();
+            Assert.Equal(2, lists.Length);
+            Assert.StartsWith("Report: ICPackingList", lists[0]);
+            Assert.Contains("\tSpare WH\tSales WH\tIM-SOLD\tSold toner\t4.0000", lists[0]);
+            Assert.StartsWith("Report: ICPickingList", lists[1]);
+            Assert.Contains("\tSpare WH\tSales WH\tIM-SOLD\tSold toner\t4.0000\t4.0000", lists[1]);
         }
 
         [Fact]

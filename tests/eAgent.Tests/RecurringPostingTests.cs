@@ -29,7 +29,11 @@ namespace eAgent.Tests
             Assert.Equal(3000m, Convert.ToDecimal(f.Value("SELECT SUM(d.Debit + d.Credit) FROM GLJournalEntryDetails d INNER JOIN GLJournalEntries e ON e.JournalEntryID = d.JournalEntryID WHERE e.RecurringEntryID = 8801")));
             Assert.Equal(0, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM GLJournalEntries WHERE RecurringEntryID IN (8802, 8803)")));
             Assert.Equal(DateTime.Today.AddDays(-1).AddMonths(1), Convert.ToDateTime(f.Value("SELECT NextDate FROM GLRecurringEntries WHERE RecurringEntryID = 8801")));
-            Assert.Contains("attachment", Assert.Single(f.Mails(task.TaskName)));
+            // The report mailed holds the entries due, with their lines, as they stood before posting.
+            string sReport = f.Attachment(task.TaskName);
+            Assert.Contains("RENT\tMonthly rent\t", sReport);
+            Assert.Contains("\t6100\tRent\t\t1500.0000\t0.0000", sReport);
+            Assert.DoesNotContain("LATER", sReport);
         }
 
         [Fact]
