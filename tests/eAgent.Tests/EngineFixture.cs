@@ -10,8 +10,8 @@ using Xunit;
 namespace eAgent.Tests
 {
     /// <summary>
-    /// Shared setup: the company database of tests/App.config (loaded by database/load), the e-Agent user,
-    /// and helpers to make a task through CoVWTask, run it through the engine and read the mail it wrote.
+    /// Shared setup: the company database of tests/App.config (loaded by database/load), and helpers
+    /// to make a task through CoVWTask, run it through the engine and read the mail it wrote.
     /// </summary>
     public class EngineFixture
     {
@@ -20,7 +20,6 @@ namespace eAgent.Tests
 
         public EngineFixture()
         {
-            DG.Environment.Common.AppUserName = "Admin";
             Connection.OpenConnection(Connection.DefaultServer, Connection.DefaultCompanyDatabase, Connection.DefaultUser, Connection.DefaultPassword);
             DG.Environment.Common.CompanyDatabase = Connection.DefaultCompanyDatabase;
             DG.Environment.Common.Company = Connection.DefaultCompanyDatabase;
@@ -30,13 +29,14 @@ namespace eAgent.Tests
             foreach (string sOld in Directory.GetFiles(MailDir, "*.eml")) File.Delete(sOld);
         }
 
-        /// <summary>A new task of the type, with the settings given as name/value pairs, saved (an unscheduled task).</summary>
+        /// <summary>A new task of the type run as Admin, with the settings given as name/value pairs, saved (an unscheduled task).</summary>
         public CoVWTask NewTask(int iTaskTypeID, string sName, params string[] settings)
         {
             CoVWTask task = new CoVWTask();
             task.LoadNew(iTaskTypeID);
             task.TaskName = sName + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
             task.Enabled = true;
+            task.AssignedUser = "Admin";
             for (int i = 0; i < settings.Length; i += 2)
                 task.Settings.AddOrUpdateString(settings[i], settings[i + 1]);
             task.Save();
@@ -64,6 +64,16 @@ namespace eAgent.Tests
             string s = mails[0];
             s = s.Substring(s.IndexOf("\r\n\r\n") + 4).Replace("=\r\n", "");
             return System.Text.RegularExpressions.Regex.Replace(s, "=([0-9A-F]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
+        }
+
+        /// <summary>The text of the attachment of the only mail with this subject (base64 undone).</summary>
+        public string Attachment(string sSubject)
+        {
+            List<string> mails = Mails(sSubject);
+            Assert.Single(mails);
+            var m = System.Text.RegularExpressions.Regex.Match(mails[0], "content-disposition: attachment[^\r\n]*\r\n\r\n([A-Za-z0-9+/=\r\n]+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            Assert.True(m.Success, "The mail has no attachment.");
+            return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(m.Groups[1].Value.Replace("\r\n", "")));
         }
 
         public int Exec(string sSQL) { return Connection.Execute(sSQL); }
