@@ -76,7 +76,7 @@ namespace DG.EA.BL
                 BillMe = false;
         }
 
-        #region Autotask import (p13at): a new call of a new work order
+        #region Autotask import: a new call of a new work order
         public int TechnicianID = DG.DB.Utils.Basic.IDNull;
         public int CallTypeID = DG.DB.Utils.Basic.IDNull;
         public int BillToID = DG.DB.Utils.Basic.IDNull;
@@ -97,7 +97,7 @@ namespace DG.EA.BL
         public string EquipItemDescription = "";
         public DateTime EquipWarrantyDate = DG.DB.Utils.Basic.DateNull;
         public string EquipLocation = "";
-        /// <summary>SIF import (p10sif): who called, and the call's SLA code (SCSLACodes).</summary>
+        /// <summary>SIF import: who called, and the call's SLA code (SCSLACodes).</summary>
         public int CallerContactID = DG.DB.Utils.Basic.IDNull;
         public int SLACodeID = DG.DB.Utils.Basic.IDNull;
 

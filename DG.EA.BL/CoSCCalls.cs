@@ -6,7 +6,7 @@ namespace DG.EA.BL
     public class CoSCCalls : CoCollection<CoSCCall>
     {
         /// <summary>
-        /// Autotask import (p13at): a new call (not yet added) for the equipment (0: none) of the customer, with the
+        /// Autotask import: a new call (not yet added) for the equipment (0: none) of the customer, with the
         /// equipment's item and technician, else the customer's technician (SCEquipments/ARCustomers.TechnicianID).
         /// </summary>
         public CoSCCall Create(int iEquipmentID, int iCustomerID)

@@ -103,7 +103,7 @@ namespace DG.EA.BL
             TaxAmount = cTax;
         }
 
-        #region Autotask import (p13at): the report of a new call
+        #region Autotask import: the report of a new call
         public int ContractID = DG.DB.Utils.Basic.IDNull;
         public int BillCodeID = DG.DB.Utils.Basic.IDNull;
 

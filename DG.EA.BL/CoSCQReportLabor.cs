@@ -19,7 +19,7 @@ namespace DG.EA.BL
             Amount = (currency)System.Math.Round(LaborHours * (double)LaborRate, 2);
         }
 
-        #region Autotask import (p13at): labor of a new call
+        #region Autotask import: labor of a new call
         public System.DateTime DispatchDate = DG.DB.Utils.Basic.DateNull;
         public System.DateTime ArrivalDate = DG.DB.Utils.Basic.DateNull;
         public System.DateTime DepartureDate = DG.DB.Utils.Basic.DateNull;

@@ -162,7 +162,7 @@ namespace DG.EA.BL
             }
         }
 
-        #region Autotask import (p13at): a new work order with its calls
+        #region Autotask import: a new work order with its calls
         public DateTime TransDate = DG.DB.Utils.Basic.DateNull;
         public string MailToAttn = "", MailToName = "", MailToAddress = "", MailToCity = "", MailToState = "", MailToZip = "", MailToCountry = "";
         public string ShipToAttn = "", ShipToName = "", ShipToAddress = "", ShipToCity = "", ShipToState = "", ShipToZip = "", ShipToCountry = "";

@@ -15,9 +15,7 @@ using DG.Utils.Threading;
 using DG.Utils.UI;
 using DG.Utils;
 using solvoFen;
-#if EADMIN // 020_eadmin (frmSecurity)
 using eaUserManagement;
-#endif
 
 namespace eaAddIns
 {
@@ -238,7 +236,6 @@ namespace eaAddIns
 
 
 
-#if EADMIN // 020_eadmin.frmSecurity
                     case "eaUserManagement":
 
                         if (DG.DB.Utils.Core.HasRights("CoUsers", DG.DB.Utils.Core.CO_RIGHTS_ENUM.VIEW))
@@ -260,7 +257,6 @@ namespace eaAddIns
                             DG.Utils.UI.DGMessagebox.Show(this, "You do not have sufficient rights to use this feature.  Your need View rights to System Users", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
 
-#endif
 #if ANALYTICS // frmAnalyticsAdmin is missing
                     case "Analytics":
                         if (DG.DB.Utils.Core.HasRights("SA", DG.DB.Utils.Core.CO_RIGHTS_ENUM.CREATE))
@@ -325,7 +321,6 @@ namespace eaAddIns
                         break;
 
 #endif
-#if SCCONTRACTAMORTIZATIONS // contract accrual amortization (issue P08, #9)
                     case "SCContractAmortizations":
                         if (DG.DB.Utils.Core.HasRights("SCContracts", DG.DB.Utils.Core.CO_RIGHTS_ENUM.APPROVE, DG.Environment.Common.AppUserName))
                         {
@@ -346,7 +341,6 @@ namespace eaAddIns
                         else
                             DG.Utils.UI.DGMessagebox.Show(this, "You do not have sufficient rights to use this feature.  Your need View rights to Service Calls", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
-#endif
                     case "SCCallProcedures":
                         if (DG.DB.Utils.Core.HasRights("SCCalls", DG.DB.Utils.Core.CO_RIGHTS_ENUM.VIEW, DG.Environment.Common.AppUserName))
                         {
@@ -421,7 +415,6 @@ namespace eaAddIns
                             DGMessagebox.Show(this, "The license to use this feature has not been acquired.  Contact your account manager to purchase a license at sales@vendor.example.", DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
 
-#if SIFIMPORT // SIF import (SifImport.frmSIFMain)
                     // This case, ItemCatalogImport, AccessoryTransfer and PSNImport open without
                     // any rights or licence check.
                     case "SIFImportTool":
@@ -439,8 +432,6 @@ namespace eaAddIns
                         }
                         break;
 
-#endif
-#if ITEMCATALOGIMPORT // screen of a later issue
                     case "ItemCatalogImport":
                         {
                             eaAddIns.ItemCatalogImport.frmItemCatalogImport frmSif = new eaAddIns.ItemCatalogImport.frmItemCatalogImport();
@@ -455,7 +446,6 @@ namespace eaAddIns
                             }
                         }
                         break;
-#endif
                     case "ICWarehouseSequencingRules":
 
                         if (DG.DB.Utils.Core.HasRights("ICWarehouseSequencingRules", DG.DB.Utils.Core.CO_RIGHTS_ENUM.VIEW, DG.Environment.Common.AppUserName))
@@ -513,7 +503,6 @@ namespace eaAddIns
                             FormManager.FormUnload(frmAccTran);
                             frmAccTran = null;
                         break;
-#if PSNIMPORT // screen of a later issue
                     case "PSNImport":
                         {
                             eaAddIns.PSNImport.frmPSNImportMain frmPSN = new eaAddIns.PSNImport.frmPSNImportMain();
@@ -528,7 +517,6 @@ namespace eaAddIns
                             }
                         }
                         break;
-#endif
                 }
             }
             return bMainMenu;

@@ -144,15 +144,12 @@ namespace eaAddIns
                 // where they are left null, capability lookups for that ID return 0.
                 switch (iFormID)
                 {
-#if SCQCONTRACTEDIT // the quoted-contract editor and its child editors
                     case 100001:
                         cFormReference.NewInstance = ()=> {return new frmSCQContractEdit(); };
                         cFormReference.GetFormCaps = frmSCQContractEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmSCQContractEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-#endif
-#if SCQCONTRACTS // quoted-contract statuses and DQM device items
                     case 100007:
                         cFormReference.NewInstance = () => { return new frmSCQContractStatusEdit(); };
                         cFormReference.GetFormCaps = frmSCQContractStatusEdit.GetFormCaps;
@@ -164,8 +161,6 @@ namespace eaAddIns
                         cFormReference.GetFormCaps = frmSADeviceItemEdit.GetFormCaps;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-#endif
-#if SCQCONTRACTEDIT
 
                     // IDs 100004 and 100005 get no capability callbacks, so their capabilities
                     // always come back as 0.
@@ -182,8 +177,6 @@ namespace eaAddIns
                     case 100006:
                         cFormReference.NewInstance = () => { return new frmSCQContractMeterEdit(); };
                         break;
-#endif
-#if GLBUDGETS // GL budget screens of a later issue (frmGLBudgetDetailEdit is missing)
                     case 100010:
                         cFormReference.NewInstance = () => { return new frmGLBudgetEdit(); };
                         cFormReference.GetFormCaps = frmGLBudgetEdit.GetFormCaps;
@@ -196,24 +189,18 @@ namespace eaAddIns
                         cFormReference.GetFormCapsEx = frmGLBudgetDetailEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-#endif
-#if SALESTAX // sales tax screens of a later issue
                     case 100015:
                         cFormReference.NewInstance = () => { return new frmAPQVoucherEdit(); };
                         cFormReference.GetFormCaps = frmAPQVoucherEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmAPQVoucherEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-#endif
-#if SIFIMPORT // SIF import screens of a later issue
                     case 100017:
                         cFormReference.NewInstance = () => { return new SifImport.frmEditManCode(); };
                         cFormReference.GetFormCaps = SifImport.frmEditManCode.GetFormCaps;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
 
-#endif
-#if WAREHOUSESEQ // warehouse sequencing screens of a later issue
                     //Warehouses
                     case 100013:
                         cFormReference.NewInstance = () => { return new frmICWarehouseSequencingRuleEdit(); };
@@ -229,7 +216,6 @@ namespace eaAddIns
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
 
-#endif
                     //AccTransfer
                     case 100018:
                         cFormReference.NewInstance = () => { return new frmAccTransferWarehouses(); };
@@ -237,7 +223,6 @@ namespace eaAddIns
                         cFormReference.GetFormCapsEx = frmAccTransferWarehouses.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-#if ACCTRANSFERS // accessory transfer list (issue P09, #10)
                     case 100019:
                         cFormReference.NewInstance = () => { return new frmAccTransfers(); };
                         cFormReference.GetFormCaps = frmAccTransfers.GetFormCaps;
@@ -246,7 +231,6 @@ namespace eaAddIns
                         break;
                     
 
-#endif
                     // Unrecognised IDs return null and are not cached, so each later request goes
                     // through the switch again.
                     default:

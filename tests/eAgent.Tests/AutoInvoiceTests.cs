@@ -131,7 +131,7 @@ namespace eAgent.Tests
             f.Exec("INSERT INTO SOOrderDetails (SOID, Description, GroupTypeID, Quantity, Price, TaxFlag) VALUES " +
                    "(7501, 'Toner', 1, 2, 25, 1), (7501, 'Setup', 2, 1, 15, 0), (7502, 'Paper', 1, 1, 5, 0)");
             Reports();
-            string sPrinter = "P13Packing" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string sPrinter = "PackingList" + Guid.NewGuid().ToString("N").Substring(0, 6);
             CoVWTask task = f.NewTask(14, "InvoiceOrders", "Email", "sales@contoso.example", "SendToDocQueue", "1",
                 "PrintPackingList", "1", "PackingPrinter", sPrinter);
 

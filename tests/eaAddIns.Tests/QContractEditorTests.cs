@@ -11,7 +11,7 @@ using static eaAddIns.Tests.TestUtils;
 namespace eaAddIns.Tests
 {
     /// <summary>
-    /// The quoted-contract editor (P08 screens): form 100001 opened on a contract as the list opens it, its
+    /// The quoted-contract editor : form 100001 opened on a contract as the list opens it, its
     /// equipment editor (100004), the import from a sales order, the alternate bill-to, Create Contract, and the
     /// bulk import of quoted contracts from tab-delimited text files. Past the lease: the database and the
     /// environment are opened directly.

@@ -9,7 +9,7 @@ using static eaAddIns.Tests.TestUtils;
 namespace eaAddIns.Tests
 {
     /// <summary>
-    /// The quoted-contract business object (P08): CoSCQContract saved and loaded through SC_QContract_Load, imported
+    /// The quoted-contract business object: CoSCQContract saved and loaded through SC_QContract_Load, imported
     /// from a sales order, and converted into a live contract (DG.EA.BL.CoSCContract). Past the lease: the database
     /// and the environment are opened directly.
     /// </summary>

@@ -11,7 +11,7 @@ using static eaAddIns.Tests.TestUtils;
 namespace eaAddIns.Tests
 {
     /// <summary>
-    /// Quoted contracts (P08): the status list of MainForm "SCQContractStatuses" with its form 100007, and the DQM
+    /// Quoted contracts: the status list of MainForm "SCQContractStatuses" with its form 100007, and the DQM
     /// master models of form 100009. Past the lease: the database and the environment are opened directly.
     /// </summary>
     public class QContractTests

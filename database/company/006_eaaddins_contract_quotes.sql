@@ -1,4 +1,4 @@
--- 006 eaAddIns, issue P08: quoted-contract statuses (CoSCQContractStatus, form 100007), DQM master models
+-- 006 eaAddIns: quoted-contract statuses (CoSCQContractStatus, form 100007), DQM master models
 -- (CoSADeviceItem, form 100009) and the list dialogs of the quoted-contract screens.
 CREATE TABLE IF NOT EXISTS SCQContractStatuses (QContractStatusID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
 ALTER TABLE SCQContractStatuses

@@ -1,4 +1,4 @@
--- 006 eaAddIns, issue P09: G/L budgets (CoGLBudget, CoGLBudgetDetail, frmGLBudgetSetup) and their list dialogs.
+-- 006 eaAddIns: G/L budgets (CoGLBudget, CoGLBudgetDetail, frmGLBudgetSetup) and their list dialogs.
 CREATE TABLE IF NOT EXISTS GLBudgets (BudgetID INT NOT NULL PRIMARY KEY);
 ALTER TABLE GLBudgets
     ADD COLUMN IF NOT EXISTS BudgetNumber VARCHAR(20) NULL,

@@ -1,7 +1,7 @@
 -- 001 eAgent: the Autotask invoice import (task type 28, clsImportAutotaskInvoices). Each Autotask invoice becomes a
 -- work order ("AT<invoice id>") of the customer linked to the Autotask account (ARCustomers.ATAccountID, else the
 -- account number = CustomerNumber), with service calls, their reports and the labor of the invoice's time entries.
--- Tables shared with 001_p13inv.sql are written as CREATE IF NOT EXISTS (key only) + ADD COLUMN IF NOT EXISTS.
+-- Tables shared with 001_eagent_business_invoicing.sql are written as CREATE IF NOT EXISTS (key only) + ADD COLUMN IF NOT EXISTS.
 
 ALTER TABLE ARCustomers
     ADD COLUMN IF NOT EXISTS ATAccountID INT NULL,

@@ -1,4 +1,4 @@
--- 006 eaAddIns, issue P08 (screens): the quoted-contract editor (frmSCQContractEdit, form 100001), its
+-- 006 eaAddIns: the quoted-contract editor (frmSCQContractEdit, form 100001), its
 -- equipment / meter group / meter editors (100004-100006), the alternate bill-to, the import and the bulk import.
 -- The lookup definitions the screens name, over the code tables they read (ID column and code column as the
 -- bulk import's preload reads them), and the columns the bulk import writes into the quoted-contract tables.

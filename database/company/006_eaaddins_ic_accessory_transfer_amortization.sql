@@ -1,4 +1,4 @@
--- 006 eaAddIns, issue P09: accessory transfer (frmAccTransferWarehouses, frmAccTransfers, CoICTransfer) and contract
+-- 006 eaAddIns: accessory transfer (frmAccTransferWarehouses, frmAccTransfers, CoICTransfer) and contract
 -- accrual amortization (SCContractAccrualAmortizations).
 
 -- T-SQL's dbo.ObjectExists(name, type): 1 when the company database holds the table ('U'), procedure ('P') or

@@ -1,9 +1,9 @@
--- 006 eaAddIns, issue P08 (business objects): the quoted contract (CoSCQContract) with its equipment details, meter
+-- 006 eaAddIns: the quoted contract (CoSCQContract) with its equipment details, meter
 -- groups and meters, its imports from a sales order / sales invoice / DQM quote, and the live contract it converts
 -- into (DG.EA.BL.CoSCContract: SCContracts, SCContractDetails, SCContractMeterGroups(+Overages),
 -- SCContractDetailMeters, SCContractMiscCharges, SCEquipments, MTMeters and the start meter readings).
 
--- The quoted contract header (the list's columns are in 006_p08.sql).
+-- The quoted contract header (the list's columns are in 006_eaaddins_contract_quotes.sql).
 ALTER TABLE SCQContracts
     ADD COLUMN IF NOT EXISTS ContractID INT NULL,
     ADD COLUMN IF NOT EXISTS QContractWarningStatusID INT NOT NULL DEFAULT 0,
