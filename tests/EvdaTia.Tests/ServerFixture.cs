@@ -24,6 +24,7 @@ namespace EvdaTia.Tests
         public readonly string SqlServer;
         public readonly string PickupDir = Path.Combine(Path.GetTempPath(), "evdatia-mail-" + Guid.NewGuid().ToString("N"));
         public readonly string SiteDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "web");
+        private readonly string _sSiteConfig;
 
         public ServerFixture()
         {
@@ -31,6 +32,7 @@ namespace EvdaTia.Tests
             SubscriptionPort = FreePort();
             SqlServer = DG.DB.Connection.DefaultServer; // DG.DB reads its settings before System.Web takes over the configuration
             string sConfig = Path.Combine(SiteDir, "web.config");
+            _sSiteConfig = File.ReadAllText(sConfig);
             XDocument doc = XDocument.Load(sConfig);
             foreach (var add in doc.Root.Element("appSettings").Elements("add"))
             {
@@ -82,6 +84,8 @@ namespace EvdaTia.Tests
         public void Dispose()
         {
             DGServiceAppProxy.OnStopInstance(null);
+            // The site's settings as the build left them, for the application server's own start.
+            File.WriteAllText(Path.Combine(SiteDir, "web.config"), _sSiteConfig);
         }
     }
 
