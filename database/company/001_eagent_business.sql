@@ -392,7 +392,7 @@ BEGIN
     CREATE TEMPORARY TABLE tmpSources AS
     SELECT iw.ItemID, iw.WarehouseID, iw.StandardQty - iw.Allocated - iw.TransferAllocated + iw.Ordered + iw.TransferOrdered - iw.StockMin - IFNULL(n.Demand, 0) AS Surplus
     FROM ICItemWarehouses iw LEFT JOIN tmpNeeds n ON n.ItemID = iw.ItemID AND n.WarehouseID = iw.WarehouseID
-    WHERE iw.StandardQty - iw.Allocated - iw.TransferAllocated + iw.Ordered + iw.TransferOrdered - iw.StockMin - IFNULL(n.Demand, 0) > 0;
+    HAVING Surplus > 0;
     DELETE FROM tmpNeeds WHERE Quantity <= 0;
     UPDATE tmpNeeds n SET n.FromWarehouseID = (SELECT s.WarehouseID FROM tmpSources s WHERE s.ItemID = n.ItemID AND s.WarehouseID <> n.WarehouseID
                                                ORDER BY s.Surplus DESC, s.WarehouseID LIMIT 1);

@@ -50,7 +50,5 @@ INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, Column
   'SELECT d.DeviceItemID AS ID, d.Model, d.Make, i.Item AS `Linked Item`',
   'FROM SADeviceItems d LEFT JOIN ICItems i ON i.ItemID = d.ItemID', 'Model,0,Make,0,Linked Item,0', 100009);
 
--- The linked-item lookup of the DQM master model screen (active items).
-DELETE FROM LookupCtrlTypes WHERE Type = 'IC_ITEM_EQUIPCODE_ACTIVE';
-INSERT INTO LookupCtrlTypes (Type, SQLSelect, SQLFrom, StaticBaseConstraints, SelectionConstraints, SearchCriteria, `Grouping`, ColumnString)
-VALUES ('IC_ITEM_EQUIPCODE_ACTIVE', 'SELECT i.ItemID, i.Item, i.Description', 'FROM ICItems i', 'i.Active = 1', '', '', '', 'Item,0,Description,0');
+-- The linked-item lookup of the DQM master model screen (IC_ITEM_EQUIPCODE_ACTIVE) is defined with the editor's
+-- lookups in 006_eaaddins_contract_quotes_screens.sql.

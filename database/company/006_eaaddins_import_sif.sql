@@ -299,9 +299,6 @@ CREATE TABLE IF NOT EXISTS SHDBFiles (FileID INT NOT NULL AUTO_INCREMENT PRIMARY
     FileSize INT NOT NULL DEFAULT 0, FileData LONGBLOB NULL, CreateDate DATETIME NULL, CreatorID VARCHAR(50) NULL);
 
 DELIMITER //
--- T-SQL's CHARINDEX (createPOs strips the line prefix of the order's lines with it): the position of s in t, 0 if none.
-DROP FUNCTION IF EXISTS CHARINDEX //
-CREATE FUNCTION CHARINDEX(s TEXT, t TEXT) RETURNS INT DETERMINISTIC RETURN LOCATE(s, t) //
 -- The PO number from a root (the sales order number): the root itself while no PO has it, else root-1, root-2, ...
 DROP PROCEDURE IF EXISTS SIF_GetNextPONumber //
 CREATE PROCEDURE SIF_GetNextPONumber(IN vs_RootPONumber VARCHAR(35), OUT vs_NextPONumber VARCHAR(35))

@@ -8,7 +8,7 @@ namespace MariaDbAdapter
 {
     /// <summary>
     /// Rewrites T-SQL text into MariaDB's dialect, token by token (string literals and comments are left alone):
-    /// TOP n → LIMIT n, ISNULL( → IFNULL(, GETDATE() → NOW(), LEN( → CHAR_LENGTH(, DATEADD/DATEDIFF →
+    /// TOP n → LIMIT n, ISNULL( → IFNULL(, GETDATE() → NOW(), LEN( → CHAR_LENGTH(, CHARINDEX( → LOCATE(, DATEADD/DATEDIFF →
     /// TIMESTAMPADD/TIMESTAMPDIFF, CONVERT(type, x) → CAST(x AS type) (and CAST to types MariaDB lacks: BIT, MONEY, ...),
     /// '+' beside a string literal → '||' (concatenation), DELETE t → DELETE FROM t, UPDATE a SET .. FROM t a JOIN .. →
     /// UPDATE t a JOIN .. SET .., table hints WITH (NOLOCK) dropped, ';' between statements written one after another, SCOPE_IDENTITY()/@@IDENTITY → LAST_INSERT_ID(),
@@ -644,6 +644,7 @@ namespace MariaDbAdapter
                     {
                         case "ISNULL": sb.Append("IFNULL"); i = nx - 1; continue;
                         case "LEN": sb.Append("CHAR_LENGTH"); i = nx - 1; continue;
+                        case "CHARINDEX": sb.Append("LOCATE"); i = nx - 1; continue;
                         case "GETDATE": sb.Append("NOW()"); i = c; continue;
                         case "SCOPE_IDENTITY": sb.Append("LAST_INSERT_ID()"); i = c; continue;
                         case "SUBSTRING":
