@@ -19,14 +19,7 @@ namespace DG.EA.BL
         {
             SQLString sql = new SQLString("SELECT VendorID FROM APVendors WHERE VendorNumber = [@VendorNumber]");
             sql.addString("VendorNumber", sVendorNumber);
-            Results rs = null;
-            try
-            {
-                if (Connection.GetResults(sql, out rs))
-                    return rs.FieldValueID("VendorID");
-            }
-            finally { Connection.CloseResults(rs); }
-            return DG.DB.Utils.Basic.IDNull;
+            return Connection.GetSingleDBValueInt(sql);
         }
     }
 }

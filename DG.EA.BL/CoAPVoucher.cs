@@ -100,6 +100,26 @@ namespace DG.EA.BL
             }
         }
 
+        /// <summary>
+        /// Adds a tax detail of an expense line: sTable is APVoucherARTaxDetails or APVoucherAPTaxDetails, sTaxDetailColumn
+        /// the column of the invoice's or voucher's tax detail it applies.
+        /// </summary>
+        private void InsertTaxDetail(string sTable, string sTaxDetailColumn, int iVoucherDetailID, int iDistID, currency cApplied,
+                                     currency cTaxed, currency cNonTaxed, currency cAmount, int iTaxDetailID)
+        {
+            SQLString sql = new SQLString("INSERT INTO " + sTable + " (VoucherID, VoucherDetailID, ApplicationReceivablePayableDistID, DistApplicationAmount, " +
+                "DistTaxedAmount, DistNonTaxedAmount, Amount, " + sTaxDetailColumn + ") VALUES ([@ID], [@Detail], [@Dist], [@Applied], [@Taxed], [@NonTaxed], [@Amount], [@TaxDetail])");
+            sql.addInt("ID", VoucherID);
+            sql.addInt("Detail", iVoucherDetailID);
+            sql.addInt("Dist", iDistID);
+            sql.addCurrency("Applied", cApplied);
+            sql.addCurrency("Taxed", cTaxed);
+            sql.addCurrency("NonTaxed", cNonTaxed);
+            sql.addCurrency("Amount", cAmount);
+            sql.addID("TaxDetail", iTaxDetailID);
+            Connection.Execute(sql);
+        }
+
         /// <summary>Adds the header row (APVouchers) under the next VoucherID; "(Next)" takes that ID as its number.</summary>
         private void InsertHeader()
         {
@@ -183,33 +203,11 @@ namespace DG.EA.BL
                     Connection.Execute(sql);
                     d.VoucherDetailID = Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()");
                     foreach (CoAPVoucherARTaxDetail t in d.TaxUtilityTaxDetailsAR)
-                    {
-                        sql = new SQLString("INSERT INTO APVoucherARTaxDetails (VoucherID, VoucherDetailID, ApplicationReceivablePayableDistID, DistApplicationAmount, " +
-                            "DistTaxedAmount, DistNonTaxedAmount, Amount, InvoiceTaxDetailID) VALUES ([@ID], [@Detail], [@Dist], [@Applied], [@Taxed], [@NonTaxed], [@Amount], [@TaxDetail])");
-                        sql.addInt("ID", VoucherID);
-                        sql.addInt("Detail", d.VoucherDetailID);
-                        sql.addInt("Dist", t.ApplicationReceivablePayableDistID);
-                        sql.addCurrency("Applied", t.DistApplicationAmount);
-                        sql.addCurrency("Taxed", t.DistTaxedAmount);
-                        sql.addCurrency("NonTaxed", t.DistNonTaxedAmount);
-                        sql.addCurrency("Amount", t.Amount);
-                        sql.addID("TaxDetail", t.InvoiceTaxDetailID);
-                        Connection.Execute(sql);
-                    }
+                        InsertTaxDetail("APVoucherARTaxDetails", "InvoiceTaxDetailID", d.VoucherDetailID, t.ApplicationReceivablePayableDistID,
+                            t.DistApplicationAmount, t.DistTaxedAmount, t.DistNonTaxedAmount, t.Amount, t.InvoiceTaxDetailID);
                     foreach (CoAPVoucherAPTaxDetail t in d.TaxUtilityTaxDetailsAP)
-                    {
-                        sql = new SQLString("INSERT INTO APVoucherAPTaxDetails (VoucherID, VoucherDetailID, ApplicationReceivablePayableDistID, DistApplicationAmount, " +
-                            "DistTaxedAmount, DistNonTaxedAmount, Amount, VoucherTaxDetailID) VALUES ([@ID], [@Detail], [@Dist], [@Applied], [@Taxed], [@NonTaxed], [@Amount], [@TaxDetail])");
-                        sql.addInt("ID", VoucherID);
-                        sql.addInt("Detail", d.VoucherDetailID);
-                        sql.addInt("Dist", t.ApplicationReceivablePayableDistID);
-                        sql.addCurrency("Applied", t.DistApplicationAmount);
-                        sql.addCurrency("Taxed", t.DistTaxedAmount);
-                        sql.addCurrency("NonTaxed", t.DistNonTaxedAmount);
-                        sql.addCurrency("Amount", t.Amount);
-                        sql.addID("TaxDetail", t.VoucherTaxDetailID);
-                        Connection.Execute(sql);
-                    }
+                        InsertTaxDetail("APVoucherAPTaxDetails", "VoucherTaxDetailID", d.VoucherDetailID, t.ApplicationReceivablePayableDistID,
+                            t.DistApplicationAmount, t.DistTaxedAmount, t.DistNonTaxedAmount, t.Amount, t.VoucherTaxDetailID);
                 }
                 if (NoteID != Basic.IDNull)
                 {

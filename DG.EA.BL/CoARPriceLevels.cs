@@ -10,14 +10,7 @@ namespace DG.EA.BL
         {
             SQLString sql = new SQLString("SELECT PriceLevelID FROM ARPriceLevels WHERE PriceLevel = [@PriceLevel]");
             sql.addString("PriceLevel", sPriceLevel);
-            Results rs = null;
-            try
-            {
-                if (Connection.GetResults(sql, out rs))
-                    return rs.FieldValueID("PriceLevelID");
-            }
-            finally { Connection.CloseResults(rs); }
-            return DG.DB.Utils.Basic.IDNull;
+            return Connection.GetSingleDBValueInt(sql);
         }
     }
 }

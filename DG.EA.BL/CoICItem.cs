@@ -43,14 +43,7 @@ namespace DG.EA.BL
         {
             SQLString sql = new SQLString("SELECT ItemID FROM ICItems WHERE Item = [@Item]");
             sql.addString("Item", sItem);
-            Results rs = null;
-            try
-            {
-                if (Connection.GetResults(sql, out rs))
-                    return rs.FieldValueID("ItemID");
-            }
-            finally { Connection.CloseResults(rs); }
-            return DG.DB.Utils.Basic.IDNull;
+            return Connection.GetSingleDBValueInt(sql);
         }
 
         public static CoICItem Load(int iItemID)

@@ -335,15 +335,9 @@ namespace DG.EA.BL
                 double dPerDay = (last.Item2 - first.Item2) / (last.Item1 - first.Item1).TotalDays;
                 double dEstimate = Math.Round(last.Item2 + Math.Max(0, dPerDay) * (m.Value.Date - last.Item1.Date).TotalDays);
 
-                sql = new SQLString("INSERT INTO MTMeterReadingGroups (ReadingDate, Source) VALUES ([@Date], 'Estimate')");
-                sql.addDate("Date", m.Value);
-                Connection.Execute(sql);
-                int iGroupID = Convert.ToInt32(Connection.GetSingleDBValue("SELECT LAST_INSERT_ID()"));
-                sql = new SQLString("INSERT INTO MTMeterReadings (MeterID, MeterReadingGroupID, Display, IsValid, IsEstimate) VALUES ([@MeterID], [@GroupID], [@Display], 1, 1)");
-                sql.addInt("MeterID", m.Key);
-                sql.addInt("GroupID", iGroupID);
-                sql.addDouble("Display", dEstimate);
-                Connection.Execute(sql);
+                CoMTMeterReadingGroup oGroup = new CoMTMeterReadingGroup { ReadingDate = m.Value.Date, Source = "Estimate" };
+                oGroup.Readings.Add(new CoMTMeterReading { MeterID = m.Key, Display = dEstimate, IsEstimate = true });
+                oGroup.Save();
                 iCount++;
             }
             return iCount;

@@ -10,14 +10,7 @@ namespace DG.EA.BL
         {
             SQLString sql = new SQLString("SELECT ReportDefinitionGroup FROM RPReportDefinitionGroups WHERE ReportDefinitionGroupID = [@ID]");
             sql.addInt("ID", iReportDefinitionGroupID);
-            Results rs = null;
-            string sResult = "";
-            if (Connection.ExecuteSQLStringWithRs(sql, out rs))
-            {
-                sResult = rs.NZFieldValueString("ReportDefinitionGroup");
-            }
-            Connection.CloseResults(rs);
-            return sResult;
+            return Connection.GetSingleDBValueString(sql);
         }
     }
 }
