@@ -66,30 +66,20 @@ namespace DG.Utils.COM
         public static void ExportDataToExcelWorksheet(DGLateBoundComObject objExcel, DGLateBoundComObject objWb, DGLateBoundComObject objWs,
                                                       DataTable dt, string sTitle, List<string> colColumns)
         {
-            List<DataColumn> cols = new List<DataColumn>();
-            if (colColumns == null)
-            {
-                foreach (DataColumn c in dt.Columns)
-                    cols.Add(c);
-            }
-            else
-            {
-                for (int c = 0; c < colColumns.Count && c < dt.Columns.Count; c++)
-                    cols.Add(dt.Columns[c]);
-            }
+            int iCols = colColumns == null ? dt.Columns.Count : Math.Min(colColumns.Count, dt.Columns.Count);
 
             DGLateBoundComObject objCells = objWs.GetPropertyObject("Cells");
             objCells.InvokeMethod("Clear");
             if (!string.IsNullOrEmpty(sTitle))
                 objWs.SetProperty("Name", SheetName(sTitle));
 
-            for (int c = 0; c < cols.Count; c++)
-                objCells.GetPropertyObject("Item", 1, c + 1).SetProperty("Value", colColumns == null ? cols[c].ColumnName : colColumns[c]);
+            for (int c = 0; c < iCols; c++)
+                objCells.GetPropertyObject("Item", 1, c + 1).SetProperty("Value", colColumns == null ? dt.Columns[c].ColumnName : colColumns[c]);
             for (int r = 0; r < dt.Rows.Count; r++)
             {
-                for (int c = 0; c < cols.Count; c++)
+                for (int c = 0; c < iCols; c++)
                 {
-                    object o = dt.Rows[r][cols[c]];
+                    object o = dt.Rows[r][c];
                     objCells.GetPropertyObject("Item", r + 2, c + 1).SetProperty("Value", o is DBNull ? null : o);
                 }
             }
