@@ -71,9 +71,9 @@ namespace eaAddIns {
 				return 0;
 			}
 			Connection.Execute("UPDATE ICAccessoryTransfer SET DoTransfer = 0");
-			foreach (int iCheckedID in lstCheckedIDs) {
-				SQLString sqlMark = new SQLString("UPDATE ICAccessoryTransfer SET DoTransfer = 1 WHERE AccessoryTransferID = [@ID]");
-				sqlMark.addInt("@ID", iCheckedID);
+			if (lstCheckedIDs.Count > 0) {
+				SQLString sqlMark = new SQLString("UPDATE ICAccessoryTransfer SET DoTransfer = 1 WHERE AccessoryTransferID IN ([@AccessoryTransferIDs])");
+				sqlMark.addPreparedString("@AccessoryTransferIDs", String.Join(",", lstCheckedIDs));
 				Connection.Execute(sqlMark);
 			}
 			

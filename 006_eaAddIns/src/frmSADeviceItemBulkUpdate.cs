@@ -19,7 +19,6 @@ namespace eaAddIns
 		private List<CoSADeviceItem> _oDeviceItems;
 		private readonly List<CoSADeviceItem> _oSelectedItems = new List<CoSADeviceItem>();
 		private int _iItemID;
-		private string _sItem = "";
 
 		private DGLabel lblPrompt;
 		private CheckedListBox lstDeviceItems;
@@ -39,7 +38,6 @@ namespace eaAddIns
 		{
 			_oDeviceItems = oDeviceItems;
 			_iItemID = iItemID;
-			_sItem = sItem;
 			lblPrompt.Text = "Link these DQM master models to item " + sItem + ":";
 			lstDeviceItems.Items.Clear();
 			foreach (CoSADeviceItem oItem in oDeviceItems)

@@ -56,7 +56,6 @@ namespace eaAddIns
 		#endregion
 
 		#region Layouts
-		private DGFormBase _frmParent;
 		private int _iContractsImported;
 
 		/// <summary>The columns of the Contracts sheet and the type each is read as.</summary>
@@ -184,7 +183,6 @@ namespace eaAddIns
 
 		public void Init(DGFormBase frmParent)
 		{
-			_frmParent = frmParent;
 			txtIssuesfile.Text = Path.Combine(Path.GetTempPath(), "SCQContractBulkImportIssues.txt");
 			option_CheckedChanged(null, EventArgs.Empty);
 		}
@@ -589,38 +587,18 @@ namespace eaAddIns
 		/// <summary>One prepared row into its table (the given columns, values as parameters); returns the new row's ID.</summary>
 		private static int InsertRow(string sTable, DataRow row, IEnumerable<string> columns)
 		{
-			StringBuilder sbColumns = new StringBuilder();
-			StringBuilder sbValues = new StringBuilder();
-			SQLString sql = new SQLString();
-			int i = 0;
+			SQLStatement stmt = new SQLStatement(sTable);
 			foreach (string sColumn in columns)
 			{
-				if (i > 0)
-				{
-					sbColumns.Append(", ");
-					sbValues.Append(", ");
-				}
-				sbColumns.Append(sColumn);
 				object value = row[sColumn];
-				if (value == null || value == DBNull.Value)
-				{
-					sbValues.Append("NULL");
-				}
-				else
-				{
-					string sParam = "p" + i;
-					sbValues.Append("[@" + sParam + "]");
-					if (value is int) sql.addInt(sParam, (int)value);
-					else if (value is bool) sql.addBool(sParam, (bool)value);
-					else if (value is double) sql.addDouble(sParam, (double)value);
-					else if (value is DateTime) sql.addDateTime(sParam, (DateTime)value);
-					else sql.addString(sParam, Convert.ToString(value, CultureInfo.InvariantCulture));
-				}
-				i++;
+				if (value == null || value == DBNull.Value) stmt.addPreparedString(sColumn, "NULL");
+				else if (value is int) stmt.addInt(sColumn, (int)value);
+				else if (value is bool) stmt.addBool(sColumn, (bool)value);
+				else if (value is double) stmt.addDouble(sColumn, (double)value);
+				else if (value is DateTime) stmt.addDateTime(sColumn, (DateTime)value);
+				else stmt.addString(sColumn, Convert.ToString(value, CultureInfo.InvariantCulture));
 			}
-			sql.Append("INSERT INTO " + sTable + " (" + sbColumns + ") VALUES (" + sbValues + ")");
-			Connection.ExecuteSQLString(sql);
-			return Connection.GetSingleDBValueNZInt("SELECT LAST_INSERT_ID()");
+			return Connection.ExecuteStatement(stmt, SQLStatement.StatementType.Insert, true);
 		}
 		#endregion
 	}

@@ -21,7 +21,6 @@ namespace eaAddIns
 	{
 		private const string ME_NAME = "frmSCQContractImport";
 		private CoSCQContract _oQContract;
-		private int _iCustomerID = Basic.IDNull;
 		private int _iImported;
 
 		private DGLabel lblSource, lblNumber;
@@ -42,7 +41,6 @@ namespace eaAddIns
 		public void Init(DGFormBase frmParent, int iCustomerID, CoSCQContract oQContract, bool bTriggeredFromNewButton)
 		{
 			_oQContract = oQContract;
-			_iCustomerID = iCustomerID;
 			optDQMQuote.Visible = CoMain.IsDQMInstalled();
 			optSalesOrder.Checked = true;
 			Text = bTriggeredFromNewButton ? "New Quoted Contract: Import Equipment" : "Import Equipment";
