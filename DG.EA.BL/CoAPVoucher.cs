@@ -187,21 +187,19 @@ namespace DG.EA.BL
                 for (int i = 0; i < APDetails.Count; i++)
                 {
                     CoAPVoucherDetail d = APDetails[i];
-                    sql = new SQLString("INSERT INTO APVoucherDetails (VoucherID, GLAccountID, Amount, Description, DeptID, BranchID, DivisionID, BalanceSheetGroupID, " +
-                        "AssetID, ExcludeFromTermsDisc, TaxAuthorityID) VALUES ([@ID], [@GLID], [@Amount], [@Desc], [@Dept], [@Branch], [@Division], [@BSG], [@Asset], [@Excl], [@TA])");
-                    sql.addInt("ID", VoucherID);
-                    sql.addID("GLID", d.GLID);
-                    sql.addCurrency("Amount", d.Amount);
-                    sql.addString("Desc", d.Description);
-                    sql.addID("Dept", d.DeptID);
-                    sql.addID("Branch", d.BranchID);
-                    sql.addID("Division", d.DivisionID);
-                    sql.addID("BSG", d.BalanceSheetGroupID);
-                    sql.addID("Asset", d.AssetID);
-                    sql.addBool("Excl", d.ExcludeFromTermsDisc);
-                    sql.addID("TA", d.TaxUtilityTaxAuthorityID);
-                    Connection.Execute(sql);
-                    d.VoucherDetailID = Connection.GetSingleDBValueInt("SELECT LAST_INSERT_ID()");
+                    SQLStatement stmt = new SQLStatement("APVoucherDetails");
+                    stmt.addInt("VoucherID", VoucherID);
+                    stmt.addID("GLAccountID", d.GLID);
+                    stmt.addCurrency("Amount", d.Amount);
+                    stmt.addString("Description", d.Description);
+                    stmt.addID("DeptID", d.DeptID);
+                    stmt.addID("BranchID", d.BranchID);
+                    stmt.addID("DivisionID", d.DivisionID);
+                    stmt.addID("BalanceSheetGroupID", d.BalanceSheetGroupID);
+                    stmt.addID("AssetID", d.AssetID);
+                    stmt.addBool("ExcludeFromTermsDisc", d.ExcludeFromTermsDisc);
+                    stmt.addID("TaxAuthorityID", d.TaxUtilityTaxAuthorityID);
+                    d.VoucherDetailID = Connection.ExecuteStatement(stmt, SQLStatement.StatementType.Insert, true);
                     foreach (CoAPVoucherARTaxDetail t in d.TaxUtilityTaxDetailsAR)
                         InsertTaxDetail("APVoucherARTaxDetails", "InvoiceTaxDetailID", d.VoucherDetailID, t.ApplicationReceivablePayableDistID,
                             t.DistApplicationAmount, t.DistTaxedAmount, t.DistNonTaxedAmount, t.Amount, t.InvoiceTaxDetailID);

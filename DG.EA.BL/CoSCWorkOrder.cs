@@ -136,13 +136,12 @@ namespace DG.EA.BL
             try
             {
                 int iInvoiceID = CoConnection.Instance.AR.CreateInvoice(CustomerID, BillToID, BranchID, dtBillDate.Date, cTotal, cTax, DG.DB.Utils.Basic.IDNull);
-                SQLString sql = new SQLString("INSERT INTO SCReportBillGroups (WorkOrderID, PostID, BillDate, ConsolidateBill) VALUES ([@WorkOrderID], [@PostID], [@BillDate], [@Consolidate])");
-                sql.addInt("WorkOrderID", WorkOrderID);
-                sql.addInt("PostID", iInvoiceID);
-                sql.addDate("BillDate", dtBillDate);
-                sql.addBool("Consolidate", ConsolidateBill);
-                Connection.Execute(sql);
-                int iGroupID = Convert.ToInt32(Connection.GetSingleDBValue("SELECT LAST_INSERT_ID()"));
+                SQLStatement stmt = new SQLStatement("SCReportBillGroups");
+                stmt.addInt("WorkOrderID", WorkOrderID);
+                stmt.addInt("PostID", iInvoiceID);
+                stmt.addDate("BillDate", dtBillDate);
+                stmt.addBool("ConsolidateBill", ConsolidateBill);
+                int iGroupID = Connection.ExecuteStatement(stmt, SQLStatement.StatementType.Insert, true);
                 for (int i = 0; i < Calls.Count; i++)
                 {
                     if (!Calls[i].BillMe) continue;

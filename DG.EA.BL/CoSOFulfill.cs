@@ -182,15 +182,15 @@ namespace DG.EA.BL
                 CreateInvoiceFromFulfill();
             InvoiceID = CoConnection.Instance.AR.CreateInvoice(CustomerID, BillToID, BranchID, InvoiceDate, InvoiceTotal, Tax, DG.DB.Utils.Basic.IDNull);
 
-            SQLString sql = new SQLString("INSERT INTO SOFulfills (SOID, InvoiceID, FulfillDate, Freight, Tax, Total) VALUES ([@SOID], [@InvoiceID], [@Date], [@Freight], [@Tax], [@Total])");
-            sql.addInt("SOID", SOID);
-            sql.addInt("InvoiceID", InvoiceID);
-            sql.addDate("Date", InvoiceDate);
-            sql.addCurrency("Freight", ShipTos.DefaultShipTo.Freight);
-            sql.addCurrency("Tax", Tax);
-            sql.addCurrency("Total", InvoiceTotal);
-            Connection.Execute(sql);
-            FulfillID = Convert.ToInt32(Connection.GetSingleDBValue("SELECT LAST_INSERT_ID()"));
+            SQLStatement stmt = new SQLStatement("SOFulfills");
+            stmt.addInt("SOID", SOID);
+            stmt.addInt("InvoiceID", InvoiceID);
+            stmt.addDate("FulfillDate", InvoiceDate);
+            stmt.addCurrency("Freight", ShipTos.DefaultShipTo.Freight);
+            stmt.addCurrency("Tax", Tax);
+            stmt.addCurrency("Total", InvoiceTotal);
+            FulfillID = Connection.ExecuteStatement(stmt, SQLStatement.StatementType.Insert, true);
+            SQLString sql;
 
             bool bShipment = false;
             for (int i = 0; i < Details.Count; i++)
