@@ -23,7 +23,7 @@ namespace eAgent.Tests
                    "BaseBilledThruDate, BaseLastBillingDate, BaseAccrualAmount, UnearnedBalance, Active) VALUES " +
                    "(8001, 'ACC-PAID', 8001, 8001, 8001, 8001, 8001, CURDATE(), DATE_ADD(CURDATE(), INTERVAL 2 YEAR), DATE_ADD(CURDATE(), INTERVAL 1 YEAR), CURDATE(), 300, 1200, 1), " +
                    "(8002, 'ACC-UNBILLED', 8001, 8001, 8001, 8001, 8001, CURDATE(), DATE_ADD(CURDATE(), INTERVAL 2 YEAR), DATE_SUB(CURDATE(), INTERVAL 10 DAY), DATE_SUB(CURDATE(), INTERVAL 10 DAY), 300, 1200, 1)");
-            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
+            f.UseReports();
             CoVWTask task = f.NewTask(11, "Accrue", "Email", "controller@contoso.example", "TestMode", "0");
 
             Assert.Equal("", f.Run(task));

@@ -17,11 +17,6 @@ namespace eAgent.Tests
             f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName, OnHold, InvoiceMethod, ARContactID) VALUES (" + iID + ", 'C" + iID + "', '" + sName + "', " + (bOnHold ? 1 : 0) + ", 2, " + iID + ")");
         }
 
-        private void Reports()
-        {
-            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
-        }
-
         /// <summary>A contract due today with one meter: base charge 100 plus 500 copies over its 1000 at 0.01.</summary>
         private void DueContract(int iID, int iCustomerID, double dReading)
         {
@@ -95,7 +90,7 @@ namespace eAgent.Tests
             // Travel 20, materials 50, two hours of taxed labor at 40: 130 taxed at 10%, 163 in all.
             f.Exec("INSERT INTO SCQReports (CallID, TravelAmount, MaterialAmount) VALUES (7401, 20, 50), (7402, 0, 30)");
             f.Exec("INSERT INTO SCQReportLabor (CallID, TaxFlagID, LaborHours, LaborRate) VALUES (7401, 1, 2, 40)");
-            Reports();
+            f.UseReports();
             CoVWTask task = f.NewTask(13, "InvoiceCalls", "Email", "service@contoso.example", "IncludeZero", "1", "IncludeNonZero", "1",
                 "SendIncludeNonZero", "1", "StopOnWarning", "1");
 
@@ -130,7 +125,7 @@ namespace eAgent.Tests
             // Two taxed toners at 25 (an item line that ships) and an untaxed setup at 15, with freight 10: 50 + 15 + 2.50 tax + 10.
             f.Exec("INSERT INTO SOOrderDetails (SOID, Description, GroupTypeID, Quantity, Price, TaxFlag) VALUES " +
                    "(7501, 'Toner', 1, 2, 25, 1), (7501, 'Setup', 2, 1, 15, 0), (7502, 'Paper', 1, 1, 5, 0)");
-            Reports();
+            f.UseReports();
             string sPrinter = "PackingList" + Guid.NewGuid().ToString("N").Substring(0, 6);
             string sPickPrinter = "PickingList" + Guid.NewGuid().ToString("N").Substring(0, 6);
             CoVWTask task = f.NewTask(14, "InvoiceOrders", "Email", "sales@contoso.example", "SendToDocQueue", "1",
@@ -146,10 +141,10 @@ namespace eAgent.Tests
             Assert.Equal("C", f.Value("SELECT Status FROM SOOrders WHERE SOID = 7501"));
             Assert.Equal("ap7501@customer.example", f.Value("SELECT Address FROM SHDocumentQueue WHERE TypeID = 1 AND DocSendMethodID = 2 AND DocumentID = " + oInvoiceID));
             // The packing list holds the order's lines shipped; the picking list the shipment's lines.
-            string sPacking = System.IO.File.ReadAllText(Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CrystalPrinter", sPrinter))));
+            string sPacking = Assert.Single(f.Printed(sPrinter));
             Assert.Contains("SO-7501\t", sPacking);
             Assert.Contains("\tToner\t2.0000\t2.0000\t0.0000\t0.0000", sPacking);
-            string sPicking = System.IO.File.ReadAllText(Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CrystalPrinter", sPickPrinter))));
+            string sPicking = Assert.Single(f.Printed(sPickPrinter));
             Assert.Contains("\tToner\t2.0000", sPicking);
             // The order on hold is reported, not fulfilled.
             Assert.Equal(0, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SOFulfills WHERE SOID = 7502")));
@@ -168,7 +163,7 @@ namespace eAgent.Tests
             f.Exec("INSERT INTO SCWorkOrders (WorkOrderID, WorkOrderNumber, CustomerID, BillToID, InvoiceTo, InvoiceMethod) VALUES (7411, 'WO-7411', 7411, 7411, 'onsite@tech.example', 2)");
             f.Exec("INSERT INTO SCCalls (CallID, CallNumber, WorkOrderID, CustomerID, BillCodeID, CompletionDate, SendInvoiceToTech) VALUES (7411, 'C-7411', 7411, 7411, 7401, NOW(), 1)");
             f.Exec("INSERT INTO SCQReports (CallID, TravelAmount) VALUES (7411, 30)");
-            Reports();
+            f.UseReports();
             CoVWTask task = f.NewTask(13, "InvoiceRT", "Email", "service@contoso.example", "ProcessOnlyRT", "1", "IncludeZero", "1", "IncludeNonZero", "1");
 
             Assert.Equal("", f.Run(task));

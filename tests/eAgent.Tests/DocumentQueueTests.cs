@@ -24,7 +24,7 @@ namespace eAgent.Tests
                    "(8602, 0, 1, 'SI-8602', 8601, 8601, 2, 'pat@queue.example', 8601), " +
                    "(8603, 1, 6, 'MC-8603', 8601, 8601, 2, 'pat@queue.example', 8601)");
             // Only sales invoices are ticked: the unapproved row and the misc. charge invoice stay queued.
-            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
+            f.UseReports();
             CoVWTask task = f.NewTask(21, "DocQ", "Email", "office@contoso.example", "SendMethod", "Email", "SalesInvoice", "1",
                 "Subject", "Your invoice", "Message", "Thank you.");
 
@@ -73,7 +73,7 @@ namespace eAgent.Tests
             f.Exec("INSERT INTO POOrders (POID, PONumber, Date, VendorID) VALUES (8711, 'PO8711', NOW(), 8711)");
             f.Exec("INSERT INTO POOrderDetails (POID, ItemID, Quantity, Price, Description) VALUES (8711, 8711, 12, 4.5, 'Copy paper, case')");
             f.Exec("INSERT INTO SHDocumentQueue (DocumentQueueID, Approved, TypeID, Reference, DocumentID, DocSendMethodID, Address) VALUES (8711, 1, 9, 'PO8711', 8711, 3, '555-0187')");
-            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
+            f.UseReports();
             CoVWTask task = f.NewTask(22, "VendFax", "Email", "buyer@contoso.example", "SendMethod", "Fax", "PurchaseOrder", "1");
             task.Settings["FaxSettings"].ParamValueMultipleSet("FaxApplication", "MSFax");
             task.Save();

@@ -76,6 +76,18 @@ namespace eAgent.Tests
             return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(m.Groups[1].Value.Replace("\r\n", "")));
         }
 
+        /// <summary>Points ReportsPath at the report files beside the tests, where the tasks that print or mail reports read them.</summary>
+        public void UseReports()
+        {
+            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
+        }
+
+        /// <summary>The text of each file the Crystal stand-in printed to the printer.</summary>
+        public string[] Printed(string sPrinter)
+        {
+            return Directory.GetFiles(Path.Combine(Path.GetTempPath(), "CrystalPrinter", sPrinter)).Select(File.ReadAllText).ToArray();
+        }
+
         public int Exec(string sSQL) { return Connection.Execute(sSQL); }
         public object Value(string sSQL) { return Connection.GetSingleDBValue(sSQL); }
     }

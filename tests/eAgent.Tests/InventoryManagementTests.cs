@@ -54,7 +54,7 @@ namespace eAgent.Tests
 
             // SO-8411 needs 8 more than the sales warehouse has: 4 are transfer-ordered from the spare warehouse, 4 purchased.
             string sPrinter = "IMLists" + Guid.NewGuid().ToString("N").Substring(0, 6);
-            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
+            f.UseReports();
             CoVWTask on = f.NewTask(26, "Logistics sales on", "Email", "buyer@contoso.example", "DoStockLevels", "0", "DoSales", "1", "OrderFilterState", sOrder,
                 "StopAtTransferOrder", "1", "Printer", sPrinter, "PickingList", "1", "PackingList", "1");
             Assert.Equal("", f.Run(on));
@@ -67,7 +67,7 @@ namespace eAgent.Tests
             Assert.Contains("<td>SO-8411</td>", mail);
             Assert.DoesNotContain("SO-8412", mail);
             // The picking and packing lists of the batch hold its transfer.
-            string[] lists = System.IO.Directory.GetFiles(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CrystalPrinter", sPrinter)).Select(System.IO.File.ReadAllText).OrderBy(t => t).ToArray();
+            string[] lists = f.Printed(sPrinter).OrderBy(t => t).ToArray();
             Assert.Equal(2, lists.Length);
             Assert.StartsWith("Report: ICPackingList", lists[0]);
             Assert.Contains("\tSpare WH\tSales WH\tIM-SOLD\tSold toner\t4.0000", lists[0]);

@@ -19,7 +19,7 @@ namespace eAgent.Tests
                    "(8803, 'LATER', 'Not yet due', DATE_ADD(CURDATE(), INTERVAL 5 DAY), 1)");
             f.Exec("INSERT INTO GLRecurringEntryDetails (RecurringEntryID, GLAccountID, Debit, Credit) VALUES " +
                    "(8801, 8801, 1500, 0), (8801, 8802, 0, 1500), (8802, 8801, 10, 0), (8803, 8801, 5, 0), (8803, 8802, 0, 5)");
-            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
+            f.UseReports();
             CoVWTask task = f.NewTask(20, "RecurJE", "Email", "controller@contoso.example");
 
             Assert.Equal("", f.Run(task));

@@ -16,7 +16,7 @@ namespace eAgent.Tests
             f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName) VALUES (8201, 'EINFO-A', 'Portal Co')");
             f.Exec("INSERT INTO ARInvoices (InvoiceID, InvoiceNumber, BillToID, Date, DueDate, Total, Due) VALUES (8201, 'SI-8201', 8201, NOW(), NOW(), 10, 10)");
             f.Exec("INSERT INTO SHeInfoRequests (TypeID, DocumentID, Address) VALUES (1, 8201, 'ap@portal.example')");
-            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
+            f.UseReports();
             CoVWTask task = f.NewTask(2, "EInfo", "Email", "office@contoso.example", "Subject", "Requested invoice 8201", "Message", "As requested.");
 
             Assert.Equal("", f.Run(task));

@@ -20,7 +20,7 @@ namespace eAgent.Tests
                    "(8501, 'MIN-1', 1, DATE_SUB(NOW(), INTERVAL 10 DAY), NOW(), 0, 0), (8502, 'MIN-2', 1, DATE_SUB(NOW(), INTERVAL 200 DAY), NOW(), 0, 0)");
             // 140 used in 70 days is 2 a day, times 10 days on hand; the old invoice is outside the range.
             f.Exec("INSERT INTO ARInvoiceDetails (InvoiceID, ItemID, WarehouseID, Quantity) VALUES (8501, 8501, 8501, 140), (8501, 8502, 8501, 7), (8502, 8501, 8501, 1000)");
-            DG.DB.Utils.Core.SetRegValueEZString(DG.DB.Utils.Core.REG_SUBKEY_ENUM.Settings_General, "ReportsPath", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports"));
+            f.UseReports();
             CoVWTask task = f.NewTask(27, "Mins", "Email", "stock@contoso.example", "TestMode", "0", "DaysOnHand", "10", "RangePeriod", "70", "WorkWeek", "7");
 
             Assert.Equal("", f.Run(task));

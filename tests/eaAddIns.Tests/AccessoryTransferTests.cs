@@ -23,7 +23,6 @@ namespace eaAddIns.Tests
             FormManager.AddAlternateFormFactory((IFormFactory)Activator.CreateInstance(typeof(CoAddIn).Assembly.GetType("eaAddIns.ShDialogs"), true));
         }
 
-        static decimal Dec(string sSQL) { return Convert.ToDecimal(Connection.GetSingleDBValue(sSQL)); }
         static readonly List<string> Messages = new List<string>();
 
         /// <summary>Runs show(); each form that comes up is given to the first step not yet used whose test it passes.</summary>
@@ -81,7 +80,7 @@ namespace eaAddIns.Tests
         /// <summary>An accessory of the host: its item, and qty of it in the bin (a serialized one's unit there too).</summary>
         static int SeedAccessory(int iHost, int iWh, int iBin, string sSerial, decimal dBinQty, int iGLID)
         {
-            int iItem = Seed("INSERT INTO ICItems (Item, Serialized, InventoryGLID) VALUES ('A" + Guid.NewGuid().ToString("N").Substring(0, 8) + "', " + (sSerial == "" ? 0 : 1) + ", " + iGLID + ")");
+            int iItem = Seed("INSERT INTO ICItems (Item, Serialized, InventoryGLID) VALUES ('A" + Key() + "', " + (sSerial == "" ? 0 : 1) + ", " + iGLID + ")");
             Seed("INSERT INTO SCEquipments (EquipmentNumber, ItemID, SerialNumber, ParentEquipmentID, Active) VALUES ('AE', " + iItem + ", '" + sSerial + "', " + iHost + ", 1)");
             if (sSerial != "")
                 Seed("INSERT INTO ICSerialNumbers (SerialNumber, ItemID, WarehouseID, BinID) VALUES ('" + sSerial + "', " + iItem + ", " + iWh + ", " + iBin + ")");
@@ -93,7 +92,7 @@ namespace eaAddIns.Tests
         /// <summary>A click on a list's toolbar button (Mono's PerformClick does not reach the tool strip's ItemClicked).</summary>
         static void ClickToolbar(Form f, string sKey)
         {
-            var tb = (ToolStrip)f.Controls.Find("tbEditControls", true).First();
+            var tb = Find<ToolStrip>(f, "tbEditControls");
             var onClicked = typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             f.BeginInvoke((Action)(() => onClicked.Invoke(tb, new object[] { new ToolStripItemClickedEventArgs(tb.Items[sKey]) })));
         }
@@ -129,8 +128,8 @@ namespace eaAddIns.Tests
                 }),
                 Step("frmTransferAccessories", f =>
                 {
-                    ((TextBox)f.Controls.Find("txtDescription", true).First()).Text = sDescription;
-                    ((DateTimePicker)f.Controls.Find("dtpTransDate", true).First()).Value = new DateTime(2026, 3, 15);
+                    Find<TextBox>(f, "txtDescription").Text = sDescription;
+                    Find<DateTimePicker>(f, "dtpTransDate").Value = new DateTime(2026, 3, 15);
                     GLBudgetTests.Click(f, "cmdOK");
                 }),
                 Step("MessageBoxForm", box =>
@@ -148,7 +147,7 @@ namespace eaAddIns.Tests
         [Fact]
         public void The_accessories_of_each_host_go_into_its_bin_one_transfer_per_host()
         {
-            string sKey = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string sKey = Key();
             int iWh, iAvail, iAssembled, iBranch;
             SeedWarehouse(sKey, out iWh, out iAvail, out iAssembled, out iBranch);
             int iInvGL = Seed("INSERT INTO GLAccounts (AccountNumber) VALUES ('INV" + sKey + "')");
@@ -187,7 +186,7 @@ namespace eaAddIns.Tests
         [Fact]
         public void A_host_whose_accessory_is_not_in_stock_fails_alone_and_nothing_of_its_transfer_stays()
         {
-            string sKey = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string sKey = Key();
             int iWh, iAvail, iAssembled, iBranch;
             SeedWarehouse(sKey, out iWh, out iAvail, out iAssembled, out iBranch);
             int iGood = Seed("INSERT INTO SCEquipments (EquipmentNumber, SerialNumber, WarehouseID, BinID, Active) VALUES ('OK" + sKey + "', 'H1', " + iWh + ", " + iAssembled + ", 1)");

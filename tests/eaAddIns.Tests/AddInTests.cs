@@ -250,10 +250,8 @@ class H {
         [Fact]
         public void Call_procedures_put_the_steps_of_the_chosen_procedure_into_the_calls_note()
         {
-            Connection.Execute("DELETE FROM CoUserPermissions WHERE UserID = 'tester' AND SecuredObjectID IN (SELECT SecuredObjectID FROM CoSecuredObjects WHERE ObjectName = 'SCCalls')");
             Connection.Execute("INSERT INTO CoSecuredObjects (ObjectName) SELECT 'SCCalls' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM CoSecuredObjects WHERE ObjectName = 'SCCalls')");
-            Connection.Execute("INSERT INTO CoUserPermissions (UserID, SecuredObjectID, Rights) SELECT 'tester', SecuredObjectID, 1 FROM CoSecuredObjects WHERE ObjectName = 'SCCalls'");
-            DG.DB.Utils.Core.Cache.Clear();
+            Grant("tester", "SCCalls", 1);
             int iCust = Seed("INSERT INTO ARCustomers (CustomerNumber, CustomerName) VALUES ('CP1', 'Procedure Customer')");
             int iModel = Seed("INSERT INTO ICModels (Model, Description) VALUES ('M-CP', 'Copier')");
             int iCall = Seed("INSERT INTO SCCalls (CustomerID, EquipModelID) VALUES (" + iCust + ", " + iModel + ")");

@@ -21,7 +21,6 @@ namespace eaAddIns.Tests
             DG.Environment.Common.AppUserName = "Admin";
         }
 
-        static decimal Dec(string sSQL) { return Convert.ToDecimal(Connection.GetSingleDBValue(sSQL)); }
 
         /// <summary>A contract of a customer billed to another, its code's accrual account iAccrualGL.</summary>
         static int SeedContract(string sKey, out int iAccrualGL)
@@ -59,7 +58,7 @@ namespace eaAddIns.Tests
         [Fact]
         public void A_lease_schedule_is_saved_to_its_contract_and_bought_out_mid_month()
         {
-            string sKey = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string sKey = Key();
             int iAccrualGL;
             int iContract = SeedContract(sKey, out iAccrualGL);
             int iBuyoutGL = Seed("INSERT INTO GLAccounts (AccountNumber) VALUES ('BUY" + sKey + "')");
@@ -120,7 +119,7 @@ namespace eaAddIns.Tests
         [Fact]
         public void Funded_before_a_first_payment_that_is_not_the_first_of_a_month_is_refused_and_nothing_saved()
         {
-            string sKey = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string sKey = Key();
             int iAccrualGL;
             int iContract = SeedContract(sKey, out iAccrualGL);
             var ex = Assert.Throws<Exception>(() => Open(iContract, f =>
@@ -136,7 +135,7 @@ namespace eaAddIns.Tests
         [Fact]
         public void Payments_that_overpay_the_amount_end_with_principal_equal_to_it_the_excess_as_interest()
         {
-            string sKey = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string sKey = Key();
             int iAccrualGL;
             int iContract = SeedContract(sKey, out iAccrualGL);
             string[] last = null, secondLast = null;

@@ -65,50 +65,22 @@ namespace eaAddIns.Tests
         /// </summary>
         static List<string> RunScreen(Action<Form> fill, List<DataSetInfo> lstShown, params Action<Form>[] steps)
         {
-            var lstMessages = new List<string>();
-            var queue = new Queue<Action<Form>>(steps);
-            Exception err = null;
-            bool bBusy = false;
-            var t = new Timer { Interval = 100 };
-            t.Tick += (s, e) =>
+            return TestUtils.RunScreen("ItemCatalogImport", "frmItemCatalogImport", top =>
             {
-                var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-                if (top == null) return;
-                try
+                if (top.GetType().Name == "frmItemCategoryImportOptions")
                 {
-                    if (top.GetType().Name.Contains("MessageBox"))
-                    {
-                        lstMessages.Add(string.Join(" ", top.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(fi => fi.FieldType == typeof(string)).Select(fi => fi.GetValue(top))));
-                        top.Close();
-                    }
-                    else if (top.GetType().Name == "frmItemCategoryImportOptions")
-                    {
-                        fill(top);
-                        Find<Button>(top, "btnOK").PerformClick();
-                    }
-                    else if (top.GetType().Name == "frmItems")
-                    {
-                        var grid = Find<DataGridView>(top, "dgvRows");
-                        lstShown.Add(new DataSetInfo { Tables = Find<ComboBox>(top, "cbTable").Items.Cast<string>().ToList(), Rows = grid.Rows.Count });
-                        top.Close();
-                    }
-                    else if (top.GetType().Name == "frmItemCatalogImport" && !bBusy)
-                    {
-                        if (queue.Count == 0) { top.Close(); return; }
-                        bBusy = true;
-                        var step = queue.Dequeue();
-                        top.BeginInvoke((Action)(() =>
-                        {
-                            try { step(top); } catch (Exception ex) { err = err ?? ex; } finally { bBusy = false; }
-                        }));
-                    }
+                    fill(top);
+                    Find<Button>(top, "btnOK").PerformClick();
                 }
-                catch (Exception ex) { err = err ?? ex; top.Close(); }
-            };
-            t.Start();
-            try { new MainForm().ShowScreen("ItemCatalogImport", 0, 0, 0, ""); } finally { t.Stop(); t.Dispose(); }
-            if (err != null) throw new Exception("In the screen: " + err.Message, err);
-            return lstMessages;
+                else if (top.GetType().Name == "frmItems")
+                {
+                    var grid = Find<DataGridView>(top, "dgvRows");
+                    lstShown.Add(new DataSetInfo { Tables = Find<ComboBox>(top, "cbTable").Items.Cast<string>().ToList(), Rows = grid.Rows.Count });
+                    top.Close();
+                }
+                else return false;
+                return true;
+            }, steps);
         }
 
         public class DataSetInfo { public List<string> Tables; public int Rows; }

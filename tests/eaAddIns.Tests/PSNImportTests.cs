@@ -33,46 +33,14 @@ namespace eaAddIns.Tests
         /// </summary>
         static List<string> RunScreen(params Action<Form>[] steps)
         {
-            var lstMessages = new List<string>();
-            var queue = new Queue<Action<Form>>(steps);
-            Exception err = null;
-            bool bBusy = false;
-            var t = new Timer { Interval = 100 };
-            t.Tick += (s, e) =>
+            return TestUtils.RunScreen("PSNImport", "frmPSNImportMain", top =>
             {
-                var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-                if (top == null) return;
-                try
-                {
-                    if (top.GetType().Name.Contains("MessageBox"))
-                    {
-                        lstMessages.Add(string.Join(" ", top.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(fi => fi.FieldType == typeof(string)).Select(fi => fi.GetValue(top))));
-                        top.Close();
-                    }
-                    else if (top.GetType().Name == "frmPSNASNPullParams")
-                    {
-                        Find<DateTimePicker>(top, "dtpFromDate").Value = DateTime.Today.AddDays(-1);
-                        Find<DateTimePicker>(top, "dtpToDate").Value = DateTime.Today.AddDays(1);
-                        Find<Button>(top, "cmdOK").PerformClick();
-                    }
-                    else if (top.GetType().Name == "frmPSNImportMain" && !bBusy)
-                    {
-                        if (queue.Count == 0) { top.Close(); return; }
-                        // Run outside the tick, so the timer goes on answering the dialogs the step opens.
-                        bBusy = true;
-                        var step = queue.Dequeue();
-                        top.BeginInvoke((Action)(() =>
-                        {
-                            try { step(top); } catch (Exception ex) { err = err ?? ex; } finally { bBusy = false; }
-                        }));
-                    }
-                }
-                catch (Exception ex) { err = err ?? ex; top.Close(); }
-            };
-            t.Start();
-            try { new MainForm().ShowScreen("PSNImport", 0, 0, 0, ""); } finally { t.Stop(); t.Dispose(); }
-            if (err != null) throw new Exception("In the screen: " + err.Message, err);
-            return lstMessages;
+                if (top.GetType().Name != "frmPSNASNPullParams") return false;
+                Find<DateTimePicker>(top, "dtpFromDate").Value = DateTime.Today.AddDays(-1);
+                Find<DateTimePicker>(top, "dtpToDate").Value = DateTime.Today.AddDays(1);
+                Find<Button>(top, "cmdOK").PerformClick();
+                return true;
+            }, steps);
         }
 
         /// <summary>A press of a toolbar button, as the toolbar reports it.</summary>

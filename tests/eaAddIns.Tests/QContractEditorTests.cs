@@ -69,10 +69,8 @@ namespace eaAddIns.Tests
             foreach (string sObject in new[] { "SCQContracts", "SCQContractStatuses", "SCContracts" })
             {
                 Connection.Execute("INSERT INTO CoSecuredObjects (ObjectName) SELECT '" + sObject + "' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM CoSecuredObjects WHERE ObjectName = '" + sObject + "')");
-                Connection.Execute("DELETE FROM CoUserPermissions WHERE UserID = 'tester' AND SecuredObjectID IN (SELECT SecuredObjectID FROM CoSecuredObjects WHERE ObjectName = '" + sObject + "')");
-                Connection.Execute("INSERT INTO CoUserPermissions (UserID, SecuredObjectID, Rights) SELECT 'tester', SecuredObjectID, 15 FROM CoSecuredObjects WHERE ObjectName = '" + sObject + "'");
+                Grant("tester", sObject, 15);
             }
-            DG.DB.Utils.Core.Cache.Clear();
         }
 
         /// <summary>Runs show(); once a form of the named class is up, runs act on it, then closes it if still open.</summary>

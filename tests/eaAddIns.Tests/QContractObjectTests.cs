@@ -20,9 +20,7 @@ namespace eaAddIns.Tests
             Connection.OpenConnection(null, Connection.DefaultCompanyDatabase, null, null);
             DG.Environment.Common.AppUserName = "tester";
             Connection.Execute("INSERT INTO CoSecuredObjects (ObjectName) SELECT 'SCQContracts' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM CoSecuredObjects WHERE ObjectName = 'SCQContracts')");
-            Connection.Execute("DELETE FROM CoUserPermissions WHERE UserID = 'tester' AND SecuredObjectID IN (SELECT SecuredObjectID FROM CoSecuredObjects WHERE ObjectName = 'SCQContracts')");
-            Connection.Execute("INSERT INTO CoUserPermissions (UserID, SecuredObjectID, Rights) SELECT 'tester', SecuredObjectID, 15 FROM CoSecuredObjects WHERE ObjectName = 'SCQContracts'");
-            DG.DB.Utils.Core.Cache.Clear();
+            Grant("tester", "SCQContracts", 15);
         }
 
         /// <summary>A copier item with its model (two meters: black and color), make and category.</summary>

@@ -30,13 +30,12 @@ namespace eaAddIns.Tests
         }
 
         static int NextID(string sField, string sTable) { return Connection.GetSingleDBValueInt("SELECT IFNULL(MAX(" + sField + "), 0) + 1 FROM " + sTable); }
-        static decimal Num(string sSQL) { return Convert.ToDecimal(Connection.GetSingleDBValue(sSQL)); }
         static string D(DateTime dt) { return "'" + dt.ToString("yyyy-MM-dd") + "'"; }
 
         /// <summary>A tax vendor (terms: due in 30 days) and its tax authority, whose branch and division have a balance sheet group.</summary>
         class TaxSetup
         {
-            public string Key = Guid.NewGuid().ToString("N").Substring(0, 8);
+            public string Key = TestUtils.Key();
             public int VendorID, TaxAuthorityID, GLID, BranchID, DivisionID;
 
             public TaxSetup()
@@ -97,7 +96,7 @@ namespace eaAddIns.Tests
             int iQ = s.QVoucherID;
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM APQVouchers WHERE VendorID = " + s.VendorID));
             Assert.Equal("VI" + s.Key, Connection.GetSingleDBValueString("SELECT InvoiceNumber FROM APQVouchers WHERE QVoucherID = " + iQ));
-            Assert.Equal(15m, Num("SELECT Total FROM APQVouchers WHERE QVoucherID = " + iQ));
+            Assert.Equal(15m, Dec("SELECT Total FROM APQVouchers WHERE QVoucherID = " + iQ));
             Assert.Equal(s.TaxAuthorityID, Connection.GetSingleDBValueInt("SELECT TaxAuthorityID FROM APQVoucherDetails WHERE QVoucherID = " + iQ));
             Assert.Equal(2, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM APQVoucherARTaxDetails WHERE QVoucherID = " + iQ));
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM APQVoucherARTaxDetails q JOIN ARInvoiceTaxDetails t ON t.InvoiceTaxDetailID = q.InvoiceTaxDetailID WHERE t.InvoiceID = " + iLate));
@@ -125,8 +124,8 @@ namespace eaAddIns.Tests
 
             Assert.Equal("Edited " + s.Key, Connection.GetSingleDBValueString("SELECT Description FROM APQVouchers WHERE QVoucherID = " + iQ));
             Assert.Equal("Note " + s.Key, Connection.GetSingleDBValueString("SELECT PrimaryNote FROM APQVouchers WHERE QVoucherID = " + iQ));
-            Assert.Equal(8.5m, Num("SELECT Total FROM APQVouchers WHERE QVoucherID = " + iQ));
-            Assert.Equal(-1.5m, Num("SELECT Amount FROM APQVoucherDetails WHERE TaxAuthorityID IS NULL AND QVoucherID = " + iQ));
+            Assert.Equal(8.5m, Dec("SELECT Total FROM APQVouchers WHERE QVoucherID = " + iQ));
+            Assert.Equal(-1.5m, Dec("SELECT Amount FROM APQVoucherDetails WHERE TaxAuthorityID IS NULL AND QVoucherID = " + iQ));
             Assert.Equal(s.GLID, Connection.GetSingleDBValueInt("SELECT GLID FROM APQVoucherDetails WHERE TaxAuthorityID IS NULL AND QVoucherID = " + iQ));
 
             // Opened again, the adjustment is split off the queued amount.
@@ -165,12 +164,12 @@ namespace eaAddIns.Tests
             Assert.Equal(s.VendorID, Connection.GetSingleDBValueInt("SELECT VendorID FROM APVouchers WHERE VoucherID = " + iV));
             Assert.Equal("ST" + iQ, Connection.GetSingleDBValueString("SELECT VoucherNumber FROM APVouchers WHERE VoucherID = " + iV));
             Assert.Equal("STP", Connection.GetSingleDBValueString("SELECT SubType FROM APVouchers WHERE VoucherID = " + iV));
-            Assert.Equal(17m, Num("SELECT Total FROM APVouchers WHERE VoucherID = " + iV));
+            Assert.Equal(17m, Dec("SELECT Total FROM APVouchers WHERE VoucherID = " + iV));
             Assert.Equal(dtDate.AddDays(30), Connection.GetSingleDBValueDateTime("SELECT DueDate FROM APVouchers WHERE VoucherID = " + iV));
-            Assert.Equal(15m, Num("SELECT Amount FROM APVoucherDetails WHERE VoucherID = " + iV + " AND TaxAuthorityID = " + s.TaxAuthorityID));
-            Assert.Equal(2m, Num("SELECT Amount FROM APVoucherDetails WHERE VoucherID = " + iV + " AND TaxAuthorityID IS NULL"));
+            Assert.Equal(15m, Dec("SELECT Amount FROM APVoucherDetails WHERE VoucherID = " + iV + " AND TaxAuthorityID = " + s.TaxAuthorityID));
+            Assert.Equal(2m, Dec("SELECT Amount FROM APVoucherDetails WHERE VoucherID = " + iV + " AND TaxAuthorityID IS NULL"));
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM APVoucherDetails WHERE VoucherID = " + iV + " AND BalanceSheetGroupID IS NULL"));
-            Assert.Equal(15m, Num("SELECT SUM(Amount) FROM APVoucherARTaxDetails WHERE VoucherID = " + iV));
+            Assert.Equal(15m, Dec("SELECT SUM(Amount) FROM APVoucherARTaxDetails WHERE VoucherID = " + iV));
             Assert.Equal("Paid by " + s.Key, Connection.GetSingleDBValueString("SELECT n.Note FROM APVoucherNotes n JOIN APVouchers v ON v.NoteID = n.NoteID WHERE v.VoucherID = " + iV));
             Assert.Equal(iV, Connection.GetSingleDBValueInt("SELECT VoucherID FROM APVoucherNotes WHERE Note = 'Paid by " + s.Key + "'"));
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM APQVouchers WHERE QVoucherID = " + iQ));
@@ -201,8 +200,8 @@ namespace eaAddIns.Tests
             });
             FormManager.FormUnload(frmList);
 
-            Assert.Equal(10m, Num("SELECT Total FROM APVouchers WHERE Batch = 'L" + s1.Key + "' AND VendorID = " + s1.VendorID));
-            Assert.Equal(20m, Num("SELECT Total FROM APVouchers WHERE Batch = 'L" + s1.Key + "' AND VendorID = " + s2.VendorID));
+            Assert.Equal(10m, Dec("SELECT Total FROM APVouchers WHERE Batch = 'L" + s1.Key + "' AND VendorID = " + s1.VendorID));
+            Assert.Equal(20m, Dec("SELECT Total FROM APVouchers WHERE Batch = 'L" + s1.Key + "' AND VendorID = " + s2.VendorID));
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM APQVouchers WHERE VendorID IN (" + s1.VendorID + ", " + s2.VendorID + ")"));
         }
 
@@ -252,7 +251,7 @@ namespace eaAddIns.Tests
             var colIDs = new List<StepRecord> { new StepRecord(999999, 0, 1), new StepRecord(iQ, 1, 2) };
             oUtility.GetType().GetMethod("CreatePayable").Invoke(oUtility, new object[] { DateTime.Today, Basic.DateNull, "C" + s.Key, colIDs, null });
 
-            Assert.Equal(10m, Num("SELECT Total FROM APVouchers WHERE Batch = 'C" + s.Key + "' AND VendorID = " + s.VendorID));
+            Assert.Equal(10m, Dec("SELECT Total FROM APVouchers WHERE Batch = 'C" + s.Key + "' AND VendorID = " + s.VendorID));
         }
 
         [Fact]

@@ -100,49 +100,21 @@ namespace eaAddIns.Tests
         /// </summary>
         static List<string> RunScreen(Action<Form> fnDefaults, Action<Form> fnMissingVendor, params Action<Form>[] steps)
         {
-            var lstMessages = new List<string>();
-            var queue = new Queue<Action<Form>>(steps);
-            Exception err = null;
-            bool bBusy = false;
-            var t = new Timer { Interval = 100 };
-            t.Tick += (s, e) =>
+            return TestUtils.RunScreen("SIFImportTool", "frmSIFMain", top =>
             {
-                var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-                if (top == null) return;
-                try
+                string sName = top.GetType().Name;
+                if (sName == "frmItemDefaults")
                 {
-                    string sName = top.GetType().Name;
-                    if (sName.Contains("MessageBox"))
-                    {
-                        lstMessages.Add(string.Join(" ", top.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(fi => fi.FieldType == typeof(string)).Select(fi => fi.GetValue(top))));
-                        top.Close();
-                    }
-                    else if (sName == "frmItemDefaults")
-                    {
-                        fnDefaults(top);
-                        Find<Button>(top, "cmdOK").PerformClick();
-                    }
-                    else if (sName == "frmGetMissingVendor")
-                    {
-                        fnMissingVendor(top);
-                    }
-                    else if (sName == "frmSIFMain" && !bBusy)
-                    {
-                        if (queue.Count == 0) { top.Close(); return; }
-                        bBusy = true;
-                        var step = queue.Dequeue();
-                        top.BeginInvoke((Action)(() =>
-                        {
-                            try { step(top); } catch (Exception ex) { err = err ?? ex; } finally { bBusy = false; }
-                        }));
-                    }
+                    fnDefaults(top);
+                    Find<Button>(top, "cmdOK").PerformClick();
                 }
-                catch (Exception ex) { err = err ?? ex; top.Close(); }
-            };
-            t.Start();
-            try { new MainForm().ShowScreen("SIFImportTool", 0, 0, 0, ""); } finally { t.Stop(); t.Dispose(); }
-            if (err != null) throw new Exception("In the screen: " + err.Message, err);
-            return lstMessages;
+                else if (sName == "frmGetMissingVendor")
+                {
+                    fnMissingVendor(top);
+                }
+                else return false;
+                return true;
+            }, steps);
         }
 
         /// <summary>The main screen's part: the file, the customer and contact, then Defaults (answered by the handler).</summary>
