@@ -488,6 +488,14 @@ namespace MariaDbAdapter
                 if (s.SelectList) { closeItem(); s.SelectList = false; closeInto(); }
                 if (s.Limit != null) { sb.Append(" LIMIT ").Append(s.Limit); s.Limit = null; }
             };
+            // Ends the open statement: its scope closed, ';' after its last text (before the blanks that follow it).
+            Action endStatement = () =>
+            {
+                closeScope();
+                int k = sb.Length;
+                while (k > 0 && char.IsWhiteSpace(sb[k - 1])) k--;
+                sb.Insert(k, ";");
+            };
             for (int i = start; i < end; i++)
             {
                 Tok tk = t[i];
@@ -523,23 +531,14 @@ namespace MariaDbAdapter
                     bool created = stmtFirst == "CREATE" && w == "SELECT" && !(p >= start && t[p].Is("AS"));
                     if (stmtOpen && !union && (stmtFirst == "SELECT" || stmtFirst == "SET" || stmtFirst == "DECLARE" || created))
                     {
-                        closeScope();
-                        int k = sb.Length;
-                        while (k > 0 && char.IsWhiteSpace(sb[k - 1])) k--;
-                        sb.Insert(k, ";");
+                        endStatement();
                         stmtOpen = false;
                     }
                     if (!stmtOpen) { stmtFirst = w; stmtOpen = true; }
                 }
                 if (depth == 0 && (w == "CREATE" || w == "DROP") && nx < end && (t[nx].Is("TABLE") || t[nx].Is("TEMPORARY")))
                 {
-                    if (stmtOpen)
-                    {
-                        closeScope();
-                        int k = sb.Length;
-                        while (k > 0 && char.IsWhiteSpace(sb[k - 1])) k--;
-                        sb.Insert(k, ";");
-                    }
+                    if (stmtOpen) endStatement();
                     stmtFirst = w; stmtOpen = true;
                 }
                 // DECLARE @a type, @b type(n) → SET @a = NULL, @b = NULL (a declared variable starts out NULL).
@@ -583,12 +582,7 @@ namespace MariaDbAdapter
                 }
                 // T-SQL runs statements written one after another; MariaDB wants ';' between them.
                 if (depth == 0 && stmtOpen && (w == "DELETE" || w == "INSERT" || w == "UPDATE" || w == "EXEC" || w == "EXECUTE"))
-                {
-                    closeScope();
-                    int k = sb.Length;
-                    while (k > 0 && char.IsWhiteSpace(sb[k - 1])) k--;
-                    sb.Insert(k, ";");
-                }
+                    endStatement();
                 stmtOpen = depth == 0 || stmtOpen;
                 // Table hints WITH (NOLOCK), WITH (READPAST), ...: dropped.
                 if (w == "WITH" && call)
