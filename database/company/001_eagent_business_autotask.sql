@@ -113,9 +113,9 @@ ALTER TABLE SCQReportLabor
 
 DELIMITER //
 
--- The work order header of an Autotask invoice: the customer linked to the Autotask account (within the task's
--- customer filter), billed to itself, its address, terms, branch and service tax code. No row: no linked customer.
-CREATE OR REPLACE PROCEDURE agnt_ATServiceCallHeaderData(IN vi_ATCustomerID INT, IN vi_InvoiceID INT, IN vs_CustomerWhere TEXT)
+-- The work order header of an Autotask invoice: the customer that vs_Match (a condition on ARCustomers c) finds (within
+-- the task's customer filter), billed to itself, its address, terms, branch and service tax code. No row: no such customer.
+CREATE OR REPLACE PROCEDURE agnt_ATHeaderData(IN vs_Match TEXT, IN vs_CustomerWhere TEXT)
 BEGIN
     SET @agnt_sql = CONCAT(
         'SELECT c.CustomerID, c.CustomerID AS BillToID, '''' AS MailToAttn, c.CustomerName AS MailToName, c.Address AS MailToAddress,
@@ -123,25 +123,22 @@ BEGIN
                 '''' AS ShipToAttn, c.CustomerName AS ShipToName, c.Address AS ShipToAddress, c.City AS ShipToCity, c.State AS ShipToState,
                 c.Zip AS ShipToZip, '''' AS ShipToCountry, c.TermID, c.BranchID, s.TaxCodeID
          FROM ARCustomers c LEFT JOIN SCCustomers s ON s.CustomerID = c.CustomerID
-         WHERE c.Active = 1 AND c.ATAccountID = ', IFNULL(vi_ATCustomerID, 0),
+         WHERE c.Active = 1 AND ', vs_Match,
         agnt_FilterIn('c.CustomerID', 'ARCustomers', 'CustomerID', vs_CustomerWhere),
         ' ORDER BY c.CustomerID LIMIT 1');
     EXECUTE IMMEDIATE @agnt_sql;
 END //
 
+-- The header for the customer linked to the Autotask account.
+CREATE OR REPLACE PROCEDURE agnt_ATServiceCallHeaderData(IN vi_ATCustomerID INT, IN vi_InvoiceID INT, IN vs_CustomerWhere TEXT)
+BEGIN
+    CALL agnt_ATHeaderData(CONCAT('c.ATAccountID = ', IFNULL(vi_ATCustomerID, 0)), vs_CustomerWhere);
+END //
+
 -- The same header for the customer whose number is the Autotask account number.
 CREATE OR REPLACE PROCEDURE agnt_ATByAccountNumberData(IN vs_ATAccountNumber VARCHAR(50), IN vs_CustomerWhere TEXT)
 BEGIN
-    SET @agnt_sql = CONCAT(
-        'SELECT c.CustomerID, c.CustomerID AS BillToID, '''' AS MailToAttn, c.CustomerName AS MailToName, c.Address AS MailToAddress,
-                c.City AS MailToCity, c.State AS MailToState, c.Zip AS MailToZip, '''' AS MailToCountry,
-                '''' AS ShipToAttn, c.CustomerName AS ShipToName, c.Address AS ShipToAddress, c.City AS ShipToCity, c.State AS ShipToState,
-                c.Zip AS ShipToZip, '''' AS ShipToCountry, c.TermID, c.BranchID, s.TaxCodeID
-         FROM ARCustomers c LEFT JOIN SCCustomers s ON s.CustomerID = c.CustomerID
-         WHERE c.Active = 1 AND c.CustomerNumber = ', QUOTE(vs_ATAccountNumber),
-        agnt_FilterIn('c.CustomerID', 'ARCustomers', 'CustomerID', vs_CustomerWhere),
-        ' ORDER BY c.CustomerID LIMIT 1');
-    EXECUTE IMMEDIATE @agnt_sql;
+    CALL agnt_ATHeaderData(CONCAT('c.CustomerNumber = ', QUOTE(vs_ATAccountNumber)), vs_CustomerWhere);
 END //
 
 -- The customer's active contracts linked to an Autotask contract name ('*': any), with their bill codes.
