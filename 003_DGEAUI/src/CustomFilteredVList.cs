@@ -61,7 +61,7 @@ namespace DG.EA.UI
             get { return _oListDialog; }
         }
 
-        /// <summary>The list's title (the definition's title, localized).</summary>
+        /// <summary>The list's title: the definition's title, localized where the texts hold it.</summary>
         public string ListName
         {
             get
@@ -71,7 +71,9 @@ namespace DG.EA.UI
                     return string.Empty;
                 }
                 string sTitle = _oListDialog.DialogTitle != "" ? _oListDialog.DialogTitle : _oListDialog.DialogType;
-                return DG.Resources.Strings.StringGet(_oListDialog.DialogType, DG.Resources.Strings.ConvertStringToLocalizationKey(sTitle));
+                string sKey = DG.Resources.Strings.ConvertStringToLocalizationKey(sTitle);
+                string sText = DG.Resources.Strings.StringGet(_oListDialog.DialogType, sKey);
+                return sText == sKey ? sTitle : sText;
             }
         }
 

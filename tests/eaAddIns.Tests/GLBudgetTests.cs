@@ -130,6 +130,16 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
+        public void The_budget_list_shows_its_definitions_title()
+        {
+            // MainForm's "GLBudgets" opens the list this way; no text in the resources holds its title.
+            string sTitle = null;
+            var frmList = new frmListModalEz();
+            WhenShown("frmListModalEz", () => { frmList.Init(null, "GL_BUDGETS", ""); frmList.ShowDialog(); }, f => { sTitle = f.Text; f.BeginInvoke((Action)f.Close); });
+            Assert.Equal("G/L Budgets", sTitle);
+        }
+
+        [Fact]
         public void ShDialogs_passes_the_interface_mode_to_the_accessory_transfer_form()
         {
             // The list dialog asks for its form with the list's interface object mode.
