@@ -200,6 +200,25 @@ BEGIN
     DEALLOCATE PREPARE rp_stmt;
 END //
 
+-- Data of the contract invoice report: the where text (with WHERE) the caller builds on the aliases a (ARInvoices, the
+-- invoices with their lines) or, for a proposal or preview (vb_Proposal not 0), b (SCQBillings, the queued billings with
+-- their contracts' charges) and q (SCProposals, the proposal a billing belongs to).
+DROP PROCEDURE IF EXISTS SCContractInvoice //
+CREATE PROCEDURE SCContractInvoice(IN vs_Where TEXT, IN vb_Proposal INT)
+BEGIN
+    SET @rp_sql = IF(IFNULL(vb_Proposal, 0) = 0,
+        CONCAT('SELECT a.InvoiceNumber, a.Date, c.CustomerName, k.ContractNumber, d.Description, d.Quantity, d.Price, d.Amount, a.Total
+                FROM ARInvoices a LEFT JOIN ARCustomers c ON c.CustomerID = a.BillToID LEFT JOIN SCContracts k ON k.ContractID = a.ContractID
+                LEFT JOIN ARInvoiceDetails d ON d.InvoiceID = a.InvoiceID ', IFNULL(vs_Where, ''), ' ORDER BY a.InvoiceNumber, d.InvoiceDetailID'),
+        CONCAT('SELECT b.BillingID, b.BillingDate, c.CustomerName, k.ContractNumber, bc.BillFrom, bc.BillThru, bc.BaseAmount, bc.OverageAmount
+                FROM SCQBillings b INNER JOIN SCQBillingContracts bc ON bc.BillingID = b.BillingID LEFT JOIN SCProposals q ON q.ProposalID = b.ProposalID
+                LEFT JOIN SCContracts k ON k.ContractID = bc.ContractID LEFT JOIN ARCustomers c ON c.CustomerID = k.CustomerID ',
+               IFNULL(vs_Where, ''), ' ORDER BY b.BillingID, bc.BillingContractID'));
+    PREPARE rp_stmt FROM @rp_sql;
+    EXECUTE rp_stmt;
+    DEALLOCATE PREPARE rp_stmt;
+END //
+
 -- Data of the sales order picking list: the lines of the shipments the where text (without WHERE, on SOShipments)
 -- selects, else of the order's shipments; only the warehouse's lines when one is given.
 DROP PROCEDURE IF EXISTS SOPickingList //

@@ -43,6 +43,47 @@ namespace eAgent.Tests
         }
 
         [Fact]
+        public void CustomerDocuments_PrintsContractInvoiceWithItsLines()
+        {
+            f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName) VALUES (8621, 'DOCQ-C', 'Contract Co')");
+            f.Exec("INSERT INTO SCContracts (ContractID, ContractNumber, CustomerID, ReportDefinitionGroupID) VALUES (8621, 'CT-8621', 8621, 1)");
+            f.Exec("INSERT INTO ARInvoices (InvoiceID, InvoiceNumber, BillToID, ContractID, Date, Total, Due) VALUES (8621, 'CI-8621', 8621, 8621, NOW(), 105, 105)");
+            // The lines contract billing writes: the base charge and the copies over the allowance.
+            f.Exec("INSERT INTO ARInvoiceDetails (InvoiceID, Description, Quantity, Price, Amount) VALUES (8621, 'Base charge', 1, 100, 100), (8621, 'Copies over the allowance', 500, 0, 5)");
+            f.Exec("INSERT INTO SHDocumentQueue (DocumentQueueID, Approved, TypeID, Reference, DocumentID, DocSendMethodID, CustomerID) VALUES (8621, 1, 5, 'CI-8621', 8621, 1, 8621)");
+            f.UseReports();
+            string sPrinter = "Contracts" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            CoVWTask task = f.NewTask(21, "ContractDocQ", "Email", "office@contoso.example", "SendMethod", "Print", "Printer", sPrinter, "ContractInvoice", "1");
+
+            Assert.Equal("", f.Run(task));
+
+            string sPrinted = Assert.Single(f.Printed(sPrinter));
+            Assert.Contains("CI-8621\t", sPrinted);
+            Assert.Contains("\tBase charge\t1.0000\t100.0000\t100.0000", sPrinted);
+            Assert.Contains("\tCopies over the allowance\t500.0000\t0.0000\t5.0000", sPrinted);
+        }
+
+        [Fact]
+        public void CustomerDocuments_EmailsStatementListingTheCustomersOpenInvoices()
+        {
+            f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName) VALUES (8631, 'DOCQ-S', 'Statement Co')");
+            f.Exec("INSERT INTO ARInvoices (InvoiceID, InvoiceNumber, BillToID, Date, DueDate, Total, Due) VALUES " +
+                   "(8631, 'SI-8631', 8631, NOW(), NOW(), 80, 30), (8632, 'SI-8632', 8631, NOW(), NOW(), 50, 0)");
+            f.Exec("INSERT INTO SHDocumentQueue (DocumentQueueID, Approved, TypeID, Reference, DocumentID, DocSendMethodID, Address, CustomerID) VALUES (8631, 1, 7, 'Statement DOCQ-S', 8631, 2, 'ar@statement.example', 8631)");
+            f.UseReports();
+            CoVWTask task = f.NewTask(21, "StatementDocQ", "Email", "office@contoso.example", "SendMethod", "Email", "CustomerStatement", "1", "PeriodLength", "30",
+                "Subject", "Your statement");
+
+            Assert.Equal("", f.Run(task));
+
+            // Only the open invoice: the paid one is left out.
+            string sStatement = f.Attachment("Your statement Statement DOCQ-S");
+            Assert.Contains("\tSI-8631\t", sStatement);
+            Assert.Contains("\t80.0000\t30.0000", sStatement);
+            Assert.DoesNotContain("SI-8632", sStatement);
+        }
+
+        [Fact]
         public void VendorDocuments_ExportsQueuedPurchaseOrderThroughTheVendorsModule()
         {
             string sPath = Path.Combine(Path.GetTempPath(), "docq-" + Guid.NewGuid().ToString("N"));
