@@ -13,7 +13,8 @@ namespace eaAddIns
     {
         #region Bulk Contract Import methods
         /// <summary>
-        /// Returns the distinct ContractTag values as the keys of a Hashtable used as a set; the
+        /// Returns the distinct ContractTag values of the rows that passed validation (not marked to
+        /// be ignored) as the keys of a Hashtable used as a set; the
         /// stored value is always true. With no ContractTag column the result is empty rather than
         /// an error.
         /// </summary>
@@ -22,7 +23,7 @@ namespace eaAddIns
             Hashtable hshTags = new Hashtable();
             if (importTable.Columns.Contains("ContractTag"))
             {
-                foreach (DataRow row in importTable.Rows)
+                foreach (DataRow row in importTable.Select("ToBeIgnored=0"))
                 {
                     // Duplicate tags collapse into one key. A DBNull tag fails the String cast, so
                     // every row needs a ContractTag.
@@ -33,14 +34,14 @@ namespace eaAddIns
         }
         /// <summary>
         /// Builds a set of composite keys "contract::equipment", for example "C1" and "E7" give
-        /// "C1::E7". It is empty unless both tag columns exist.
+        /// "C1::E7", of the rows that passed validation. It is empty unless both tag columns exist.
         /// </summary>
         private Hashtable GetEquipmentTags(DataTable importTable)
         {
             Hashtable hshTags = new Hashtable();
             if (importTable.Columns.Contains("ContractTag") && importTable.Columns.Contains("EquipmentTag"))
             {
-                foreach (DataRow row in importTable.Rows)
+                foreach (DataRow row in importTable.Select("ToBeIgnored=0"))
                 {
                     // Both parts are cast to String, so a null in either tag column throws instead
                     // of being skipped.
@@ -58,7 +59,7 @@ namespace eaAddIns
             Hashtable hshTags = new Hashtable();
             if (importTable.Columns.Contains("ContractTag") && importTable.Columns.Contains("MeterGroupTag"))
             {
-                foreach (DataRow row in importTable.Rows)
+                foreach (DataRow row in importTable.Select("ToBeIgnored=0"))
                 {
                     hshTags[(String)row["ContractTag"] + "::" + (String)row["MeterGroupTag"]] = true;
                 }

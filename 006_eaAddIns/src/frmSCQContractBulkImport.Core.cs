@@ -446,12 +446,12 @@ namespace eaAddIns
 					return false;
 				}
 
-				Hashtable contractTags = GetContractTags(contracts);
-				Hashtable equipmentTags = GetEquipmentTags(equipment);
-				Hashtable meterGroupTags = GetMeterGroupTags(meterGroups);
 				bool bValid = ContractImportContainsValidData(contracts, lookupValues, bImportOnlyIfNoErrors, issues);
+				Hashtable contractTags = GetContractTags(contracts);
 				bValid = EquipmentImportContainsValidData(equipment, contractTags, lookupValues, bImportOnlyIfNoErrors, issues) && bValid;
+				Hashtable equipmentTags = GetEquipmentTags(equipment);
 				bValid = MeterGroupImportContainsValidData(meterGroups, contractTags, lookupValues, bImportOnlyIfNoErrors, issues) && bValid;
+				Hashtable meterGroupTags = GetMeterGroupTags(meterGroups);
 				bValid = DetailMeterImportContainsValidData(detailMeters, contractTags, equipmentTags, meterGroupTags, lookupValues, bImportOnlyIfNoErrors, issues) && bValid;
 				if (!bValid)
 				{

@@ -287,6 +287,30 @@ namespace eaAddIns.Tests
             Assert.True(sIssues.Contains("is missing required [CustomerNumber]"), sIssues);
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber IN ('B" + sKey + "', 'X" + sKey + "')"));
         }
+
+        [Fact]
+        public void A_bulk_import_skips_a_contract_without_a_customer_with_its_equipment_and_adds_the_other()
+        {
+            string sKey = Key();
+            string sDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bulk" + sKey)).FullName;
+            Seed("INSERT INTO ARCustomers (CustomerNumber, CustomerName, Active) VALUES ('C" + sKey + "', 'Customer " + sKey + "', 1)");
+            WriteSheet(sDir, "contracts", ContractColumns,
+                Rec("ContractTag", "K1", "ContractNumber", "B" + sKey, "CustomerNumber", "C" + sKey, "StartDate", "2026-02-01"),
+                Rec("ContractTag", "K2", "ContractNumber", "X" + sKey, "StartDate", "2026-02-01"));
+            WriteSheet(sDir, "equipment", EquipmentColumns, Rec("ContractTag", "K1", "EquipmentTag", "E1", "SerialNumber", "S" + sKey),
+                Rec("ContractTag", "K2", "EquipmentTag", "E1", "SerialNumber", "T" + sKey));
+            WriteSheet(sDir, "metergroups", MeterGroupColumns);
+            WriteSheet(sDir, "detailmeters", DetailMeterColumns);
+
+            string sIssues = BulkImport(sDir, false);
+
+            Assert.True(sIssues.Contains("Tag(K2) is missing required [CustomerNumber]") && sIssues.Contains("Equipment record [3] does not reference a valid contract tag!"), sIssues);
+            int iQContract = Connection.GetSingleDBValueInt("SELECT QContractID FROM SCQContracts WHERE ContractNumber = 'B" + sKey + "'");
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContractDetails WHERE QContractID = " + iQContract + " AND SerialNumber = 'S" + sKey + "'"));
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber = 'X" + sKey + "'"));
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContractDetails WHERE SerialNumber = 'T" + sKey + "'"));
+            Assert.Empty(_lstErrors);
+        }
             /// <summary>An item of a new make and model (with one model meter), as imports and equipment lines need it.</summary>
         static int NewItem(string sKey, out int iModel)
         {
