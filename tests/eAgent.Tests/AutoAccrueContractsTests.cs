@@ -36,6 +36,10 @@ namespace eAgent.Tests
             string mail = f.Mail(task.TaskName);
             Assert.Contains("The accrual period has not been fully billed.", mail);
             Assert.Contains("ACC-PAID", mail);
+            // The attached audit lists the accruals queued, not the contract left out.
+            string audit = f.Attachment(task.TaskName);
+            Assert.Contains("ACC-PAID\tPrepaid Co\t", audit);
+            Assert.DoesNotContain("ACC-UNBILLED", audit);
         }
     }
 }
