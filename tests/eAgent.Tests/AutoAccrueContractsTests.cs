@@ -40,6 +40,10 @@ namespace eAgent.Tests
             string audit = f.Attachment(task.TaskName);
             Assert.Contains("ACC-PAID\tPrepaid Co\t", audit);
             Assert.DoesNotContain("ACC-UNBILLED", audit);
+
+            // A second run in the same engine writes its audit file again: the first mail let go of it.
+            Assert.Equal("", f.Run(task));
+            Assert.Equal(2, f.Mails(task.TaskName).FindAll(m => m.Contains("filename=AccrualAuditReportEagent")).Count);
         }
     }
 }

@@ -45,6 +45,8 @@ namespace eAgent.TaskEngine
             if (string.IsNullOrEmpty(sFrom))
                 sFrom = Setting("SMTPFromAddress");
             using (MailMessage msg = new MailMessage())
+            // Mono's MailMessage.Dispose leaves the attached files open; the next write of a report file would fail.
+            using (msg.Attachments)
             {
                 msg.From = new MailAddress(sFrom);
                 AddAddresses(msg.To, sTo);
