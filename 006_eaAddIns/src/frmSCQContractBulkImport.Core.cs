@@ -284,6 +284,11 @@ namespace eaAddIns
 			DataSet importData = new DataSet("BulkImport");
 			if (optImportFromExcel.Checked)
 			{
+				// Mono has no OLE DB: its OleDbConnection throws, and again from its finalizer, which ends the process.
+				if (Type.GetType("Mono.Runtime") != null)
+				{
+					throw new NotSupportedException("Mono has no OLE DB provider to read the workbook " + txtExcelFile.Text + ".");
+				}
 				string sConnect = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + txtExcelFile.Text + ";Extended Properties=\"Excel 12.0 Xml;HDR=YES;IMEX=1\"";
 				using (OleDbConnection cn = new OleDbConnection(sConnect))
 				{

@@ -221,14 +221,15 @@ namespace eaAddIns.Tests
             return d;
         }
 
-        /// <summary>Runs the bulk import dialog on the four text files; returns the issues file's text.</summary>
-        string BulkImport(string sDir, bool bOnlyIfNoErrors)
+        /// <summary>Runs the bulk import dialog on the four text files (or on the workbook given); returns the issues file's text.</summary>
+        string BulkImport(string sDir, bool bOnlyIfNoErrors, string sWorkbook = null)
         {
             var frm = new frmSCQContractBulkImport();
             frm.Init(null);
             WhenShown("frmSCQContractBulkImport", () => frm.ShowDialog(), b =>
             {
-                Find<RadioButton>(b, "optImportFromText").Checked = true;
+                Find<RadioButton>(b, sWorkbook == null ? "optImportFromText" : "optImportFromExcel").Checked = true;
+                if (sWorkbook != null) Find<TextBox>(b, "txtExcelFile").Text = sWorkbook;
                 Find<TextBox>(b, "txtContractsFile").Text = Path.Combine(sDir, "contracts.txt");
                 Find<TextBox>(b, "txtEquipmentFile").Text = Path.Combine(sDir, "equipment.txt");
                 Find<TextBox>(b, "txtMeterGroupsFile").Text = Path.Combine(sDir, "metergroups.txt");
@@ -286,6 +287,20 @@ namespace eaAddIns.Tests
 
             Assert.True(sIssues.Contains("is missing required [CustomerNumber]"), sIssues);
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber IN ('B" + sKey + "', 'X" + sKey + "')"));
+        }
+
+        [Fact]
+        public void A_bulk_import_from_a_workbook_says_on_Mono_that_the_workbook_cannot_be_read()
+        {
+            string sDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bulk" + Key())).FullName;
+
+            string sIssues = BulkImport(sDir, true, Path.Combine(sDir, "contracts.xlsx"));
+            // A connection left to the finalizer would end the process here.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
+            Assert.True(sIssues.Contains("Mono has no OLE DB provider to read the workbook"), sIssues);
+            Assert.Empty(_lstErrors);
         }
             /// <summary>An item of a new make and model (with one model meter), as imports and equipment lines need it.</summary>
         static int NewItem(string sKey, out int iModel)
