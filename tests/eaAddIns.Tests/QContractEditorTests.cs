@@ -463,6 +463,8 @@ namespace eaAddIns.Tests
             int iGroup = Seed("INSERT INTO RPReportDefinitionGroups (ReportDefinitionGroup) VALUES ('R" + sKey + "')");
             // Without branches (divisions) in use the screen shows the default branch (the main division).
             var gl = DG.EA.BL.CoDBUtilities.cocn.GL;
+            if (!gl.Branches.ShowBranching && gl.Branches.DefaultBranchID == 0)
+                Seed("INSERT INTO GLBranches (Branch, BranchName, BranchNumber) VALUES ('B" + sKey + "', 'Branch " + sKey + "', 'B" + sKey + "')");
             int iBranch = gl.Branches.ShowBranching ? Seed("INSERT INTO GLBranches (Branch, BranchName, BranchNumber) VALUES ('B" + sKey + "', 'Branch " + sKey + "', 'B" + sKey + "')")
                 : gl.Branches.DefaultBranchID;
             if (!gl.Divisions.ShowDivisions && gl.Divisions.MainDivisionID == 0)
