@@ -271,26 +271,7 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
-        public void A_bulk_import_with_an_invalid_record_adds_nothing_when_only_clean_imports_are_allowed()
-        {
-            string sKey = Key();
-            string sDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bulk" + sKey)).FullName;
-            Seed("INSERT INTO ARCustomers (CustomerNumber, CustomerName, Active) VALUES ('C" + sKey + "', 'Customer " + sKey + "', 1)");
-            WriteSheet(sDir, "contracts", ContractColumns,
-                Rec("ContractTag", "K1", "ContractNumber", "B" + sKey, "CustomerNumber", "C" + sKey, "StartDate", "2026-02-01"),
-                Rec("ContractTag", "K2", "ContractNumber", "X" + sKey, "StartDate", "2026-02-01"));
-            WriteSheet(sDir, "equipment", EquipmentColumns);
-            WriteSheet(sDir, "metergroups", MeterGroupColumns);
-            WriteSheet(sDir, "detailmeters", DetailMeterColumns);
-
-            string sIssues = BulkImport(sDir, true);
-
-            Assert.True(sIssues.Contains("is missing required [CustomerNumber]"), sIssues);
-            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber IN ('B" + sKey + "', 'X" + sKey + "')"));
-        }
-
-        [Fact]
-        public void A_bulk_import_skips_a_contract_without_a_customer_with_its_equipment_and_adds_the_other()
+        public void A_bulk_import_with_a_contract_without_a_customer_adds_nothing_when_only_clean_imports_are_allowed_else_skips_it_with_its_equipment()
         {
             string sKey = Key();
             string sDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bulk" + sKey)).FullName;
@@ -303,7 +284,12 @@ namespace eaAddIns.Tests
             WriteSheet(sDir, "metergroups", MeterGroupColumns);
             WriteSheet(sDir, "detailmeters", DetailMeterColumns);
 
-            string sIssues = BulkImport(sDir, false);
+            string sIssues = BulkImport(sDir, true);
+
+            Assert.True(sIssues.Contains("is missing required [CustomerNumber]"), sIssues);
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber IN ('B" + sKey + "', 'X" + sKey + "')"));
+
+            sIssues = BulkImport(sDir, false);
 
             Assert.True(sIssues.Contains("Tag(K2) is missing required [CustomerNumber]") && sIssues.Contains("Equipment record [3] does not reference a valid contract tag!"), sIssues);
             int iQContract = Connection.GetSingleDBValueInt("SELECT QContractID FROM SCQContracts WHERE ContractNumber = 'B" + sKey + "'");
