@@ -447,11 +447,9 @@ namespace eaAddIns.Tests
             int iContractCode = Connection.GetSingleDBValueInt("SELECT COALESCE(MAX(ContractCodeID), 0) + 1 FROM SCContractCodes");
             Connection.Execute("INSERT INTO SCContractCodes (ContractCodeID, ContractCode, Description, Active) VALUES (" + iContractCode + ", 'K" + sKey + "', 'Full service', 1)");
             int iGroup = Seed("INSERT INTO RPReportDefinitionGroups (ReportDefinitionGroup) VALUES ('R" + sKey + "')");
-            // Without branches (divisions) in use the screen shows the default branch (the main division).
+            // Without branches (divisions) in use the screen shows the default branch (the main division), made here when there is none.
             var gl = DG.EA.BL.CoDBUtilities.cocn.GL;
-            if (!gl.Branches.ShowBranching && gl.Branches.DefaultBranchID == 0)
-                Seed("INSERT INTO GLBranches (Branch, BranchName, BranchNumber) VALUES ('B" + sKey + "', 'Branch " + sKey + "', 'B" + sKey + "')");
-            int iBranch = gl.Branches.ShowBranching ? Seed("INSERT INTO GLBranches (Branch, BranchName, BranchNumber) VALUES ('B" + sKey + "', 'Branch " + sKey + "', 'B" + sKey + "')")
+            int iBranch = gl.Branches.ShowBranching || gl.Branches.DefaultBranchID == 0 ? Seed("INSERT INTO GLBranches (Branch, BranchName, BranchNumber) VALUES ('B" + sKey + "', 'Branch " + sKey + "', 'B" + sKey + "')")
                 : gl.Branches.DefaultBranchID;
             if (!gl.Divisions.ShowDivisions && gl.Divisions.MainDivisionID == 0)
                 Seed("INSERT INTO GLDivisions (Division, DivisionNumber, MainDivision) VALUES ('D" + sKey + "', 'D" + sKey + "', 1)");
