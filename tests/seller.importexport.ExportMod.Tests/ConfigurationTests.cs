@@ -40,7 +40,7 @@ namespace VendorConnector.Tests
             Host.RunUI(() => Module.ConfigureModule(Host.ConnectString, Host.ModuleID), () =>
             {
                 Form f = Host.OpenForm(aSteps[iStep].Item1);
-                if (f == null || Application.OpenForms.Cast<Form>().Any(x => x.Visible && x.Modal && x.Name != f.Name && x.Owner == f)) return false;
+                if (f == null || Host.OpenForm("frmWait") != null || Application.OpenForms.Cast<Form>().Any(x => x.Visible && x.Modal && x.Name != f.Name && x.Owner == f)) return false;
                 aSteps[iStep++].Item2(f);
                 return iStep == aSteps.Length;
             }, lstBoxes);
