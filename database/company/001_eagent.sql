@@ -572,9 +572,12 @@ BEGIN
         agnt_FilterIn('c.CustomerID', 'ARCustomers', 'CustomerID', vs_CustomerWhere),
         ' GROUP BY c.CustomerID, c.CustomerNumber');
     EXECUTE IMMEDIATE @agnt_sql;
-    INSERT INTO SHDocumentQueue (Approved, TypeID, Reference, DocumentID, CustomerID, CreatorID, UpdatorID)
-    SELECT vb_AutoApprove, 7, CONCAT('Statement ', t.CustomerNumber), t.CustomerID, t.CustomerID, vs_UserID, vs_UserID
-    FROM tmpStatements t
+    INSERT INTO SHDocumentQueue (Approved, TypeID, Reference, DocumentID, ContactID, DocSendMethodID, Address, CustomerID, CreatorID, UpdatorID)
+    SELECT vb_AutoApprove, 7, CONCAT('Statement ', t.CustomerNumber), t.CustomerID, c.ARContactID, c.InvoiceMethod,
+           CASE c.InvoiceMethod WHEN 2 THEN IFNULL(con.Email, '') WHEN 3 THEN IFNULL(con.Fax, '') ELSE '' END,
+           t.CustomerID, vs_UserID, vs_UserID
+    FROM tmpStatements t INNER JOIN ARCustomers c ON c.CustomerID = t.CustomerID
+    LEFT JOIN CMContacts con ON con.ContactID = c.ARContactID
     WHERE ((t.Balance = 0 AND vb_IncludeZeroBalance = 1) OR (t.Balance > 0 AND vb_IncludeDebitBalance = 1) OR (t.Balance < 0 AND vb_IncludeCreditBalance = 1))
       AND (vb_UseMinBalance = 0 OR t.Balance >= mMin)
       AND (vb_UseMinDaysPastDue = 0 OR t.DaysPastDue >= iMinDays);

@@ -166,7 +166,8 @@ namespace eAgent.Tests
         [Fact]
         public void CustomerStatements_QueuesStatementsOfDebitBalances()
         {
-            f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName) VALUES (9901, 'ST-DEBIT', 'Owes Co'), (9902, 'ST-ZERO', 'Even Co')");
+            f.Exec("INSERT INTO CMContacts (ContactID, CustomerID, Contact, Email) VALUES (9901, 9901, 'Ann Payable', 'ap@owes.example')");
+            f.Exec("INSERT INTO ARCustomers (CustomerID, CustomerNumber, CustomerName, InvoiceMethod, ARContactID) VALUES (9901, 'ST-DEBIT', 'Owes Co', 2, 9901), (9902, 'ST-ZERO', 'Even Co', 1, NULL)");
             f.Exec("INSERT INTO ARInvoices (InvoiceNumber, BillToID, Date, DueDate, Total, Due) VALUES ('ST-1', 9901, CURDATE(), CURDATE(), 250, 250)");
             CoVWTask task = f.NewTask(18, "Statements", "Email", "ar@contoso.example", "IncDebitBalances", "1", "UseMinBalance", "1", "MinBalance", "200", "AutoApprove", "1");
 
@@ -175,6 +176,8 @@ namespace eAgent.Tests
             // Queued by the user the task runs as.
             Assert.Equal(1, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueue WHERE TypeID = 7 AND CustomerID = 9901 AND Approved = 1 AND CreatorID = 'Admin'")));
             Assert.Equal(0, Convert.ToInt32(f.Value("SELECT COUNT(*) FROM SHDocumentQueue WHERE CustomerID = 9902")));
+            // Sent as the customer's invoices are: its invoice method, to its AR contact.
+            Assert.Equal("2|9901|ap@owes.example", f.Value("SELECT CONCAT_WS('|', DocSendMethodID, ContactID, Address) FROM SHDocumentQueue WHERE CustomerID = 9901"));
             Assert.Matches("e-Agent has sent [1-9][0-9]* customer statements? to the document queue.", f.Mail(task.TaskName));
         }
 
