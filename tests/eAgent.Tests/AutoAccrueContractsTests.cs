@@ -40,6 +40,8 @@ namespace eAgent.Tests
             string audit = f.Attachment(task.TaskName);
             Assert.Contains("ACC-PAID\tPrepaid Co\t", audit);
             Assert.DoesNotContain("ACC-UNBILLED", audit);
+            // Its header names the company as CoSystem lists it.
+            Assert.Contains("CompanyName = " + f.Value("SELECT CompanyName FROM CoSystem..CoCompanies WHERE DBName = DATABASE()") + Environment.NewLine, audit);
 
             // A second run in the same engine writes its audit file again: the first mail let go of it.
             Assert.Equal("", f.Run(task));

@@ -119,10 +119,10 @@ namespace eAgent.TaskEngine
             }
         }
 
-        /// <summary>The company database of a company ID (CoSystem's CoCompanies); the ID itself when none is listed.</summary>
-        private static string CompanyDatabase(string sCompany)
+        /// <summary>A column of a company ID's row in CoSystem's CoCompanies (DBName, CompanyName); the ID itself when none is listed.</summary>
+        private static string CompanyValue(string sCompany, string sColumn)
         {
-            SQLString sql = new SQLString("SELECT DBName FROM " + Connection.DefaultSystemDatabase + "..CoCompanies WHERE CompanyID = [@CompanyID]");
+            SQLString sql = new SQLString("SELECT " + sColumn + " FROM " + Connection.DefaultSystemDatabase + "..CoCompanies WHERE CompanyID = [@CompanyID]");
             sql.addString("CompanyID", sCompany);
             string s = Connection.GetSingleDBValueString(sql);
             return string.IsNullOrEmpty(s) ? sCompany : s;
@@ -132,9 +132,12 @@ namespace eAgent.TaskEngine
         internal T InCompany<T>(string sSQLServer, string sCompany, Func<T> work)
         {
             string sServer = string.IsNullOrEmpty(sSQLServer) ? Connection.DefaultServer : sSQLServer;
-            string sDatabase;
+            string sDatabase, sCompanyName;
             using (new ConnectionContext(sServer, Connection.DefaultSystemDatabase, Connection.DefaultUser, Connection.DefaultPassword, "TaskEngine"))
-                sDatabase = CompanyDatabase(sCompany);
+            {
+                sDatabase = CompanyValue(sCompany, "DBName");
+                sCompanyName = CompanyValue(sCompany, "CompanyName");
+            }
             string sPrevious = t_sCompanyDatabase;
             using (new ConnectionContext(sServer, sDatabase, Connection.DefaultUser, Connection.DefaultPassword, "TaskEngine"))
             {
@@ -145,6 +148,7 @@ namespace eAgent.TaskEngine
                 DG.Environment.Common.SqlPassword = DG.Common.Utils.Encryption.Legacy.SimpleCrypt(1, Connection.DefaultPassword, DG.Common.Utils.Encryption.Legacy.UnMangle("ÅäòÞòt\u00A0ÆáÜ§è\u00A0ÞðÊî@ôÐå@óàåÆéÌéÊä@æÒìÊ."), true);
                 DG.Environment.Common.Company = sCompany;
                 DG.Environment.Common.CompanyDatabase = sDatabase;
+                DG.Environment.Common.CompanyName = sCompanyName;
                 try { return work(); }
                 finally { t_sCompanyDatabase = sPrevious; }
             }
