@@ -33,9 +33,12 @@ namespace AutotaskDataSet
 
         public static void ClearAllProducts()
         {
-            if (_ATProducts.Count > 0)
+            lock (_ATProducts)
             {
-                _ATProducts.Clear();
+                if (_ATProducts.Count > 0)
+                {
+                    _ATProducts.Clear();
+                }
             }
         }
 
