@@ -98,8 +98,8 @@ namespace AutotaskDataSet
             if (atwr.ReturnCode >= 0 && atwr.EntityResults.Length > 0)
             {
                 net.autotask.webservices5.TimeEntry atwsTimeEntry = (net.autotask.webservices5.TimeEntry)atwr.EntityResults[0];
-                // Missing dates become Basic.DateNull. If the resource has a location, that
-                // placeholder value is shifted as well.
+                // Missing dates become Basic.DateNull. That placeholder value is never shifted,
+                // even if the resource has a location.
                 this.DateWorked = atwsTimeEntry.DateWorked == null ? DG.DB.Utils.Basic.DateNull : (DateTime)atwsTimeEntry.DateWorked;
                 this.EndDateTime = atwsTimeEntry.EndDateTime == null ? DG.DB.Utils.Basic.DateNull : (DateTime)atwsTimeEntry.EndDateTime;
                 this.HoursToBill = atwsTimeEntry.HoursToBill == null ? 0.0d : (double)(decimal)atwsTimeEntry.HoursToBill;
@@ -117,9 +117,9 @@ namespace AutotaskDataSet
                 if (this.Resource != null && this.Resource.Location != null)
                 {
                     double hourlyAdjustment = Resource.Location.TimeHourAdjustment;
-                    this.EndDateTime = this.EndDateTime.AddHours(hourlyAdjustment);
-                    this.LastModifiedDateTime = this.LastModifiedDateTime.AddHours(hourlyAdjustment);
-                    this.StartDateTime = this.StartDateTime.AddHours(hourlyAdjustment);
+                    if (this.EndDateTime != DG.DB.Utils.Basic.DateNull) this.EndDateTime = this.EndDateTime.AddHours(hourlyAdjustment);
+                    if (this.LastModifiedDateTime != DG.DB.Utils.Basic.DateNull) this.LastModifiedDateTime = this.LastModifiedDateTime.AddHours(hourlyAdjustment);
+                    if (this.StartDateTime != DG.DB.Utils.Basic.DateNull) this.StartDateTime = this.StartDateTime.AddHours(hourlyAdjustment);
                 }
             }
         }
