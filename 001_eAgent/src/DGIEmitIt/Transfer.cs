@@ -25,10 +25,8 @@ namespace DGIEmitIt
 			{
 				return;
 			}
-			DG.DB.Connection.Execute("INSERT DGIEmitItTransfer(TransmissionDate, RecordCount, Status, FileName, TaskID, CreatorID) VALUES(NULL, NULL, '', '', " + lTaskID + ", " + DGDBUtis.Basic.SQLQuotedString(DG.Environment.Common.AppUserName) + ")");
-			// A row that has not been updated yet is identified by a NULL RecordCount, and Update
-			// always sets RecordCount.
-			if (DG.DB.Connection.GetResults("SELECT TransmissionID FROM DGIEmitItTransfer WHERE RecordCount IS NULL", out rs))
+			// The ID of the inserted row is read back in the same batch as the insert.
+			if (DG.DB.Connection.GetResults("INSERT DGIEmitItTransfer(TransmissionDate, RecordCount, Status, FileName, TaskID, CreatorID) VALUES(NULL, NULL, '', '', " + lTaskID + ", " + DGDBUtis.Basic.SQLQuotedString(DG.Environment.Common.AppUserName) + "); SELECT CAST(SCOPE_IDENTITY() AS int) AS TransmissionID", out rs))
 			{
 				TransmissionID = rs.FieldValueInt("TransmissionID");
 			}
