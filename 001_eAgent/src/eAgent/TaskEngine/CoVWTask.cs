@@ -388,7 +388,7 @@ DROP TABLE [@Database].dbo.[@TableName]");
             Hours = rs.NZFieldValueForceInt("Hours");
             ExeMax = rs.NZFieldValueForceInt("ExeMax");
             bfDaysOfWeek = rs.NZFieldValueForceInt("DaysOfWeek");
-            _blnEnabled = rs.NZFieldValueBool("Enabled");
+            _blnEnabled = rs.NZFieldValueBool("Enabled") && TaskObject != null;
 
             if (bIsNewTask) {
                 //Auto generate the task name for a new task, running it through validation until a name is free to use                
@@ -626,7 +626,7 @@ DROP TABLE [@Database].dbo.[@TableName]");
             }
 
             //Typical behavior (no schedule override)
-            if (Enabled && TaskFrequency != UNSCHEDULED) {
+            if (Enabled && (TaskFrequency != UNSCHEDULED || RecurrenceNumber > 0)) {
                 // ExeMax of 0 means unlimited runs here; a negative ExeMax blocks every scheduled
                 // run.
                 if ((ExeMax == 0) || ExeCount < ExeMax) {
@@ -856,12 +856,12 @@ DROP TABLE [@Database].dbo.[@TableName]");
                         _dtmNextDate = DateTime.Parse("1-1-1900"); //This indicates there are no days of the week specified for a weekly frequency
                     }
                 } else if (TaskFrequency == "Last day of month" || TaskFrequency == "LastDayOfMonth") {
-                    if (NextDate < System.DateTime.Now) {
+                    while (NextDate < System.DateTime.Now) {
                         // If NextDate is the 31st of January, this gives the last day of February.
                         // A NextDate that is still in the future is left as it is.
                         _dtmNextDate = DateUtils.CalculateLastDayOfMonth(NextDate.AddDays(1));
-                        return;
                     }
+                    return;
                 } else {
                     //Everything else added together...
                     while (NextDate < System.DateTime.Now) {
