@@ -287,9 +287,9 @@ namespace eAgent.TaskEngine
         /// <returns></returns>
         private string get_TableName(string strInternalID)
         {
-            // Caches one lookup keyed on internal ID and task ID; an unknown ID caches "" too, so
-            // a table created later under the same ID is not seen until the key changes.
-            if ((sInternalID_get_TableName != strInternalID) || (lTaskID_get_TableName != this.m_lngTaskID))
+            // Caches one lookup keyed on internal ID and task ID; an empty result is looked up
+            // again, so a table created later under the same ID is seen.
+            if ((sInternalID_get_TableName != strInternalID) || (lTaskID_get_TableName != this.m_lngTaskID) || (sTableName_get_TableName.Length == 0))
             {
                 sInternalID_get_TableName = strInternalID;
                 lTaskID_get_TableName = this.m_lngTaskID;
