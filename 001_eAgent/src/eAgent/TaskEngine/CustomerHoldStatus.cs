@@ -94,11 +94,12 @@ namespace eAgent.TaskEngine
             // SelectOffHold is passed on; whether off-hold rows come back is up to the procedure.
             cmd.AddBool("@vi_OffHold", task.Settings["SelectOffHold"].ParamValueBool);
             cmd.AddCurrency("@vm_ExcAmtBelow", task.Settings["ExcludeAmountBelow"].ParamValueCurrency);
-            // On failure e-mail is turned off, but the loop below still uses rs, so a failed call
-            // with no results can fail there.
+            // On failure e-mail is turned off and the task stops before the loop below.
             if (!DG.DB.Connection.ExecuteNestedCommandWithRs(cmd, out rs))
             {
                 bCheckSentEmail = false;
+                if (rs != null) DG.DB.Connection.CloseResults(rs);
+                return;
             }
             else // That is we have records to process
             {
