@@ -61,6 +61,7 @@ namespace eAgent.TaskEngine
             TaskUtils.CrystalRequire();
 
             bool bInTransaction = false;
+            Results resINVMgmt = null;
 
             try
             {
@@ -115,7 +116,6 @@ namespace eAgent.TaskEngine
                     // commit, the catch at the end rolls it back.
                     Connection.BeginTrans("InvMgmt", ref bInTransaction);
 
-                    Results resINVMgmt;
                     Connection.ExecuteCommandWithRs(objCmd, out resINVMgmt);
 
                     sBatchKey = objCmd.ParameterString("@rs_BatchNumber");
@@ -328,6 +328,7 @@ namespace eAgent.TaskEngine
                         sbTableRows.Append(TaskUtils.HTML.EndBody());
                         
                         Connection.CloseResults(resINVMgmt);
+                        resINVMgmt = null;
 
                         TaskUtils.SendEMail(task.Settings["Email"].ParamValueString,
                             task.TaskName,
@@ -344,6 +345,13 @@ namespace eAgent.TaskEngine
             {
                 Connection.RollbackTrans("InvMgmt", bInTransaction);
                 throw;
+            }
+            finally
+            {
+                if (resINVMgmt != null)
+                {
+                    Connection.CloseResults(resINVMgmt);
+                }
             }
         }
 
