@@ -588,7 +588,7 @@ namespace eAgent.TaskEngine {
                 + " "
                 + "UPDATE #TechBins SET BinID = (SELECT BinID FROM SCTechnicians t WHERE t.TechnicianID = #TechBins.TechnicianID) "
                 + " "
-                + "SELECT t.TechnicianID, iw.ItemID, Needed = iw.StockMax - (iw.OnHandQty - iw.Allocated - iw.TransferAllocated + iw.Ordered + iw.TransferOrdered) INTO #TechItemNeeds FROM #TechBins t INNER JOIN ICItemWarehouses iw ON t.WarehouseID = iw.WarehouseID WHERE iw.StockingCodeID = 1 AND (iw.StandardQty - iw.Allocated - iw.TransferAllocated + iw.Ordered + iw.TransferOrdered) < iw.StockMin "
+                + "SELECT t.TechnicianID, iw.ItemID, Needed = iw.StockMax - (iw.OnHandQty - iw.Allocated - iw.TransferAllocated + iw.Ordered + iw.TransferOrdered) INTO #TechItemNeeds FROM #TechBins t INNER JOIN ICItemWarehouses iw ON t.WarehouseID = iw.WarehouseID WHERE iw.StockingCodeID = 1 AND (iw.OnHandQty - iw.Allocated - iw.TransferAllocated + iw.Ordered + iw.TransferOrdered) < iw.StockMin "
                 + " "
                 + "UNION ALL "
                 + "SELECT t.TechnicianID, rd.ItemID, Needed = -SUM(rd.Quantity - rd.Transfered - rd.Canceled - rd.TransferOrdered - rd.PurchaseOrdered) FROM ICRequestDetails rd INNER JOIN #TechBins t ON rd.WarehouseID = t.WarehouseID AND rd.BinID = t.BinID GROUP BY t.TechnicianID, rd.ItemID HAVING SUM(rd.Quantity - rd.Transfered - rd.Canceled - rd.TransferOrdered - rd.PurchaseOrdered) > 0 "
