@@ -118,7 +118,7 @@ namespace eAgent.TaskEngine
 
 				// PercentOfExpiration is compared with the ratio itself, so 0.9 means 90%; e.g.
 				// 45,000 copies against 50,000 warranty clicks gives 0.9 and matches.
-				sWhereOption2 = "(CAST(ISNULL((SELECT MAX(mr.Display) FROM MTMeterReadings mr INNER JOIN MTMeterReadingGroups mrg ON mrg.MeterReadingGroupID = mr.MeterReadingGroupID  WHERE mr.MeterID = m.MeterID AND mr.IsValid = 1 AND mrg.ReadingDate <= " + DG.DB.Utils.Basic.SQLQuotedDateOnlyString(Now) + "), 0) as decimal)/CASE WHEN m.WarrantyClicks > 0 THEN CAST(m.WarrantyClicks as decimal) ELSE 1 END >= " + dPctCopiesAllTime.ToString();
+				sWhereOption2 = "(CAST(ISNULL((SELECT MAX(mr.Display) FROM MTMeterReadings mr INNER JOIN MTMeterReadingGroups mrg ON mrg.MeterReadingGroupID = mr.MeterReadingGroupID  WHERE mr.MeterID = m.MeterID AND mr.IsValid = 1 AND mrg.ReadingDate <= " + DG.DB.Utils.Basic.SQLQuotedDateOnlyString(Now) + "), 0) as decimal)/CASE WHEN m.WarrantyClicks > 0 THEN CAST(m.WarrantyClicks as decimal) ELSE 1 END >= " + dPctCopiesAllTime.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				sWhereOption2 += " AND m.WarrantyClicks > 0 )";
 				
 				// Any other method value leaves the query ending in "WHERE " with no condition.
