@@ -100,6 +100,8 @@ namespace eAgent.TaskEngine
             _colContractsToBill = new System.Collections.Generic.List<int>();
             _colContractsToBillPropertiesList = new System.Collections.Generic.List<ContractsToBillProperties>();
             _bMeterEstimatesDone = false;
+            try
+            {
             GetContractsToBill();
 
             // Insert records into the queue
@@ -154,8 +156,12 @@ namespace eAgent.TaskEngine
             }
 
 
-            // Checkin contracts used, so others may use them
-            CheckInContracts();
+            }
+            finally
+            {
+                // Checkin contracts used, so others may use them
+                CheckInContracts();
+            }
 
             // A failed email is logged to the event log instead of rethrown, so mail problems
             // never fail a run whose billing work is already done.
@@ -415,6 +421,7 @@ WHERE ISNULL(qc.Status,'') = 'R' AND qc.CreatorID = [@CreatorID]");
             }
             catch(Exception)
             {
+                throw;
             }
 
             GetInvoiceInfo(strBatchNo);
