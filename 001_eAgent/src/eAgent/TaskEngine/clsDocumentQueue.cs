@@ -321,12 +321,18 @@ namespace eAgent.TaskEngine
                         rptRPF.AR.MiscChargeInvoice(null, lID, "", RPF.CoRPReportDirect.ReportDestination.Printer, ref strOut, false);
                         break;
                     case (int)TaskConsts.DOCQ_TYPE.CustomerStatement:
-                        this.SetCustomerStatementParams(rptRPF);
-                        rptRPF.AR.ARStatement(null, lCustomerID, "", RPF.CoRPReportDirect.ReportDestination.Printer,
-                            ref strOut, null, false);
-                        // Statement parameters are added on the report object itself. They are
-                        // cleared afterwards so the next statement does not add a second copy.
-                        rptRPF.AR.ExParams.Clear();
+                        try
+                        {
+                            this.SetCustomerStatementParams(rptRPF);
+                            rptRPF.AR.ARStatement(null, lCustomerID, "", RPF.CoRPReportDirect.ReportDestination.Printer,
+                                ref strOut, null, false);
+                        }
+                        finally
+                        {
+                            // Statement parameters are added on the report object itself. They are
+                            // cleared afterwards so the next statement does not add a second copy.
+                            rptRPF.AR.ExParams.Clear();
+                        }
                         break;
                     case (int)TaskConsts.DOCQ_TYPE.PurchaseOrder:
                         rptRPF.PO.PurchaseOrder(null, lID , "", CoRPReportDirect.ReportDestination.Printer, ref strOut, false, false);
@@ -586,10 +592,16 @@ namespace eAgent.TaskEngine
                     rptRPF.AR.MiscChargeInvoice(null, lID, "", RPF.CoRPReportDirect.ReportDestination.File, ref strOut);
                     break;
                 case (int)TaskConsts.DOCQ_TYPE.CustomerStatement:
-                    this.SetCustomerStatementParams(rptRPF);
+                    try
+                    {
+                        this.SetCustomerStatementParams(rptRPF);
                     rptRPF.AR.ARStatement(null, lCustomerID, "", RPF.CoRPReportDirect.ReportDestination.File, 
                         ref strOut, null, false);
-                    rptRPF.AR.ExParams.Clear();
+                    }
+                    finally
+                    {
+                        rptRPF.AR.ExParams.Clear();
+                    }
                     break;
                 case (int)TaskConsts.DOCQ_TYPE.PurchaseOrder:
                     rptRPF.PO.PurchaseOrder(null, lID, "", CoRPReportDirect.ReportDestination.File, ref strOut, false, false);
