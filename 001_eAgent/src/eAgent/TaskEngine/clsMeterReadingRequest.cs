@@ -1397,7 +1397,7 @@ namespace eAgent.TaskEngine
                                 strSendFile = strGoldFaxPath
                                     + Test_SendFaxToCustomer + "_" + FaxToNumber + ".doc";
                                 break;
-                            case "WinFax":
+                            default: // WINFAX
                                 strSendFile = System.Environment.GetEnvironmentVariable("TEMP") + "\\"
                                     + Test_SendFaxToCustomer + "_" + FaxToNumber + ".html";
                                 break;
@@ -1420,9 +1420,10 @@ namespace eAgent.TaskEngine
                     strMessage = "\r\n" + strCustomerName + "\r\n" + strCustomerInfo + "\r\n\r\n" + strContact + "\r\n\r\n" + strHeader + strMessage + "\r\n" + ModelMeterInstructions + "\r\n\r\n" + strFooter + "\r\n\r\n" + strCompanyName + "\r\n" + strCompanyInfo + "\r\n\r\n";
                 }
                 // A number that does not reduce to 7 or more characters after removing punctuation
-                // sends nothing. The call returns an empty string.
+                // sends nothing. The call returns an error text.
                 if (!CheckFaxNumber(FaxToNumber))
                 {
+                    SendFaxToCustomerRet = "Could not send fax to " + strCustomerName1 + ".  Invalid fax number: " + FaxToNumber;
                     return SendFaxToCustomerRet;
                 }
                 else
@@ -1558,10 +1559,10 @@ namespace eAgent.TaskEngine
                         // HTML the written file goes as an attachment with a short message. With
                         // plain text the whole message becomes the WinFax message text.
                         default: // WINFAX
-                            // This branch clears every flag. A WinFax failure therefore skips all
-                            // the mapped messages, and the catch block raises the exception again.
+                            // This branch keeps only the general flag set. A WinFax failure
+                            // therefore returns "Error: " plus the exception text.
                             err_SendFINALFAX = false;
-                            err_sendFinalFinalFinal = false;
+                            err_sendFinalFinalFinal = true;
                             err_sendFINAL = false;
                             NewWinFaxErr = false;
                             FaxUtils.WinFax oWinFax = new FaxUtils.WinFax();
