@@ -96,9 +96,12 @@ namespace RPF
         {
             // The whole file is read into memory in one call and written to the Object column of
             // this object's row; the ID must already be set by Store.
-            System.IO.FileStream fs = System.IO.File.OpenRead(strImagePath);
-            byte[] byteBuffer = new byte[fs.Length];
-            fs.Read(byteBuffer, 0, (int)fs.Length);
+            byte[] byteBuffer;
+            using (System.IO.FileStream fs = System.IO.File.OpenRead(strImagePath))
+            {
+                byteBuffer = new byte[fs.Length];
+                fs.Read(byteBuffer, 0, (int)fs.Length);
+            }
 
             SQLStatement Stmt = new SQLStatement();
             Stmt.Reset("RPObjects");
