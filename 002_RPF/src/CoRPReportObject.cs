@@ -64,11 +64,12 @@ namespace RPF {
                 sql.addInt("ObjectTypeID", this.ObjectTypeID);
                 if (_lngReportObjectID == 0) {
                     sql.addInt("ReportID", lReportID);
+                    sql.addZNInt("ObjectID", this.ObjectID);
                     // The insert's return value becomes the new ID, so later calls update this
                     // row.
                     _lngReportObjectID = Connection.ExecuteStatement(sql, SQLStatement.StatementType.INSERT, true);
                 } else {
-                    // ObjectID is written only on update, never on first insert.
+                    // ObjectID is written on update as well as on first insert.
                     sql.addZNInt("ObjectID", this.ObjectID);
                     sql.Where.Append("ReportObjectID=[@ReportObjectID]");
                     sql.Where.addInt("@ReportObjectID", _lngReportObjectID);
