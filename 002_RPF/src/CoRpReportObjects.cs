@@ -32,10 +32,9 @@ namespace RPF {
         //-------------------------------------------------
         public void Clear() {
             //-------------------------------------------------
-            do {
+            while (!(_col.Count == 0)) {
                 _col.Remove(0);
             }
-            while (!(_col.Count == 0));
         }
         //-------------------------------------------------
         public CoRPReportObject Create() {
