@@ -732,6 +732,7 @@ namespace RPF
                             break;
                     }
 
+                    CoMain.g_bPreview = false;
                     CoMain.g_intCopies = ofrmPrint.Copies; //For new require
                     CoMain.g_strDriver = ofrmPrint.DriverName;
                     CoMain.g_strPrinter = ofrmPrint.DeviceName;
@@ -901,6 +902,7 @@ namespace RPF
 								_objReport.GenerateReport(frmParent, enmDestination, ref strFilename, "", false, true);
 								frmPrint.ShowDialog(frmParent);
 							} else {
+								CoMain.g_bPreview = false;
 								CoMain.g_intCopies = frmPrint.Copies;
 								CoMain.g_strPrinter = frmPrint.DeviceName;
 								CallTicketSetParams(lCallID);
