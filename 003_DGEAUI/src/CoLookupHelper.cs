@@ -322,9 +322,11 @@ namespace DG.EA.UI
 			// every menu click.
 			_bIsPopupMenuLoaded=true;
 
-            // menu buttons are based on form caps; nothing to set up without a form
+            // menu buttons are based on form caps; without a form only the filters are set up
 			if (_lFormID == IDNull)
 			{
+				_objOtherFormCaps= new CoOtherFormCaps();
+				LoadMenuFilters();
 				return;
 			}
 			_objOtherFormCaps= new CoOtherFormCaps();
