@@ -87,7 +87,7 @@ namespace DG.EA.UI {
 		~CoLookupsHelper() {
 			try {
 				// The finalizer runs Dispose, which calls SaveFilterSettings, so filter state is
-				// saved again when this object is collected.
+				// saved when this object is collected without an earlier Dispose.
 				this.Dispose();
 			} catch (Exception ex) {
 				ErrMod.DisplayError(ex);
@@ -191,11 +191,11 @@ namespace DG.EA.UI {
 			get {
 				CoLookupHelper oHelper = null;
 				foreach (CoLookupHelper thisItem in _col) {
-					oHelper = thisItem;
-					// Matching ignores case. If no name matches, the loop still ends on the last
-					// helper and returns it; null comes back only for an empty list.
-					if (oHelper.LookupName.ToUpper() == sKey.ToUpper())
+					// Matching ignores case. If no name matches, null is returned.
+					if (thisItem.LookupName.ToUpper() == sKey.ToUpper()) {
+						oHelper = thisItem;
 						break;
+					}
 				}
 				return oHelper;
 			}
@@ -222,8 +222,8 @@ namespace DG.EA.UI {
 		}
 		private void AddLookupParamNew(object lkupControl, string SourceControlName, string DestControlName,
 			int iParamType, object vValue, int lDestFormID) {
-			// The lookup must be registered first; with no helpers the indexer returns null and
-			// this line throws.
+			// The lookup must be registered first; for an unregistered name the indexer returns
+			// null and this line throws.
 			this[((DG.Controls.DGLookup)lkupControl).Name].InitParamsNew.Add(DestControlName, (int)CoLookupHelper.clsInitParam.cenumControlTypes.Lookup, iParamType, vValue, SourceControlName, lDestFormID);
 		}
 		private void AddLookupParamNew(object lkupControl, string SourceControlName, string DestControlName, 
@@ -424,6 +424,7 @@ namespace DG.EA.UI {
 		}
 		//-------------
 		public void Dispose() {
+			GC.SuppressFinalize(this);
 			// Filters are saved before the form references are dropped.
 			SaveFilterSettings();
 			_MyForm = null;
