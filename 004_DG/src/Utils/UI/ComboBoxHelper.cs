@@ -323,7 +323,10 @@ namespace DG.Utils.UI
                 // *** ENTER KEY HIT ***
 
                 if (_bAllowTypeOnNoMatch) // _iIndex will be unwanted (this combo is free-text, too)
-                    _List.SelectedIndex = TempIndex;
+                {
+                    if (TempIndex != -1)
+                        _List.SelectedIndex = TempIndex;
+                }
                 else
                     _List.SelectedIndex = _iIndex;  // reset back to the previous item 
 
