@@ -66,6 +66,9 @@ namespace EvdaTia
                         {
                             if (!IsInsideFolder(DGService.PackagesPDir, extractPath))
                                 throw new ApplicationException("Invalid package file name.");
+                            // The package is unpacked and loaded beside the upload first, so one that
+                            // fails leaves an earlier import of the same name as it was.
+                            String checkPath = extractTemp + "_check";
                             //1) Unzip
                             //2) Load Package
                             //3) Delete from temp dir
@@ -83,26 +86,27 @@ namespace EvdaTia
                                         throw new ApplicationException("Invalid package file:  entry path is outside the package folder.");
                                 }
 
-                                // Files from an earlier import of the same package are overwritten
-                                // rather than failing the extraction.
-                                zip.ExtractAll(extractPath, ExtractExistingFileAction.OverwriteSilently);
+                                zip.ExtractAll(checkPath, ExtractExistingFileAction.OverwriteSilently);
                             }
 
                             //2
                             try
                             {
-                                // If loading fails the unpacked folder is removed so no
-                                // half-imported package stays on disk, then the error is rethrown.
-                                DGService.PackageLoad(extractPath, true);
+                                // If loading fails the error is rethrown and nothing of the package
+                                // reaches the packages folder.
+                                DGService.PackageLoad(checkPath, true);
                             }
-                            catch(Exception)
+                            finally
                             {
-                                //if the package load fails, delete the directory
-                                if (Directory.Exists(extractPath))
-                                    Directory.Delete(extractPath, true);
-
-                                throw;
+                                //the unpacked copy is removed whether the package loaded or not
+                                if (Directory.Exists(checkPath))
+                                    Directory.Delete(checkPath, true);
                             }
+
+                            // Files from an earlier import of the same package are overwritten
+                            // rather than failing the extraction.
+                            using (ZipFile zip = new ZipFile(extractTemp))
+                                zip.ExtractAll(extractPath, ExtractExistingFileAction.OverwriteSilently);
                         }
                         catch (Exception ex)
                         {
