@@ -120,7 +120,15 @@ SELECT * FROM CoCompanies");
             try
             {
                 //GetRegValue throws if the key is not there, thusly we will assume the db is not ready for eA (cast to string to avoid the variant assigment rule)
-                string sReleaseID = (string)DG.DB.Utils.CoreDB.Methods.GetRegValue(sCompanyDB, 0, "System", "ReleaseID");
+                string sReleaseID = null;
+                try
+                {
+                    sReleaseID = (string)DG.DB.Utils.CoreDB.Methods.GetRegValue(sCompanyDB, 0, "System", "ReleaseID");
+                }
+                catch (Exception exc)
+                {
+                    System.Diagnostics.Trace.WriteLine(exc.Message);
+                }
                 if (sReleaseID != null)
                 {
                     bFoundCompanies = true;
