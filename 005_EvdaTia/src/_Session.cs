@@ -139,7 +139,11 @@ namespace EvdaTia
                 {
                     if (HttpContext.Current != null &&
                     HttpContext.Current.Items["sessionid"] != null)
-                        return DateTime.Parse(_get("SessionAccess", false).ToString(), CultureInfo.InvariantCulture);
+                    {
+                        Object oAccess = _get("SessionAccess", false);
+                        if (oAccess != null)
+                            return DateTime.Parse(oAccess.ToString(), CultureInfo.InvariantCulture);
+                    }
                     return DateTime.MinValue;
                 }
             }
@@ -192,9 +196,11 @@ namespace EvdaTia
                             break;
                         case "SessionAccess":
                             // An access time older than the session length, e.g. 20 minutes, marks
-                            // the key for removal.
+                            // every key of that session for removal.
                             if (DateTime.Parse(HttpContext.Current.Application[sItem].ToString(), CultureInfo.InvariantCulture).Add(SessionLength) < DateTime.Now)
-                                lstDead.Add(sItem);
+                                foreach (String sKey in HttpContext.Current.Application.AllKeys)
+                                    if (sKey.EndsWith(sItem.Substring(13), StringComparison.Ordinal))
+                                        lstDead.Add(sKey);
                             break;
                     }
 
