@@ -291,7 +291,7 @@ namespace EvdaTia.eAgentUI {
             for (int i = 0; i < pTask.Settings.Count; i++) {
                 CoVWTaskDetail cur = pTask.Settings[i];
 
-                if (_gTabName != cur.TabGroup) {
+                if (lstSections.Count == 0 || _gTabName != cur.TabGroup) {
                     //set us up for a new table and a new html fragment
                     if (lstSections.Count != 0) {
                         sbSectionData.Append("</table></td></tr></table></div>");
