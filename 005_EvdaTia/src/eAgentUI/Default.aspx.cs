@@ -173,6 +173,7 @@ var __SUSPENDED = [@Suspended];
 						break;
 
 					case ("t-summary"):
+						Core.CheckRights("VWTasks", Core.CO_RIGHTS_ENUM.CO_RIGHTS_READ);
 						res.resultData = JSON.JSONify(EngineUtils.GetTaskListSummary());
 						res.succeeded = true;
 						break;
