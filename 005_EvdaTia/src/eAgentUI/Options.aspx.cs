@@ -217,6 +217,7 @@ namespace EvdaTia.eAgentUI
 				switch (action)
 				{
 					case ("save"):
+						Core.CheckRights("VWTasks", Core.CO_RIGHTS_ENUM.CO_RIGHTS_LOCK);
 						SaveUI();
 						res.succeeded = true;
 						break;
@@ -235,6 +236,7 @@ namespace EvdaTia.eAgentUI
 					case ("e-clr"):
 						throw new DG.Exceptions.AssertionFailedException("Action no longer supported");
 					case ("e-del"):
+						Core.CheckRights("VWTasks", Core.CO_RIGHTS_ENUM.CO_RIGHTS_LOCK);
 						EngineUtils.RemoveEngineRecord(col["engine"]);
 						res.succeeded = true;
 						break;
