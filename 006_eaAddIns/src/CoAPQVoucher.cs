@@ -39,6 +39,7 @@ namespace eaAddIns {
 			// Cleared so that AdjARSalesTaxDetail never carries a line from a voucher loaded
 			// earlier.
 			_oAdjARSalesTaxDetail = null;
+			_iAdjDetailID = DG.DB.Utils.Basic.IDNull;
 
 			DG.DB.SQLString SQLStr = new DG.DB.SQLString();
 			DG.DB.Results Rs = null;
@@ -72,6 +73,7 @@ namespace eaAddIns {
 					_oAdjARSalesTaxDetail.DeptID = Rs.FieldValueInt("DeptID");
 					_oAdjARSalesTaxDetail.DivisionID = Rs.FieldValueInt("DivisionID");
 					_oAdjARSalesTaxDetail.DetailID = Rs.FieldValueInt("DetailID");
+					_oAdjARSalesTaxDetail.Description = Rs.FieldValueString("Description");
 					_iAdjDetailID = _oAdjARSalesTaxDetail.DetailID;
 					// The stored Total includes the adjustment line, so Amount holds it without
 					// the adjustment and the save adds AdjAmount back. Example: Total 110 with an
@@ -83,6 +85,7 @@ namespace eaAddIns {
 					// and Amount stays at the stored Total.
 					_oAdjARSalesTaxDetail = new CoAPQVoucherDetail();
 					_oAdjARSalesTaxDetail.Amount = (DG.DB.currency)0;
+					AdjAmount = (DG.DB.currency)0;
 					_oAdjARSalesTaxDetail.GLID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxAdjGLID");
 					_oAdjARSalesTaxDetail.BranchID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxAdjBranchID");
 					_oAdjARSalesTaxDetail.DeptID = DG.DB.Utils.Core.GetRegValueEZInt(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxAdjDeptID");
