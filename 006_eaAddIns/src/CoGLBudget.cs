@@ -118,6 +118,7 @@ namespace eaAddIns
 
         public void Delete(int iBudgetID)
         {
+            bool bStarted = false;
             try
             {
                 // An unsaved budget has no rows, so there is nothing to delete.
@@ -129,7 +130,8 @@ namespace eaAddIns
                 oStmt.Where.Append("BudgetID=[@BudgetID]");
                 oStmt.Where.addInt("@BudgetID", iBudgetID);
                 // The detail lines go first because they reference the header; the two deletes run
-                // outside any transaction here.
+                // in one transaction here.
+                DG.DB.Connection.BeginTrans("CoGLBudget.Delete", ref bStarted);
                 DG.DB.Connection.ExecuteStatement(oStmt, SQLStatement.StatementType.DELETE);
 
                 //delete the record
@@ -137,9 +139,12 @@ namespace eaAddIns
                 oStmt.Where.Append("BudgetID=[@BudgetID]");
                 oStmt.Where.addInt("@BudgetID", iBudgetID);
                 DG.DB.Connection.ExecuteStatement(oStmt, SQLStatement.StatementType.DELETE);
+
+                DG.DB.Connection.CommitTrans("CoGLBudget.Delete", ref bStarted);
             }
             catch (Exception ex)
             {
+                DG.DB.Connection.RollbackTrans("CoGLBudget.Delete", bStarted);
                 DG.Exceptions.Utils.ReissueException(ex);
             }
         }
