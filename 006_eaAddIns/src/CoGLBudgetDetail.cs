@@ -95,7 +95,7 @@ namespace eaAddIns
             // A missing department is read as 0 here and also compared as ISNULL(DeptID,0) below,
             // so rows with no department still match each other.
             sqlGetDetailRows.Append(" @DeptID = ISNULL(DeptID,0), ");
-            sqlGetDetailRows.Append(" @BranchID = BranchID, ");
+            sqlGetDetailRows.Append(" @BranchID = ISNULL(BranchID,0), ");
             // Period is stored as an integer such as 202407. SUBSTRING with a start of 0 and a
             // length of 5 returns the first four characters, which is the year. The same
             // expression is used in the filter below, so both sides compare the same text.
@@ -108,7 +108,7 @@ namespace eaAddIns
             sqlGetDetailRows.Append("WHERE BudgetID = @BudgetID ");
             sqlGetDetailRows.Append(" AND GLID = @GLID ");
             sqlGetDetailRows.Append(" AND ISNULL(DeptID,0) = @DeptID ");
-            sqlGetDetailRows.Append(" AND BranchID = @BranchID ");
+            sqlGetDetailRows.Append(" AND ISNULL(BranchID,0) = @BranchID ");
             sqlGetDetailRows.Append(" AND SUBSTRING(CAST(Period AS NVARCHAR), 0, 5) = @PeriodYear ");
             sqlGetDetailRows.Append("ORDER BY Period ");
 
