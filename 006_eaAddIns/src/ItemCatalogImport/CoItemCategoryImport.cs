@@ -200,6 +200,7 @@ namespace eaAddIns.ItemCatalogImport
                     rs.MoveNext();
                 }
             }
+            DG.DB.Connection.CloseResults(rs);
 
             // Set even when the query failed, leaving an empty list with no selection.
             control.SelectedIndex = iSelectedIndex;
@@ -232,6 +233,7 @@ namespace eaAddIns.ItemCatalogImport
                     rs.MoveNext();
                 }
             }
+            DG.DB.Connection.CloseResults(rs);
 
             control.SelectedIndex = iSelectedIndex;
         }
@@ -263,6 +265,7 @@ namespace eaAddIns.ItemCatalogImport
                     rs.MoveNext();
                 }
             }
+            DG.DB.Connection.CloseResults(rs);
 
             control.SelectedIndex = iSelectedIndex;
         }
@@ -294,6 +297,7 @@ namespace eaAddIns.ItemCatalogImport
                     rs.MoveNext();
                 }
             }
+            DG.DB.Connection.CloseResults(rs);
 
             control.SelectedIndex = iSelectedIndex;
         }
@@ -331,6 +335,7 @@ namespace eaAddIns.ItemCatalogImport
                     rs.MoveNext();
                 }
             }
+            DG.DB.Connection.CloseResults(rs);
 
             control.SelectedIndex = iSelectedIndex;
         }
