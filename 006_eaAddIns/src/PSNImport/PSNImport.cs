@@ -425,12 +425,13 @@ WHERE asn.PONumber = [@PONumber] AND ShippedQuantity > (asn.Received + asn.UnRec
                                 // carries on to later lines with the same vendor item number. For
                                 // example, ordered 8, canceled 2 and received 3 with iQty 5 gives
                                 // 3 here, leaving 2.
-                                poReceiptDetail.Quantity = Math.Min(poReceiptDetail.Ordered - poReceiptDetail.Canceled - poReceiptDetail.Received, (double)iQty);
+                                double m_dAdded = Math.Min(poReceiptDetail.Ordered - poReceiptDetail.Canceled - poReceiptDetail.Received - poReceiptDetail.Quantity, (double)iQty);
+                                poReceiptDetail.Quantity += m_dAdded;
                                 // The quantity is a double, so it is cast back to int before
                                 // reducing the ASN's open quantity. Fractional PO quantities are
                                 // truncated here.
-                                iQty -= (int)poReceiptDetail.Quantity;
-                                iReceived += (int)poReceiptDetail.Quantity;
+                                iQty -= (int)m_dAdded;
+                                iReceived += (int)m_dAdded;
 
                                 // The quantity just placed on the line is spread across its bins
                                 // in order, each bin filled up to its own open quantity. Any
@@ -694,18 +695,18 @@ WHERE rd.POID IN (" + m_sOrderIDs + ") AND rd.Quantity - rd.QuantityReversed <> 
                     // Remove all the serialized items from the transaction
                     RemoveSerializedAndNonInvoicedItems(m_myAPVoucher);
 
-                    // ApplyCapFreight runs after zero-quantity lines are removed, so freight is
-                    // spread only over lines that remain on the voucher.
-                    if (!m_bExpenseFreight)
-                    {
-                        // Cap freight
-                        ApplyCapFreight(m_myAPVoucher, m_dFreight, m_inonserialitemcount);
-                    }
-
-                    m_myAPVoucher.PopulateCosts();
-
                     try
                     {
+                        // ApplyCapFreight runs after zero-quantity lines are removed, so freight is
+                        // spread only over lines that remain on the voucher.
+                        if (!m_bExpenseFreight)
+                        {
+                            // Cap freight
+                            ApplyCapFreight(m_myAPVoucher, m_dFreight, m_inonserialitemcount);
+                        }
+
+                        m_myAPVoucher.PopulateCosts();
+
                         // Invoice rows are updated and notes added only after the voucher saves. A
                         // failed save leaves the invoice lines open.
                         int m_iInvoiceidrecord = m_myAPVoucher.Save();
@@ -769,6 +770,12 @@ WHERE rd.POID IN (" + m_sOrderIDs + ") AND rd.Quantity - rd.QuantityReversed <> 
             // Freight is split evenly per line and rounded to cents. Whatever the rounding leaves
             // over goes to the highest-priced line. For example, 10.00 over 3 lines gives 3.33
             // each, and the extra 0.01 goes to the highest-priced line.
+            if (iDetailCount <= 0)
+            {
+                if (dFreight == 0)
+                    return;
+                throw new InvalidOperationException("No matched invoice lines are available to carry the freight.");
+            }
             double m_dSplitFreg = Math.Round(dFreight / iDetailCount, 2);
             for (int i = 0; i < v.PODetails.Count; i++)
             {
@@ -913,7 +920,7 @@ WHERE psn.InvoiceID = [@InvoiceID] AND Quantity > (psn.Invoiced + psn.UnInvoicab
                                     // Each voucher line takes at most its original quantity.
                                     // Quantity is added with += because several invoice lines with
                                     // the same item number can add to one voucher line.
-                                    int m_iTempDeInv = (int)Math.Min(poVchDetail.OrigQty, (double)m_iPSNLineQty);
+                                    int m_iTempDeInv = (int)Math.Min(poVchDetail.OrigQty - ((CoItemDetailBase)poVchDetail).Quantity, (double)m_iPSNLineQty);
 
                                     ((CoItemDetailBase)poVchDetail).Quantity += m_iTempDeInv;
                                     m_iPSNLineQty -= m_iTempDeInv;
