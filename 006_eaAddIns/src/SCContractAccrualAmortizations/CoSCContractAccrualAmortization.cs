@@ -157,10 +157,10 @@ namespace eaAddIns.SCContractAccrualAmortizations
 
 				DateTime dtEndOfFirstMonth;
 				int iNoDays = 0;
-				// Adding a month and subtracting the day number gives the last day of the funding
-				// month, e.g. funded 2010-03-10 gives 04-10 minus 10 days = 03-31.
-				dtEndOfFirstMonth = this.Amort.FundingDate.AddMonths(1);
-				dtEndOfFirstMonth = dtEndOfFirstMonth.AddDays(-this.Amort.FundingDate.Day);
+				// The first of the funding month plus a month, less one day, gives the last day of the
+				// funding month, e.g. funded 2010-03-10 gives 04-01 minus 1 day = 03-31.
+				dtEndOfFirstMonth = this.Amort.FundingDate.AddDays(1 - this.Amort.FundingDate.Day).AddMonths(1);
+				dtEndOfFirstMonth = dtEndOfFirstMonth.AddDays(-1);
 				iNoDays = dtEndOfFirstMonth.Day;
 
 				// Days from the funding date through month end, counting both ends: for a 10th
