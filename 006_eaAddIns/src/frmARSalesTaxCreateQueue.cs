@@ -146,8 +146,9 @@ namespace eaAddIns
 
                 DG.DB.SQLString strSQL = new DG.DB.SQLString();
                 strSQL.Append("EXEC AP_GetARInvoiceRecPayIDsToPaySalesTax [@TaxAuthorityWhere], [@vd_CutoffDate], [@vi_Period], [@vb_CashBased],[@vb_CashBasedIngorePartialPayments], [@vb_TaxCyclesUsed]");
-                // Empty when no filter has been chosen through the filter dialog.
-                strSQL.addString("@TaxAuthorityWhere", _strTAWhere);
+                // Empty when no filter has been chosen through the filter dialog or the filter is not in use.
+                string strTAWhere = chkUseTaxAuthFilter.Checked ? _strTAWhere : string.Empty;
+                strSQL.addString("@TaxAuthorityWhere", strTAWhere);
                 strSQL.addDate("@vd_CutoffDate", dateCutOff);
                 strSQL.addInt("@vi_Period", iPeriod);
                 strSQL.addBool("@vb_CashBased", DG.DB.Utils.Core.GetRegValueEZBool(DG.DB.Utils.Core.REG_SUBKEY_ENUM.RSK_ADDINS, "APVoucherARTaxMethodIsCashBased"));
@@ -180,7 +181,7 @@ namespace eaAddIns
                         {
                             try
                             {
-                                oSalesTaxUtility.CreateQueue(dateCutOff, iPeriod, txtVendorInvoice.Text, txtDescription.Text, _strTAWhere, oReceivablePayableRecords, frmWait);
+                                oSalesTaxUtility.CreateQueue(dateCutOff, iPeriod, txtVendorInvoice.Text, txtDescription.Text, strTAWhere, oReceivablePayableRecords, frmWait);
                             }
                             catch (Exception exThr)
                             {
@@ -213,7 +214,7 @@ namespace eaAddIns
                 }
                 else
                 {
-                    oSalesTaxUtility.CreateQueue(dateCutOff, iPeriod, txtVendorInvoice.Text, txtDescription.Text, _strTAWhere, oReceivablePayableRecords, null);
+                    oSalesTaxUtility.CreateQueue(dateCutOff, iPeriod, txtVendorInvoice.Text, txtDescription.Text, strTAWhere, oReceivablePayableRecords, null);
                 }
                
                 // Reached only after the queue was created. On any exception the dialog stays open
