@@ -175,6 +175,7 @@ namespace eaAddIns
         public void FormSetup()
         {
             _bLoading = true;
+            _bDeleteQueue = false;
 
             // When any tax detail rows exist, the tax method is locked. Switching between accrual
             // and cash would not match records already made.
