@@ -253,7 +253,7 @@ namespace eaAddIns
 			this.cmdApply.BackColor = System.Drawing.SystemColors.Control;
 			this.cmdApply.CausesValidation = false;
 			this.cmdApply.Cursor = System.Windows.Forms.Cursors.Default;
-			this.cmdApply.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.cmdApply.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.cmdApply.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.cmdApply.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.cmdApply.ForeColor = System.Drawing.SystemColors.ControlText;
