@@ -258,15 +258,15 @@ namespace eaAddIns
 			
 			if (oField.CheckRequiredControls() == false) {return false;}
 			
-			if (_blnRuleChanged)
+			if (_blnRuleChanged || _enmOpenMode == DialogOpenMode.FORM_OPENMODE_COPY)
 			{
-				// The duplicate check runs only when the code or description text changed since
-				// the last load or successful check; excluding _iID lets an edited rule keep its
-				// own code, and for a new rule _iID is IDNull so every existing row is compared.
+				// The duplicate check runs when the code or description text changed since the
+				// last load or successful check, and always for a copy; excluding _iID lets an
+				// edited rule keep its own code, while a new rule or a copy compares every row.
 				if (DG.DB.Connection.GetSingleDBValueNZInt("WarehouseSequencingRuleID", "ICWarehouseSequencingRules", string.Concat(new string[] {"WarehouseSequencingRule=",
 	DG.DB.Utils.Basic.SQLQuotedString(txtWarehouseSequencingRule.Text),
 	" AND WarehouseSequencingRuleID <> ",
-	_iID.ToString()})) != DG.DB.Utils.Basic.IDNull)
+	(_enmOpenMode == DialogOpenMode.FORM_OPENMODE_COPY ? DG.DB.Utils.Basic.IDNull : _iID).ToString()})) != DG.DB.Utils.Basic.IDNull)
 				{
 					
 					DGMessagebox.Show(DG.Resources.Strings.MessageStringGet(ME_NAME, "ThisRuleIsAlreadyInUse"), DG.Environment.Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
