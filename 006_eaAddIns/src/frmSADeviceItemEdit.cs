@@ -274,6 +274,7 @@ namespace eaAddIns
             // loaded record.
             _oFieldReq.AddControl(txtDeviceItem, lblDeviceItem);
             _oFieldReq.AddControl(txtMake, lblDescription);
+            _oFieldReq.AddControl(lkupItem, lblItem);
 
             if ( !_oFieldReq.CheckRequiredControls() )
             {
