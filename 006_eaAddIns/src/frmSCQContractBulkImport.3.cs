@@ -32,7 +32,7 @@ namespace eaAddIns
             // messages can then name both rows.
             Hashtable tags                 = new Hashtable();
             Hashtable contractNumbers      = new Hashtable();
-            // Keyed by tag, holding the row of each duplicate tag or contract number. Only its
+            // Keyed by record number, holding the row of each duplicate tag or contract number. Only its
             // count is used after the loop.
             Hashtable invalidContractCount = new Hashtable();
 
@@ -171,7 +171,7 @@ namespace eaAddIns
                     if (tags.Contains(tag))
                     {
                         errorMessages.Append("**** Contract record [" + (string)tags[tag] + "] Tag(" + tag + ") has duplicate tag at record [" + rowCount.ToString("N0") + "]" + Environment.NewLine);
-                        invalidContractCount.Add(tag,dataRow);
+                        invalidContractCount[rowCount.ToString("N0")] = dataRow;
                     }
                     else
                     {
@@ -183,7 +183,7 @@ namespace eaAddIns
                             if (contractNumbers.Contains(cnr))
                             {
                                 errorMessages.Append("**** Contract record [" + (string)contractNumbers[cnr] + "] Tag(" + tag + ") ContractNumber(" + cnr + ") has duplicate contract number at record [" + rowCount.ToString("N0") + "]" + Environment.NewLine);
-                                invalidContractCount.Add(tag, dataRow);
+                                invalidContractCount[rowCount.ToString("N0")] = dataRow;
                             }
                             else
                             {
@@ -312,7 +312,7 @@ namespace eaAddIns
                 else if (tags.Contains(tag))
                 {
                     errorMessages.Append("**** Equipment record [" + (string)tags[tag] + "] Tag(" + tag + ") has duplicate tag at record [" + rowCount.ToString("N0") + "]" + Environment.NewLine);
-                    invalidTagCount.Add(tag,dataRow);
+                    invalidTagCount[rowCount.ToString("N0")] = dataRow;
                 }
                 else
                 {
@@ -418,6 +418,7 @@ namespace eaAddIns
             int rowCount = 1; //include column names
 
             Hashtable uniqueTags      = new Hashtable();
+            Hashtable metaDataHash    = new Hashtable();
             Hashtable invalidTagCount = new Hashtable();
 
             string      issueHeader   = Environment.NewLine + "Validating meter group import data values; tags are the contract tag, a pair of colons and the meter group tag." + Environment.NewLine;
@@ -432,7 +433,6 @@ namespace eaAddIns
                 // Pairs the contract tag with the meter group name, for example "C1::Color".
                 string metaData      =  contractTag + "::" + meterGroup;
                 bool   recordNeedsProcessing = false;
-                Hashtable metaDataHash = new Hashtable();
 
                 rowCount++;
 
@@ -467,7 +467,7 @@ namespace eaAddIns
                     else if (uniqueTags.Contains(tag))
                     {
                         errorMessages.Append("**** Meter Group record [" + (string)uniqueTags[tag] + "] Tag(" + tag + ") has duplicate tag at record [" + rowCount.ToString("N0") + "]" + Environment.NewLine);
-                        invalidTagCount.Add(tag,dataRow);
+                        invalidTagCount[rowCount.ToString("N0")] = dataRow;
                     }
                     else
                     {
@@ -499,7 +499,7 @@ namespace eaAddIns
                     }
                     else
                     {
-                        metaDataHash[metaData] = rowCount;
+                        metaDataHash[metaData] = rowCount.ToString("N0");
                     }
                 }
 
@@ -540,7 +540,7 @@ namespace eaAddIns
                 DataRow[] dataRows = importTable.Select("ToBeIgnored=0");
                 // No meter groups is not an error, because detail meters may leave MeterGroupTag
                 // blank.
-                if (dataRows.Length == 0) { errorMessages.Append("----> No meter group records to be processed!" + Environment.NewLine); }
+                if (dataRows.Length == 0) { errorMessages.Append("----> No meter group records to be processed!" + Environment.NewLine); issues.WriteLine(issueHeader + errorMessages.ToString()); }
                 else
                 {
                     ResolveMeterGroupLookupValues( importTable, lookupValues, errorMessages);
@@ -646,7 +646,7 @@ namespace eaAddIns
                     if (tags.Contains(tag))
                     {
                         errorMessages.Append("**** Detail Meter record [" + (string)tags[tag] + "] Tag(" + tag + ") has duplicate tag at record [" + rowCount.ToString("N0") + "]" + Environment.NewLine);
-                        invalidTagCount.Add(tag, dataRow);
+                        invalidTagCount[rowCount.ToString("N0")] = dataRow;
                     }
                     else
                     {
@@ -707,7 +707,7 @@ namespace eaAddIns
             if (returnValue)
             {
                 DataRow[] dataRows = importTable.Select("ToBeIgnored=0");
-                if (dataRows.Length == 0) { errorMessages.Append("----> No detail meter records to be processed!" + Environment.NewLine); }
+                if (dataRows.Length == 0) { errorMessages.Append("----> No detail meter records to be processed!" + Environment.NewLine); issues.WriteLine(issueHeader + errorMessages.ToString()); }
                 else
                 {
                     ResolveDetailMeterLookupValues(importTable, lookupValues, errorMessages);
@@ -808,7 +808,7 @@ namespace eaAddIns
                 }
                 // A meter group link is set only when a group tag was given; validation has
                 // already confirmed that any given pair exists.
-                if (!dataRow.IsNull("MeterGroupTag"))
+                if (!IsEmptyOrNullString(dataRow, "MeterGroupTag"))
                 {
                     tag = (string)dataRow["ContractTag"] + "::" + (string)dataRow["MeterGroupTag"];
                     dataRow["QContractMeterGroupID"] = (int)meterGroupIdentifiers[tag];
