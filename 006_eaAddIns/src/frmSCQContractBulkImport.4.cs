@@ -306,7 +306,7 @@ private void ResolveContractLookupValues(DataTable contractImports, Hashtable lo
 			ResolveSpecificLookupValue(row, recordNumber, tagValue, lookupValues, issues, "ARChargeAccounts", "CardToBill", "ChargeAccountID");
 			ResolveSpecificLookupValue(row, recordNumber, tagValue, lookupValues, issues, "ARCustomers", "AlternateOverageBillToNumber", "OvgBillToID", overageBillToReferenceColumns);
 			ResolveSpecificLookupValue(row, recordNumber, tagValue, lookupValues, issues, "SHTaxCodes", "AlternateOverageBillToTaxCode", "OvgBillToTaxCodeID");
-			ResolveSpecificLookupValue(row, recordNumber, tagValue, lookupValues, issues, "SHExemptCodes", "AlternateOverageBillToTaxExemptCode", "OvgBillToTaxExemptCodeID");
+			ResolveSpecificLookupValue(row, recordNumber, tagValue, lookupValues, issues, "SHTaxExemptCodes", "AlternateOverageBillToTaxExemptCode", "OvgBillToTaxExemptCodeID");
 			ResolveSpecificLookupValue(row, recordNumber, tagValue, lookupValues, issues, "SHTerms", "AlternateOverageBillToTerm", "OvgBillToTermID");
 			ResolveSpecificLookupValue(row, recordNumber, tagValue, lookupValues, issues, "RPReportDefinitionGroups", "AlternateOverageBillToReportGroup", "OvgBillToReportDefinitionGroupID");
 			ResolveSpecificLookupValue(row, recordNumber, tagValue, lookupValues, issues, "ARChargeMethods", "AlternateOverageBillToChargeMethod", "OvgBillToChargeMethodID");
@@ -532,8 +532,9 @@ private bool ResolveSpecificLookupValue(DataRow tableRow, int recordNumber, stri
 	
 		string tempValue = ((string)tableRow[columnName]).Trim().ToLower();
 		// Charge accounts are keyed per customer. For example, card "Visa" with BillToID 12 gives
-		// "ARChargeAccounts:visa:12", so BillToID must already be an int here.
-		string tempKey = tableName+":"+tempValue + (tableName == "ARChargeAccounts"? ":"+((int)tableRow["BillToID"]).ToString() : "");
+		// "ARChargeAccounts:visa:12", so BillToID (OvgBillToID for the alternate overage card) must
+		// already be an int here.
+		string tempKey = tableName+":"+tempValue + (tableName == "ARChargeAccounts"? ":"+((int)tableRow[columnID == "OvgBillToChargeAccountID"? "OvgBillToID" : "BillToID"]).ToString() : "");
 		
 		if(lookupValues.ContainsKey(tempKey))
 		{
