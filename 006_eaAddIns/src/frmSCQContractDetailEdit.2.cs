@@ -118,7 +118,7 @@ namespace eaAddIns
 						lkupEquipment.Visible = false;
 						txtEquipment.Visible = true;
 						txtEquipment.Enabled = false;
-						this._sTempEquipmentNumber = txtEquipment.Text;
+						if (txtEquipment.Text != "(Next)") this._sTempEquipmentNumber = txtEquipment.Text;
 						txtEquipment.Text = "(Next)";
                         chkCreateOnSave.Enabled = _enmOpenMode != Consts.DialogOpenMode.dgOpenView;
 						break;
