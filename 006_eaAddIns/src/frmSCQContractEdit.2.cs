@@ -474,7 +474,8 @@ namespace eaAddIns
 			// query's own filters still apply; otherwise a new WHERE clause is opened.
 			if (num2 > num)
 			{
-				stringBuilder.Append(" AND ");
+				stringBuilder.Insert(stringBuilder.Length - (num + num4 - num2 - 6), "(");
+				stringBuilder.Append(") AND ");
 			}
 			else
 			{
