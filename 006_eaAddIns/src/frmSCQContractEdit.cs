@@ -364,8 +364,8 @@ namespace eaAddIns
 
 		/// <summary>
 		/// The bulk commands are offered only when sub-feature 515 is connected.
-		/// "BulkCreateContracts" is registered with the "BulkImport" key, so choosing it is
-		/// dispatched to DoBulkImport.
+		/// "BulkCreateContracts" is registered with its own key, so choosing it is
+		/// dispatched to DoBulkCreateContracts.
 		/// </summary>
 		public static int GetFormCapsEx(CoOtherFormCaps objOtherFormCaps, CoOtherFormCaps.eOtherFormCapsSource oSource, int nFormMode)
 		{
@@ -385,7 +385,7 @@ namespace eaAddIns
 				objOtherFormCaps.Add("DeleteAll", Strings.ControlStringGet(ME_NAME, "DeleteAllEntries", "FormCaps_Text", Ops.Default), "DeleteAll", Strings.ControlStringGet(ME_NAME, "DeleteAllEntries", "FormCaps_ToolTip", Ops.Default), CoOtherFormCaps.enmFormCapsAppliesTo.Searches, Consts.ToolbarButtonReqs.Nothing);
 				objOtherFormCaps.AddSeparator();
 				objOtherFormCaps.Add("BulkCreateEquipment", Strings.ControlStringGet(ME_NAME, "BulkCreateEquipment", "FormCaps_Text", Ops.Default), "BulkCreateEquipment", Strings.ControlStringGet(ME_NAME, "BulkCreateEquipment", "FormCaps_ToolTip", Ops.Default), CoOtherFormCaps.enmFormCapsAppliesTo.Searches, Consts.ToolbarButtonReqs.Nothing);
-				objOtherFormCaps.Add("BulkCreateContracts", Strings.ControlStringGet(ME_NAME, "BulkCreateContracts", "FormCaps_Text", Ops.Default), "BulkImport", Strings.ControlStringGet(ME_NAME, "BulkCreateContracts", "FormCaps_ToolTip", Ops.Default), CoOtherFormCaps.enmFormCapsAppliesTo.Searches, Consts.ToolbarButtonReqs.Nothing);
+				objOtherFormCaps.Add("BulkCreateContracts", Strings.ControlStringGet(ME_NAME, "BulkCreateContracts", "FormCaps_Text", Ops.Default), "BulkCreateContracts", Strings.ControlStringGet(ME_NAME, "BulkCreateContracts", "FormCaps_ToolTip", Ops.Default), CoOtherFormCaps.enmFormCapsAppliesTo.Searches, Consts.ToolbarButtonReqs.Nothing);
 			}
 
 			objOtherFormCaps.AddSeparator();
@@ -544,7 +544,8 @@ namespace eaAddIns
 				if (!filterQuery.ToUpper().Contains("WHERE"))
 				{
 					// Only the query text is inspected, so a "WHERE" anywhere in it, even inside a
-					// subquery or a column name, makes this append " AND" instead of " WHERE". The
+					// subquery or a column name, makes this wrap the text in an outer status filter
+					// instead of appending " WHERE". The
 					// filter is added after the caller's text, so that text must end in the
 					// contract ID subquery's WHERE or FROM clause and hold no ORDER BY or GROUP
 					// BY.
@@ -552,7 +553,7 @@ namespace eaAddIns
 				}
 				else
 				{
-					myFilterQuery += " AND c.QContractStatusID <> 2";
+					myFilterQuery = "SELECT c.QContractID FROM SCQContracts c WHERE c.QContractStatusID <> 2 AND c.QContractID IN ( " + filterQuery + " )";
 				}
 			}
 
