@@ -520,10 +520,9 @@ namespace eaAddIns
 				// With zero covered copies no rate can be derived, so the rate is set to 0.
 				if (calcCoveredCopies.NumericValue != 0)
 				{
-					// Divides by the unrounded covered copies times the multiplier. The loop below
-					// checks each candidate through CalculateBaseAmount, which does round the
-					// copies.
-					d = (double)cBaseAmount / (calcCoveredCopies.NumericValue * _dblCoveredCopiesBaseMultiplier);
+					// Divides by the covered copies times the multiplier, rounded to whole units
+					// as CalculateBaseAmount does, so that the loop below can reproduce the amount.
+					d = (double)cBaseAmount / Math.Round(calcCoveredCopies.NumericValue * _dblCoveredCopiesBaseMultiplier, 0);
 
 					int i = 0;
 					bool done = true;
