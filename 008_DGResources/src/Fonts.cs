@@ -7,6 +7,8 @@ namespace DG.Resources
     public static class Fonts
     {
         static PrivateFontCollection pfc;
+        // Font memory stays pinned for as long as the collection may read it.
+        static System.Collections.Generic.List<System.Runtime.InteropServices.GCHandle> pins = new System.Collections.Generic.List<System.Runtime.InteropServices.GCHandle>();
 
         static Fonts()
         {
@@ -30,14 +32,18 @@ namespace DG.Resources
             // Pinning keeps the garbage collector from moving the array while its raw address is
             // handed to AddMemoryFont.
             System.Runtime.InteropServices.GCHandle ghls = System.Runtime.InteropServices.GCHandle.Alloc(fontdata, System.Runtime.InteropServices.GCHandleType.Pinned);
+            bool added = false;
             try
             {
                 IntPtr ar = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(fontdata, 0);
                 pfc.AddMemoryFont(ar, fontdata.Length);
+                pins.Add(ghls);
+                added = true;
             }
             finally
             {
-                ghls.Free();
+                if (!added)
+                    ghls.Free();
             }
 
         }
