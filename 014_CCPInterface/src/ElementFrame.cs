@@ -54,11 +54,11 @@ namespace CCPInterface
             // Cleared first so a code from an earlier setup can never match a later completion
             // redirect.
             _sValidationCode = "";
-            _oExpress.Url = Urls.TransactionURL;
+            _oExpress.Url = TransactionURL;
             _sTerminalID = TerminalID;
             // The setup call runs synchronously before navigation and stores _sValidationCode. If
             // it throws, the browser never navigates and the exception leaves this method.
-            wbMain.Navigate(Urls.HostedPaymentsURL + "?TransactionSetupID=" + GetTransIDForPANEntry());
+            wbMain.Navigate(HostedPaymentsURL + "?TransactionSetupID=" + GetTransIDForPANEntry());
         }
 
         /// <summary>
@@ -71,9 +71,9 @@ namespace CCPInterface
             _oCredentials = cred;
             _oApplication = appl;
             _sValidationCode = "";
-            _oExpress.Url = Urls.TransactionURL;
+            _oExpress.Url = TransactionURL;
             _sTerminalID = TerminalID;
-            wbMain.Navigate(Urls.HostedPaymentsURL + "?TransactionSetupID=" + GetTransIDForCharge());
+            wbMain.Navigate(HostedPaymentsURL + "?TransactionSetupID=" + GetTransIDForCharge());
         }
 
         /// <summary>
@@ -86,9 +86,9 @@ namespace CCPInterface
             _oCredentials = cred;
             _oApplication = appl;
             _sValidationCode = "";
-            _oExpress.Url = Urls.TransactionURL;
+            _oExpress.Url = TransactionURL;
             _sTerminalID = TerminalID;
-            wbMain.Navigate(Urls.HostedPaymentsURL + "?TransactionSetupID=" + GetTransIDForCharge(true));
+            wbMain.Navigate(HostedPaymentsURL + "?TransactionSetupID=" + GetTransIDForCharge(true));
         }
 
         #endregion Public methods
