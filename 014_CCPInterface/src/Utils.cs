@@ -50,7 +50,7 @@ namespace CCPInterface
             byte[] bTextValue = null;
 
             // create new byte array of same length as the text to process
-            TempByteArray = new byte[sTextValue.Length];
+            TempByteArray = new byte[System.Text.Encoding.UTF8.GetByteCount(sTextValue)];
 
             // if we need to decrypt, change the type to byte array.
             // -----------------------------------------------------
