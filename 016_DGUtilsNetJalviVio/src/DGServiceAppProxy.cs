@@ -75,13 +75,19 @@ namespace DG.Utils.Net.JalviVio {
       DG.Common.Utils.Consts.Hooker = new DG.Common.Utils.Consts.HookType(mgr2.Hook);
     }
 
+    private void SetService(System.ServiceProcess.ServiceBase service) {
+      _service = service;
+    }
+
     // Lifecycle methods
     public static void OnStartInstance(System.ServiceProcess.ServiceBase service) {
       // _service is only set while a start or stop call runs, so RequestMoreTime asks for time
       // only during those calls.
       _service = service;
       DGServiceAppProxy.SetProxy();
+      _proxy.SetService(service);
       _proxy.OnStart(null);
+      _proxy.SetService(null);
       _service = null;
     }
 
@@ -97,7 +103,9 @@ namespace DG.Utils.Net.JalviVio {
         _service = service;
         // If no start ever succeeded, _proxy is null; the resulting exception is caught and logged
         // below.
+        _proxy.SetService(service);
         _proxy.OnStop();
+        _proxy.SetService(null);
         _service = null;
         // Clearing the proxy makes the next start create a fresh hosting domain.
         _proxy = null;
