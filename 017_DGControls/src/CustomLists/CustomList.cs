@@ -179,8 +179,8 @@ namespace DG.Controls.CustomLists {
             if (iResult == 0 && _iSortColumnPrev != -1) {
                 ListRow rowL = left;
                 ListRow rowR = right;
-                if (_SortDirectionPrev != enmSortDirection.lvAscending) {
-                    // switch the parameters and return a descending sort comparison
+                if (_SortDirectionPrev != _SortDirection) {
+                    // switch the parameters when the previous direction differs from the current one
                     ListRow tempRow = rowL;
                     rowL = rowR;
                     rowR = tempRow;
@@ -711,10 +711,10 @@ namespace DG.Controls.CustomLists {
             FieldAddInternal(curValue, curValue.ToString(sFormat));
 
         /// <summary>
-        /// This overload bypasses FieldAddInternal, so it neither detects the column's sort type
-        /// nor applies the column FormatHint.
+        /// This overload goes through FieldAddInternal, so it detects the column's sort type
+        /// and applies the column FormatHint.
         /// </summary>
-        public void FieldAdd(double dblValue) => _arFields[_iArTop++] = dblValue.ToString();
+        public void FieldAdd(double dblValue) => FieldAddInternal(dblValue);
 
         public void FieldAdd(double dblValue, int index) => FieldAddInternal(dblValue);
 
