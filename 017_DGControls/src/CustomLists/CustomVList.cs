@@ -2482,7 +2482,8 @@ namespace DG.Controls.CustomLists
                                 if (lrj.Index == lr.Index && lrj != lr)
                                 {
                                     CheckedRows.Remove(lrj);
-                                    lr.Checked = true;
+                                    if (!CheckedRows.Contains(lr))
+                                        CheckedRows.Add(lr);
                                     iCount++;
                                 }
                             }
@@ -3174,9 +3175,9 @@ namespace DG.Controls.CustomLists
 
                 if (iEndIndex >= (VirtualListSize - 1))
                 {
-                    // After the end it wraps to 1, not 0, so row 0 is only checked on the first
-                    // pass.
-                    iStartIndex = 1;
+                    // After the end it wraps to 0, so the rows before the starting point are
+                    // checked too.
+                    iStartIndex = 0;
                 }
                 else
                 {
@@ -3198,9 +3199,8 @@ namespace DG.Controls.CustomLists
                         return null;
                 }
             }
-            // With no match, the last row checked is returned rather than null, unless the loop
-            // limit ended the search.
-            return r1;
+            // With no match, null is returned.
+            return null;
         }
         public bool CheckBoxes
         {
