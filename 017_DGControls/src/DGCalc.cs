@@ -433,7 +433,7 @@ namespace DG.Controls
             // The calculator display fills the popup width minus 4 pixels on each side.
             txtCalcEdit.Width = this.frmPopup.Width - 4 - 4;
             txtCalcEdit.Height = 25;
-            txtCalcEdit.Text = _dblNumericValue.ToString();
+            txtCalcEdit.Text = _dblNumericValue.ToString(System.Globalization.CultureInfo.CurrentUICulture);
             txtCalcEdit.Visible = true;
             UnSelectableButton btn1 = new UnSelectableButton();
             pnlMain.Controls.Add(btn1);
@@ -647,6 +647,8 @@ namespace DG.Controls
             // appending to it.
             _bPopupOpen = true;
             _bNewOperation = true;
+            _sStackOp = "";
+            _dblStackValue = 0;
 
             // Leaving this out causes a .NET exception when the popup is first opened.
             SizePopup();
@@ -1514,7 +1516,7 @@ namespace DG.Controls
                 if (sNewStackOp.Length > 0)
                 {
                     // The current display becomes the left operand for the next operator.
-                    _dblStackValue = double.Parse(txtCalcEdit.Text);
+                    _dblStackValue = double.Parse(txtCalcEdit.Text, System.Globalization.CultureInfo.CurrentUICulture);
                     _sStackOp = sNewStackOp;
                     _bNewOperation = true;
                 }
@@ -1539,9 +1541,9 @@ namespace DG.Controls
                 txtCalcEdit.Text = "0";
             }
 
-            // Parsing uses the current culture, as the decimal button inserts the culture's
+            // Parsing uses the current UI culture, as the decimal button inserts that culture's
             // separator. Text left empty is treated as "0" just above.
-            double dblNewValue = double.Parse(txtCalcEdit.Text);
+            double dblNewValue = double.Parse(txtCalcEdit.Text, System.Globalization.CultureInfo.CurrentUICulture);
             double dblTemp = dblNewValue;
 
             switch (_sStackOp)
@@ -1570,7 +1572,7 @@ namespace DG.Controls
 
             // Up to six decimals are shown and no digit is forced before the point. Zero formats
             // to an empty string and is replaced by "0" below; 0.5 formats as ".5".
-            string sTemp = dblTemp.ToString(".######");
+            string sTemp = dblTemp.ToString(".######", System.Globalization.CultureInfo.CurrentUICulture);
             if (sTemp.Length == 0)
             {
                 txtCalcEdit.Text = "0";
@@ -1776,6 +1778,8 @@ namespace DG.Controls
                     this._dblNumericValue = this._dblNumericValue / 100;
                 }
                 _enmTextFormat = enmFormat;
+                if (txtEdit.Text.Length > 0)
+                    SetTextInternal(Format(this._dblNumericValue));
                 // The current text is re-parsed under the new format, so rounding and limits for
                 // that format apply at once.
                 this.InterpretTextValue();
@@ -2058,7 +2062,7 @@ namespace DG.Controls
                 if (dblNumericValue > _dblNumericMax) dblNumericValue = _dblNumericMax;
                 bAdjusted = true;
             }
-            else if (dblNumericValue < _dblNumericMin)
+            else if ((bPositive ? dblNumericValue : -dblNumericValue) < _dblNumericMin)
             {
                 // Duplicate of the code above, just changed the direction of the pointers a bit :\
 
@@ -2072,6 +2076,8 @@ namespace DG.Controls
                 while ((lWholeNumber < dblPMin) && long.TryParse((s = lWholeNumber.ToString(System.Globalization.CultureInfo.InvariantCulture)).Substring(0, iLen--), out lWholeNumber)) ;
                 dblNumericValue = (lWholeNumber + (dblPValue - Math.Floor(dblPValue))) * -1;
                 if (dblNumericValue < _dblNumericMin) dblNumericValue = _dblNumericMin;
+                bPositive = (dblNumericValue >= 0);
+                dblNumericValue = Math.Abs(dblNumericValue);
                 bAdjusted = true;
             }
 
