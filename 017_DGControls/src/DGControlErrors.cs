@@ -50,7 +50,7 @@ namespace DG.Controls
             {
                 // The message is handled only for the first open form's window, so one theme
                 // change raises the event once rather than once per top-level window.
-                if ((m.Msg == WM_THEMECHANGED) && (m.HWnd == Application.OpenForms[0].Handle))
+                if ((m.Msg == WM_THEMECHANGED) && (Application.OpenForms.Count > 0) && (m.HWnd == Application.OpenForms[0].Handle))
                 {
                     // Handler failures are swallowed so the message loop keeps running.
                     try
