@@ -179,6 +179,7 @@ namespace DG.Controls
             if (string.IsNullOrEmpty(sValue))
             {
                 this._sSelectedValue = "";
+                _bFieldValueMapDirty = true;
                 SetDisplayText("");
                 _sLastQuery = null;
                 if (bForceFireSelectedValueChangedEvent)
@@ -453,9 +454,9 @@ namespace DG.Controls
         private void _CleanUpSessionVars()
         {
             SetDisplayText("");
-            // "0" is the marker for "text typed but not resolved to a key". ValidateText, the Tab
-            // handling and GetFieldValue test for it. This differs from "", which means no value.
-            _sSelectedValue = "0";
+            // "" means no value. This differs from "0", the marker for "text typed but not
+            // resolved to a key", which ValidateText, the Tab handling and GetFieldValue test for.
+            _sSelectedValue = "";
             _sLastFired = "";
             _bFieldValueMapDirty = true;
             _bStringID = true;
@@ -503,7 +504,9 @@ namespace DG.Controls
         public void SetControlType(string strDBDropdownType)
         {
 
+            string sBranchIDList = this._sBranchIDList;
             _CleanUpSessionVars();
+            this._sBranchIDList = sBranchIDList;
 
             this._sDBDropdownType = strDBDropdownType;
 
@@ -602,9 +605,8 @@ namespace DG.Controls
             this._sColumnStringEx = rs.FieldValueString("ColumnStringEx");
 
             // The branch filter is only applied when SetBranchIDList was called before
-            // SetControlType. _CleanUpSessionVars runs first and clears _sBranchIDList, so even
-            // then the list is empty at this point. Its "<var>" placeholder is replaced with the
-            // raw list text, not with the typed search text.
+            // SetControlType. The list is kept across _CleanUpSessionVars for this. Its "<var>"
+            // placeholder is replaced with the raw list text, not with the typed search text.
             if (_sBranchIDList != null && _sBranchIDList.Length > 0)
             {
                 if (_sBranchIDList.Length > 0)
