@@ -472,9 +472,8 @@ namespace DG.Controls
 						}
 					}
 				}
-				else
-					base.OnValidating( e );
 			}
+			base.OnValidating( e );
 			// The flag is cleared only when the value is accepted, so a rejected change is checked
 			// again on the next validation.
 			if( !e.Cancel )
