@@ -13,7 +13,8 @@ namespace DG.Controls
 			// height. For example, text measuring 80x13 needs at least 100x23.
 			if(Text.Length>0 && this.AutoSize)
 			{
-				Size size1=this.CreateGraphics().MeasureString(Text,this.Font).ToSize();
+				Size size1;
+				using(Graphics g=this.CreateGraphics()) size1=g.MeasureString(Text,this.Font).ToSize();
 				size1.Width=size1.Width+20;
 				size1.Height=size1.Height+10;
 				if(this.Width<size1.Width) this.Width=size1.Width;
