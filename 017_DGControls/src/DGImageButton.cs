@@ -184,9 +184,9 @@ namespace DG.Controls
             int iMidCount = 1;
             if (oImgMid.Width < iTextWidth)
             {
-                // The tile count is the text width divided by the slice width, rounded down and at
-                // least 1. For example, text 50 with slice 8 gives 6 tiles covering 48 px.
-                iMidCount = Math.Max(1, iTextWidth / oImgMid.Width);
+                // The tile count is the text width divided by the slice width, rounded up and at
+                // least 1. For example, text 50 with slice 8 gives 7 tiles covering 56 px.
+                iMidCount = Math.Max(1, (iTextWidth + oImgMid.Width - 1) / oImgMid.Width);
             }
 
             // compose the background from the left, repeated middle and right pieces
@@ -201,7 +201,7 @@ namespace DG.Controls
                 g.DrawImageUnscaled(oImgMid, iX, 1);
                 iX += oImgMid.Width;
             }
-            g.DrawImageUnscaled(oImgRight, iX, 1);
+            g.DrawImageUnscaled(oImgRight, oImgLeft.Width + iTextWidth, 1);
             g.Dispose();
 
             // normal image: shadowed background with white text
@@ -416,6 +416,8 @@ namespace DG.Controls
             {
                 DGControlErrors.OnError(this, ex);
             }
+
+            base.OnMouseMove(eventArgs);
         }
 
         public void BeginInit()
