@@ -2411,6 +2411,7 @@ namespace DG.Controls
         lstState.Add("sSearch", sSearch);
         if (!autofill.IsEmpty)
         {
+          DG.DB.Connection.CloseResults(rs);
           DG.DB.Connection.ExecuteSQLStringWithRs(autofill, out rs);
         }
         HandleSearchResults(rs, sSearch, false);
