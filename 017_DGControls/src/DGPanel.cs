@@ -20,6 +20,7 @@ namespace DG.Controls
 		private BorderStyle _BorderOriginal;
 		private bool _bMaintainSpace;
 		private bool _bForwardMouseEvents;
+		private bool _bVisibleRequested = true;
 		//********************************
 		//********************************
 
@@ -115,6 +116,12 @@ namespace DG.Controls
 				MinimumSize = this.GetMinimumSize();
 			}
 		}
+		protected override void SetVisibleCore(bool value)
+		{
+			// Keeps the panel's own visible setting, which base.Visible hides while the parent is not shown.
+			_bVisibleRequested = value;
+			base.SetVisibleCore(value);
+		}
 		protected override void OnLayout(LayoutEventArgs levent)
 		{
 			base.OnLayout (levent);
@@ -178,7 +185,7 @@ namespace DG.Controls
 				this._bMaintainSpace = value;
 				if(_bMaintainSpace)
 				{
-					if(base.Visible)
+					if(_bVisibleRequested)
 					{
 						// already showing so nothing to do here
 					}
