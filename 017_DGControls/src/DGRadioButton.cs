@@ -152,7 +152,7 @@ namespace DG.Controls
         }
         /// <summary>
         /// With text, measures it, limited to WordWrapWidth when positive. Without text, uses the
-        /// current size less padding and the same 4 pixels added back in GetPreferredSize.
+        /// current size less padding and the same 30 and 4 pixels added back in GetPreferredSize.
         /// </summary>
         private System.Drawing.Rectangle GetContentRect(System.Drawing.Graphics g)
         {
@@ -175,7 +175,7 @@ namespace DG.Controls
             {
                 System.Drawing.Size size = Size;
                 size.Height -= Padding.Top + Padding.Bottom + 4;
-                size.Width -= Padding.Left + Padding.Right;
+                size.Width -= Padding.Left + Padding.Right + 30;
                 r.Size = size;
             }
             return r;
