@@ -333,13 +333,22 @@ namespace DG.Controls
             this.Page(iIndex).TabHidden = !bVisible;
             // After hiding a tab, the selection walks down to the nearest visible tab at a lower
             // index. Only if none is found does it fall back to the first visible tab.
-            while (this._iSelectedIndex > 0 && !this.IsTabVisible(this._iSelectedIndex))
+            int iNewIndex = this._iSelectedIndex;
+            while (iNewIndex > 0 && !this.IsTabVisible(iNewIndex))
             {
-                this._iSelectedIndex--;
+                iNewIndex--;
             }
-            if (!this.IsTabVisible(this._iSelectedIndex))
+            if (!this.IsTabVisible(iNewIndex))
             {
-                this._iSelectedIndex = this.FirstVisibleTabIndex;
+                iNewIndex = this.FirstVisibleTabIndex;
+            }
+            if (iNewIndex >= 0)
+            {
+                this.SelectedIndex = iNewIndex;
+            }
+            else
+            {
+                this._iSelectedIndex = iNewIndex;
             }
             this.Invalidate();
         }
@@ -745,8 +754,9 @@ namespace DG.Controls
 
         public void ClearPages()
         {
-            this.Controls.Clear();
             this._lstOrderedPages.Clear();
+            this._iSelectedIndex = -1;
+            this.Controls.Clear();
         }
 
         private void SetPageSizes()
@@ -832,6 +842,10 @@ namespace DG.Controls
                 // if this page is selected.
                 this.Controls.Remove(page);
                 this._lstOrderedPages.Remove(page);
+                if (iIndex < this._iSelectedIndex || this._iSelectedIndex >= this.PageCount)
+                {
+                    this._iSelectedIndex--;
+                }
             }
         }
 
@@ -2047,12 +2061,12 @@ namespace DG.Controls
                         // If the selected page is being hidden, the selection moves forward, then
                         // backward. If no tab is visible, the first page is forced visible and
                         // selected.
-                        if (value && this.TabParent.SelectedIndex == this._iTabIndex)
+                        if (value && this.TabParent.SelectedIndex == this.Index)
                         {
-                            int newIdx = this.TabParent.NextVisibleTabIndex(this._iTabIndex, 1);
+                            int newIdx = this.TabParent.NextVisibleTabIndex(this.Index, 1);
                             if (newIdx == -1)
                             {
-                                newIdx = this.TabParent.NextVisibleTabIndex(this._iTabIndex, -1);
+                                newIdx = this.TabParent.NextVisibleTabIndex(this.Index, -1);
                                 if (newIdx == -1)
                                 {
                                     this.TabParent.MakeFirstTabPageVisible();
@@ -2177,9 +2191,9 @@ namespace DG.Controls
 
             public override void Remove(Control value)
             {                
-                // This compares the child's z-order index with the tab index. If they match,
+                // This compares the child's tab index with the selected tab index. If they match,
                 // selection moves to the first visible tab before the removal.
-                if (this.GetChildIndex(value) == ((DGTabControl)this.Owner).SelectedIndex)
+                if (((DGTabControl)this.Owner).GetPageIndex(value as DGTabPage) == ((DGTabControl)this.Owner).SelectedIndex)
                 {
                     ((DGTabControl)this.Owner).SelectFirstVisibleTab();
                 }
