@@ -329,7 +329,7 @@ namespace DG.Controls
         private void ResetRCContents(Control ct)
         {
             _rcContents = new Rectangle();
-            foreach (TabPage tp in TabPages)
+            foreach (TabPage tp in base.TabPages)
                 foreach (Control c in tp.Controls)
                     if (c != ct)
                         GrabSize(c);
