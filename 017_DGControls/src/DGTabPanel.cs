@@ -56,9 +56,9 @@ namespace DG.Controls
 			try
 			{
 				// Get the prefered (default) size for this panel
-				AutoSize = true;
+				base.AutoSize = true;
 				base.OnLayout(levent);
-				AutoSize = false;
+				base.AutoSize = false;
 
 				// Now, make it as small as we can, but still containing this panel
 				if (Parent != null)
