@@ -88,11 +88,13 @@ namespace DG.Controls
 					bIsInputKey = true;
 					break;
 				default:
-					// Return in a multiline box depends on _bAcceptsReturn, but the base result is
-					// what gets returned.
+					// Return in a multiline box depends on _bAcceptsReturn; other keys use the base
+					// result.
 					if (Multiline && (keyData & Keys.Alt) == 0 && (keyData & Keys.KeyCode) == Keys.Return)
 						bIsInputKey = _bAcceptsReturn;
-					return base.IsInputKey(keyData);
+					else
+						bIsInputKey = base.IsInputKey(keyData);
+					break;
 			}
 			return bIsInputKey;
 		}
