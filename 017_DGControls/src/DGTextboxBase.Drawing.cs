@@ -199,6 +199,11 @@ namespace DG.Controls
             // Text is measured after a leading "X" and the width of "X" plus 1 is taken off.
             // Trailing spaces are counted this way, and the padding TextRenderer adds is removed.
             // Example: "X" 10, "Xab" 24 gives 24 - 11 = 13.
+            if (PasswordChar != '\0')
+            {
+                s = new string((char)PasswordChar, s.Length);
+            }
+
             int spaceWidth = TextRenderer.MeasureText("X", Font, ContentRect.Size, FormatFlags).Width + 1;
             return TextRenderer.MeasureText("X" + s, Font, ContentRect.Size, FormatFlags).Width - spaceWidth;
         }
@@ -257,9 +262,9 @@ namespace DG.Controls
 
                 if (!e.Handled)
                 {
-                    // Backspace is handled in OnKeyDown, so its character is ignored here. Every
-                    // other character, control characters included, is inserted.
-                    if (e.KeyChar != (char)8)
+                    // Backspace is handled in OnKeyDown, so its character is ignored here, as are
+                    // Enter and Escape. Every other character is inserted.
+                    if (e.KeyChar != (char)8 && e.KeyChar != (char)13 && e.KeyChar != (char)27)
                     {
                         Insert(e.KeyChar.ToString());
                         e.Handled = true;
@@ -534,8 +539,8 @@ namespace DG.Controls
                 string str = Text;
                 if (PasswordChar != '\0')
                 {
-                    // Masked text has the same length, so caret and selection positions are
-                    // measured on the real text.
+                    // Masked text has the same length, and measurement uses the same mask, so
+                    // caret and selection positions match the drawn text.
                     str = new string((char)PasswordChar, str.Length);
                 }
 
