@@ -352,6 +352,10 @@ namespace DG.Controls
             }
             else
             {
+                if ((_iMaxLength > 0) && (Text.Length + s.Length > _iMaxLength))
+                {
+                    s = s.Substring(0, Math.Max(0, _iMaxLength - Text.Length));
+                }
                 SetTextConstrained(Text.Insert(_iCaretChar, s));
                 I += s.Length;
             }
