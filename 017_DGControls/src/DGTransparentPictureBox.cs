@@ -83,6 +83,16 @@ namespace DG.Controls
             Refresh();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _Refresh.Stop();
+                _Refresh.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         #endregion
 
         #region Base Overrides
@@ -145,9 +155,12 @@ namespace DG.Controls
         {
             Image image;
 
+            if (_Image == null)
+                return;
+
             if (_TransparentKey!=Color.Transparent)
             {
-                // A copy is keyed so the caller's image is untouched; it is never disposed.
+                // A copy is keyed so the caller's image is untouched; it is disposed after drawing.
                 Bitmap bmp = new Bitmap(_Image);
                 bmp.MakeTransparent(_TransparentKey);
                 image = bmp;
@@ -187,11 +200,13 @@ namespace DG.Controls
                 case PictureBoxSizeMode.Normal:
                 default:
                     
-                    // Only this branch tolerates a null image.
                     if (image != null)
                         g.DrawImage(image, 0, 0);
                     break;
             }
+
+            if (image != _Image)
+                image.Dispose();
         }
 
         #endregion
