@@ -52,17 +52,20 @@ namespace DG.Controls
 
         protected override void OnVisibleChanged(EventArgs e)
         {
-            // Colours are reapplied on every visibility change, so colours set earlier are
-            // overwritten.
-            if (!Utils.IsDesignMode(this))
+            // With UseDefaultColors, colours are reapplied on every visibility change, so colours
+            // set earlier are overwritten.
+            if (this.UseDefaultColors)
             {
-                this.LineColor = Common.Utils.Drawing.Color.DividerText;
-                this.ForeColor = Common.Utils.Drawing.Color.DividerText;
-            }
-            else
-            {
-                this.LineColor = Color.FromArgb(255, 0, 37, 149);
-                this.ForeColor = Color.FromArgb(255, 0, 37, 149);
+                if (!Utils.IsDesignMode(this))
+                {
+                    this.LineColor = Common.Utils.Drawing.Color.DividerText;
+                    this.ForeColor = Common.Utils.Drawing.Color.DividerText;
+                }
+                else
+                {
+                    this.LineColor = Color.FromArgb(255, 0, 37, 149);
+                    this.ForeColor = Color.FromArgb(255, 0, 37, 149);
+                }
             }
 
             // Hiding inside CheckFLS re-enters this method; the nested pass finds Visible false
@@ -129,6 +132,7 @@ namespace DG.Controls
             set
             {
                 this._bUseDefaultColors = value;
+                this.dgDividerLine1.UseDefaultColors = value;
             }
         }
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible),
@@ -280,7 +284,8 @@ namespace DG.Controls
         {
             // Defaults are applied before SetColor so a disabled line greys over the default
             // colour.
-            this.SetDefaults();
+            if (this.UseDefaultColors)
+                this.SetDefaults();
             this.SetColor();
             base.OnVisibleChanged(e);
         }
