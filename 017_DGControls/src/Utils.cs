@@ -499,13 +499,13 @@ namespace DG.Controls
                 // c.Parent is ctrl here, because c comes from ctrl.Controls.
                 _space = new System.Drawing.Rectangle(c.Parent.PointToScreen(c.Location), _size);
 
-                if (_rect.IsEmpty)
+                if (_rect.Size.IsEmpty)
                 {
                     _rect = _space;
                 }
                 else
                 {
-                    if (!(_rect.Size.IsEmpty))
+                    if (!(_space.Size.IsEmpty))
                     {
                         _rect = System.Drawing.Rectangle.Union(_rect, _space);
                     }
@@ -626,9 +626,9 @@ namespace DG.Controls
                     tlpCell = tlp.GetCellPosition(ctlMe);
 
                     iEscape = 1;
-                    while (c != ctlMe)
+                    while (c == null || c == ctlMe)
                     {
-                        tlp.GetControlFromPosition(tlpCell.Column + (iEscape++), tlpCell.Row);
+                        c = tlp.GetControlFromPosition(tlpCell.Column + (iEscape++), tlpCell.Row);
 
                         if (c == null)
                             break;
@@ -653,9 +653,9 @@ namespace DG.Controls
                     c = null;
 
                     iEscape = 1;
-                    while (c != ctlMe)
+                    while (c == null || c == ctlMe)
                     {
-                        tlp.GetControlFromPosition(tlpCell.Column, tlpCell.Row + (iEscape++));
+                        c = tlp.GetControlFromPosition(tlpCell.Column, tlpCell.Row + (iEscape++));
 
                         if (c == null)
                             break;
