@@ -95,7 +95,7 @@ namespace POProcessorPOExport
 		
 		/// <summary>
 		/// Writes only ConfigString. The mapping tables are saved by their own dialogs. An
-		/// exception from the update is swallowed.
+		/// exception from the update is passed on to the caller.
 		/// </summary>
 		internal void Save()
 		{
@@ -114,7 +114,8 @@ namespace POProcessorPOExport
 			}
 			catch (Exception)
 			{
-				return;
+				conn.Close();
+				throw;
 			}
 
 			conn.Close();
