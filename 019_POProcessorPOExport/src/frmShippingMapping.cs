@@ -450,21 +450,30 @@ namespace POProcessorPOExport
 			var conn = new SqlConnection(m_sConnString);
 			var cmd = new SqlCommand("DELETE FROM SHExportModulePOProcessorShipMethodMap", conn);
 			conn.Open();
-			cmd.ExecuteNonQuery();
-
-			for (var i = 0; i <= lstShippingMap.Items.Count - 1; i++)
+			try
 			{
-				var sc = (ShippingCarrier) lstShippingMap.Items[i].SubItems[1].Tag;
-				var insertCmd = new SqlCommand("INSERT INTO SHExportModulePOProcessorShipMethodMap (eautomateShipMethodID, POProcessorShipViaCode, POProcessorCarrier, POProcessorVendor) VALUES (@ShipMethodID, @ShipViaCode, @Carrier, @Vendor)", conn);
-				insertCmd.Parameters.AddWithValue("@ShipMethodID", lstShippingMap.Items[i].Tag);
-				// A null carrier field is stored as an empty string.
-				insertCmd.Parameters.AddWithValue("@ShipViaCode", sc.ShipViaCode ?? "");
-				insertCmd.Parameters.AddWithValue("@Carrier", sc.Carrier ?? "");
-				insertCmd.Parameters.AddWithValue("@Vendor", sc.Vendor ?? "");
-				insertCmd.ExecuteNonQuery();
-			}
+				var tran = conn.BeginTransaction();
+				cmd.Transaction = tran;
+				cmd.ExecuteNonQuery();
 
-			conn.Close();
+				for (var i = 0; i <= lstShippingMap.Items.Count - 1; i++)
+				{
+					var sc = (ShippingCarrier) lstShippingMap.Items[i].SubItems[1].Tag;
+					var insertCmd = new SqlCommand("INSERT INTO SHExportModulePOProcessorShipMethodMap (eautomateShipMethodID, POProcessorShipViaCode, POProcessorCarrier, POProcessorVendor) VALUES (@ShipMethodID, @ShipViaCode, @Carrier, @Vendor)", conn, tran);
+					insertCmd.Parameters.AddWithValue("@ShipMethodID", lstShippingMap.Items[i].Tag);
+					// A null carrier field is stored as an empty string.
+					insertCmd.Parameters.AddWithValue("@ShipViaCode", sc.ShipViaCode ?? "");
+					insertCmd.Parameters.AddWithValue("@Carrier", sc.Carrier ?? "");
+					insertCmd.Parameters.AddWithValue("@Vendor", sc.Vendor ?? "");
+					insertCmd.ExecuteNonQuery();
+				}
+
+				tran.Commit();
+			}
+			finally
+			{
+				conn.Close();
+			}
 		}
 
 		private void cmdCancel_Click(object sender, System.EventArgs e)

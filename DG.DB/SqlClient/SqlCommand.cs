@@ -15,6 +15,18 @@ namespace DG.DB.SqlClient
             Parameters = new SqlParameterCollection(Inner);
         }
 
+        public SqlCommand(string sSQL, SqlConnection oConnection, SqlTransaction oTransaction) : this(sSQL, oConnection)
+        {
+            Transaction = oTransaction;
+        }
+
+        private SqlTransaction m_oTransaction;
+        public SqlTransaction Transaction
+        {
+            get { return m_oTransaction; }
+            set { m_oTransaction = value; Inner.Transaction = value == null ? null : value.Inner; }
+        }
+
         public SqlParameterCollection Parameters { get; private set; }
         public int ExecuteNonQuery() { return Inner.ExecuteNonQuery(); }
         public object ExecuteScalar() { return Inner.ExecuteScalar(); }

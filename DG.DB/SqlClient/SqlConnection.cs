@@ -22,6 +22,7 @@ namespace DG.DB.SqlClient
         public ConnectionState State { get { return Inner.State; } }
         public void Open() { Inner.Open(); }
         public void Close() { Inner.Close(); }
+        public SqlTransaction BeginTransaction() { return new SqlTransaction(Inner.BeginTransaction()); }
         public void Dispose() { Inner.Dispose(); }
     }
 }
