@@ -192,20 +192,33 @@ namespace POProcessorPOExport
 
             // The table is emptied and refilled from the list, so after a save it holds exactly
             // the rows shown. An empty list leaves the table empty.
-            cmd = new SqlCommand("DELETE FROM SHExportModulePOProcessorVendorMap", cn);
             cn.Open();
-            cmd.ExecuteNonQuery();
-
-            int i = 0;
-            for (i = 0; i < this.lstVendorMap.Items.Count; i++)
+            SqlTransaction tx = cn.BeginTransaction();
+            try
             {
-                cmd = new SqlCommand("INSERT INTO SHExportModulePOProcessorVendorMap (eautomateVendorID, POProcessorVendor) VALUES (@eautomateVendorID, @POProcessorVendor)", cn);
-                cmd.Parameters.AddWithValue("@eautomateVendorID", this.lstVendorMap.Items[i].Tag);
-                cmd.Parameters.AddWithValue("@POProcessorVendor", this.lstVendorMap.Items[i].SubItems[1].Tag.ToString());
+                cmd = new SqlCommand("DELETE FROM SHExportModulePOProcessorVendorMap", cn, tx);
                 cmd.ExecuteNonQuery();
-            }
 
-            cn.Close();
+                int i = 0;
+                for (i = 0; i < this.lstVendorMap.Items.Count; i++)
+                {
+                    cmd = new SqlCommand("INSERT INTO SHExportModulePOProcessorVendorMap (eautomateVendorID, POProcessorVendor) VALUES (@eautomateVendorID, @POProcessorVendor)", cn, tx);
+                    cmd.Parameters.AddWithValue("@eautomateVendorID", this.lstVendorMap.Items[i].Tag);
+                    cmd.Parameters.AddWithValue("@POProcessorVendor", this.lstVendorMap.Items[i].SubItems[1].Tag.ToString());
+                    cmd.ExecuteNonQuery();
+                }
+
+                tx.Commit();
+            }
+            catch
+            {
+                tx.Rollback();
+                throw;
+            }
+            finally
+            {
+                cn.Close();
+            }
         }
 
         private void cmdCancel_Click(object sender, EventArgs e)
