@@ -244,9 +244,9 @@ namespace eadmin
 
 		private void SetButtonState()
 		{
-			// OK is enabled only for exactly one selected row, even though the list allows
+			// OK is enabled when at least one row is selected, since the list allows
 			// multiple selection.
-			this.cmdOK.Enabled = (lstObjects.SelectedRows.Count == 1);
+			this.cmdOK.Enabled = (lstObjects.SelectedRows.Count > 0);
 		}
 		
 		/// <summary>
