@@ -191,9 +191,9 @@ GROUP BY der.Name) status ON status.UserID = u.UserID");
         private void ReleaseUserLocks(string sUserID)
         {
             SQLStatement stmt = new SQLStatement("ProtectedDataFailures");
-            // Only rows where both Name and FailedName equal the user ID are removed. The same
-            // parameter is bound to both placeholders.
-            stmt.Where.Append("Name = [@UserID] AND FailedName = [@UserID]");
+            // All rows whose Name equals the user ID are removed, matching how the lock query
+            // counts them.
+            stmt.Where.Append("Name = [@UserID]");
             stmt.Where.addString("@UserID", sUserID);
             Connection.ExecuteStatement(stmt, SQLStatement.StatementType.Delete);
         }
