@@ -218,7 +218,7 @@ namespace eadmin
 			bInViewOnlyMode = !bAllowEdit;
 			cmdOK.Enabled = bAllowEdit;
 			txtDescription.Enabled = bAllowEdit;
-			txtTemplateName.Enabled = bAllowEdit;
+			txtTemplateName.Enabled = bAllowEdit && _enmOpenMode != DialogOpenMode.eUpdate;
 			chkEdit.Enabled = bAllowEdit;
 			chkView.Enabled = bAllowEdit;
 			chkCreate.Enabled = bAllowEdit;
