@@ -1281,7 +1281,7 @@ namespace eadmin
 					}
 				}
 
-				if ((_enmOpenMode == DialogOpenMode.enmInsert) &&
+				if ((_enmOpenMode == DialogOpenMode.enmInsert || _enmOpenMode == DialogOpenMode.enmCopy) &&
 						(txtUserID.Text != "") &&
 						 !DG.DB.Utils.General.ValidateUnique("UserID", "CoUsers", "UserID = " + DG.DB.Utils.Basic.SQLQuotedString(txtUserID.Text), (txtUserID.Text.Trim()))) {
 					DGMessagebox.Show(this, "User '" + txtUserID.Text + "' already exists.", Common.ExecutingAppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
