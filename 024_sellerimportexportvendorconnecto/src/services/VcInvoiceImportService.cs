@@ -3,6 +3,7 @@ using seller.importexport.core.interfaces;
 using seller.importexport.vendorconnector.interfaces;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace seller.importexport.vendorconnector.services
@@ -50,9 +51,9 @@ namespace seller.importexport.vendorconnector.services
 						{
 							var colonIndex = taxInfo.IndexOf(";");
 							var taxCode = taxInfo.Substring(0, colonIndex);
-							// decimal.Parse uses the current culture, so the decimal separator the
-							// supplier sends must match the server's culture.
-							var taxAmount = decimal.Parse(taxInfo.Substring(colonIndex + 1));
+							// The supplier sends amounts with '.' as the decimal separator, so they
+							// are parsed with the invariant culture.
+							var taxAmount = decimal.Parse(taxInfo.Substring(colonIndex + 1), CultureInfo.InvariantCulture);
 
 							taxes.Add(new tax(taxCode, new money(taxAmount, currency.Default)));
 						}
