@@ -77,6 +77,8 @@ namespace seller.importexport.vendorconnector.eautomate.repositories
             using (var cmd = db.CreateCommand())
             {
                 db.Open();
+                var tx = db.BeginTransaction();
+                cmd.Transaction = tx;
 
                 Reset_Internal(cmd);
 
@@ -107,6 +109,8 @@ namespace seller.importexport.vendorconnector.eautomate.repositories
 
                     cmd.ExecuteNonQuery();
                 }
+
+                tx.Commit();
             }
         }
 
