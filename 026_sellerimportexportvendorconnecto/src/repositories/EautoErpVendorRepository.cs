@@ -84,6 +84,8 @@ namespace seller.importexport.vendorconnector.eautomate.repositories
             using (var cmd = db.CreateCommand())
             {
                 db.Open();
+                var tx = db.BeginTransaction();
+                cmd.Transaction = tx;
 
                 Reset_Internal(cmd);
 
@@ -106,6 +108,8 @@ namespace seller.importexport.vendorconnector.eautomate.repositories
 
                     cmd.ExecuteNonQuery();
                 }
+
+                tx.Commit();
             }
         }
 
