@@ -109,9 +109,9 @@ namespace seller.importexport.vendorconnector.eautomate.repositories
                             first = false;
                         }
 
-                        UnitMeasure measure = new UnitMeasure(reader.GetString(reader.GetOrdinal("OrderItemUOMTextID")) ?? "", Convert.ToInt32(reader.GetDecimal(reader.GetOrdinal("OrderItemUOMQuantity"))))
+                        UnitMeasure measure = new UnitMeasure(reader["OrderItemUOMTextID"] as string ?? "", Convert.ToInt32(reader.GetDecimal(reader.GetOrdinal("OrderItemUOMQuantity"))))
                         {
-                            Description = reader.GetString(reader.GetOrdinal("OrderItemUOMDescription")) ?? ""
+                            Description = reader["OrderItemUOMDescription"] as string ?? ""
                         };
 
                         Item orderitem = new Item("", measure);
