@@ -40,7 +40,7 @@ namespace AutotaskDataSet
         {
             if (_ATBillingItems.Count > 0)
             {
-                _ATBillingItems.Clear();
+                lock (_ATBillingItems) _ATBillingItems.Clear();
             }
         }
 

@@ -42,7 +42,7 @@ namespace AutotaskDataSet
         {
             if (_ATContracts.Count > 0)
             {
-                _ATContracts.Clear();
+                lock (_ATContracts) _ATContracts.Clear();
             }
         }
 

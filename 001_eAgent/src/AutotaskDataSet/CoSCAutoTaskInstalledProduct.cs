@@ -25,7 +25,7 @@ namespace AutotaskDataSet
         {
             if (_ATInstalledProducts.Count > 0)
             {
-                _ATInstalledProducts.Clear();
+                lock (_ATInstalledProducts) _ATInstalledProducts.Clear();
             }
         }
 

@@ -22,7 +22,7 @@ namespace AutotaskDataSet
         {
             if (_ATLocations.Count > 0)
             {
-                _ATLocations.Clear();
+                lock (_ATLocations) _ATLocations.Clear();
             }
         }
 

@@ -26,7 +26,7 @@ namespace AutotaskDataSet
         {
             if (_ATResources.Count > 0)
             {
-                _ATResources.Clear();
+                lock (_ATResources) _ATResources.Clear();
             }
         }
 

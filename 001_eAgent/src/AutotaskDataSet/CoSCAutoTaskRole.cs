@@ -25,7 +25,7 @@ namespace AutotaskDataSet
         {
             if (_ATRoles.Count > 0)
             {
-                _ATRoles.Clear();
+                lock (_ATRoles) _ATRoles.Clear();
             }
         }
 

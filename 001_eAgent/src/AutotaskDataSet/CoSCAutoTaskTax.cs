@@ -25,7 +25,7 @@ namespace AutotaskDataSet
         {
             if (_ATTaxByRegion.Count > 0)
             {
-                _ATTaxByRegion.Clear();
+                lock (_ATTaxByRegion) _ATTaxByRegion.Clear();
             }
         }
 

@@ -34,7 +34,7 @@ namespace AutotaskDataSet
         {
             if (_ATTickets.Count > 0)
             {
-                _ATTickets.Clear();
+                lock (_ATTickets) _ATTickets.Clear();
             }
         }
 

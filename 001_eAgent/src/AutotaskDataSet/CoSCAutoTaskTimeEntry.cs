@@ -26,7 +26,7 @@ namespace AutotaskDataSet
         {
             if (_ATTimeEntries.Count > 0)
             {
-                _ATTimeEntries.Clear();
+                lock (_ATTimeEntries) _ATTimeEntries.Clear();
             }
         }
 

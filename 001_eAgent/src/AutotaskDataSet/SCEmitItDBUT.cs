@@ -22,7 +22,7 @@ namespace AutotaskDataSet
 		{
 			if (_ATAccounts.Count > 0)
 			{
-				_ATAccounts.Clear();
+				lock (_ATAccounts) _ATAccounts.Clear();
 			}
 		}
 
@@ -94,7 +94,7 @@ namespace AutotaskDataSet
 		{
 			if (_ATAllocations.Count > 0)
 			{
-				_ATAllocations.Clear();
+				lock (_ATAllocations) _ATAllocations.Clear();
 			}
 		}
 
