@@ -43,5 +43,15 @@ namespace eAgent.Tests
             Assert.False(f.Value("SELECT LastFailDate FROM VWTasks WHERE TaskID = " + task.TaskID) is DBNull);
             Assert.Empty(f.Mails(task.TaskName));
         }
+
+        [Fact]
+        public void TaskEveryTwoHours_IsDueOnceItsNextDateHasPassed()
+        {
+            CoVWTask task = f.NewTask(7, "TwoHourly", "Email", "ar@contoso.example");
+            task.Hours = 2;
+            task.StartDate = DateTime.Now.AddMinutes(-5);
+
+            Assert.True(task.get_ShouldRunNow(DateTime.Now));
+        }
     }
 }
