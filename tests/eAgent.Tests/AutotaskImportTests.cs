@@ -43,6 +43,7 @@ namespace eAgent.Tests
                     "<HoursToBill>2.5</HoursToBill><SummaryNotes>Cleared jam</SummaryNotes><InternalNotes>Replaced roller</InternalNotes><LastModifiedDateTime>2026-12-10T12:00:00</LastModifiedDateTime></TimeEntry>" +
                     "<TimeEntry id='93'><TicketID>81</TicketID><ResourceID>31</ResourceID><StartDateTime>2026-12-11T09:00:00</StartDateTime>" +
                     "<EndDateTime>2026-12-11T10:00:00</EndDateTime><HoursToBill>1</HoursToBill><SummaryNotes>Checked</SummaryNotes><LastModifiedDateTime>2026-12-11T12:00:00</LastModifiedDateTime></TimeEntry>" +
+                    "<TimeEntry id='95'><TicketID>81</TicketID><ResourceID>31</ResourceID><EndDateTime>2026-12-12T10:00:00</EndDateTime><HoursToBill>1</HoursToBill></TimeEntry>" +
                     "<BillingItem id='1001'><InvoiceID>7001</InvoiceID><AllocationCodeID>61</AllocationCodeID><TicketID>81</TicketID><TimeEntryID>91</TimeEntryID>" +
                     "<RoleID>41</RoleID><Description>Labor</Description><Quantity>2.5</Quantity><Rate>80</Rate><TotalAmount>200</TotalAmount></BillingItem>" +
                     "<BillingItem id='1003'><InvoiceID>7003</InvoiceID><AllocationCodeID>61</AllocationCodeID><TicketID>81</TicketID><TimeEntryID>93</TimeEntryID>" +
@@ -129,6 +130,18 @@ namespace eAgent.Tests
             CoVWTask saved = new CoVWTask();
             saved.Load(task.TaskID);
             Assert.Equal(DateTime.Today.AddDays(-7), saved.Settings["LastRequestDate"].ParamValueDateTime);
+        }
+
+        [Fact]
+        public void TimeEntryWithoutStartTime_KeepsTheStartMissingAndShiftsTheEnd()
+        {
+            var atws = new eAgent.TaskEngine.net.autotask.webservices5.ATWS();
+            atws.Credentials = new System.Net.NetworkCredential(USER, PASSWORD);
+
+            AutotaskDataSet.CoSCAutoTaskTimeEntry entry = AutotaskDataSet.CoSCAutoTaskTimeEntry.GetAutoTaskTimeEntry(atws, 95);
+
+            Assert.Equal(DG.DB.Utils.Basic.DateNull, entry.StartDateTime);
+            Assert.Equal(new DateTime(2026, 12, 12, 9, 0, 0), entry.EndDateTime);
         }
     }
 }
