@@ -132,6 +132,8 @@ namespace eAgent.TaskEngine
             // are still produced from the same contract list.
             _bTestMode = _oTask.Settings["TestMode"].ParamValueBool;
 
+            try
+            {
             //fills in colContractsToAccrue, colContractsToAccruePropertiesList; checks out contracts to accrue
             GetContractsToAccrue(ref colContractsToAccrue, ref colContractsToAccruePropertiesList);
 
@@ -164,11 +166,15 @@ namespace eAgent.TaskEngine
             if (!_bTestMode)
             {
                 // Posting happens before check-in so the contracts stay locked until their
-                // accruals are written. If posting throws, check-in is never reached and the
-                // contracts stay checked out.
+                // accruals are written. If posting throws, the contracts are still checked in.
                 CreateAccruals();
+            }
+            }
+            finally
+            {
                 ////check the contracts back in
-                CheckInContracts(colContractsToAccrue);
+                if (!_bTestMode)
+                    CheckInContracts(colContractsToAccrue);
             }
 
 
@@ -274,7 +280,7 @@ namespace eAgent.TaskEngine
             finally
             {
                 // The results are closed even when reading throws. Contracts already checked out
-                // by then stay locked.
+                // by then are checked in by the caller.
                 DG.DB.Connection.CloseResults(oRs);
                 oRs = null;
             }
