@@ -198,6 +198,26 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void CustomList_keeps_the_previous_sort_column_ascending_inside_a_descending_sort()
+        {
+            CustomList lst = OnForm(new CustomList());
+            lst.ColumnAdd("Group");
+            lst.ColumnAdd("Item");
+            foreach (var r in new[] { Tuple.Create("A", "1"), Tuple.Create("A", "2"), Tuple.Create("B", "3") })
+            {
+                lst.RowAdd();
+                lst.FieldAdd(r.Item1);
+                lst.FieldAdd(r.Item2);
+                lst.RowCommit();
+            }
+            lst.Sort(1, enmSortDirection.Ascending);
+            lst.Sort(0, enmSortDirection.Descending);
+
+            Assert.Equal(new[] { "3", "1", "2" }, lst.Rows.Select(r => r.Fields[1].Text).ToArray());
+            lst.FindForm().Close();
+        }
+
+        [Fact]
         public void DBCustomVList_runs_a_procedure_definition_with_its_parameters()
         {
             DBCustomVList lst = OnForm(new DBCustomVList());
