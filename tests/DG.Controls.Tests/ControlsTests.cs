@@ -218,6 +218,22 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void CustomList_finds_no_row_when_none_matches()
+        {
+            CustomList lst = OnForm(new CustomList());
+            lst.ColumnAdd("Item");
+            foreach (string sItem in new[] { "a", "b", "c" })
+            {
+                lst.RowAdd(sItem);
+                lst.FieldAdd(sItem);
+                lst.RowCommit();
+            }
+
+            Assert.Null(lst.FindRow(new CustomVList.FindCriteriaUnOrdered(r => r.Fields[0].Text == "x")));
+            lst.FindForm().Close();
+        }
+
+        [Fact]
         public void DBCustomVList_runs_a_procedure_definition_with_its_parameters()
         {
             DBCustomVList lst = OnForm(new DBCustomVList());
