@@ -262,6 +262,18 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void DGCalc_takes_no_negative_value_below_its_minimum()
+        {
+            DGCalc cal = OnForm(new DGCalc());
+            cal.TextFormat = DGCalc.DGCalcNumericFormat.DECIMAL;
+            cal.NumericMinValue = 0;
+
+            cal.NumericValue = -5;
+            Assert.Equal(0, cal.NumericValue, 6);
+            cal.FindForm().Close();
+        }
+
+        [Fact]
         public void ComboBoxHelper_selects_the_first_item_of_the_typed_prefix()
         {
             ComboBox cbo = OnForm(new DGComboBox { DropDownStyle = ComboBoxStyle.DropDownList });
