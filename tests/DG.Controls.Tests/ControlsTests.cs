@@ -414,6 +414,19 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void DGDBDropdown_gives_no_field_of_the_previous_value_once_cleared()
+        {
+            DGDBDropdown dd = OnForm(new DGDBDropdown());
+            dd.SetControlType("AP_VENDOR_NUMBER");
+
+            dd.SelectedValue = "V0003";
+            Assert.Equal("Charlie Service Parts", dd.GetFieldValueNZString("VendorName"));
+            dd.SelectedValue = "";
+            Assert.Equal("", dd.GetFieldValueNZString("VendorName"));
+            dd.FindForm().Close();
+        }
+
+        [Fact]
         public void DGDateTimePicker_asks_before_taking_a_date_outside_the_safe_range()
         {
             DGDateTimePicker dtp = OnForm(new DGDateTimePicker());
