@@ -76,6 +76,36 @@ namespace EvdaTia.Tests
         }
 
         [Fact]
+        public void ARefusedPackageLeavesTheEarlierImportOfTheSameNameAsItWas()
+        {
+            string sName = "t" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string sDir = Path.Combine(_srv.SiteDir, "res", "public", "packages", sName + "_pkg");
+            Directory.CreateDirectory(sDir);
+            string sManifest = "<install targetversion='12.3' releasetagnumber='1'><description value='Earlier import'/></install>";
+            File.WriteAllText(Path.Combine(sDir, "install.manifest"), sManifest);
+            try
+            {
+                var http = new HttpClient();
+                string sPage = http.GetStringAsync(_srv.Url("ImportPackage.aspx")).Result;
+                var ms = new MemoryStream();
+                using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+                using (var w = new StreamWriter(zip.CreateEntry("install.manifest").Open()))
+                    w.Write("<install targetversion='12.3' releasetagnumber='2'><description value='x'/></install>");
+                var form = new MultipartFormDataContent();
+                form.Add(new StringContent(Regex.Match(sPage, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value), "__VIEWSTATE");
+                form.Add(new StringContent("OK"), "btnUpload");
+                form.Add(new ByteArrayContent(ms.ToArray()), "upload", sName + ".pkg");
+                string sResult = http.PostAsync(_srv.Url("ImportPackage.aspx"), form).Result.Content.ReadAsStringAsync().Result;
+                Assert.Contains("Package file may be invalid, unable to import.", sResult);
+                Assert.Equal(sManifest, File.ReadAllText(Path.Combine(sDir, "install.manifest")));
+            }
+            finally
+            {
+                if (Directory.Exists(sDir)) Directory.Delete(sDir, true);
+            }
+        }
+
+        [Fact]
         public void EveryThirdPartyScriptAndStylesheetThePagesNameIsServed()
         {
             var http = new HttpClient();
