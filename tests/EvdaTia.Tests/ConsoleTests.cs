@@ -155,6 +155,19 @@ namespace EvdaTia.Tests
         }
 
         [Fact]
+        public void InstallPageListsTheCompaniesOfAServerBesideOneWithoutARelease()
+        {
+            HttpClient http = Login(); // stores the server's SQL password, so the page lists that server
+            string sSys = Connection.DefaultSystemDatabase;
+            Connection.ExecuteSQLString("INSERT INTO " + sSys + "..CoCompanies (CompanyID, CompanyName, DBName, DBTypeID) VALUES ('NoRelease', 'NoRelease', '" + sSys + "', 2)");
+            try
+            {
+                Assert.Contains("<span class=\"company\">EATest</span>", http.GetStringAsync(_srv.Url("Install.aspx")).Result);
+            }
+            finally { Connection.ExecuteSQLString("DELETE FROM " + sSys + "..CoCompanies WHERE CompanyID = 'NoRelease'"); }
+        }
+
+        [Fact]
         public void NewTaskListsTaskTypesAndOptionsSaveTheMailSettings()
         {
             HttpClient http = Login();
