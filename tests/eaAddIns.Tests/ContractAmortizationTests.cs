@@ -133,6 +133,21 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
+        public void Funded_on_the_last_day_of_a_month_before_a_shorter_month_counts_one_pre_billing_day()
+        {
+            string sKey = Key();
+            int iAccrualGL;
+            int iContract = SeedContract(sKey, out iAccrualGL);
+            Open(iContract, f =>
+            {
+                Terms(f, new DateTime(2026, 1, 31), new DateTime(2026, 2, 1), 12, 6, 10000, 860.66);
+                Find<Button>(f, "cmdSave").PerformClick();
+                f.Close();
+            });
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT BasePreBillingNoDays FROM SCContracts WHERE ContractID = " + iContract));
+        }
+
+        [Fact]
         public void Payments_that_overpay_the_amount_end_with_principal_equal_to_it_the_excess_as_interest()
         {
             string sKey = Key();
