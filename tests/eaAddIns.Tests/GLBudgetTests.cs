@@ -165,6 +165,18 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
+        public void A_detail_line_with_no_branch_loads_by_its_ID_with_its_amount()
+        {
+            string sKey = Key();
+            int iAcct = Seed("INSERT INTO GLAccounts (AccountNumber) VALUES ('A" + sKey + "')");
+            int iDetail = Seed("INSERT INTO GLBudgetDetails (BudgetID, Period, GLID, Amount) VALUES (1, 202403, " + iAcct + ", 75)");
+            var lst = CoGLBudgetDetail.LoadDetails(iDetail);
+            Assert.Equal(13, lst.Count);
+            Assert.Equal(iDetail, lst[2].BudgetDetailID);
+            Assert.Equal(75m, (decimal)lst[2].Amount);
+        }
+
+        [Fact]
         public void A_detail_line_of_an_unknown_account_is_refused_and_a_known_one_gets_all_13_periods()
         {
             string sKey = Key();
