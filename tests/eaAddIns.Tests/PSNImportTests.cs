@@ -114,6 +114,24 @@ namespace eaAddIns.Tests
         }
     
         [Fact]
+        public void Two_ASN_lines_of_one_item_are_both_received_on_its_PO_line()
+        {
+            string sKey = Guid.NewGuid().ToString("N").Substring(0, 8);
+            int iVendor = 700000 + new Random().Next(99999);
+            Connection.Execute("INSERT INTO APVendors (VendorID, VendorNumber, VendorName) VALUES (" + iVendor + ", 'V" + sKey + "', 'PSN Vendor')");
+            int iItem = Seed("INSERT INTO ICItems (Item) VALUES ('I" + sKey + "')");
+            Connection.Execute("INSERT INTO ICItemVendors (ItemID, VendorID, VendorItemNumber) VALUES (" + iItem + ", " + iVendor + ", 'VIN" + sKey + "')");
+            int iPO = Seed("INSERT INTO POOrders (PONumber, VendorID) VALUES ('P" + sKey + "', " + iVendor + ")");
+            Connection.Execute("INSERT INTO POOrderDetails (POID, ItemID, Quantity, Price, WarehouseID) VALUES (" + iPO + ", " + iItem + ", 10, 5, 1)");
+            Connection.Execute("INSERT INTO SHExportModulePSNASNs (VendorID, ASNNumber, ASNDate, PONumber, ItemNumber, ShippedQuantity) VALUES (" +
+                iVendor + ", 'A', NOW(), 'P" + sKey + "', 'VIN" + sKey + "', 4), (" + iVendor + ", 'B', NOW(), 'P" + sKey + "', 'VIN" + sKey + "', 3)");
+
+            RunScreen(Press("CheckAll"), Press("Create"));
+            Assert.Equal(7, Num("SELECT SUM(Quantity) FROM POReceiptDetails WHERE POID = " + iPO));
+            Assert.Equal(7, Num("SELECT SUM(Received) FROM SHExportModulePSNASNs WHERE ItemNumber = 'VIN" + sKey + "'"));
+        }
+
+        [Fact]
         public void A_serialized_line_is_left_off_the_receipt_and_its_whole_shipment_marked_unreceivable()
         {
             string sKey = Guid.NewGuid().ToString("N").Substring(0, 8);
