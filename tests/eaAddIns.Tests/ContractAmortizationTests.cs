@@ -138,13 +138,17 @@ namespace eaAddIns.Tests
             string sKey = Key();
             int iAccrualGL;
             int iContract = SeedContract(sKey, out iAccrualGL);
+            string[] first = null;
             Open(iContract, f =>
             {
                 Terms(f, new DateTime(2026, 1, 31), new DateTime(2026, 2, 1), 12, 6, 10000, 860.66);
                 Find<Button>(f, "cmdSave").PerformClick();
+                first = Row(Find<ListView>(f, "lvwSchedule").Items[0]);
                 f.Close();
             });
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT BasePreBillingNoDays FROM SCContracts WHERE ContractID = " + iContract));
+            // One day of the 6% on 10,000.00: 50.00 / 30.41667 days.
+            Assert.Equal("1.64", first[4]);
         }
 
         [Fact]
