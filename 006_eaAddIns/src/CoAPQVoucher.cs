@@ -174,6 +174,7 @@ namespace eaAddIns {
 
 		public void Delete(int iQVoucherID) {
 			DG.DB.SQLStatement SQLS = null;
+			bool bTrans = false;
 			try {
 				// An unsaved voucher has nothing in the database to delete.
 				if (iQVoucherID == DG.DB.Utils.Basic.IDNull) {
@@ -181,7 +182,8 @@ namespace eaAddIns {
 				}
 				SQLS = new DG.DB.SQLStatement();
 				// Child tables are deleted before APQVouchers, so detail rows are always removed
-				// before their header.
+				// before their header, all in one transaction.
+				DG.DB.Connection.BeginTrans("CoAPQVoucher.Delete", ref bTrans);
 				SQLS.Reset("APQVoucherARTaxDetails");
 				SQLS.Where.Append("QVoucherID=[@QVoucherID]");
 				SQLS.Where.addInt("@QVoucherID", iQVoucherID);
@@ -194,7 +196,9 @@ namespace eaAddIns {
 				SQLS.Where.Append("QVoucherID=[@QVoucherID]");
 				SQLS.Where.addInt("@QVoucherID", iQVoucherID);
 				DG.DB.Connection.ExecuteStatement(SQLS, DG.DB.SQLStatement.StatementType.SQL_DELETE);
+				DG.DB.Connection.CommitTrans("CoAPQVoucher.Delete", ref bTrans);
 			} catch (Exception err) {
+				DG.DB.Connection.RollbackTrans("CoAPQVoucher.Delete", bTrans);
 				DG.Exceptions.Utils.ReissueException(err);
 			} 
 		}

@@ -166,6 +166,7 @@ namespace eaAddIns
 
         public void Delete(int iWarehouseSequencingRuleID)
         {
+            bool bProcessingTrans = false;
             try
             {
                 // An ID of Basic.IDNull means the record was never saved, so there is nothing to
@@ -176,8 +177,9 @@ namespace eaAddIns
                 SQLStatement stmt = new SQLStatement();
 
                 // Details are removed before the header row because they refer to it by
-                // WarehouseSequencingRuleID. Unlike Save, this runs with no transaction and no
+                // WarehouseSequencingRuleID. Like Save, this runs in one transaction, but with no
                 // rights check.
+                Connection.BeginTrans("CoICWarehouseSequencingRule.Delete", ref bProcessingTrans);
                 stmt.Reset("ICWarehouseSequencingRuleDetails");
                 stmt.Where.Append("WarehouseSequencingRuleID=[@WarehouseSequencingRuleID]");
                 stmt.Where.addInt("@WarehouseSequencingRuleID", iWarehouseSequencingRuleID);
@@ -187,9 +189,11 @@ namespace eaAddIns
                 stmt.Where.Append("WarehouseSequencingRuleID=[@WarehouseSequencingRuleID]");
                 stmt.Where.addInt("@WarehouseSequencingRuleID", iWarehouseSequencingRuleID);
                 Connection.ExecuteStatement(stmt, SQLStatement.StatementType.coDelete);
+                Connection.CommitTrans("CoICWarehouseSequencingRule.Delete", ref bProcessingTrans);
             }
             catch (Exception ex)
             {
+                Connection.RollbackTrans("CoICWarehouseSequencingRule.Delete", bProcessingTrans);
                 Utils.ReissueException(ex);
             }
         }
