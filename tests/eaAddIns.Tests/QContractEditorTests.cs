@@ -312,6 +312,27 @@ namespace eaAddIns.Tests
             Assert.True(sIssues.Contains("Mono has no OLE DB provider to read the workbook"), sIssues);
             Assert.Empty(_lstErrors);
         }
+
+        [Fact]
+        public void A_bulk_import_with_a_contract_tag_given_three_times_reports_the_duplicates()
+        {
+            string sKey = Key();
+            string sDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bulk" + sKey)).FullName;
+            Seed("INSERT INTO ARCustomers (CustomerNumber, CustomerName, Active) VALUES ('C" + sKey + "', 'Customer " + sKey + "', 1)");
+            WriteSheet(sDir, "contracts", ContractColumns,
+                Rec("ContractTag", "K1", "ContractNumber", "A" + sKey, "CustomerNumber", "C" + sKey, "StartDate", "2026-02-01"),
+                Rec("ContractTag", "K1", "ContractNumber", "B" + sKey, "CustomerNumber", "C" + sKey, "StartDate", "2026-02-01"),
+                Rec("ContractTag", "K1", "ContractNumber", "D" + sKey, "CustomerNumber", "C" + sKey, "StartDate", "2026-02-01"));
+            WriteSheet(sDir, "equipment", EquipmentColumns);
+            WriteSheet(sDir, "metergroups", MeterGroupColumns);
+            WriteSheet(sDir, "detailmeters", DetailMeterColumns);
+
+            string sIssues = BulkImport(sDir, true);
+
+            Assert.True(sIssues.Contains("Cannot process contract imports: 2 duplicates found!"), sIssues);
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber LIKE '_" + sKey + "'"));
+            Assert.Empty(_lstErrors);
+        }
             /// <summary>An item of a new make and model (with one model meter), as imports and equipment lines need it.</summary>
         static int NewItem(string sKey, out int iModel)
         {
