@@ -333,6 +333,31 @@ namespace eaAddIns.Tests
             Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber LIKE '_" + sKey + "'"));
             Assert.Empty(_lstErrors);
         }
+        class NoProgress : DG.Utils.ProgressIndicatorUtils.IProgressIndicator
+        {
+            public void AdvanceStep(string sMessage) { }
+            public void AdvanceStep(string sMessage, int iStep) { }
+        }
+
+        [Fact]
+        public void Delete_all_on_a_list_filtered_with_OR_keeps_the_completed_contracts()
+        {
+            string sKey = Key();
+            int iDraft = Seed("INSERT INTO SCQContracts (ContractNumber, Description, QContractStatusID) VALUES ('A" + sKey + "', 'Draft', 1)");
+            int iCompleted = Seed("INSERT INTO SCQContracts (ContractNumber, Description, QContractStatusID) VALUES ('B" + sKey + "', 'Completed', 2)");
+            // The contract IDs of the list, as Delete All takes them from a list filtered on either number.
+            string sList = "SELECT DISTINCT c.QContractID FROM SCQContracts c LEFT JOIN SCQContractStatuses s ON s.QContractStatusID = c.QContractStatusID" +
+                " WHERE c.ContractNumber = 'B" + sKey + "' OR c.ContractNumber = 'A" + sKey + "'";
+
+            DGFormEntity frm = Editor();
+            frm.GetType().GetMethod("PerformBulkDelete", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(frm, new object[] { sList, false, new NoProgress() });
+            frm.Dispose();
+
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE QContractID = " + iDraft));
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE QContractID = " + iCompleted));
+        }
+
             /// <summary>An item of a new make and model (with one model meter), as imports and equipment lines need it.</summary>
         static int NewItem(string sKey, out int iModel)
         {
