@@ -358,6 +358,24 @@ namespace eaAddIns.Tests
             Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE QContractID = " + iCompleted));
         }
 
+        [Fact]
+        public void Bulk_create_contracts_on_a_list_filtered_with_OR_takes_only_the_ready_drafts()
+        {
+            string sKey = Key();
+            Seed("INSERT INTO SCQContracts (ContractNumber, Description, QContractStatusID, QContractErrorStatusID) VALUES ('A" + sKey + "', 'Completed', 2, 16)");
+            int iDraft = Seed("INSERT INTO SCQContracts (ContractNumber, Description, QContractStatusID, QContractErrorStatusID) VALUES ('B" + sKey + "', 'Draft', 1, 16)");
+            string sList = "SELECT c.QContractID AS ID, c.ContractNumber AS Contract FROM SCQContracts c LEFT JOIN SCQContractStatuses s ON s.QContractStatusID = c.QContractStatusID" +
+                " WHERE c.ContractNumber = 'A" + sKey + "' OR c.ContractNumber = 'B" + sKey + "' ORDER BY c.ContractNumber";
+
+            DGFormEntity frm = Editor();
+            var rs = (Results)frm.GetType().GetMethod("ReducedForBulkCreation", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(frm, new object[] { sList, " c.QContractStatusID=1 AND (c.QContractErrorStatusID=16 OR c.QContractErrorStatusID=32) " });
+            frm.Dispose();
+
+            Assert.Equal(1, rs.RecordCount());
+            Assert.Equal(iDraft, rs.FieldValueInt(0));
+        }
+
             /// <summary>An item of a new make and model (with one model meter), as imports and equipment lines need it.</summary>
         static int NewItem(string sKey, out int iModel)
         {
