@@ -87,7 +87,7 @@ namespace eaAddIns {
 			if (string.IsNullOrEmpty(sWhereClause)) {
 				sWhereClause = " WHERE DoTransfer = 1";
 			} else {
-				sWhereClause += " AND DoTransfer = 1";
+				sWhereClause = " WHERE (" + sWhereClause.Substring(5) + ") AND DoTransfer = 1";
 			}
 			
 			Results rs = null;
