@@ -401,6 +401,20 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void DGTextbox2_typed_into_at_its_max_length_keeps_the_text_it_has()
+        {
+            DGTextbox2 txt = OnForm(new DGTextbox2 { MaxLength = 5 });
+            txt.Text = "abcde";
+            txt.Select();
+            Application.DoEvents();
+            txt.SelectionLength = 0;
+            txt.SelectionStart = 2;
+            PressKey('X');
+            Assert.Equal("abcde", txt.Text);
+            txt.FindForm().Close();
+        }
+
+        [Fact]
         public void DGDBDropdown_takes_a_value_the_type_query_finds()
         {
             DGDBDropdown dd = OnForm(new DGDBDropdown());
