@@ -415,6 +415,18 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void DGTextbox2_takes_no_character_for_Enter()
+        {
+            DGTextbox2 txt = OnForm(new DGTextbox2());
+            txt.Select();
+            Application.DoEvents();
+            foreach (char ch in "ab\r")
+                PressKey(ch);
+            Assert.Equal("ab", txt.Text);
+            txt.FindForm().Close();
+        }
+
+        [Fact]
         public void DGDBDropdown_takes_a_value_the_type_query_finds()
         {
             DGDBDropdown dd = OnForm(new DGDBDropdown());
