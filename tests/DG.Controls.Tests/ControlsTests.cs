@@ -427,6 +427,21 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void DGTabControl_keeps_the_selected_page_when_a_page_before_it_is_removed()
+        {
+            DGTabControl tc = OnForm(new DGTabControl());
+            for (int i = 0; i < 4; i++)
+                tc.AddPage(new DGTabControl.DGTabPage { Text = "Page " + i });
+            DGTabControl.DGTabPage pgShown = tc.Page(3);
+            tc.SelectedIndex = 3;
+
+            tc.RemovePage(1);
+            Assert.Same(pgShown, tc.Page(tc.SelectedIndex));
+            Assert.True(pgShown.Enabled);
+            tc.FindForm().Close();
+        }
+
+        [Fact]
         public void DGDBDropdown_takes_a_value_the_type_query_finds()
         {
             DGDBDropdown dd = OnForm(new DGDBDropdown());
