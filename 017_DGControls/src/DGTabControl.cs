@@ -1020,7 +1020,7 @@ namespace DG.Controls
                     }
                 }
             }            
-            base.OnMouseClick(e);
+            base.OnMouseDown(e);
         }
 
         private Point GetTabOriginForAlignment()
