@@ -137,5 +137,27 @@ namespace VendorConnector.Tests
             Assert.Equal("PO-2301|AC-100|2|41.2500|4.0000|ST", Host.Value(
                 "SELECT CONCAT_WS('|', PoNumber, ItemNumber, Quantity, UnitCost, Freight, TaxCode) FROM vendorexport.stagedinvoiceitems"));
         }
+
+        [Fact]
+        public void ImportInvoices_reads_the_tax_amounts_under_a_comma_decimal_culture()
+        {
+            Host.Exec("DELETE FROM vendorexport.stagedinvoiceitems");
+            Host.Exec("DELETE FROM vendorexport.stagedinvoicetaxdetails");
+            Host.Exec("DELETE FROM vendorexport.stagedinvoices");
+            IInvoiceImport oImport = InvoiceImport.GetInvoiceImportMod(Host.MODULE);
+            int iRetrieved = 0, iAdded = 0;
+            var oCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.True(oImport.ImportInvoices(Host.ConnectString, Host.ModuleID, new DateTime(2026, 3, 1), new DateTime(2026, 3, 31), 2301, ref iRetrieved, ref iAdded));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = oCulture;
+            }
+
+            Assert.Equal(3.30m, Convert.ToDecimal(Host.Value("SELECT Amount FROM vendorexport.stagedinvoicetaxdetails WHERE TaxCode = 'ST'")));
+        }
     }
 }
