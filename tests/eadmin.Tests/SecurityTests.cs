@@ -314,6 +314,46 @@ namespace eadmin.Tests
             Connection.Execute("DELETE FROM CoSystem..CoCompanies WHERE CompanyID = 'EADMSRC'");
         }
 
+        [Fact]
+        public void Import_TakesSeveralSelectedUsers()
+        {
+            foreach (string s in new[] {
+                "DROP DATABASE IF EXISTS " + SRC_DB, "CREATE DATABASE " + SRC_DB,
+                "CREATE TABLE " + SRC_DB + ".CoUsers LIKE CoUsers", "CREATE TABLE " + SRC_DB + ".CoGroups LIKE CoGroups",
+                "CREATE TABLE " + SRC_DB + ".CoUserGroups LIKE CoUserGroups", "CREATE TABLE " + SRC_DB + ".CoUserPermissions LIKE CoUserPermissions",
+                "CREATE TABLE " + SRC_DB + ".CoSecuredObjects LIKE CoSecuredObjects", "CREATE TABLE " + SRC_DB + ".ProtectedData LIKE ProtectedData",
+                "CREATE VIEW " + SRC_DB + ".sysobjects AS SELECT TABLE_NAME AS Name, 'U' AS Type FROM information_schema.TABLES WHERE TABLE_SCHEMA = '" + SRC_DB + "'",
+                "INSERT INTO " + SRC_DB + ".CoUsers (UserID, UserName, Active) VALUES ('eadmu2', 'Eadm user two', 1), ('eadmu3', 'Eadm user three', 1)",
+                "DELETE FROM CoSystem..CoCompanies WHERE CompanyID = 'EADMSRC'",
+                "INSERT INTO CoSystem..CoCompanies (CompanyID, CompanyName, DBName, DBTypeID) VALUES ('EADMSRC', 'Eadm source', '" + SRC_DB + "', 2)" })
+                Connection.Execute(s);
+            bool bOKEnabled = false;
+            Console(() =>
+            {
+                if (Sec == null) return false;
+                ClickLater(Find<Control>(Sec, "cmdImportUser"));
+                return true;
+            },
+            () =>
+            {
+                Form f = Open("frmImport");
+                if (f == null) return false;
+                ComboBox cmb = Find<ComboBox>(f, "cmbCompanies");
+                cmb.SelectedIndex = cmb.Items.IndexOf("EADMSRC");
+                CustomList lst = List(f, "lstObjects");
+                Select(lst, "eadmu2");
+                lst.Rows.First(r => r.Fields[0].Text.Trim() == "eadmu3").Selected = true;
+                bOKEnabled = Find<Control>(f, "cmdOK").Enabled;
+                Click(Find<Control>(f, "cmdOK"));
+                return true;
+            },
+            () => Open("frmImport") == null && CloseConsole());
+            Connection.Execute("DROP DATABASE " + SRC_DB);
+            Connection.Execute("DELETE FROM CoSystem..CoCompanies WHERE CompanyID = 'EADMSRC'");
+            Assert.True(bOKEnabled);
+            Assert.Equal(2, Int("SELECT COUNT(*) FROM CoUsers WHERE UserID IN ('eadmu2', 'eadmu3')"));
+        }
+
         /// <summary>
         /// Rights from a template into a user being edited: merge adds them but the user's denial still wins;
         /// overwrite replaces them, clears the denial of a granted right and clears objects the template lacks.
