@@ -253,12 +253,14 @@ WHERE ShippingReceiptId = [@StagedShippingReceiptId] AND ABS(Quantity) > ABS(Qty
                                 throw new DG.Exceptions.InformationalException(Strings.MessageStringGet(ME_NAME, "NoReceiptBecauseSerialNumbersNotReceivedFromVendorConnector", new object[] { d.PONumber, sReceiptItemNumber, receiptQty.ToString() }));
                             }
 
-                            // A receipt line takes at most the PO detail's original quantity. The
+                            // A receipt line takes at most the PO detail's original quantity, less
+                            // what earlier staged lines of the same item already put on it. The
                             // remainder moves on to later details that carry the same vendor item
                             // number. Example: 10 staged over OrigQuantity 4 and 8 gives 4 then 6.
-                            d.Quantity = Math.Min(d.OrigQuantity, (double)receiptQty);
-                            receiptQty -= (int)d.Quantity;
-                            totalQtyReceived += (int)d.Quantity;
+                            double addedQty = Math.Min(d.OrigQuantity - d.Quantity, (double)receiptQty);
+                            d.Quantity += addedQty;
+                            receiptQty -= (int)addedQty;
+                            totalQtyReceived += (int)addedQty;
 
                             int tmpQty = (int)d.Quantity;
                             for (int k = 0; k < d.Bins.Count; k++) {
@@ -728,10 +730,10 @@ WHERE sii.InvoiceID = [@InvoiceID] AND ABS(sii.Quantity) > ABS(sii.QtyInvoiced)
 
                             // A detail takes at most its original quantity, and the rest spills
                             // onto later details for the same vendor item. Example: invoiceQty 10
-                            // over details with OrigQty 6 and 6 gives 6 and 4. Unlike receipts,
-                            // Quantity is added to, so two staged lines can fill one detail past
-                            // OrigQty.
-                            int iDetailQty = (int)Math.Min(d.OrigQty, (double)invoiceQty);
+                            // over details with OrigQty 6 and 6 gives 6 and 4. Quantity is added
+                            // to, and the cap counts what is already on the detail, so two staged
+                            // lines fill one detail at most to OrigQty.
+                            int iDetailQty = (int)Math.Min(d.OrigQty - d.Quantity, (double)invoiceQty);
                             d.Quantity += iDetailQty;
                             invoiceQty -= iDetailQty;
                             totalQtyInvoiced += iDetailQty;
