@@ -271,6 +271,18 @@ namespace VendorConnectorImportAddin.Tests
         }
 
         [Fact]
+        public void Create_receipts_receives_two_staged_lines_of_one_item_on_its_PO_line()
+        {
+            int iID = StageReceipt("R-TWO", "AC-100", 2, "AC-100", 1);
+            OnScreen(
+                f => { if (List(f).List.Rows.Count < 1) return false; Button(f, "CheckAll"); Button(f, "Create"); return true; },
+                f => List(f).List.Rows.Count == 0);
+
+            Assert.Equal(3, Int("SELECT Quantity FROM POReceiptDetails WHERE POID = 2701 AND PODetailID = 27011"));
+            Assert.Equal(3, Int("SELECT SUM(QtyReceived) FROM vendorexport.StagedShippingReceiptItems WHERE ShippingReceiptId = " + iID));
+        }
+
+        [Fact]
         public void Create_vouchers_vouchers_the_received_lines_at_PO_cost_with_the_imported_tax()
         {
             Exec("INSERT INTO SHTaxFlags (TaxFlag) SELECT 'ST' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM SHTaxFlags WHERE TaxFlag = 'ST')");
