@@ -257,6 +257,40 @@ namespace DG.EA.UI.Tests
         }
 
         [Fact]
+        public void Lookup_without_a_form_takes_the_filter_picked_on_its_menu()
+        {
+            Connection.Execute("DELETE FROM LookupCtrlTypes WHERE Type = 'LDT_NOFORM_LOOKUP'");
+            Connection.Execute("INSERT INTO LookupCtrlTypes (Type, SQLSelect, SQLFrom, ColumnString) VALUES " +
+                "('LDT_NOFORM_LOOKUP', 'SELECT g.GroupID, g.GroupName', 'FROM ListDialogGroups g', 'Group,0')");
+            Connection.Execute("DELETE FROM LookupCtrlTypeFilters WHERE Type = 'LDT_NOFORM_LOOKUP'");
+            Connection.Execute("INSERT INTO LookupCtrlTypeFilters (Type, FilterName, DisplayName, FilterString, SortOrder) VALUES " +
+                "('LDT_NOFORM_LOOKUP', 'ListsOnly', 'Lists only', 'g.GroupName = ''Lists''', 1)");
+            MachineSettings.SetValues("Lookup\\frmTestLookups\\lkupGroup\\LDT_NOFORM_LOOKUP\\Filters\\", new[] { new System.Collections.Generic.KeyValuePair<string, string>("Default Filter", "") });
+            string sConstraint = null;
+            FormsUI.Run(() =>
+            {
+                using (frmTestLookups f = new frmTestLookups())
+                {
+                    f.Ex.LookupsHelper.Init(f);
+                    f.Ex.LookupsHelper.AddLookupControl(f.lkupGroup, "LDT_NOFORM_LOOKUP", true);
+                    f.Ex.LookupsHelper.DoPostFormLoadFinalSetUp();
+                    f.ShowDialog();
+                }
+            }, iStep =>
+            {
+                frmTestLookups f = Application.OpenForms.OfType<frmTestLookups>().Single();
+                // The user picks the filter on the lookup's menu.
+                typeof(DGLookup).GetMethod("MenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(f.lkupGroup, new object[] { new MenuItem { Name = "ListsOnly" }, EventArgs.Empty });
+                sConstraint = (string)typeof(DGLookup).GetField("_sConstraint", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.lkupGroup);
+                f.Close();
+                return true;
+            });
+
+            Assert.Equal(" AND (g.GroupName = 'Lists')", sConstraint);
+        }
+
+        [Fact]
         public void Child_dialog_posts_new_and_changed_items_to_its_parent_and_moves_in_the_parents_order()
         {
             TestNavParent oParent = new TestNavParent();
