@@ -122,6 +122,16 @@ namespace RPF.Tests
         }
 
         [Fact]
+        public void A_new_report_object_is_stored_with_its_object()
+        {
+            MakeReport("RPFTest Object");
+            CoRPReportObject oObject = new CoRPReportObject { ReportObjectName = "Logo", ObjectTypeID = 3, ObjectID = 77 };
+            oObject.Store(ReportID("RPFTest Object"));
+
+            Assert.Equal(77, Connection.GetSingleDBValueInt("SELECT ObjectID FROM RPReportObjects WHERE ReportObjectID = " + oObject.ReportObjectID));
+        }
+
+        [Fact]
         public void ChangingTheTypeOfANewFilter_BuildsTheDetailsOfTheType()
         {
             CoRPReportParam oParam = new CoRPReportParam();
