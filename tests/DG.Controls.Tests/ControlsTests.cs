@@ -198,6 +198,42 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void CustomList_keeps_the_previous_sort_column_ascending_inside_a_descending_sort()
+        {
+            CustomList lst = OnForm(new CustomList());
+            lst.ColumnAdd("Group");
+            lst.ColumnAdd("Item");
+            foreach (var r in new[] { Tuple.Create("A", "1"), Tuple.Create("A", "2"), Tuple.Create("B", "3") })
+            {
+                lst.RowAdd();
+                lst.FieldAdd(r.Item1);
+                lst.FieldAdd(r.Item2);
+                lst.RowCommit();
+            }
+            lst.Sort(1, enmSortDirection.Ascending);
+            lst.Sort(0, enmSortDirection.Descending);
+
+            Assert.Equal(new[] { "3", "1", "2" }, lst.Rows.Select(r => r.Fields[1].Text).ToArray());
+            lst.FindForm().Close();
+        }
+
+        [Fact]
+        public void CustomList_finds_no_row_when_none_matches()
+        {
+            CustomList lst = OnForm(new CustomList());
+            lst.ColumnAdd("Item");
+            foreach (string sItem in new[] { "a", "b", "c" })
+            {
+                lst.RowAdd(sItem);
+                lst.FieldAdd(sItem);
+                lst.RowCommit();
+            }
+
+            Assert.Null(lst.FindRow(new CustomVList.FindCriteriaUnOrdered(r => r.Fields[0].Text == "x")));
+            lst.FindForm().Close();
+        }
+
+        [Fact]
         public void DBCustomVList_runs_a_procedure_definition_with_its_parameters()
         {
             DBCustomVList lst = OnForm(new DBCustomVList());
@@ -222,6 +258,18 @@ namespace DG.Controls.Tests
             Assert.Equal(1.23, cal.NumericValue, 6);
             cal.NumericValue = 2.675;
             Assert.Equal(2.68, cal.NumericValue, 6);
+            cal.FindForm().Close();
+        }
+
+        [Fact]
+        public void DGCalc_takes_no_negative_value_below_its_minimum()
+        {
+            DGCalc cal = OnForm(new DGCalc());
+            cal.TextFormat = DGCalc.DGCalcNumericFormat.DECIMAL;
+            cal.NumericMinValue = 0;
+
+            cal.NumericValue = -5;
+            Assert.Equal(0, cal.NumericValue, 6);
             cal.FindForm().Close();
         }
 
@@ -353,6 +401,47 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void DGTextbox2_typed_into_at_its_max_length_keeps_the_text_it_has()
+        {
+            DGTextbox2 txt = OnForm(new DGTextbox2 { MaxLength = 5 });
+            txt.Text = "abcde";
+            txt.Select();
+            Application.DoEvents();
+            txt.SelectionLength = 0;
+            txt.SelectionStart = 2;
+            PressKey('X');
+            Assert.Equal("abcde", txt.Text);
+            txt.FindForm().Close();
+        }
+
+        [Fact]
+        public void DGTextbox2_takes_no_character_for_Enter()
+        {
+            DGTextbox2 txt = OnForm(new DGTextbox2());
+            txt.Select();
+            Application.DoEvents();
+            foreach (char ch in "ab\r")
+                PressKey(ch);
+            Assert.Equal("ab", txt.Text);
+            txt.FindForm().Close();
+        }
+
+        [Fact]
+        public void DGTabControl_keeps_the_selected_page_when_a_page_before_it_is_removed()
+        {
+            DGTabControl tc = OnForm(new DGTabControl());
+            for (int i = 0; i < 4; i++)
+                tc.AddPage(new DGTabControl.DGTabPage { Text = "Page " + i });
+            DGTabControl.DGTabPage pgShown = tc.Page(3);
+            tc.SelectedIndex = 3;
+
+            tc.RemovePage(1);
+            Assert.Same(pgShown, tc.Page(tc.SelectedIndex));
+            Assert.True(pgShown.Enabled);
+            tc.FindForm().Close();
+        }
+
+        [Fact]
         public void DGDBDropdown_takes_a_value_the_type_query_finds()
         {
             DGDBDropdown dd = OnForm(new DGDBDropdown());
@@ -362,6 +451,19 @@ namespace DG.Controls.Tests
             Assert.Equal("V0003", dd.SelectedValue);
             dd.SelectedValue = "X999";
             Assert.Equal("", dd.SelectedValue);
+            dd.FindForm().Close();
+        }
+
+        [Fact]
+        public void DGDBDropdown_gives_no_field_of_the_previous_value_once_cleared()
+        {
+            DGDBDropdown dd = OnForm(new DGDBDropdown());
+            dd.SetControlType("AP_VENDOR_NUMBER");
+
+            dd.SelectedValue = "V0003";
+            Assert.Equal("Charlie Service Parts", dd.GetFieldValueNZString("VendorName"));
+            dd.SelectedValue = "";
+            Assert.Equal("", dd.GetFieldValueNZString("VendorName"));
             dd.FindForm().Close();
         }
 

@@ -133,6 +133,25 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
+        public void Funded_on_the_last_day_of_a_month_before_a_shorter_month_counts_one_pre_billing_day()
+        {
+            string sKey = Key();
+            int iAccrualGL;
+            int iContract = SeedContract(sKey, out iAccrualGL);
+            string[] first = null;
+            Open(iContract, f =>
+            {
+                Terms(f, new DateTime(2026, 1, 31), new DateTime(2026, 2, 1), 12, 6, 10000, 860.66);
+                Find<Button>(f, "cmdSave").PerformClick();
+                first = Row(Find<ListView>(f, "lvwSchedule").Items[0]);
+                f.Close();
+            });
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT BasePreBillingNoDays FROM SCContracts WHERE ContractID = " + iContract));
+            // One day of the 6% on 10,000.00: 50.00 / 30.41667 days.
+            Assert.Equal("1.64", first[4]);
+        }
+
+        [Fact]
         public void Payments_that_overpay_the_amount_end_with_principal_equal_to_it_the_excess_as_interest()
         {
             string sKey = Key();

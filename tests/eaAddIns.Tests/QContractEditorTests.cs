@@ -312,6 +312,70 @@ namespace eaAddIns.Tests
             Assert.True(sIssues.Contains("Mono has no OLE DB provider to read the workbook"), sIssues);
             Assert.Empty(_lstErrors);
         }
+
+        [Fact]
+        public void A_bulk_import_with_a_contract_tag_given_three_times_reports_the_duplicates()
+        {
+            string sKey = Key();
+            string sDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bulk" + sKey)).FullName;
+            Seed("INSERT INTO ARCustomers (CustomerNumber, CustomerName, Active) VALUES ('C" + sKey + "', 'Customer " + sKey + "', 1)");
+            WriteSheet(sDir, "contracts", ContractColumns,
+                Rec("ContractTag", "K1", "ContractNumber", "A" + sKey, "CustomerNumber", "C" + sKey, "StartDate", "2026-02-01"),
+                Rec("ContractTag", "K1", "ContractNumber", "B" + sKey, "CustomerNumber", "C" + sKey, "StartDate", "2026-02-01"),
+                Rec("ContractTag", "K1", "ContractNumber", "D" + sKey, "CustomerNumber", "C" + sKey, "StartDate", "2026-02-01"));
+            WriteSheet(sDir, "equipment", EquipmentColumns);
+            WriteSheet(sDir, "metergroups", MeterGroupColumns);
+            WriteSheet(sDir, "detailmeters", DetailMeterColumns);
+
+            string sIssues = BulkImport(sDir, true);
+
+            Assert.True(sIssues.Contains("Cannot process contract imports: 2 duplicates found!"), sIssues);
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE ContractNumber LIKE '_" + sKey + "'"));
+            Assert.Empty(_lstErrors);
+        }
+        class NoProgress : DG.Utils.ProgressIndicatorUtils.IProgressIndicator
+        {
+            public void AdvanceStep(string sMessage) { }
+            public void AdvanceStep(string sMessage, int iStep) { }
+        }
+
+        [Fact]
+        public void Delete_all_on_a_list_filtered_with_OR_keeps_the_completed_contracts()
+        {
+            string sKey = Key();
+            int iDraft = Seed("INSERT INTO SCQContracts (ContractNumber, Description, QContractStatusID) VALUES ('A" + sKey + "', 'Draft', 1)");
+            int iCompleted = Seed("INSERT INTO SCQContracts (ContractNumber, Description, QContractStatusID) VALUES ('B" + sKey + "', 'Completed', 2)");
+            // The contract IDs of the list, as Delete All takes them from a list filtered on either number.
+            string sList = "SELECT DISTINCT c.QContractID FROM SCQContracts c LEFT JOIN SCQContractStatuses s ON s.QContractStatusID = c.QContractStatusID" +
+                " WHERE c.ContractNumber = 'B" + sKey + "' OR c.ContractNumber = 'A" + sKey + "'";
+
+            DGFormEntity frm = Editor();
+            frm.GetType().GetMethod("PerformBulkDelete", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(frm, new object[] { sList, false, new NoProgress() });
+            frm.Dispose();
+
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE QContractID = " + iDraft));
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SCQContracts WHERE QContractID = " + iCompleted));
+        }
+
+        [Fact]
+        public void Bulk_create_contracts_on_a_list_filtered_with_OR_takes_only_the_ready_drafts()
+        {
+            string sKey = Key();
+            Seed("INSERT INTO SCQContracts (ContractNumber, Description, QContractStatusID, QContractErrorStatusID) VALUES ('A" + sKey + "', 'Completed', 2, 16)");
+            int iDraft = Seed("INSERT INTO SCQContracts (ContractNumber, Description, QContractStatusID, QContractErrorStatusID) VALUES ('B" + sKey + "', 'Draft', 1, 16)");
+            string sList = "SELECT c.QContractID AS ID, c.ContractNumber AS Contract FROM SCQContracts c LEFT JOIN SCQContractStatuses s ON s.QContractStatusID = c.QContractStatusID" +
+                " WHERE c.ContractNumber = 'A" + sKey + "' OR c.ContractNumber = 'B" + sKey + "' ORDER BY c.ContractNumber";
+
+            DGFormEntity frm = Editor();
+            var rs = (Results)frm.GetType().GetMethod("ReducedForBulkCreation", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(frm, new object[] { sList, " c.QContractStatusID=1 AND (c.QContractErrorStatusID=16 OR c.QContractErrorStatusID=32) " });
+            frm.Dispose();
+
+            Assert.Equal(1, rs.RecordCount());
+            Assert.Equal(iDraft, rs.FieldValueInt(0));
+        }
+
             /// <summary>An item of a new make and model (with one model meter), as imports and equipment lines need it.</summary>
         static int NewItem(string sKey, out int iModel)
         {
