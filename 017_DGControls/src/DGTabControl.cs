@@ -1531,7 +1531,7 @@ namespace DG.Controls
                         int yPos = 0;
                         switch (m.Msg)
                         {
-                            case 513:
+                            case WM_LBUTTONDOWN:
                                 // Shifting left 16 and then arithmetically right 16 keeps the low
                                 // word of LParam as a signed x, so negative coordinates on
                                 // multi-monitor setups stay negative. The high word is y.
@@ -1565,13 +1565,13 @@ namespace DG.Controls
                                 }
                                 break;
 
-                            case 516:
+                            case WM_RBUTTONDOWN:
                                 xPos = m.LParam.ToInt32() << 0x10 >> 0x10;
                                 yPos = m.LParam.ToInt32() >> 0x10;
                                 tc.OnMouseDown(new MouseEventArgs(MouseButtons.Right, 1, xPos, yPos, 0));
                                 break;
 
-                            case (514):
+                            case WM_LBUTTONUP:
                                 xPos = m.LParam.ToInt32() << 0x10 >> 0x10;
                                 yPos = m.LParam.ToInt32() >> 0x10;
                                 tc.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, xPos, yPos, 0));
