@@ -201,7 +201,7 @@ namespace DG.Controls
             // Example: "X" 10, "Xab" 24 gives 24 - 11 = 13.
             if (PasswordChar != '\0')
             {
-                s = new string((char)PasswordChar, s.Length);
+                s = new string(PasswordChar, s.Length);
             }
 
             int spaceWidth = TextRenderer.MeasureText("X", Font, ContentRect.Size, FormatFlags).Width + 1;
@@ -541,7 +541,7 @@ namespace DG.Controls
                 {
                     // Masked text has the same length, and measurement uses the same mask, so
                     // caret and selection positions match the drawn text.
-                    str = new string((char)PasswordChar, str.Length);
+                    str = new string(PasswordChar, str.Length);
                 }
 
                 if (Enabled)
@@ -563,7 +563,7 @@ namespace DG.Controls
 
                     if (PasswordChar != '\0')
                     {
-                        str = new string((char)PasswordChar, str.Length);
+                        str = new string(PasswordChar, str.Length);
                     }
 
                     TextRenderer.DrawText(g, str, Font, rectSelect, SystemColors.HighlightText, SystemColors.Highlight, formatFlags);
