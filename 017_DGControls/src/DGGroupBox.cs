@@ -13,12 +13,12 @@ namespace DG.Controls
 			// height. For example, text measuring 80x13 needs at least 100x23.
 			if(Text.Length>0 && this.AutoSize)
 			{
-				Size size1;
-				using(Graphics g=this.CreateGraphics()) size1=g.MeasureString(Text,this.Font).ToSize();
-				size1.Width=size1.Width+20;
-				size1.Height=size1.Height+10;
-				if(this.Width<size1.Width) this.Width=size1.Width;
-				if(this.Height<size1.Height) this.Height=size1.Height;
+				Size szNeeded;
+				using(Graphics g=this.CreateGraphics()) szNeeded=g.MeasureString(Text,this.Font).ToSize();
+				szNeeded.Width=szNeeded.Width+20;
+				szNeeded.Height=szNeeded.Height+10;
+				if(this.Width<szNeeded.Width) this.Width=szNeeded.Width;
+				if(this.Height<szNeeded.Height) this.Height=szNeeded.Height;
 			}
 			base.OnResize (e);
 		}
