@@ -125,8 +125,7 @@ namespace BravoRia
             }
             catch (Exception e)
             {
-                string msg = e.Message;
-                Interaction.MsgBox(msg);
+                Interaction.MsgBox(e.Message);
                 return;
             }
             cnn.Close();

@@ -371,9 +371,7 @@ namespace BravoRia
         }
         private string GetCRLF()
         {
-            string sRet;
-            sRet = Constants.vbCrLf;
-            return sRet;
+            return Constants.vbCrLf;
         }
         private string GetReceiverID()
         {
