@@ -282,7 +282,7 @@ namespace BralaRa
 				}
 				catch(Exception ex)
 				{
-					Interaction.MsgBox(ex.Message.ToString(), MsgBoxStyle.OkOnly, "Saving");
+					Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, "Saving");
 				}
 				finally
 				{
@@ -309,11 +309,11 @@ namespace BralaRa
 			}
 			catch(Exception ex)
 			{
-				Interaction.MsgBox(ex.Message.ToString(), MsgBoxStyle.OkOnly, "Browse");
+				Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, "Browse");
 				// Leaves txtPath unchanged when the dialog could not be shown.
 				return;
 			}
-			txtPath.Text = fboPath.SelectedPath.ToString();
+			txtPath.Text = fboPath.SelectedPath;
 		}
 
 		private void frmConfig_Load(System.Object sender, System.EventArgs e)
@@ -341,7 +341,7 @@ namespace BralaRa
 				{
 					Interaction.MsgBox("Please enter Ship To Code ID.", MsgBoxStyle.OkOnly, "Ship To Code");
 				}
-				else if(System.IO.Directory.Exists(txtPath.Text.ToString()))
+				else if(System.IO.Directory.Exists(txtPath.Text))
 				{
 					returnVal = true;
 				}
@@ -353,7 +353,7 @@ namespace BralaRa
 			}
 			catch(ExecutionEngineException ex)
 			{
-				Interaction.MsgBox(ex.Message.ToString(), MsgBoxStyle.OkOnly, "Required Info Check");
+				Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, "Required Info Check");
 				returnVal = false;
 			}
 

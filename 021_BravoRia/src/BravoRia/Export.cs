@@ -155,7 +155,7 @@ namespace BravoRia
                 // Counts the ST segment; it starts the count, so a second PO on this instance counts afresh.
                 m_iSegmentCount = 1;
                 sb.Append("BEG*00*SA*" + VB.Left(Conversions.ToString(daPOData.Tables[0].Rows[0]["PONumber"]), 22) + "**" +
-                    VB.Format(Conversions.ToDate(daPOData.Tables[0].Rows[0]["Date"]), "yyMMdd").ToString() + GetCRLF());
+                    VB.Format(Conversions.ToDate(daPOData.Tables[0].Rows[0]["Date"]), "yyMMdd") + GetCRLF());
                 m_iSegmentCount += 1;
                 GetRemarks(Conversions.ToString(daPOData.Tables[0].Rows[0]["Remarks"]), ref sb);
                 GetReqDate(daPOData.Tables[0].Rows[0], ref sb);
@@ -306,7 +306,7 @@ namespace BravoRia
             // The DTM segment and its count are added only when the order has a required date.
             if (!dr.IsNull("ReqDate"))
             {
-                sb.Append("DTM*002*" + VB.Format(Conversions.ToDate(dr["ReqDate"]), "yyMMdd").ToString() + GetCRLF());
+                sb.Append("DTM*002*" + VB.Format(Conversions.ToDate(dr["ReqDate"]), "yyMMdd") + GetCRLF());
                 m_iSegmentCount += 1;
             }
         }

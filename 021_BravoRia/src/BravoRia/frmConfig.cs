@@ -270,7 +270,7 @@ namespace BravoRia
 				}
 				catch(Exception ex)
 				{
-					Interaction.MsgBox(ex.Message.ToString(), MsgBoxStyle.OkOnly, "Saving");
+					Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, "Saving");
 				}
 				finally
 				{
@@ -292,12 +292,12 @@ namespace BravoRia
 			}
 			catch(Exception ex)
 			{
-				Interaction.MsgBox(ex.Message.ToString(), MsgBoxStyle.OkOnly, "Browse");
+				Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, "Browse");
 				return;
 			}
 
 			//assign folder path to validate screen field
-			txtPath.Text = fboPath.SelectedPath.ToString();
+			txtPath.Text = fboPath.SelectedPath;
 		}
 
 		private void frmConfig_Load(System.Object sender, System.EventArgs e)
@@ -340,7 +340,7 @@ namespace BravoRia
 			}
 			catch(ExecutionEngineException ex)
 			{
-				Interaction.MsgBox(ex.Message.ToString(), MsgBoxStyle.OkOnly, "Required Info Check");
+				Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, "Required Info Check");
 				functionReturnValue = false;
 			}
 
