@@ -130,7 +130,7 @@ public enum TaskUIParamTypes {
 	CUSTOM,
 	FILENAME,
 
-	// The e-agent console's names (ConfigureTask.aspx.cs and its helper ConfigureTask.2.aspx.cs).
+	// The e-agent console's names (ConfigureTask.aspx.cs and its helper ConfigureTaskHelper.cs).
 	Label = LABEL, Text = TEXT, TextArea = TEXTAREA, MultiLineText = TEXTAREA, Boolean = CHECK, YesNo = CHECK,
 	Email = EMAIL, Double = DECIMAL, Integer = INTEGER, Int = INTEGER, Currency = CURRENCY, DoubleInt = PERCENT,
 	Calendar = PERCENT, GenericFilter = IDFILTER, FilterList = IDFILTER, ListNumeric = ID, Lookup = ID,
