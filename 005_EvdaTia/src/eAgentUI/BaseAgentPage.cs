@@ -33,16 +33,16 @@ namespace EvdaTia.eAgentUI
         protected override void OnDBConnect()
         {
             base.OnDBConnect();
-            string str = EvdaTia.Environment.Session.GetValue("Agent-DB");
+            string sCompanyDB = EvdaTia.Environment.Session.GetValue("Agent-DB");
             // An empty or missing Agent-DB value ends the request here, before the database is
             // switched or any company or user details are set.
-            if (string.IsNullOrEmpty(str))
+            if (string.IsNullOrEmpty(sCompanyDB))
             {
                 throw new AuthenticationException("Session is expired or invalid and cannot continue.");
             }
-            Connection.ChangeDatabase(str);
+            Connection.ChangeDatabase(sCompanyDB);
             Common.Company = EvdaTia.Environment.Session.GetValue("Agent-Company");
-            Common.CompanyDatabase = str;
+            Common.CompanyDatabase = sCompanyDB;
             Common.AppUserName = EvdaTia.Environment.Session.GetValue("Agent-User");
             Common.ApplicationID = 0;
             DG.DB.Utils.Core.SetCompanyEnvironmentInformation(Common.Company);
