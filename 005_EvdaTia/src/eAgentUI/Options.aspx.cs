@@ -109,9 +109,9 @@ namespace EvdaTia.eAgentUI
 			string encPwd = Core.GetRegValueEZString(Core.REG_SUBKEY_ENUM.CO_CONFIG_EAGENT, "SMTPPassword");
 
 			// Create a mask of it to display
-			ConfigureTaskHelper pTask = new ConfigureTaskHelper();
+			ConfigureTaskHelper helper = new ConfigureTaskHelper();
 
-			string pwdMask = pTask.ParamValueFormatPasswordMask(encPwd);
+			string pwdMask = helper.ParamValueFormatPasswordMask(encPwd);
 
 			// And put into the UI
 			txtSMTPPassword.Attributes.Add("maskdata", pwdMask);
@@ -137,8 +137,8 @@ namespace EvdaTia.eAgentUI
 				Core.SetRegValueEZString(Core.REG_SUBKEY_ENUM.CO_CONFIG_EAGENT, "SMTPUsername", txtSMTPUserName.Value.Trim());
 
 				// Pwd part
-				ConfigureTaskHelper pTask = new ConfigureTaskHelper();
-				string encPwd = pTask.ParamValueParsePassword(txtSMTPPassword.Value, Core.GetRegValueEZString(Core.REG_SUBKEY_ENUM.CO_CONFIG_EAGENT, "SMTPPassword"));
+				ConfigureTaskHelper helper = new ConfigureTaskHelper();
+				string encPwd = helper.ParamValueParsePassword(txtSMTPPassword.Value, Core.GetRegValueEZString(Core.REG_SUBKEY_ENUM.CO_CONFIG_EAGENT, "SMTPPassword"));
 				Core.SetRegValueEZString(Core.REG_SUBKEY_ENUM.CO_CONFIG_EAGENT, "SMTPPassword", encPwd);
 
 				Core.SetRegValueEZBool(Core.REG_SUBKEY_ENUM.CO_CONFIG_EAGENT, "SMTPUseSPA", chkSMTPSPA.Checked);
