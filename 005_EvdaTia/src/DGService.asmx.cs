@@ -1707,7 +1707,7 @@ IF EXISTS ( SELECT *
                             if (packa.LastWriteTime != null)
                             {
                                 if (packa.LastWriteTime.Subtract(lastChange).TotalMilliseconds > 0)
-                                    lastChange = (DateTime)packa.LastWriteTime;
+                                    lastChange = packa.LastWriteTime;
                             }
                         }
                         catch { }
