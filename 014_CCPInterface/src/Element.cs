@@ -218,8 +218,8 @@ namespace CCPInterface
       // Type IDs 6 and 7 are the ACH account types (AddACHAccount stores 6 for checking and 7 for
       // savings). They are treated as ACH even when IsACHType is false.
       if (_oCC.IsACHType
-        || _oCC.ChargeAccountTypeID == 7
-        || _oCC.ChargeAccountTypeID == 6)
+        || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.SAVINGS
+        || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.CHECKING)
       {
         ACHInfo frmACH = new ACHInfo();
         frmACH.ShowDialog(_frmParent);
@@ -328,7 +328,7 @@ namespace CCPInterface
       _oCC.SetResults(Convert.ToInt32(oResponse.ExpressResponseCode), oResponse.ExpressResponseMessage);
       // The ACH type is set from the dialog choice whether or not the vault call succeeded: 6 for
       // checking and 7 for savings.
-      _oCC.ChargeAccountTypeID = Checking ? 6 : 7;
+      _oCC.ChargeAccountTypeID = Checking ? (int)enmChargeAccountType.CHECKING : (int)enmChargeAccountType.SAVINGS;
       if (Convert.ToInt32(oResponse.ExpressResponseCode) == 0)
       {
         // PaymentAccount is read only on success. On a failure response it may be absent.
@@ -703,13 +703,13 @@ namespace CCPInterface
       garbeRia.ElementAPI.Response oResponse = null;
       // The stored account type chooses the call: 6 and 7 run a check sale against the vaulted
       // bank account, and anything else runs a card sale.
-      if (_oCC.ChargeAccountTypeID == 6 || _oCC.ChargeAccountTypeID == 7)
+      if (_oCC.ChargeAccountTypeID == (int)enmChargeAccountType.CHECKING || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.SAVINGS)
       {
         garbeRia.ElementAPI.DemandDepositAccount dda = new garbeRia.ElementAPI.DemandDepositAccount();
         garbeRia.ElementAPI.Identification identificationInformation = new garbeRia.ElementAPI.Identification();
         // Type 6 is sent as checking and 7 as savings, matching the IDs assigned when the account
         // was created.
-        dda.DDAAccountType = _oCC.ChargeAccountTypeID == 6 ? garbeRia.ElementAPI.DDAAccountType.Checking : garbeRia.ElementAPI.DDAAccountType.Savings;
+        dda.DDAAccountType = _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.CHECKING ? garbeRia.ElementAPI.DDAAccountType.Checking : garbeRia.ElementAPI.DDAAccountType.Savings;
         try
         {
           oResponse = transaction.CheckSale(credentials, application, terminal, dda, transaction_, identificationInformation, formOfPayment, extendedParameters);
@@ -929,8 +929,8 @@ namespace CCPInterface
       }
 
       if (_oCC.IsACHType
-        || _oCC.ChargeAccountTypeID == 7
-        || _oCC.ChargeAccountTypeID == 6)
+        || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.SAVINGS
+        || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.CHECKING)
       {
         ACHInfo frmACH = new ACHInfo();
         frmACH.ShowDialog(_frmParent);
@@ -948,7 +948,7 @@ namespace CCPInterface
               sAccountNumber = sAccountNumber.Substring(sAccountNumber.Length-4, 4);
             }
             _oCC.MaskedCardNumber = "x" + sAccountNumber;
-            _oCC.ChargeAccountTypeID = frmACH.optChecking.Checked == true ? 6 : 7;
+            _oCC.ChargeAccountTypeID = frmACH.optChecking.Checked == true ? (int)enmChargeAccountType.CHECKING : (int)enmChargeAccountType.SAVINGS;
             // ACH accounts have no expiry, so the current date is stored in ExpDate.
             _oCC.ExpDate = System.DateTime.Now;
           }
@@ -995,8 +995,8 @@ namespace CCPInterface
       }
 
       if (_oCC.IsACHType
-          || _oCC.ChargeAccountTypeID == 7
-          || _oCC.ChargeAccountTypeID == 6)
+          || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.SAVINGS
+          || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.CHECKING)
       {
         // Authorization is refused for ACH. Code 99 and an empty transaction number are set so
         // that the caller sees a failure.
@@ -1084,8 +1084,8 @@ namespace CCPInterface
       }
 
       if (_oCC.IsACHType
-          || _oCC.ChargeAccountTypeID == 7
-          || _oCC.ChargeAccountTypeID == 6)
+          || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.SAVINGS
+          || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.CHECKING)
       {
         _oCC.SetResults(99, "Authorizing a charge for an ACH transaction is not supported by this vault.");
         _oCC.TransactionNumber = "";
@@ -1219,7 +1219,7 @@ namespace CCPInterface
       terminal.TerminalType = garbeRia.ElementAPI.TerminalType.VirtualTerminalManualKeyEntry;
 
 
-      if (_oCC.ChargeAccountTypeID == 6 || _oCC.ChargeAccountTypeID == 7)
+      if (_oCC.ChargeAccountTypeID == (int)enmChargeAccountType.CHECKING || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.SAVINGS)
       {
         try
         {
@@ -1434,7 +1434,7 @@ namespace CCPInterface
       }
 
       // Types 6 and 7 use the check reversal call. Every other type uses the card reversal call.
-      if (_oCC.ChargeAccountTypeID == 6 || _oCC.ChargeAccountTypeID == 7)
+      if (_oCC.ChargeAccountTypeID == (int)enmChargeAccountType.CHECKING || _oCC.ChargeAccountTypeID == (int)enmChargeAccountType.SAVINGS)
       {
         try
         {

@@ -164,7 +164,7 @@ namespace CCPInterface
             if (bApproved)
             {
                 _oCC.MaskedCardNumber = "x" + (sAccount.Length > 4 ? sAccount.Substring(sAccount.Length - 4) : sAccount);
-                _oCC.ChargeAccountTypeID = bChecking ? 6 : 7;
+                _oCC.ChargeAccountTypeID = bChecking ? (int)enmChargeAccountType.CHECKING : (int)enmChargeAccountType.SAVINGS;
                 _oCC.ExpDate = DateTime.Now;
             }
 
