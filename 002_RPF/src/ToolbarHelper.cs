@@ -59,7 +59,7 @@ namespace RPF
 			// buttons, and do not reorder items afterwards.
 			for (iCtr = 0; iCtr < _tb.Items.Count; iCtr++)
 			{
-				_btnStrings[iCtr] = (string)_tb.Items[iCtr].Text;
+				_btnStrings[iCtr] = _tb.Items[iCtr].Text;
 			}
 
 			// This hides the button text
