@@ -18,9 +18,7 @@ namespace solvoFen
 
             try
             {
-                string domainName = "InspectionDomain";
-
-                appDomain = AppDomain.CreateDomain(domainName, AppDomain.CurrentDomain.Evidence);
+                appDomain = AppDomain.CreateDomain("InspectionDomain", AppDomain.CurrentDomain.Evidence);
                 AssemblyName asmName = AssemblyName.GetAssemblyName(path);
 
                 // Only concrete classes assignable to T are kept, so interfaces and abstract bases

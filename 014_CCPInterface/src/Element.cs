@@ -51,10 +51,7 @@ namespace CCPInterface
       _urls = new garbeRia.ElementUrls();
 
       // get the application version
-      System.Reflection.Assembly assem = System.Reflection.Assembly.GetExecutingAssembly();
-      System.Reflection.AssemblyName assemName = assem.GetName();
-      System.Version ver = assemName.Version;
-      APPLICATION_VERSION = ver.ToString(4);
+      APPLICATION_VERSION = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString(4);
 
 		}
 
