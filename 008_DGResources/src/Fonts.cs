@@ -31,19 +31,19 @@ namespace DG.Resources
             stream.Close();
             // Pinning keeps the garbage collector from moving the array while its raw address is
             // handed to AddMemoryFont.
-            System.Runtime.InteropServices.GCHandle ghls = System.Runtime.InteropServices.GCHandle.Alloc(fontdata, System.Runtime.InteropServices.GCHandleType.Pinned);
+            System.Runtime.InteropServices.GCHandle hFontData = System.Runtime.InteropServices.GCHandle.Alloc(fontdata, System.Runtime.InteropServices.GCHandleType.Pinned);
             bool added = false;
             try
             {
-                IntPtr ar = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(fontdata, 0);
-                pfc.AddMemoryFont(ar, fontdata.Length);
-                pins.Add(ghls);
+                IntPtr pFontData = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(fontdata, 0);
+                pfc.AddMemoryFont(pFontData, fontdata.Length);
+                pins.Add(hFontData);
                 added = true;
             }
             finally
             {
                 if (!added)
-                    ghls.Free();
+                    hFontData.Free();
             }
 
         }
