@@ -341,26 +341,26 @@ namespace DG.EA.UI
 
                     // Capability bits as used here: 2 = Edit, 32 = View, 16 = Print, 512 = Notes.
                     // For example, caps 34 (2 + 32) gives only Edit and View.
-                    if ((_lFormCaps & 2) != 0)
+                    if ((_lFormCaps & (int)Consts.FormCapMask.mscFormEdit) != 0)
                     {
                         _objOtherFormCaps2.Add("Edit", Strings.StringGet(ME_NAME, "Edit", Ops.RemoveAmpersand), "Edit",
                             Strings.StringGet(ME_NAME, "Edit", Ops.RemoveAmpersand), CoOtherFormCaps.enmFormCapsAppliesTo.alAll,
                             Consts.ToolbarButtonReqs.OnlyOneEntitySelected);
                     }
 
-                    if ((_lFormCaps & 32) != 0)
+                    if ((_lFormCaps & (int)Consts.FormCapMask.mscFormView) != 0)
                     {
                         _objOtherFormCaps2.Add("View", Strings.StringGet(ME_NAME, "View", Ops.RemoveAmpersand), "View",
                             Strings.StringGet(ME_NAME, "View", Ops.RemoveAmpersand), CoOtherFormCaps.enmFormCapsAppliesTo.alAll,
                             Consts.ToolbarButtonReqs.OnlyOneEntitySelected);
                     }
-                    if ((_lFormCaps & 16) != 0)
+                    if ((_lFormCaps & (int)Consts.FormCapMask.mscFormPrint) != 0)
                     {
                         _objOtherFormCaps2.Add("Print", Strings.StringGet(ME_NAME, "Print", Ops.RemoveAmpersand), "Print",
                             Strings.StringGet(ME_NAME, "Print", Ops.RemoveAmpersand), CoOtherFormCaps.enmFormCapsAppliesTo.alAll,
                             Consts.ToolbarButtonReqs.OnlyOneEntitySelected);
                     }
-                    if ((_lFormCaps & 512) != 0)
+                    if ((_lFormCaps & (int)Consts.FormCapMask.mscFormNotes) != 0)
                     {
                         _objOtherFormCaps2.Add("Notes", Strings.StringGet(ME_NAME, "Notes", Ops.RemoveAmpersand), "Notes",
                             Strings.StringGet(ME_NAME, "Notes", Ops.RemoveAmpersand),
@@ -739,7 +739,7 @@ namespace DG.EA.UI
                             // and passes when either bit is set. For example, caps 2048 gives 0 |
                             // 2048 = 2048, so the custom command runs; caps 34 gives 0 and the key
                             // is silently ignored.
-                            if ((_lFormCaps & 256 | _lFormCaps & 2048) != 0)
+                            if ((_lFormCaps & (int)Consts.FormCapMask.mscFormOther | _lFormCaps & (int)Consts.FormCapMask.mscFormOtherFormCaps) != 0)
                             {
                                 lID = flModal.List.GetSelectedID();
 
@@ -813,11 +813,11 @@ namespace DG.EA.UI
 
                 if (flModal.List.GetSelectedItemIndex() != Consts.INDEX_INVALID)
                 {
-                    if ((_lFormCaps & 2) != 0)
+                    if ((_lFormCaps & (int)Consts.FormCapMask.mscFormEdit) != 0)
                     {
                         DoAction("Edit");
                     }
-                    else if ((_lFormCaps & 32) != 0)
+                    else if ((_lFormCaps & (int)Consts.FormCapMask.mscFormView) != 0)
                     {
                         DoAction("View");
                     }

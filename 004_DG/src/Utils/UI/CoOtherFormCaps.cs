@@ -342,51 +342,51 @@ namespace DG.Utils.UI
             // only the lookup menu.
             CoOtherFormCaps.enmFormCapsAppliesTo TBOnly = enmFormCapsAppliesTo.Toolbar | enmFormCapsAppliesTo.ContextMenu;
             CoOtherFormCaps.enmFormCapsAppliesTo TBandOther = enmFormCapsAppliesTo.Toolbar | enmFormCapsAppliesTo.ContextMenu | enmFormCapsAppliesTo.LookupMenu;
-            if ((lFormCaps & 1)!=0)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormNew)!=0)
             {
                 // Each action uses its key as the image key. The tooltip is the same localized
                 // string as the display name, except that Queue gets its own tooltip string.
                 oOtherFormCaps.Add("New", Strings.StringGet(ME_NAME, "New", Ops.StripAmpersand), "New", Strings.StringGet(ME_NAME, "New", Ops.StripAmpersand), TBandOther, 0);
             }
-            if ((lFormCaps & 2)!=0)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormEdit)!=0)
             {
                 oOtherFormCaps.Add("Edit", Strings.StringGet(ME_NAME, "Edit", Ops.StripAmpersand), "Edit", Strings.StringGet(ME_NAME, "Edit", Ops.StripAmpersand), TBandOther, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
-            if ((lFormCaps & 4)!=0 && oSource == eOtherFormCapsSource.ofcList)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormDelete)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
                 oOtherFormCaps.Add("Delete", Strings.StringGet(ME_NAME, "Delete", Ops.StripAmpersand), "Delete", Strings.StringGet(ME_NAME, "Delete", Ops.StripAmpersand), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
-            if ((lFormCaps & 64)!=0 && oSource == eOtherFormCapsSource.ofcList)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormMerge)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
                 // Merge and Queue text keeps its ampersands, unlike the others, which use
                 // StripAmpersand.
                 oOtherFormCaps.Add("Merge", Strings.StringGet(ME_NAME, "Merge"), "Merge", Strings.StringGet(ME_NAME, "Merge"), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
-            if ((lFormCaps & 8)!=0 && oSource == eOtherFormCapsSource.ofcList)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormCopy)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
                 oOtherFormCaps.Add("Copy", Strings.StringGet(ME_NAME, "Copy", Ops.StripAmpersand), "Copy", Strings.StringGet(ME_NAME, "Copy", Ops.StripAmpersand), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
-            if ((lFormCaps & 32)!=0)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormView)!=0)
             {
                 oOtherFormCaps.Add("View", Strings.StringGet(ME_NAME, "View", Ops.StripAmpersand), "View", Strings.StringGet(ME_NAME, "View", Ops.StripAmpersand), TBandOther, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
-            if ((lFormCaps & 16)!=0 && oSource == eOtherFormCapsSource.ofcList)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormPrint)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
                 oOtherFormCaps.Add("Print", Strings.StringGet(ME_NAME, "Print", Ops.StripAmpersand), "Print", Strings.StringGet(ME_NAME, "Print", Ops.StripAmpersand), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
-            if ((lFormCaps & 128)!=0 && oSource == eOtherFormCapsSource.ofcList)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormEmail)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
                 oOtherFormCaps.Add("Email", Strings.StringGet(ME_NAME, "Email", Ops.StripAmpersand), "Email", Strings.StringGet(ME_NAME, "Email", Ops.StripAmpersand), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
-            if ((lFormCaps & 512)!=0)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormNotes)!=0)
             {
                 oOtherFormCaps.Add("Notes", Strings.StringGet(ME_NAME, "Notes", Ops.StripAmpersand), "Notes", Strings.StringGet(ME_NAME, "Notes", Ops.StripAmpersand), TBandOther, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
-            if ((lFormCaps & 4096)!=0)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormAttachments)!=0)
             {
                 oOtherFormCaps.Add("Attachments", Strings.StringGet(ME_NAME, "Attachments", Ops.StripAmpersand), "Attachments", Strings.StringGet(ME_NAME, "Attachments", Ops.StripAmpersand), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
-            if ((lFormCaps & 1024)!=0 && oSource == eOtherFormCapsSource.ofcList)
+            if ((lFormCaps & (int)Consts.FormCapMask.mscFormQueue)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
                 oOtherFormCaps.Add("Queue", Strings.StringGet(ME_NAME, "Queue"), "Queue", Strings.StringGet(ME_NAME, "SendToDocumentQueue"), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
