@@ -338,9 +338,8 @@ namespace DG.Utils.UI
         /// </summary>
         public static void AssignFormCapsByMask(int lFormCaps, CoOtherFormCaps oOtherFormCaps, eOtherFormCapsSource oSource)
         {
-            // Despite its name, this set includes ContextMenu as well as Toolbar; it leaves out
-            // only the lookup menu.
-            CoOtherFormCaps.enmFormCapsAppliesTo TBOnly = enmFormCapsAppliesTo.Toolbar | enmFormCapsAppliesTo.ContextMenu;
+            // This set leaves out only the lookup menu.
+            CoOtherFormCaps.enmFormCapsAppliesTo TBandContextMenu = enmFormCapsAppliesTo.Toolbar | enmFormCapsAppliesTo.ContextMenu;
             CoOtherFormCaps.enmFormCapsAppliesTo TBandOther = enmFormCapsAppliesTo.Toolbar | enmFormCapsAppliesTo.ContextMenu | enmFormCapsAppliesTo.LookupMenu;
             if ((lFormCaps & (int)Consts.FormCapMask.mscFormNew)!=0)
             {
@@ -354,17 +353,17 @@ namespace DG.Utils.UI
             }
             if ((lFormCaps & (int)Consts.FormCapMask.mscFormDelete)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
-                oOtherFormCaps.Add("Delete", Strings.StringGet(ME_NAME, "Delete", Ops.StripAmpersand), "Delete", Strings.StringGet(ME_NAME, "Delete", Ops.StripAmpersand), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
+                oOtherFormCaps.Add("Delete", Strings.StringGet(ME_NAME, "Delete", Ops.StripAmpersand), "Delete", Strings.StringGet(ME_NAME, "Delete", Ops.StripAmpersand), TBandContextMenu, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
             if ((lFormCaps & (int)Consts.FormCapMask.mscFormMerge)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
                 // Merge and Queue text keeps its ampersands, unlike the others, which use
                 // StripAmpersand.
-                oOtherFormCaps.Add("Merge", Strings.StringGet(ME_NAME, "Merge"), "Merge", Strings.StringGet(ME_NAME, "Merge"), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
+                oOtherFormCaps.Add("Merge", Strings.StringGet(ME_NAME, "Merge"), "Merge", Strings.StringGet(ME_NAME, "Merge"), TBandContextMenu, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
             if ((lFormCaps & (int)Consts.FormCapMask.mscFormCopy)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
-                oOtherFormCaps.Add("Copy", Strings.StringGet(ME_NAME, "Copy", Ops.StripAmpersand), "Copy", Strings.StringGet(ME_NAME, "Copy", Ops.StripAmpersand), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
+                oOtherFormCaps.Add("Copy", Strings.StringGet(ME_NAME, "Copy", Ops.StripAmpersand), "Copy", Strings.StringGet(ME_NAME, "Copy", Ops.StripAmpersand), TBandContextMenu, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
             if ((lFormCaps & (int)Consts.FormCapMask.mscFormView)!=0)
             {
@@ -372,11 +371,11 @@ namespace DG.Utils.UI
             }
             if ((lFormCaps & (int)Consts.FormCapMask.mscFormPrint)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
-                oOtherFormCaps.Add("Print", Strings.StringGet(ME_NAME, "Print", Ops.StripAmpersand), "Print", Strings.StringGet(ME_NAME, "Print", Ops.StripAmpersand), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
+                oOtherFormCaps.Add("Print", Strings.StringGet(ME_NAME, "Print", Ops.StripAmpersand), "Print", Strings.StringGet(ME_NAME, "Print", Ops.StripAmpersand), TBandContextMenu, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
             if ((lFormCaps & (int)Consts.FormCapMask.mscFormEmail)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
-                oOtherFormCaps.Add("Email", Strings.StringGet(ME_NAME, "Email", Ops.StripAmpersand), "Email", Strings.StringGet(ME_NAME, "Email", Ops.StripAmpersand), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
+                oOtherFormCaps.Add("Email", Strings.StringGet(ME_NAME, "Email", Ops.StripAmpersand), "Email", Strings.StringGet(ME_NAME, "Email", Ops.StripAmpersand), TBandContextMenu, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
             if ((lFormCaps & (int)Consts.FormCapMask.mscFormNotes)!=0)
             {
@@ -384,11 +383,11 @@ namespace DG.Utils.UI
             }
             if ((lFormCaps & (int)Consts.FormCapMask.mscFormAttachments)!=0)
             {
-                oOtherFormCaps.Add("Attachments", Strings.StringGet(ME_NAME, "Attachments", Ops.StripAmpersand), "Attachments", Strings.StringGet(ME_NAME, "Attachments", Ops.StripAmpersand), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
+                oOtherFormCaps.Add("Attachments", Strings.StringGet(ME_NAME, "Attachments", Ops.StripAmpersand), "Attachments", Strings.StringGet(ME_NAME, "Attachments", Ops.StripAmpersand), TBandContextMenu, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
             if ((lFormCaps & (int)Consts.FormCapMask.mscFormQueue)!=0 && oSource == eOtherFormCapsSource.ofcList)
             {
-                oOtherFormCaps.Add("Queue", Strings.StringGet(ME_NAME, "Queue"), "Queue", Strings.StringGet(ME_NAME, "SendToDocumentQueue"), TBOnly, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
+                oOtherFormCaps.Add("Queue", Strings.StringGet(ME_NAME, "Queue"), "Queue", Strings.StringGet(ME_NAME, "SendToDocumentQueue"), TBandContextMenu, Consts.ToolbarButtonReqs.tbrMustHaveSelection);
             }
         }
 
