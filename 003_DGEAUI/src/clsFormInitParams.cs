@@ -66,7 +66,7 @@ namespace DG.EA.UI
                 int functionReturnValue = 0;
                 for (int i = 0; i < Count; i++)
                 {
-                    if (this[i].ParamType == 3)
+                    if (this[i].ParamType == (int)CoLookupHelper.clsInitParam.cenumInitParamTypes.RequireFlag)
                     {
                         functionReturnValue = Convert.ToInt32(this[i].Value);
                         break;
