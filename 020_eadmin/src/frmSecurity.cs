@@ -39,7 +39,7 @@ namespace eadmin
         private void RetrieveTemplateInfo()
         {
             Results results = null;
-            string sTemp = string.Empty;
+            string sTemplateName = string.Empty;
             bool isUserDefined = false;
 
             // The list is emptied before the query. If the query fails, it stays empty instead of
@@ -49,12 +49,12 @@ namespace eadmin
             {
                 while (results.HasMoreRecords())
                 {
-                    sTemp = results.FieldValueString("TemplateName").Trim();
+                    sTemplateName = results.FieldValueString("TemplateName").Trim();
                     isUserDefined = results.FieldValueBool("UserDefined");
                     // The trimmed template name is the row key. RestoreSelection(sName) after add
                     // or copy finds the new row by this key.
-                    lstTemplates.RowAdd(sTemp);
-                    lstTemplates.FieldAdd(sTemp);
+                    lstTemplates.RowAdd(sTemplateName);
+                    lstTemplates.FieldAdd(sTemplateName);
                     lstTemplates.FieldAdd(results.FieldValueString("Description"));
                     lstTemplates.FieldAdd(results.FieldValueBool("Active"));
                     lstTemplates.FieldAdd(isUserDefined);
@@ -111,7 +111,7 @@ namespace eadmin
         {
 
             Results results = null;
-            string sTemp = string.Empty;
+            string sGroupID = string.Empty;
 
             lstGroups.Rows.Clear();
             // The company database name is substituted into the query after PrepareStringSQL, so
@@ -122,11 +122,11 @@ namespace eadmin
             {
                 while (results.HasMoreRecords())
                 {
-                    sTemp = results.FieldValueString("GroupID").Trim();
+                    sGroupID = results.FieldValueString("GroupID").Trim();
                     // The trimmed GroupID is the row key used by RestoreSelection and by the copy
                     // and delete handlers.
-                    lstGroups.RowAdd(sTemp);
-                    lstGroups.FieldAdd(sTemp);
+                    lstGroups.RowAdd(sGroupID);
+                    lstGroups.FieldAdd(sGroupID);
                     lstGroups.FieldAdd(results.FieldValueString("Description"));
                     lstGroups.FieldAdd(results.FieldValueBool("Active"));
                     lstGroups.RowCommit();
@@ -151,7 +151,7 @@ namespace eadmin
         {
 
             Results results = null;
-            string sTemp = string.Empty;
+            string sUserID = string.Empty;
 
             lstUsers.Rows.Clear();
 
@@ -175,9 +175,9 @@ GROUP BY der.Name) status ON status.UserID = u.UserID");
                 {
                     // The trimmed UserID is the row key. ReleaseUserLocks and the unlock menu rely
                     // on it through row Name.
-                    sTemp = results.FieldValueString("UserID").Trim();
-                    lstUsers.RowAdd(sTemp);
-                    lstUsers.FieldAdd(sTemp);
+                    sUserID = results.FieldValueString("UserID").Trim();
+                    lstUsers.RowAdd(sUserID);
+                    lstUsers.FieldAdd(sUserID);
                     lstUsers.FieldAdd(results.FieldValueString("UserName"));
                     lstUsers.FieldAdd(results.FieldValueBool("Active"));
                     lstUsers.FieldAdd(results.FieldValueBool("Locked"));
@@ -462,26 +462,26 @@ GROUP BY der.Name) status ON status.UserID = u.UserID");
             try
             {
 
-                string sTemp1 = string.Empty;
-                string sTemp2 = string.Empty;
+                string sSelectedName = string.Empty;
+                string sPlural = string.Empty;
 
                 if (lstGroups.SelectedRows.Count > 0)
                 {
 
                     if (lstGroups.SelectedRows.Count > 1)
                     {
-                        sTemp1 = "";
-                        sTemp2 = "s";
+                        sSelectedName = "";
+                        sPlural = "s";
                     }
                     else
                     {
                         // With one row selected, the prompt names it by ID and description. With
                         // several selected, it shows no names and uses the plural "groups".
-                        sTemp1 = "\r\n\r\n   - " + lstGroups.SelectedRows[0].Fields[0].Text + " - " + lstGroups.SelectedRows[0].Fields[1].Text;
-                        sTemp2 = "";
+                        sSelectedName = "\r\n\r\n   - " + lstGroups.SelectedRows[0].Fields[0].Text + " - " + lstGroups.SelectedRows[0].Fields[1].Text;
+                        sPlural = "";
                     }
 
-                    if (DGMessagebox.Show(this, "Do you want to delete the selected group" + sTemp2 + "?" + sTemp1, Common.ExecutingAppName, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
+                    if (DGMessagebox.Show(this, "Do you want to delete the selected group" + sPlural + "?" + sSelectedName, Common.ExecutingAppName, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
                     {
                         return;
                     }
@@ -516,23 +516,23 @@ GROUP BY der.Name) status ON status.UserID = u.UserID");
             try
             {
 
-                string sTemp1 = string.Empty;
-                string sTemp2 = string.Empty;
+                string sSelectedName = string.Empty;
+                string sPlural = string.Empty;
 
                 if (lstTemplates.SelectedRows.Count > 0)
                 {
                     if (lstTemplates.SelectedRows.Count > 1)
                     {
-                        sTemp1 = "";
-                        sTemp2 = "s";
+                        sSelectedName = "";
+                        sPlural = "s";
                     }
                     else
                     {
-                        sTemp1 = "\r\n\r\n   - " + lstTemplates.SelectedRows[0].Fields[0].Text + " - " + lstTemplates.SelectedRows[0].Fields[1].Text;
-                        sTemp2 = "";
+                        sSelectedName = "\r\n\r\n   - " + lstTemplates.SelectedRows[0].Fields[0].Text + " - " + lstTemplates.SelectedRows[0].Fields[1].Text;
+                        sPlural = "";
                     }
 
-                    if (DGMessagebox.Show(this, "Do you want to delete the selected template" + sTemp2 + "?" + sTemp1, Common.ExecutingAppName, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
+                    if (DGMessagebox.Show(this, "Do you want to delete the selected template" + sPlural + "?" + sSelectedName, Common.ExecutingAppName, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
                     {
                         return;
                     }
@@ -572,8 +572,8 @@ GROUP BY der.Name) status ON status.UserID = u.UserID");
 
         private void cmdDeleteUser_Click(object eventSender, EventArgs eventArgs)
         {
-            string sTemp1 = string.Empty;
-            string sTemp2 = string.Empty;
+            string sSelectedName = string.Empty;
+            string sPlural = string.Empty;
 
             try
             {
@@ -581,16 +581,16 @@ GROUP BY der.Name) status ON status.UserID = u.UserID");
                 {
                     if (lstUsers.SelectedRows.Count > 1)
                     {
-                        sTemp1 = "";
-                        sTemp2 = "s";
+                        sSelectedName = "";
+                        sPlural = "s";
                     }
                     else
                     {
-                        sTemp1 = "\r\n\r\n   - " + lstUsers.SelectedRows[0].Fields[0].Text + " - " + lstUsers.SelectedRows[0].Fields[1].Text;
-                        sTemp2 = "";
+                        sSelectedName = "\r\n\r\n   - " + lstUsers.SelectedRows[0].Fields[0].Text + " - " + lstUsers.SelectedRows[0].Fields[1].Text;
+                        sPlural = "";
                     }
 
-                    if (DGMessagebox.Show(this, "Do you want to delete the selected user" + sTemp2 + "?" + sTemp1, Common.ExecutingAppName, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
+                    if (DGMessagebox.Show(this, "Do you want to delete the selected user" + sPlural + "?" + sSelectedName, Common.ExecutingAppName, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
                     {
                         return;
                     }
