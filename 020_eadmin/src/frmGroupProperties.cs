@@ -930,12 +930,12 @@ namespace eadmin
 		public CoStrings GetUsers()
 		{
 			CoStrings users = new CoStrings();
-		    string strTemp1;
+		    string strUserID;
 			
 			for (int i = 0; i < lstMembers.Rows.Count; i++)
 			{
-				strTemp1 = lstMembers.Rows[i].Fields[0].Text.Trim();
-				users.Add(strTemp1);
+				strUserID = lstMembers.Rows[i].Fields[0].Text.Trim();
+				users.Add(strUserID);
 			}
 
 			return users;
