@@ -347,7 +347,7 @@ namespace eadmin
 		{
 			Results rsSecObjects;
 			int lngSecObject;
-			CoPermissions PSTmp = null;
+			CoPermissions psGroup = null;
 
 			// set up the storage for the GROUP rights
 			if (Connection.GetResults("SELECT Cnt = COUNT(SecuredObjectID) FROM " + Common.CompanyDatabase +
@@ -370,7 +370,7 @@ namespace eadmin
 				{
 					// The group type is the last character of the row name when the name has a
 					// colon, otherwise "U". Example: a row named "Sales:U" yields type "U".
-					PSTmp = CoConnection.Instance.GetGroup(lstMembers.Rows[i].Fields[0].Text, ((lstMembers.Rows[i].Name.IndexOf(':') >= 0) ? lstMembers.Rows[i].Name.Substring(lstMembers.Rows[i].Name.Length - Math.Min(lstMembers.Rows[i].Name.Length, 1)) : "U")).Permissions;
+					psGroup = CoConnection.Instance.GetGroup(lstMembers.Rows[i].Fields[0].Text, ((lstMembers.Rows[i].Name.IndexOf(':') >= 0) ? lstMembers.Rows[i].Name.Substring(lstMembers.Rows[i].Name.Length - Math.Min(lstMembers.Rows[i].Name.Length, 1)) : "U")).Permissions;
 					//GetGroup provides the permissions that one group has associated with it
 					//We need to determine what permissions can possibly be shared by all groups
 					if (Connection.GetResults("SELECT SecuredObjectID, Description FROM " +
@@ -382,17 +382,17 @@ namespace eadmin
 						{
 							_theGroupPermissionsArray[lngSecObject].SecuredObjectID = rsSecObjects.FieldValueString("SecuredObjectID");
 							//check all the rights the group has at the object
-							for (int j = 0; j < PSTmp.Count; j++)
+							for (int j = 0; j < psGroup.Count; j++)
 							{
-								if (PSTmp[j].SecuredObjectID == _theGroupPermissionsArray[lngSecObject].SecuredObjectID) //we have a right/denial to the object
+								if (psGroup[j].SecuredObjectID == _theGroupPermissionsArray[lngSecObject].SecuredObjectID) //we have a right/denial to the object
 								{
 									// Group rights are OR-ed across all member groups, so one
 									// group granting view is enough to show an inherited "v".
 									// Group denials are not collected here.
-									_theGroupPermissionsArray[lngSecObject].bSelect = _theGroupPermissionsArray[lngSecObject].bSelect || ((PSTmp[j].Rights & CO_RIGHT_SELECT) == CO_RIGHT_SELECT);
-									_theGroupPermissionsArray[lngSecObject].bInsert = _theGroupPermissionsArray[lngSecObject].bInsert || ((PSTmp[j].Rights & CO_RIGHT_INSERT) == CO_RIGHT_INSERT);
-									_theGroupPermissionsArray[lngSecObject].bUpdate = _theGroupPermissionsArray[lngSecObject].bUpdate || ((PSTmp[j].Rights & CO_RIGHT_UPDATE) == CO_RIGHT_UPDATE);
-									_theGroupPermissionsArray[lngSecObject].bDelete = _theGroupPermissionsArray[lngSecObject].bDelete || ((PSTmp[j].Rights & CO_RIGHT_DELETE) == CO_RIGHT_DELETE);
+									_theGroupPermissionsArray[lngSecObject].bSelect = _theGroupPermissionsArray[lngSecObject].bSelect || ((psGroup[j].Rights & CO_RIGHT_SELECT) == CO_RIGHT_SELECT);
+									_theGroupPermissionsArray[lngSecObject].bInsert = _theGroupPermissionsArray[lngSecObject].bInsert || ((psGroup[j].Rights & CO_RIGHT_INSERT) == CO_RIGHT_INSERT);
+									_theGroupPermissionsArray[lngSecObject].bUpdate = _theGroupPermissionsArray[lngSecObject].bUpdate || ((psGroup[j].Rights & CO_RIGHT_UPDATE) == CO_RIGHT_UPDATE);
+									_theGroupPermissionsArray[lngSecObject].bDelete = _theGroupPermissionsArray[lngSecObject].bDelete || ((psGroup[j].Rights & CO_RIGHT_DELETE) == CO_RIGHT_DELETE);
 								}
 
 							}
@@ -1629,7 +1629,7 @@ namespace eadmin
 		public CoPermissions getPermissions()
 		{
 			CoPermission pTmp = null;
-			var tmpArr = new CoPermissions();
+			var permissions = new CoPermissions();
 			for (int i = 0; i < lstPermissions.Rows.Count; i++)
 			{
 				// Objects with no flag set are left out, so the user has no explicit entry for
@@ -1679,16 +1679,16 @@ namespace eadmin
 						pTmp.Denials += CO_DENY_DELETE;
 					}
 
-					tmpArr.Add(pTmp);
+					permissions.Add(pTmp);
 				}
 			}
-			return tmpArr;
+			return permissions;
 		}
 
 		public CoGroupTypes GetGroups()
 		{
 			CoGroupType gTmp;
-			var gArr = new CoGroupTypes();
+			var groupTypes = new CoGroupTypes();
 			for (int i = 0; i < lstMembers.Rows.Count; i++)
 			{
 				gTmp = new CoGroupType();
@@ -1696,10 +1696,10 @@ namespace eadmin
 				// The type is the last character of the row key. Example: "Sales:U" gives "U". An
 				// empty key gives an empty type rather than an exception.
 				gTmp.GroupType = lstMembers.Rows[i].Name.Substring(lstMembers.Rows[i].Name.Length - Math.Min(lstMembers.Rows[i].Name.Length, 1));
-				gArr.Add(gTmp);
+				groupTypes.Add(gTmp);
 			}
 
-			return gArr;
+			return groupTypes;
 		}
 
 		private void Localize()
