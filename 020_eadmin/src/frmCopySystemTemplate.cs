@@ -104,7 +104,6 @@ namespace eadmin
     {
       try
       {
-        string sTmpName = string.Empty;
         frmTemplateProperties frmDialog = new frmTemplateProperties();
 
         // Double-click calls this handler directly, so the selection is checked again here.
