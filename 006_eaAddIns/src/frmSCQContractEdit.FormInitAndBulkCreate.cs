@@ -211,18 +211,18 @@ namespace eaAddIns
 
 		private Dictionary<string, int> PerformBulkCreateEquipment(Results resultSet, StringBuilder exceptionList, IProgressIndicator progress)
 		{
-			int num = 0;
-			int num2 = 0;
+			int skippedOnException = 0;
+			int equipmentCreated = 0;
 			while (resultSet.HasMoreRecords())
 			{
-				int value = resultSet.FieldValueID(0);
-				int num3 = 0;
+				int qContractID = resultSet.FieldValueID(0);
+				int equipmentToCreate = 0;
 				string message = "";
 				progress.AdvanceStep(Strings.MessageStringGet(ME_NAME, "ProcessingDotDotDot"));
 				try
 				{
 					CoSCQContract coSCQContract = new CoSCQContract();
-					coSCQContract.Load(value);
+					coSCQContract.Load(qContractID);
 					for (int i = 0; i < coSCQContract.Details.Count; i++)
 					{
 						// Only live detail rows with no equipment get equipment; deleted rows and
@@ -231,33 +231,33 @@ namespace eaAddIns
 						{
 							coSCQContract.Details[i].CreateEquipOnSave = true;
 							coSCQContract.Details[i].IsDirty = true;
-							num3++;
+							equipmentToCreate++;
 						}
 					}
-					// If validation fails the whole contract is skipped: num3 is reset so nothing
-					// is saved and no equipment is counted for it.
-					if (num3 > 0 && !coSCQContract.PrepareAndValidateNewEquipmentForSave(ref message))
+					// If validation fails the whole contract is skipped: equipmentToCreate is reset so
+					// nothing is saved and no equipment is counted for it.
+					if (equipmentToCreate > 0 && !coSCQContract.PrepareAndValidateNewEquipmentForSave(ref message))
 					{
 						exceptionList.Append(Environment.NewLine + "QContractID[" + coSCQContract.QContractID.ToString("N0") + "] preparation failed- " + message);
-						num++;
-						num3 = 0;
+						skippedOnException++;
+						equipmentToCreate = 0;
 					}
-					if (num3 > 0)
+					if (equipmentToCreate > 0)
 					{
 						// Bulk mode is set only around Save; if Save throws it stays set on this
 						// instance, which is then discarded.
 						coSCQContract.InBulkCreationMode = true;
 						coSCQContract.Save();
 						coSCQContract.InBulkCreationMode = false;
-						num2 += num3;
+						equipmentCreated += equipmentToCreate;
 					}
 				}
 				catch (Exception ex)
 				{
 					// Any failure is logged with the ID taken from the result row, since the
 					// contract object may not have loaded.
-					exceptionList.Append(Environment.NewLine + "QContractID[" + value.ToString("N0") + "] exception- " + ex.Message);
-					num++;
+					exceptionList.Append(Environment.NewLine + "QContractID[" + qContractID.ToString("N0") + "] exception- " + ex.Message);
+					skippedOnException++;
 				}
 				resultSet.MoveNext();
 			}
@@ -266,11 +266,11 @@ namespace eaAddIns
 			{
 				{
 					"SkippedOnException",
-					num
+					skippedOnException
 				},
 				{
 					"EquipmentCreated",
-					num2
+					equipmentCreated
 				}
 			};
 		}
@@ -284,7 +284,7 @@ namespace eaAddIns
 			// that list are considered.
 			Results results = ReducedForBulkCreation(listQuery, " c.QContractStatusID=1 AND (c.QContractErrorStatusID=16 OR c.QContractErrorStatusID=32) ");
 			string caption = Strings.StringGet(ME_NAME, "AreYouSure");
-			int num = results.RecordCount();
+			int numEligibleQContracts = results.RecordCount();
 			// A rights failure is shown to the user and forces the count to zero, so the flow
 			// falls through to the "no eligible entries" message instead of throwing.
 			try
@@ -294,39 +294,39 @@ namespace eaAddIns
 			catch (Exception ex)
 			{
 				ErrMod.DisplayError(ex);
-				num = 0;
+				numEligibleQContracts = 0;
 			}
-			if (num > 0)
+			if (numEligibleQContracts > 0)
 			{
 				if (DGMessagebox.Show(Strings.MessageStringGet(ME_NAME, "SCQConfirmBulkContractCreation"), caption, MessageBoxButtons.YesNo) == DialogResult.Yes)
 				{
 					frmPleaseWait frmPleaseWait = new frmPleaseWait();
-					TrackedThread trackedThread = null;
-					Exception ex2 = null;
+					TrackedThread workerThread = null;
+					Exception threadEx = null;
 					StringBuilder reasons = new StringBuilder();
-					Dictionary<string, int> results2 = null;
-					frmPleaseWait.Show(_frmParent, Strings.MessageStringGet(ME_NAME, "ProcessingDotDotDot"), num);
+					Dictionary<string, int> counts = null;
+					frmPleaseWait.Show(_frmParent, Strings.MessageStringGet(ME_NAME, "ProcessingDotDotDot"), numEligibleQContracts);
 					try
 					{
-						// The worker writes only into captured locals; results2 stays null if the
-						// work throws, and ex2 carries the exception back to the UI thread for
+						// The worker writes only into captured locals; counts stays null if the
+						// work throws, and threadEx carries the exception back to the UI thread for
 						// rethrow after the wait form closes.
-						trackedThread = DBThread.CreateWorkerThread("BulkCreateContracts", delegate
+						workerThread = DBThread.CreateWorkerThread("BulkCreateContracts", delegate
 						{
 							try
 							{
-								results2 = PerformBulkCreateContracts(results, reasons, frmPleaseWait);
+								counts = PerformBulkCreateContracts(results, reasons, frmPleaseWait);
 								returnValue = -1;
 							}
-							catch (Exception ex4)
+							catch (Exception ex)
 							{
-								ex2 = ex4;
+								threadEx = ex;
 							}
 						});
-						trackedThread.Start();
+						workerThread.Start();
 						// Polling every 200 ms while pumping messages keeps the wait form and its
 						// progress steps repainting during the conversion.
-						while (!trackedThread.IsDead(200))
+						while (!workerThread.IsDead(200))
 						{
 							Application.DoEvents();
 						}
@@ -341,23 +341,23 @@ namespace eaAddIns
 						}
 						frmPleaseWait = null;
 					}
-					if (ex2 != null)
+					if (threadEx != null)
 					{
-						throw new Exception(Strings.StringGet(ME_NAME, "ExceptionOccurredInBackgroundTask", Ops.NORMAL, ex2.Message), ex2);
+						throw new Exception(Strings.StringGet(ME_NAME, "ExceptionOccurredInBackgroundTask", Ops.NORMAL, threadEx.Message), threadEx);
 					}
-					// results2 is null only when the worker never reached its return, and that
+					// counts is null only when the worker never reached its return, and that
 					// case is handled above by the rethrow; this branch is a fallback message.
-					if (results2 == null)
+					if (counts == null)
 					{
 						DGMessagebox.Show(Strings.MessageStringGet(ME_NAME, "SCQBulkContractNoneCreated"), Strings.MessageStringGet(ME_NAME, "SCQBulkContractCreation"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					}
 					else
 					{
-						DGMessagebox.Show(Strings.MessageStringGet(ME_NAME, "SCQBulkContractsCreated", results2["SkippedBecauseNotReady"].ToString("N0"), results2["SkippedOnException"].ToString("N0"), results2["ContractsCreated"].ToString("N0")) + ((reasons.Length > 0) ? (Environment.NewLine + reasons.ToString()) : ""), Strings.MessageStringGet(ME_NAME, "SCQBulkContractCreation"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+						DGMessagebox.Show(Strings.MessageStringGet(ME_NAME, "SCQBulkContractsCreated", counts["SkippedBecauseNotReady"].ToString("N0"), counts["SkippedOnException"].ToString("N0"), counts["ContractsCreated"].ToString("N0")) + ((reasons.Length > 0) ? (Environment.NewLine + reasons.ToString()) : ""), Strings.MessageStringGet(ME_NAME, "SCQBulkContractCreation"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 						// The sub-status procedure runs only when at least one contract was saved,
 						// and its failure is rethrown with its own message after the counts have
 						// already been shown.
-						if (results2["ContractsCreated"] > 0)
+						if (counts["ContractsCreated"] > 0)
 						{
 							try
 							{
@@ -365,9 +365,9 @@ namespace eaAddIns
 								command.SetProcedure("dbo.SC_QContractUpdateSubStatuses");
 								Connection.ExecuteCommand(command);
 							}
-							catch (Exception ex3)
+							catch (Exception ex)
 							{
-								throw new ApplicationException("Failed to update sub-status values: " + ex3.Message, ex3);
+								throw new ApplicationException("Failed to update sub-status values: " + ex.Message, ex);
 							}
 						}
 					}
@@ -382,27 +382,27 @@ namespace eaAddIns
 
 		private Dictionary<string, int> PerformBulkCreateContracts(Results recordSet, StringBuilder exceptionList, IProgressIndicator progress)
 		{
-			int num = 0;
-			int num2 = 0;
-			int num3 = 0;
+			int skippedBecauseNotReady = 0;
+			int skippedOnException = 0;
+			int contractsCreated = 0;
 			while (recordSet.HasMoreRecords())
 			{
-				int value = recordSet.FieldValueID(0);
-				StringBuilder stringBuilder = new StringBuilder();
-				StringBuilder stringBuilder2 = new StringBuilder();
-				int num4 = Basic.IDNull;
+				int qContractID = recordSet.FieldValueID(0);
+				StringBuilder errors = new StringBuilder();
+				StringBuilder warnings = new StringBuilder();
+				int contractID = Basic.IDNull;
 				string message = "";
 				CoSCContract coSCContract = null;
 				progress.AdvanceStep(Strings.MessageStringGet(ME_NAME, "ProcessingDotDotDot"));
 				try
 				{
 					CoSCQContract coSCQContract = new CoSCQContract();
-					coSCQContract.Load(value);
+					coSCQContract.Load(qContractID);
 					// A pending contract that is not ready is counted as skipped and left
 					// untouched; the two builders collect its reasons but are not reported.
-					if (!coSCQContract.IsReadyForConversionToContract(true, false, stringBuilder, stringBuilder2))
+					if (!coSCQContract.IsReadyForConversionToContract(true, false, errors, warnings))
 					{
-						num++;
+						skippedBecauseNotReady++;
 					}
 					else
 					{
@@ -411,26 +411,26 @@ namespace eaAddIns
 						// exception and nothing is saved for it.
 						if (message.Length > 0)
 						{
-							exceptionList.Append(Environment.NewLine + "QContractID[" + value.ToString("N0") + "] - " + message);
-							num2++;
+							exceptionList.Append(Environment.NewLine + "QContractID[" + qContractID.ToString("N0") + "] - " + message);
+							skippedOnException++;
 						}
 						else
 						{
-							num4 = coSCContract.Save();
-							num3++;
+							contractID = coSCContract.Save();
+							contractsCreated++;
 							// The converted ID is written back only when Save returned a real ID,
 							// yet the record is counted as created either way.
-							if (num4 != Basic.IDNull)
+							if (contractID != Basic.IDNull)
 							{
-								coSCQContract.SaveConvertedContractID(num4);
+								coSCQContract.SaveConvertedContractID(contractID);
 							}
 						}
 					}
 				}
 				catch (Exception ex)
 				{
-					exceptionList.Append(Environment.NewLine + "QContractID[" + value.ToString("N0") + "] exception- " + ex.Message);
-					num2++;
+					exceptionList.Append(Environment.NewLine + "QContractID[" + qContractID.ToString("N0") + "] exception- " + ex.Message);
+					skippedOnException++;
 				}
 				// MoveNext runs after the catch, so one failing record never stops the loop over
 				// the rest.
@@ -440,15 +440,15 @@ namespace eaAddIns
 			{
 				{
 					"SkippedBecauseNotReady",
-					num
+					skippedBecauseNotReady
 				},
 				{
 					"SkippedOnException",
-					num2
+					skippedOnException
 				},
 				{
 					"ContractsCreated",
-					num3
+					contractsCreated
 				}
 			};
 		}
@@ -460,21 +460,21 @@ namespace eaAddIns
 		private Results ReducedForBulkCreation(string sourceSQL, string sStatusFilter)
 		{
 			StringBuilder stringBuilder = new StringBuilder("SELECT c.QContractID");
-			string text = sourceSQL.ToUpper();
-			int num = text.IndexOf(" FROM");
-			int num2 = text.IndexOf(" WHERE", num);
-			int num3 = text.IndexOf(" ORDER BY", num);
+			string upperSQL = sourceSQL.ToUpper();
+			int fromPos = upperSQL.IndexOf(" FROM");
+			int wherePos = upperSQL.IndexOf(" WHERE", fromPos);
+			int orderByPos = upperSQL.IndexOf(" ORDER BY", fromPos);
 			// Splicing relies on the first " FROM" in the upper-cased text being the main query's
 			// FROM; a subquery or column alias containing " FROM" before it would cut the
 			// statement in the wrong place. When there is no ORDER BY, everything from FROM to the
 			// end is kept.
-			int num4 = ((num3 > num) ? num3 : sourceSQL.Length) - num;
-			stringBuilder.Append(sourceSQL.Substring(num, num4));
+			int fromLength = ((orderByPos > fromPos) ? orderByPos : sourceSQL.Length) - fromPos;
+			stringBuilder.Append(sourceSQL.Substring(fromPos, fromLength));
 			// A WHERE found after FROM means the status filter is joined with AND, so the source
 			// query's own filters still apply; otherwise a new WHERE clause is opened.
-			if (num2 > num)
+			if (wherePos > fromPos)
 			{
-				stringBuilder.Insert(stringBuilder.Length - (num + num4 - num2 - 6), "(");
+				stringBuilder.Insert(stringBuilder.Length - (fromPos + fromLength - wherePos - 6), "(");
 				stringBuilder.Append(") AND ");
 			}
 			else
@@ -484,9 +484,9 @@ namespace eaAddIns
 			stringBuilder.Append(sStatusFilter);
 			// The ORDER BY tail is appended after the filter so it stays the last clause of the
 			// statement.
-			if (num3 > num)
+			if (orderByPos > fromPos)
 			{
-				stringBuilder.Append(sourceSQL.Substring(num3));
+				stringBuilder.Append(sourceSQL.Substring(orderByPos));
 			}
 			SQLString sQLString = new SQLString(stringBuilder.ToString());
 			Results results = null;
