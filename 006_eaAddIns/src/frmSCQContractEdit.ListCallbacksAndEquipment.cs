@@ -429,7 +429,7 @@ public partial class frmSCQContractEdit : DGFormEntity, IDGFormEntityNavParent, 
 			frmDetail.Init(this, _oQContract, Consts.INDEX_INVALID, Consts.DialogOpenMode.OpenNew);
 			frmDetail.ShowDialog(this);
 			// Rates and counts are only recalculated when the dialog was not cancelled.
-			if (!FormManager.FormIsCanceled((Form)frmDetail))
+			if (!FormManager.FormIsCanceled(frmDetail))
 			{
 				calcBaseRateAmount();
 				UpdateMeterGroupBaseRate();
@@ -464,7 +464,7 @@ public partial class frmSCQContractEdit : DGFormEntity, IDGFormEntityNavParent, 
 			// form did; otherwise it opens straight in edit mode.
 			frmDetail.Init(this, _oQContract, nIndex, _enmOpenMode == Consts.DialogOpenMode.OpenViewThenEdit ? Consts.DialogOpenMode.OpenViewThenEdit : Consts.DialogOpenMode.OpenEdit);
 			frmDetail.ShowDialog(this);
-			if (!FormManager.FormIsCanceled((Form)frmDetail))
+			if (!FormManager.FormIsCanceled(frmDetail))
 			{
 				calcBaseRateAmount();
 				UpdateMeterGroupBaseRate();

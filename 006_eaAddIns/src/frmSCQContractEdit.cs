@@ -597,15 +597,15 @@ namespace eaAddIns
 			Core.CheckRights("SCQContracts", Core.CO_RIGHTS_ENUM.CO_ADD);
 
 			frmBulkImport.Init(this._frmParent);
-			((Form)frmBulkImport).ShowDialog(this._frmParent);
+			frmBulkImport.ShowDialog(this._frmParent);
 
 			// A non-cancelled dialog returns -1. The form is unloaded afterwards in both the
 			// cancelled and the completed case.
-			if (!(FormManager.FormIsCanceled((Form)frmBulkImport)))
+			if (!(FormManager.FormIsCanceled(frmBulkImport)))
 			{
 				iReturn = -1;
 			}
-			FormManager.FormUnload((Form)frmBulkImport);
+			FormManager.FormUnload(frmBulkImport);
 			return iReturn;
 		}
 

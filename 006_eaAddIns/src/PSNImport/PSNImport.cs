@@ -146,7 +146,7 @@ namespace eaAddIns.PSNImport
 
             frmPSNASNPullParams.Text = Strings.ControlStringGet("frmPSNASNPullParams", "PSNImportASNs", frmPSNASNPullParams, Ops.OP_FORM_BASE);
             frmPSNASNPullParams.ShowDialog(frmParent);
-            if (!FormManager.FormIsCanceled((Form)frmPSNASNPullParams))
+            if (!FormManager.FormIsCanceled(frmPSNASNPullParams))
             {
                 m_bAllVendors = frmPSNASNPullParams.chkAllVendors.Checked;
                 m_iVendorID = frmPSNASNPullParams.lkupVendors.ID;
@@ -489,7 +489,7 @@ WHERE asn.PONumber = [@PONumber] AND ShippedQuantity > (asn.Received + asn.UnRec
 
             frmPSNASNPullParams.Text = Strings.ControlStringGet("frmPSNASNPullParams", "PSNImportInvoices", frmPSNASNPullParams, Ops.OP_FORM_BASE);
             frmPSNASNPullParams.ShowDialog(frmParent);
-            if (!FormManager.FormIsCanceled((Form)frmPSNASNPullParams))
+            if (!FormManager.FormIsCanceled(frmPSNASNPullParams))
             {
                 m_bAllVendors = frmPSNASNPullParams.chkAllVendors.Checked;
                 m_iVendorID = frmPSNASNPullParams.lkupVendors.ID;
