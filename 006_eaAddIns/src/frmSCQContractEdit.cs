@@ -447,7 +447,7 @@ namespace eaAddIns
 			{
 				var subQuery = new System.Text.StringBuilder("SELECT DISTINCT c.QContractID ");
 				var frmWait = new DG.Utils.UI.frmPleaseWait();
-				DG.Common.Utils.TrackedThreads.TrackedThread httpThread = null;
+				DG.Common.Utils.TrackedThreads.TrackedThread workerThread = null;
 				Exception threadEx = null;
 				var listSurfSQL = listSurf.GetListQuery();
 
@@ -484,7 +484,7 @@ namespace eaAddIns
 					// for the wait dialog. Exceptions are caught here and stored in threadEx
 					// because an exception on the worker thread would never reach the caller of
 					// this method.
-					httpThread = DBThread.CreateWorkerThread("DeleteAll", () =>
+					workerThread = DBThread.CreateWorkerThread("DeleteAll", () =>
 					{
 						try
 						{
@@ -500,10 +500,10 @@ namespace eaAddIns
 						}
 					});
 					// start the secondary thread
-					httpThread.Start();
+					workerThread.Start();
 
 					// continue to process events until the thread completes
-					while (!httpThread.IsDead(200))
+					while (!workerThread.IsDead(200))
 					{
 						System.Windows.Forms.Application.DoEvents();
 					}
@@ -631,7 +631,7 @@ namespace eaAddIns
 				if (DGMessagebox.Show(Strings.MessageStringGet(ME_NAME, "SCQConfirmBulkEquipmentCreation"), strMessage, MessageBoxButtons.YesNo) == DialogResult.Yes)
 				{
 					var frmWait = new DG.Utils.UI.frmPleaseWait();
-					DG.Common.Utils.TrackedThreads.TrackedThread httpThread = null;
+					DG.Common.Utils.TrackedThreads.TrackedThread workerThread = null;
 					Exception threadEx = null;
 
 					var reasons = new System.Text.StringBuilder();
@@ -643,7 +643,7 @@ namespace eaAddIns
 
 					try
 					{
-						httpThread = DBThread.CreateWorkerThread("BulkCreateEquipment", (() =>
+						workerThread = DBThread.CreateWorkerThread("BulkCreateEquipment", (() =>
 						{
 							try
 							{
@@ -658,10 +658,10 @@ namespace eaAddIns
 						}));
 
 						// start the secondary thread
-						httpThread.Start();
+						workerThread.Start();
 
 						// continue to process events until the thread completes
-						while (!httpThread.IsDead(200))
+						while (!workerThread.IsDead(200))
 						{
 							System.Windows.Forms.Application.DoEvents();
 						}
