@@ -144,19 +144,19 @@ namespace eaAddIns
                 // where they are left null, capability lookups for that ID return 0.
                 switch (iFormID)
                 {
-                    case 100001:
+                    case CoConsts.SH_IO_frmSCQContractEdit:
                         cFormReference.NewInstance = ()=> {return new frmSCQContractEdit(); };
                         cFormReference.GetFormCaps = frmSCQContractEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmSCQContractEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-                    case 100007:
+                    case CoConsts.SH_IO_frmSCQContractStatusEdit:
                         cFormReference.NewInstance = () => { return new frmSCQContractStatusEdit(); };
                         cFormReference.GetFormCaps = frmSCQContractStatusEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmSCQContractStatusEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-                    case 100009:
+                    case CoConsts.SH_IO_frmSADeviceItemEdit:
                         cFormReference.NewInstance = () => { return new frmSADeviceItemEdit(); };
                         cFormReference.GetFormCaps = frmSADeviceItemEdit.GetFormCaps;
                         _lstFormReference.Add(iFormID, cFormReference);
@@ -164,52 +164,52 @@ namespace eaAddIns
 
                     // IDs 100004 and 100005 get no capability callbacks, so their capabilities
                     // always come back as 0.
-                    case 100004:
+                    case CoConsts.SH_IO_frmSCQContractDetailEdit:
                         cFormReference.NewInstance = () => { return new frmSCQContractDetailEdit(); };
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-                    case 100005:
+                    case CoConsts.SH_IO_frmSCQContractMeterGroupEdit:
                         cFormReference.NewInstance = () => { return new frmSCQContractMeterGroupEdit(); };
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
                     // This entry is never added to the cache, so every lookup for 100006 builds a
                     // new reference. It still returns a working creator.
-                    case 100006:
+                    case CoConsts.SH_IO_frmSCQContractMeterEdit:
                         cFormReference.NewInstance = () => { return new frmSCQContractMeterEdit(); };
                         break;
-                    case 100010:
+                    case CoConsts.SH_IO_frmGLBudgetEdit:
                         cFormReference.NewInstance = () => { return new frmGLBudgetEdit(); };
                         cFormReference.GetFormCaps = frmGLBudgetEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmGLBudgetEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-                    case 100011:
+                    case CoConsts.SH_IO_frmGLBudgetDetailEdit:
                         cFormReference.NewInstance = () => { return new frmGLBudgetDetailEdit(); };
                         cFormReference.GetFormCaps = frmGLBudgetDetailEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmGLBudgetDetailEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-                    case 100015:
+                    case CoConsts.SH_IO_frmAPQVoucherEdit:
                         cFormReference.NewInstance = () => { return new frmAPQVoucherEdit(); };
                         cFormReference.GetFormCaps = frmAPQVoucherEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmAPQVoucherEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-                    case 100017:
+                    case CoConsts.SH_IO_frmSIFEditManCode:
                         cFormReference.NewInstance = () => { return new SifImport.frmEditManCode(); };
                         cFormReference.GetFormCaps = SifImport.frmEditManCode.GetFormCaps;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
 
                     //Warehouses
-                    case 100013:
+                    case CoConsts.SH_IO_frmICWarehouseSequencingRuleEdit:
                         cFormReference.NewInstance = () => { return new frmICWarehouseSequencingRuleEdit(); };
                         cFormReference.GetFormCaps = frmICWarehouseSequencingRuleEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmICWarehouseSequencingRuleEdit.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
 
-                    case 100014:
+                    case CoConsts.SH_IO_frmICWarehouseSequencingRuleAssignmentEdit:
                         cFormReference.NewInstance = () => { return new frmICWarehouseSequencingRuleAssignmentEdit(); };
                         cFormReference.GetFormCaps = frmICWarehouseSequencingRuleAssignmentEdit.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmICWarehouseSequencingRuleAssignmentEdit.GetFormCapsEx;
@@ -217,13 +217,13 @@ namespace eaAddIns
                         break;
 
                     //AccTransfer
-                    case 100018:
+                    case CoConsts.SH_IO_frmAccTransferWarehouses:
                         cFormReference.NewInstance = () => { return new frmAccTransferWarehouses(); };
                         cFormReference.GetFormCaps = frmAccTransferWarehouses.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmAccTransferWarehouses.GetFormCapsEx;
                         _lstFormReference.Add(iFormID, cFormReference);
                         break;
-                    case 100019:
+                    case CoConsts.SH_IO_frmAccTransfers:
                         cFormReference.NewInstance = () => { return new frmAccTransfers(); };
                         cFormReference.GetFormCaps = frmAccTransfers.GetFormCaps;
                         cFormReference.GetFormCapsEx = frmAccTransfers.GetFormCapsEx;

@@ -39,7 +39,7 @@ namespace eaAddIns
 					_oFormEx = new clsFormEXInterface();
 					// The interface is created lazily on first access and kept until FormTerminate
 					// clears it.
-					_oFormEx.Init(100015);
+					_oFormEx.Init(CoConsts.SH_IO_frmAPQVoucherEdit);
 				}
 				// Refreshed on every read, not only when first created, so the shared interface
 				// always reflects the form's current open mode.

@@ -46,7 +46,7 @@ namespace eaAddIns
                 if (_oFormEx == null)
                 {
                     _oFormEx = new DG.EA.UI.clsFormEXInterface();
-                    _oFormEx.Init(100016);
+                    _oFormEx.Init(CoConsts.SH_IO_frmARSalesTaxOptions);
                 }
                 return _oFormEx;
             }

@@ -79,7 +79,7 @@ namespace eaAddIns
 				// because the form can be reused with another mode.
 				if(_oFormEx == null) {
 					_oFormEx = new clsFormEXInterface();
-					_oFormEx.Init(100014);
+					_oFormEx.Init(CoConsts.SH_IO_frmICWarehouseSequencingRuleAssignmentEdit);
 				}
 				_oFormEx.OpenMode = _enmOpenMode;
 				return _oFormEx;

@@ -45,7 +45,7 @@ namespace eaAddIns
 				if (_oFormEx == (DG.EA.UI.clsFormEXInterface) null)
 				{
 					_oFormEx = new DG.EA.UI.clsFormEXInterface();
-					_oFormEx.Init(100013);
+					_oFormEx.Init(CoConsts.SH_IO_frmICWarehouseSequencingRuleEdit);
 				}
 				_oFormEx.OpenMode = _enmOpenMode;
 				return _oFormEx;

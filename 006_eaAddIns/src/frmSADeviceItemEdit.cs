@@ -54,7 +54,7 @@ namespace eaAddIns
                 if ( _oFormEx == null )
                 {
                     _oFormEx = new clsFormEXInterface();
-                    _oFormEx.Init(100009);
+                    _oFormEx.Init(CoConsts.SH_IO_frmSADeviceItemEdit);
                 }
                 // Refreshed on every access, not only on creation, because the form may be reused
                 // and the open mode can change between records.

@@ -205,7 +205,7 @@ namespace eaAddIns
                     _oFormEx = new clsFormEXInterface();
                     // The extension interface is created on first use, so FormInitOnce and
                     // ObjectToScreen can both reach it without depending on order.
-                    _oFormEx.Init(100004);
+                    _oFormEx.Init(CoConsts.SH_IO_frmSCQContractDetailEdit);
                 }
                 return _oFormEx;
             }

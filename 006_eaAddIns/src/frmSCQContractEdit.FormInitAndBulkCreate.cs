@@ -86,7 +86,7 @@ namespace eaAddIns
 					_oFormEx = new clsFormEXInterface();
 					// The interface is created lazily once, and OpenMode is refreshed on every
 					// access because the form is reused across open modes.
-					_oFormEx.Init(100001);
+					_oFormEx.Init(CoConsts.SH_IO_frmSCQContractEdit);
 				}
 				_oFormEx.OpenMode = _enmOpenMode;
 				return _oFormEx;

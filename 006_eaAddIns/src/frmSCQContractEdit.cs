@@ -302,7 +302,7 @@ namespace eaAddIns
 			{
 				if (_frmDetail == null)
 				{
-					_frmDetail = (frmSCQContractDetailEdit)(FormManager.GetForm(100004));
+					_frmDetail = (frmSCQContractDetailEdit)(FormManager.GetForm(CoConsts.SH_IO_frmSCQContractDetailEdit));
 					_frmDetail.NavHookUpHelper(this);
 
 				}
@@ -319,7 +319,7 @@ namespace eaAddIns
 			{
 				if ((_frmMeterGroup == null))
 				{
-					_frmMeterGroup = (frmSCQContractMeterGroupEdit)(FormManager.GetForm(100005));
+					_frmMeterGroup = (frmSCQContractMeterGroupEdit)(FormManager.GetForm(CoConsts.SH_IO_frmSCQContractMeterGroupEdit));
 					_frmMeterGroup.NavHookUpHelper(this);
 
 				}
@@ -336,7 +336,7 @@ namespace eaAddIns
 			{
 				if ((_frmMeter == null))
 				{
-					_frmMeter = (frmSCQContractMeterEdit)(FormManager.GetForm(100006));
+					_frmMeter = (frmSCQContractMeterEdit)(FormManager.GetForm(CoConsts.SH_IO_frmSCQContractMeterEdit));
 					_frmMeter.NavHookUpHelper(this);
 				}
 				return _frmMeter;

@@ -33,7 +33,7 @@ namespace eaAddIns
                 if (_oFormEx == null)
                 {
                     _oFormEx = new clsFormEXInterface();
-                    _oFormEx.Init(100007);
+                    _oFormEx.Init(CoConsts.SH_IO_frmSCQContractStatusEdit);
                 }
                 _oFormEx.OpenMode = _enmOpenMode;
                 return _oFormEx;
