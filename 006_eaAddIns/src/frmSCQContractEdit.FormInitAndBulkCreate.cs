@@ -488,9 +488,8 @@ namespace eaAddIns
 			{
 				stringBuilder.Append(sourceSQL.Substring(orderByPos));
 			}
-			SQLString sQLString = new SQLString(stringBuilder.ToString());
 			Results results = null;
-			Connection.ExecuteSQLStringWithRs(sQLString, out results);
+			Connection.ExecuteSQLStringWithRs(new SQLString(stringBuilder.ToString()), out results);
 			return results;
 		}
 	}
