@@ -142,7 +142,7 @@ namespace eaAddIns
 			Ex.LookupsHelper.AddLookupControl(lkupStatus, "SC_QCONTRACT_STATUS", false);
 			// Status 2 is excluded from the status lookup, and charge method 2 from the
 			// charge-method lookup below.
-			Ex.LookupsHelper.SetAdditionalConstraintEx(lkupStatus, "QContractStatusID NOT IN( " + 2.ToString() + ")");
+			Ex.LookupsHelper.SetAdditionalConstraintEx(lkupStatus, "QContractStatusID NOT IN( " + CoConsts.SC_QCONTRACT_STATUS_COMPLETED.ToString() + ")");
 			Ex.LookupsHelper.SetAdditionalConstraintEx(lkupChargeMethod, "ChargeMethodID <> " + 2.ToString());
 			Ex.LookupsHelper.SetAdditionalConstraintEx(lkupContractCode, " ISNULL(BSABillForServices, 0) <> 1");
 			// The contact lookup takes the selected customer as a parameter, so contacts are
