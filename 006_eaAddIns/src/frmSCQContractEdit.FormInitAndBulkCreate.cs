@@ -36,7 +36,7 @@ namespace eaAddIns
 
 		public int Statuses(DGFormBase frmParent, int lItemID)
 		{
-			int num = 0;
+			int result = 0;
 			Core.CheckRights("SCQContractStatuses", Core.CO_RIGHTS_ENUM.READ, string.Empty);
 			frmListModalEz frmListModalEz = new frmListModalEz();
 			frmListModalEz.RefreshListOnLoad = true;
@@ -45,12 +45,12 @@ namespace eaAddIns
 			frmListModalEz.Init(this, "SC_QCONTRACTSTATUSES", "");
 			frmListModalEz.ShowDialog(_frmParent);
 			FormManager.FormUnload(frmListModalEz);
-			return num;
+			return result;
 		}
 
 		public int DeviceItems(DGFormBase frmParent, int lItemID)
 		{
-			int num = 0;
+			int result = 0;
 			Core.CheckRights("SADeviceItems", Core.CO_RIGHTS_ENUM.READ, string.Empty);
 			frmListModalEz frmListModalEz = new frmListModalEz();
 			frmListModalEz.RefreshListOnLoad = true;
@@ -58,7 +58,7 @@ namespace eaAddIns
 			frmListModalEz.Init(this, "SA_DEVICEITEMS", "");
 			frmListModalEz.ShowDialog(_frmParent);
 			FormManager.FormUnload(frmListModalEz);
-			return num;
+			return result;
 		}
 
 		public int Reactivate(DGFormBase frmParent, int lItemID)
