@@ -66,10 +66,10 @@ namespace DGIEmitIt
 			// Posting must run before the export queries, because those queries pick up only rows
 			// that have no TransmissionID yet.
 			sql.Append("EXEC DGI_PostBillingRecords [@BillToID],[@BILLGROUPID],[@UserID],[@StartDate]");
-			sql.addInt("@BillToID", (int)task.Settings["BillToID"].ParamValueInt);
-			sql.addInt("@BILLGROUPID", (int)task.Settings["BillGroupID"].ParamValueInt);
+			sql.addInt("@BillToID", task.Settings["BillToID"].ParamValueInt);
+			sql.addInt("@BILLGROUPID", task.Settings["BillGroupID"].ParamValueInt);
 			sql.addString("@UserID", DG.Environment.Common.AppUserName, 16);
-			sql.addDate("@StartDate", (DateTime)task.Settings["StartDate"].ParamValueDateTime);
+			sql.addDate("@StartDate", task.Settings["StartDate"].ParamValueDateTime);
 			DG.DB.Connection.ExecuteSQLString(sql);
 			sql = null;
 
@@ -157,7 +157,7 @@ namespace DGIEmitIt
 						{
 							case "GE":
 								tw.Write(rs.FieldValueString("SerialNumber").Trim() + "," + rs.FieldValueString("ModelNumber").Trim() + ",," + rs.FieldValueString("InvoiceNumber").Trim() + "," + (rs.NZFieldValueDateTime("CoverageEndDate") != DG.DB.Utils.Basic.DateNull ? rs.NZFieldValueDateTime("CoverageEndDate").ToString("MM/dd/yy") : "") + ",," + rs.FieldValueString("AccountSchedule").Trim() + "," + rs.NZFieldValueDouble("MeterReading").ToString() + "," + (rs.NZFieldValueDateTime("CoverageBeginDate") != DG.DB.Utils.Basic.DateNull ? rs.NZFieldValueDateTime("CoverageBeginDate").ToString("MM/dd/yy") : "") + "," + String.Format("{0:####.00}", rs.FieldValue("TotalBaseServiceCharge")) + "," + String.Format("{0:####.00}", rs.FieldValue("BaseServiceCharge")) + "\r\n");
-								col.Add((int)rs.FieldValueInt("RecordID"));
+								col.Add(rs.FieldValueInt("RecordID"));
 								rs.MoveNext();
 								break;
 							case "USBancorp":
@@ -167,7 +167,7 @@ namespace DGIEmitIt
 								{
 									tw.Write(rs.FieldValueString("SerialNumber").Trim() + rs.FieldValueString("MeterType").Replace("\\", "").Trim() + "," + rs.FieldValueString("ModelNumber").Trim() + ",," + rs.FieldValueString("InvoiceNumber").Trim() + "," + (rs.NZFieldValueDateTime("CoverageEndDate") != DG.DB.Utils.Basic.DateNull ? rs.NZFieldValueDateTime("CoverageEndDate").ToString("MM/dd/yy") : "") + "\r\n");
 								}
-								col.Add((int)rs.FieldValueInt("RecordID"));
+								col.Add(rs.FieldValueInt("RecordID"));
 								rs.MoveNext();
 								break;
 							default:
@@ -175,7 +175,7 @@ namespace DGIEmitIt
 								{
 									tw.Write(rs.FieldValueString("SerialNumber").Trim() + "," + rs.FieldValueString("ModelNumber").Trim() + ",," + rs.FieldValueString("InvoiceNumber").Trim() + "," + (rs.NZFieldValueDateTime("CoverageEndDate") != DG.DB.Utils.Basic.DateNull ? rs.NZFieldValueDateTime("CoverageEndDate").ToString("MM/dd/yy") : "") + "," + String.Format("{0:####.00}", rs.FieldValue("BaseServiceCharge")) + "," + rs.FieldValueString("AccountSchedule").Trim() + "\r\n");
 								}
-								col.Add((int)rs.FieldValueInt("RecordID"));
+								col.Add(rs.FieldValueInt("RecordID"));
 								rs.MoveNext();
 								break;
 						}
@@ -282,7 +282,7 @@ namespace DGIEmitIt
 							break;
 					}
 					iRecordCount++;
-					colmtr.Add((int)rs.FieldValueInt("RecordID"));
+					colmtr.Add(rs.FieldValueInt("RecordID"));
 					rs.MoveNext();
 				}
 				// The GE trailer is written only when there are rows, and it has no trailing
@@ -314,7 +314,7 @@ namespace DGIEmitIt
 			transfer = null;
 			// A summary is e-mailed only when the SuccessMsg setting is exactly one character
 			// long.
-			if (((string)task.Settings["SuccessMsg"].ParamValueString).Length == 1)
+			if (task.Settings["SuccessMsg"].ParamValueString.Length == 1)
 			{
 				if ((strEmitITInv.Length > 0) && (strEmitITMtr.Length > 0))
 				{
