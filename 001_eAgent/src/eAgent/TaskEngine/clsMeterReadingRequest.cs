@@ -195,13 +195,13 @@ namespace eAgent.TaskEngine
                 //setup
                 switch (task.Settings["MeterRequestMethod"].ParamValueInt)
                 {
-                    case 1: // Email : Phone
+                    case TaskConsts.METER_REQUEST_METHOD_EMAILID: // Email : Phone
                         strMethod = "Email : Phone";
                         break;
-                    case 2: // Fax : Phone
+                    case TaskConsts.METER_REQUEST_METHOD_FAXID: // Fax : Phone
                         strMethod = "Fax : Phone";
                         break;
-                    case 3: // Phone
+                    case TaskConsts.METER_REQUEST_METHOD_PHONEID: // Phone
                         strMethod = "Phone";
                         break;
                 }
@@ -655,7 +655,7 @@ namespace eAgent.TaskEngine
                                 // Fax requests (method 2) always use white rows. Email rows
                                 // alternate light and dark through ictFAX: a value of 1 means the
                                 // next row is light.
-                                if (task.Settings["MeterRequestMethod"].ParamValueInt == 2)
+                                if (task.Settings["MeterRequestMethod"].ParamValueInt == TaskConsts.METER_REQUEST_METHOD_FAXID)
                                     strBODYOpenFAX = "<tr bgcolor=#ffffff>";
                                 else
                                 {
@@ -879,7 +879,7 @@ namespace eAgent.TaskEngine
                                 // quasi case construct based on case on request method above
                                 switch (task.Settings["MeterRequestMethod"].ParamValueInt)
                                 {
-                                    case 1: // Email : Phone
+                                    case TaskConsts.METER_REQUEST_METHOD_EMAILID: // Email : Phone
 
                                         string faxCC = task.Settings["EmailCCAddress"].ParamValueString;
                                         if (TestModeSetting(task).ParamValueMultipleBool("TestMode"))
@@ -930,7 +930,7 @@ namespace eAgent.TaskEngine
                                             }
                                         }
                                         break;
-                                    case 2: // Fax : Phone
+                                    case TaskConsts.METER_REQUEST_METHOD_FAXID: // Fax : Phone
 
                                         // Picks the fax driver SendFaxToCustomer dispatches on.
                                         // For WinFax the configured printer name is passed
@@ -1024,7 +1024,7 @@ namespace eAgent.TaskEngine
                     {
                         switch (task.Settings["MeterRequestMethod"].ParamValueInt)
                         {
-                            case 1: // Email : Phone
+                            case TaskConsts.METER_REQUEST_METHOD_EMAILID: // Email : Phone
                                 // iLocationNotes counts every contact group that had message
                                 // content, including failed sends. iOverSendLimit counts the
                                 // failed sends. For example, "12 contacts emailed…, 2 could not be
@@ -1033,12 +1033,12 @@ namespace eAgent.TaskEngine
                                 iLocationNotes.ToString() + " contacts emailed for meter readings" +
                                 (iOverSendLimit > 0 ? ", " + iOverSendLimit.ToString() + " could not be sent.  See errors below." : ".");
                                 break;
-                            case 2: // Fax : Phone
+                            case TaskConsts.METER_REQUEST_METHOD_FAXID: // Fax : Phone
                                 strRegOpenCall = TaskTypeName + " " + General.GetServerDate().ToString("g") + "\r\n" +
                                 iLocationNotes.ToString() + " contacts faxed for meter readings" +
                                 (iOverSendLimit > 0 ? ", " + iOverSendLimit.ToString() + " could not be sent.  See errors below." : ".");
                                 break;
-                            case 3: // Phone
+                            case TaskConsts.METER_REQUEST_METHOD_PHONEID: // Phone
                                 strRegOpenCall = TaskTypeName + " " + General.GetServerDate().ToString("g") + "\r\n" + iLocationNotes.ToString() +
                                         " contacts that need to be called for meter readings";
                                 break;
@@ -1820,13 +1820,13 @@ namespace eAgent.TaskEngine
                         string sCheckEmail = "", sCheckFax = "", sCheckPhone = "";
                         // Any stored value other than 2 or 3, including none, shows Email as
                         // selected.
-                        if (param.ParamValueInt == 3) // Phone
+                        if (param.ParamValueInt == TaskConsts.METER_REQUEST_METHOD_PHONEID) // Phone
                         {
                             sCheckPhone = "checked";
                         }
                         else
                         {
-                            if (param.ParamValueInt == 2) // Fax : Phone
+                            if (param.ParamValueInt == TaskConsts.METER_REQUEST_METHOD_FAXID) // Fax : Phone
                             {
                                 sCheckFax = "checked";
                             }
