@@ -1,4 +1,4 @@
-// Part of the MariaDbAdapter stand-in for SQL Server: rewrites the T-SQL forms MariaDB lacks (see DESIGN.md).
+// Part of the MariaDbAdapter stand-in for SQL Server: rewrites the T-SQL forms MariaDB lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
