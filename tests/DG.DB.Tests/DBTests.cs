@@ -84,7 +84,7 @@ namespace DG.DB.Tests
         }
 
         [Fact]
-        public void Adapter_RewritesTheTSqlFormsJobsUse()
+        public void Adapter_RewritesTheTSqlFormsTheCodeUses()
         {
             Connection.Execute("INSERT INTO DBTestRows (Name, Created) VALUES ('b', '2024-01-31 10:00:00'), (NULL, '2024-03-01 00:00:00')");
             Results rs;
