@@ -1,4 +1,4 @@
--- 001_eAgent (task engine): the task tables, the registry of task types and their settings, and the tables and
+-- eAgent (task engine): the task tables, the registry of task types and their settings, and the tables and
 -- procedures the query-and-mail tasks read and write.
 
 -- ---------------------------------------------------------------------------------------------------------

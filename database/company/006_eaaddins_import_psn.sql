@@ -1,4 +1,4 @@
--- 006_eaAddIns import screens: PSN import (ASNs and vendor invoices from the PSN module, PO receipts, AP vouchers).
+-- eaAddIns import screens: PSN import (ASNs and vendor invoices from the PSN module, PO receipts, AP vouchers).
 
 CREATE TABLE IF NOT EXISTS APVendors (VendorID INT NOT NULL PRIMARY KEY);
 ALTER TABLE APVendors

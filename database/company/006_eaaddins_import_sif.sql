@@ -1,4 +1,4 @@
--- 006_eaAddIns SIF import (SifImport/): manufacturer code mapping, and what the import creates from a .sif
+-- eaAddIns SIF import (SifImport/): manufacturer code mapping, and what the import creates from a .sif
 -- file: items, a sales quote, a posted sales order with the file attached, a work order with a service call, one PO
 -- per vendor (linked to the order) and a job; the lookups and list of the SIF screens. Tables other parts make too
 -- are created only when missing and gain only the columns read here.

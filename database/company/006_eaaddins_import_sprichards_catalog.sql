@@ -1,4 +1,4 @@
--- 006_eaAddIns item catalog import (S.P. Richards): items with their units, vendors and price levels,
+-- eaAddIns item catalog import (S.P. Richards): items with their units, vendors and price levels,
 -- units of measure, A/R price levels, and the lookups the import options pick from.
 
 CREATE TABLE IF NOT EXISTS ICUnits (ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY, TextID VARCHAR(20) NOT NULL);

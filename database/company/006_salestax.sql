@@ -1,4 +1,4 @@
--- 006_eaAddIns, AR sales-tax options (frmARSalesTaxOptions): the tables it counts and clears, and its lookups.
+-- eaAddIns, AR sales-tax options (frmARSalesTaxOptions): the tables it counts and clears, and its lookups.
 CREATE TABLE IF NOT EXISTS APVoucherARTaxDetails (APVoucherARTaxDetailID INT NOT NULL AUTO_INCREMENT PRIMARY KEY);
 -- The queue of the sales-tax payable utility (CoAPQVoucher, AP_CreateSalesTaxPayableQueue): one voucher per tax vendor,
 -- one line per tax authority (the line without one is the adjustment), and the invoice taxes each line pays. The two
@@ -217,7 +217,7 @@ END //
 DELIMITER ;
 
 DELIMITER //
--- The report "Sales Tax by Authority" (002_RPF/Reports/ARSalesTaxByAuthority.rpt): per tax authority, the tax and the
+-- The report "Sales Tax by Authority" (RPF/Reports/ARSalesTaxByAuthority.rpt): per tax authority, the tax and the
 -- taxed amounts of the queued vouchers the queue list's query selects (vb_QMode; all queued ones when it is empty), or of
 -- the vouchers of the batch.
 DROP PROCEDURE IF EXISTS AR_SalesTaxByAuthorityReport //
