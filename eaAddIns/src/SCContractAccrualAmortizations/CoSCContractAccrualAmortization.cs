@@ -157,10 +157,8 @@ namespace eaAddIns.SCContractAccrualAmortizations
 
 				DateTime dtEndOfFirstMonth;
 				int iNoDays = 0;
-				// The first of the funding month plus a month, less one day, gives the last day of the
-				// funding month, e.g. funded 2010-03-10 gives 04-01 minus 1 day = 03-31.
-				dtEndOfFirstMonth = this.Amort.FundingDate.AddDays(1 - this.Amort.FundingDate.Day).AddMonths(1);
-				dtEndOfFirstMonth = dtEndOfFirstMonth.AddDays(-1);
+				// The last day of the funding month, e.g. funded 2010-03-10 gives 03-31.
+				dtEndOfFirstMonth = DateUtils.CalculateLastDayOfMonth(this.Amort.FundingDate);
 				iNoDays = dtEndOfFirstMonth.Day;
 
 				// Days from the funding date through month end, counting both ends: for a 10th

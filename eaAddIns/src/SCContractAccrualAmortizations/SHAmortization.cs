@@ -266,8 +266,7 @@ namespace eaAddIns.SCContractAccrualAmortizations
                         if (dPaymentStartDate.Day == 1)
                         {
 
-                            dtEndOfMonth = dFundingDate.AddDays(1 - dFundingDate.Day).AddMonths(1);
-                            dtEndOfMonth = dtEndOfMonth.AddDays(-1);
+                            dtEndOfMonth = DateUtils.CalculateLastDayOfMonth(dFundingDate);
 
                             // A 22-day first month gives a factor of 22 / 30.41667, about 0.723,
                             // of the monthly interest.
@@ -303,8 +302,7 @@ namespace eaAddIns.SCContractAccrualAmortizations
                         {
                             #region Buyout Payment
                             double dblMonthyFactor2 = 0;
-                            dtEndOfMonth = dBuyOutDate.AddDays(1 - dBuyOutDate.Day).AddMonths(1);
-                            dtEndOfMonth = dtEndOfMonth.AddDays(-1);
+                            dtEndOfMonth = DateUtils.CalculateLastDayOfMonth(dBuyOutDate);
                             int iNoDaysInBuyoutMonth = dtEndOfMonth.Day;
 
                             // A buyout on the payment day counts as a full month; otherwise the
