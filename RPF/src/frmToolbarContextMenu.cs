@@ -90,11 +90,12 @@ namespace RPF
 		{
 			if (Disposing)
 			{
-				// Once the terminate step has completed, later Dispose(true) calls skip it.
+				// Once the terminate step has begun, later Dispose(true) calls skip it,
+				// including the one its own Dispose() makes.
 				if (! fTerminateCalled_Dispose)
 				{
-					Form_Terminate_Renamed();
 					fTerminateCalled_Dispose = true;
+					Form_Terminate_Renamed();
 				}
 				if (components != null)
 				{

@@ -262,6 +262,15 @@ namespace RPF.Tests
         }
 
         [Fact]
+        public void ToolbarContextMenu_DisposesOnce()
+        {
+            frmToolbarContextMenu frm = new frmToolbarContextMenu();
+            frm.Init(new ToolbarHelper());
+            frm.Dispose();
+            Assert.True(frm.IsDisposed);
+        }
+
+        [Fact]
         public void CrystalInstallHelper_FindsTheRuntime_AndRetriesOnlyLoadFailures()
         {
             Assert.True(CrystalInstallHelper.CrystalIsInstalled);
