@@ -165,7 +165,7 @@ namespace RPF
 					get
 					{
 						if(this._strValue == string.Empty) return Basic.DateNull;
-						return Convert.ToDateTime(this._strValue);
+						return Convert.ToDateTime(this._strValue, System.Globalization.CultureInfo.InvariantCulture);
 					}
 					set
 					{
@@ -177,7 +177,7 @@ namespace RPF
 						{
 							// Saved in a fixed month/day/year pattern, whatever the display format
 							// is.
-							this._strValue = value.ToString("MM/dd/yyyy");
+							this._strValue = value.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 						}
 					}
 				}

@@ -271,6 +271,25 @@ namespace RPF.Tests
         }
 
         [Fact]
+        public void ReportParamDate_IsKeptMonthFirst_UnderADayFirstCulture()
+        {
+            System.Globalization.CultureInfo ciOld = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                CoRPReportParam oParam = new CoRPReportParam();
+                oParam.ValueString = "03/04/2026";
+                Assert.Equal(new DateTime(2026, 3, 4), oParam.ValueDate);
+                oParam.ValueDate = new DateTime(2026, 12, 31);
+                Assert.Equal("12/31/2026", oParam.ValueString);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = ciOld;
+            }
+        }
+
+        [Fact]
         public void CrystalInstallHelper_FindsTheRuntime_AndRetriesOnlyLoadFailures()
         {
             Assert.True(CrystalInstallHelper.CrystalIsInstalled);
