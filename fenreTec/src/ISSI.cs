@@ -176,7 +176,7 @@ namespace fenreTec
 	}
 
 	[InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
-	[Guid("561CCD96-25E4-43F3-A570-F616B9110819")]
+	[Guid("5074A4A9-673F-4B7C-A5C6-6A266F02FB6F")]
 	[ComVisible(true)]
 	public interface ISSICustomProps
     {

@@ -148,7 +148,7 @@ namespace fenreTec
     }
 
     [ClassInterface(ClassInterfaceType.None)]
-    [Guid("09AE7ADF-084C-48E9-8084-97A07E79DAB8")]
+    [Guid("5242F876-C604-4AEE-B0CA-76015AB5BA1C")]
     [ComVisible(true)]
     public class SSICustomProps : ISSICustomProps
     {
