@@ -147,7 +147,7 @@ INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, SQLFro
  ('AP_VENDORS', 'Vendors', 'SELECT v.VendorID, v.VendorNumber, v.VendorName, v.City', 'FROM APVendors v', '',
   'Number,0,Name,0,City,0');
 INSERT INTO ListDialogTypes (DialogType, DialogTitle, SQLSelect, SQLFrom, ProcName, IsProcType, ColumnString) VALUES
- ('AP_EFT_CHECKS', 'EFT Checks', 'ApGetEFTChecks', '', 'ApGetEFTChecks', 1, 'Check,1,Vendor,0,Amount,1');
+ ('AP_EFT_CHECKS', 'EFT Checks', '', '', 'ApGetEFTChecks', 1, 'Check,1,Vendor,0,Amount,1');
 INSERT INTO LookupCtrlTypes (Type, SQLSelect, SQLFrom, StaticBaseConstraints, SelectionConstraints, SearchCriteria, `Grouping`, ColumnString)
 VALUES ('AP_VENDOR', 'SELECT v.VendorID, v.VendorNumber, v.VendorName', 'FROM APVendors v', '', '', '', '', 'Number,0,Name,0'),
  ('AP_VENDOR_NUMBER', 'SELECT v.VendorNumber, v.VendorName', 'FROM APVendors v', '', '', '', '', 'Name,0');

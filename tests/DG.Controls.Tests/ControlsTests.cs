@@ -248,6 +248,19 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void DBCustomList_runs_a_procedure_definition_by_its_procedure_name()
+        {
+            DBCustomList lst = OnForm(new DBCustomList());
+            lst.SetListInfo(new CoListDialog("AP_EFT_CHECKS"));
+            lst.ProcParams.Append("0, [@SortEx], [@WHERE]");
+            lst.ProcParams.addString("@WHERE", "");
+            lst.Refresh();
+
+            Assert.Equal(new[] { 101, 102 }, lst.Rows.Select(r => (int)r.Tag).OrderBy(i => i).ToArray());
+            lst.FindForm().Close();
+        }
+
+        [Fact]
         public void DGCalc_rounds_the_value_once_to_its_decimal_places()
         {
             DGCalc cal = OnForm(new DGCalc());

@@ -76,7 +76,7 @@ namespace DG.Controls.CustomLists
                 {
                     ProcParams.addString("@SortEx", "2 ASC");
                 }
-                return "EXEC " + _strQuery + " " + ProcParams.getSQLString();
+                return "EXEC " + _strProcName + " " + ProcParams.getSQLString();
             }
             if (_bUseExtendedFrom)
             {

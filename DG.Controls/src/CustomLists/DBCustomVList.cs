@@ -300,7 +300,7 @@ namespace DG.Controls.CustomLists
                     ProcParams.addString("@SortEx", GetOrderCriteria());
                 }
 
-                _sq.Append("EXEC " + _strQuery + ProcParams.getSQLString());
+                _sq.Append("EXEC " + _strProcName + " " + ProcParams.getSQLString());
             }
             else
             {
