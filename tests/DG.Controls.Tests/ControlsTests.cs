@@ -166,6 +166,24 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void DBCustomVList_finds_a_row_of_a_long_list_narrowed_by_a_short_where_text()
+        {
+            Connection.Execute("CREATE TABLE IF NOT EXISTS ListTestNumbers (ID INT NOT NULL PRIMARY KEY)");
+            Connection.Execute("INSERT IGNORE INTO ListTestNumbers (ID) SELECT seq FROM seq_1_to_2000");
+            CoListDialog oDlg = new CoListDialog();
+            oDlg.InitQueryValues("SELECT n.ID, n.ID AS Num", "FROM ListTestNumbers n", "", "", "Num,1");
+            DBCustomVList lst = OnForm(new DBCustomVList());
+            lst.DataCursorType = ScrollableDataTypes.ServerScrolling;
+            lst.SetListInfo(oDlg);
+            lst.SetQueryWhere("WHERE n.ID>2", false);
+            lst.Refresh(1700);
+
+            Assert.Equal(1998, lst.VirtualListSize);
+            Assert.Equal(1700, lst.GetSelectedID());
+            lst.FindForm().Close();
+        }
+
+        [Fact]
         public void DBCustomList_loads_the_whole_result_of_a_definition()
         {
             DBCustomList lst = OnForm(new DBCustomList());

@@ -1125,7 +1125,7 @@ namespace DG.Controls.CustomLists
                     string sTempQueryWhere = this._strQueryWhere;
                     // Only the first 14 characters are searched for a leading WHERE, so a WHERE
                     // keyword further inside the clause is not stripped.
-                    int wherePos = sTempQueryWhere.IndexOf("WHERE", 0, 14, StringComparison.InvariantCultureIgnoreCase);
+                    int wherePos = sTempQueryWhere.IndexOf("WHERE", 0, Math.Min(14, sTempQueryWhere.Length), StringComparison.InvariantCultureIgnoreCase);
                     if (wherePos > -1)
                         sTempQueryWhere = sTempQueryWhere.Substring(wherePos + 5);
 
