@@ -708,6 +708,7 @@ namespace DG.Controls
                 StringBuilder sbSQLString = new StringBuilder();
                 sbSQLString.Append("SELECT " + this._sPrimaryDataField + " " + _sFrom);
                 GetQueryWhere(sbSQLString, sValue, enmFilterSource.Code, enmFilterLevel.PrimaryStart);
+                sbSQLString.Append(this._sOrderBy);
                 string sData;
                 Results rs = new Results();
                 if (Connection.GetResults(sbSQLString.ToString(), out rs))

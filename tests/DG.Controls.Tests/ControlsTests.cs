@@ -486,6 +486,21 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void DGDBDropdown_takes_the_exact_key_over_longer_keys_it_begins()
+        {
+            Connection.Execute("CREATE TABLE IF NOT EXISTS DropdownTestCodes (ID INT NOT NULL PRIMARY KEY, Code VARCHAR(20) NOT NULL, Name VARCHAR(50) NOT NULL)");
+            Connection.Execute("INSERT IGNORE INTO DropdownTestCodes (ID, Code, Name) VALUES (1, 'AB10', 'Ten'), (2, 'AB1', 'One')");
+            Connection.Execute("INSERT IGNORE INTO LookupCtrlTypes (Type, SQLSelect, SQLFrom, ColumnString) VALUES ('TEST_CODES', 'SELECT c.Code, c.Name', 'FROM DropdownTestCodes c', 'Name,0')");
+            DGDBDropdown dd = OnForm(new DGDBDropdown());
+            dd.SetControlType("TEST_CODES");
+
+            dd.SelectedValue = "AB1";
+            Assert.Equal("AB1", dd.SelectedValue);
+            Assert.Equal("One", dd.GetFieldValueNZString("Name"));
+            dd.FindForm().Close();
+        }
+
+        [Fact]
         public void DGDBDropdown_gives_no_field_of_the_previous_value_once_cleared()
         {
             DGDBDropdown dd = OnForm(new DGDBDropdown());
