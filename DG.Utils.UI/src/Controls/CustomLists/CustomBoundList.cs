@@ -412,11 +412,17 @@ namespace DG.Controls.CustomLists {
       UpdateRow -= new ListSyncEventHandler(oParentForm.OnUpdateRow);
       GetID -= new ListSyncEventHandler2(oParentForm.OnGetID);
       LoadRow -= new ListSyncEventHandler(oParentForm.OnLoadRow);
+      LoadHeaderRow -= new ListSyncEventHandler(oParentForm.OnLoadHeaderRow);
+      RemoveRow -= new ListSyncEventHandler2(oParentForm.OnRemoveRow);
+      IndexByID -= new ListSyncEventHandler2(oParentForm.OnIndexByID);
 
       AddRow += new ListSyncEventHandler2(oParentForm.OnAddRow);
       UpdateRow += new ListSyncEventHandler(oParentForm.OnUpdateRow);
       GetID += new ListSyncEventHandler2(oParentForm.OnGetID);
       LoadRow += new ListSyncEventHandler(oParentForm.OnLoadRow);
+      LoadHeaderRow += new ListSyncEventHandler(oParentForm.OnLoadHeaderRow);
+      RemoveRow += new ListSyncEventHandler2(oParentForm.OnRemoveRow);
+      IndexByID += new ListSyncEventHandler2(oParentForm.OnIndexByID);
 
     }
 

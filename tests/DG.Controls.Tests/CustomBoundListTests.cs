@@ -1,0 +1,68 @@
+using System.Linq;
+using System.Windows.Forms;
+using DG.Controls.CustomLists;
+using DG.Utils;
+using DG.Utils.UI;
+using Xunit;
+using Meter = DG.Controls.Tests.ControlsTests.Meter;
+using Meters = DG.Controls.Tests.ControlsTests.Meters;
+
+namespace DG.Controls.Tests
+{
+    /// <summary>004's bound list kept in step with a form's collection, and the combo helper's value lookup.</summary>
+    public class CustomBoundListTests
+    {
+        /// <summary>A form that handles every list event itself: header, rows, removal and lookup by ID (the index in its collection).</summary>
+        public class MeterEventsForm : Form, CustomBoundList<Meter>.ICustomBoundListEvents
+        {
+            public Meters Col = new Meters();
+            public CustomBoundList<Meter> Lst = new CustomBoundList<Meter>();
+
+            public MeterEventsForm(params string[] arNames)
+            {
+                foreach (string sName in arNames)
+                    Col.Items.Add(new Meter { Name = sName });
+                Lst.Dock = DockStyle.Fill;
+                Controls.Add(Lst);
+                Show();
+                Lst.Init(this, Col);
+                Lst.InitView();
+                Lst.LoadView();
+            }
+
+            public void OnLoadHeaderRow(object sender, CustomBoundList<Meter>.ListSyncEventArgs args) { Lst.ColumnAdd("Meter"); }
+            public void OnLoadRow(object sender, CustomBoundList<Meter>.ListSyncEventArgs args)
+            {
+                Lst.RowAdd(args.CurrentKey);
+                Lst.FieldAdd(args.CurrentObject.Name);
+                Lst.RowCommit();
+            }
+            public void OnUpdateRow(object sender, CustomBoundList<Meter>.ListSyncEventArgs args) { }
+            public int OnGetID(object sender, CustomBoundList<Meter>.ListSyncEventArgs args) { return Col.Items.IndexOf(args.CurrentObject); }
+            public int OnIndexByID(object sender, CustomBoundList<Meter>.ListSyncEventArgs args) { return int.Parse(args.CurrentKey); }
+            public int OnAddRow(object sender, CustomBoundList<Meter>.ListSyncEventArgs args) { return Col.Add(args.CurrentObject); }
+            public int OnRemoveRow(object sender, CustomBoundList<Meter>.ListSyncEventArgs args)
+            {
+                Col.Remove(Lst.ColIndex);
+                Lst.Rows.RemoveAt(Lst.LVIndex);
+                return 1;
+            }
+
+            public string[] Shown() { return Lst.Rows.Select(r => r.Fields[0].Text).ToArray(); }
+        }
+
+        [Fact]
+        public void CustomBoundList_events_form_gets_its_header_removal_and_lookup_by_id()
+        {
+            MeterEventsForm frm = new MeterEventsForm("Black", "Color", "Scan");
+            Assert.Equal(new[] { "Meter" }, frm.Lst.Columns.Select(c => c.Text).ToArray());
+
+            frm.Lst.Remove(1);
+            Assert.Equal(new[] { "Black", "Scan" }, frm.Shown());
+            Assert.Same(frm.Col[1], frm.Lst.ItemFromID(1));
+            frm.Lst.SelectItemByID(2);
+            Assert.Same(frm.Col[1], frm.Lst.SelectedObject());
+            frm.Close();
+        }
+    }
+}
