@@ -64,5 +64,17 @@ namespace DG.Controls.Tests
             Assert.Same(frm.Col[1], frm.Lst.SelectedObject());
             frm.Close();
         }
+
+        [Fact]
+        public void CustomBoundList_rows_added_after_clear_map_to_their_own_objects()
+        {
+            MeterEventsForm frm = new MeterEventsForm("Black", "Color");
+            frm.Lst.Clear();
+
+            Meter oScan = new Meter { Name = "Scan" };
+            Assert.Equal(2, frm.Lst.Add(oScan));
+            Assert.Same(oScan, frm.Lst.SelectedObject());
+            frm.Close();
+        }
     }
 }

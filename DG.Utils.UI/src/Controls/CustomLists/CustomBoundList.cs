@@ -168,10 +168,11 @@ namespace DG.Controls.CustomLists {
     }
 
     /// <summary>
-    /// Resets the key counter so keys start from 0 again after the rows are cleared.
+    /// Empties the map and resets the key counter so keys start from 0 again after the rows are cleared.
     /// </summary>
     public override void Clear() { 
       _lNextKey = 0;
+      _arMap = new int[NUM_MAP_COLS, 0];
       base.Clear();
     }
 
