@@ -76,5 +76,18 @@ namespace DG.Controls.Tests
             Assert.Same(oScan, frm.Lst.SelectedObject());
             frm.Close();
         }
+
+        [Fact]
+        public void CustomBoundList_moving_past_either_end_of_the_sorted_list_stays_on_the_same_object()
+        {
+            // collection order Scan, Black, Color; sorted rows Black, Color, Scan
+            MeterEventsForm frm = new MeterEventsForm("Scan", "Black", "Color");
+            frm.Lst.Sort(0);
+            Assert.Equal(new[] { "Black", "Color", "Scan" }, frm.Shown());
+
+            Assert.Equal(0, frm.Lst.NextItemSorted(0));
+            Assert.Equal(1, frm.Lst.PreviousItemSorted(1));
+            frm.Close();
+        }
     }
 }

@@ -181,7 +181,7 @@ namespace DG.Controls.CustomLists {
 
     /// <summary>
     /// Takes a collection index and returns the collection index of the row below it in sorted list
-    /// order. At the last row the value falls back to the current row's list position.
+    /// order. At the last row it returns the collection index of that same row.
     /// </summary>
     public int NextItemSorted(int lIndex) {
 
@@ -191,7 +191,7 @@ namespace DG.Controls.CustomLists {
           lIndex = FindColByKey((DG.Utils.Conversion.General.KeyToID(Rows[lIndex].Name)));
         }
         else {
-          lIndex--;
+          lIndex = FindColByKey(DG.Utils.Conversion.General.KeyToID(Rows[lIndex - 1].Name));
         }
       }
       else {
@@ -203,7 +203,7 @@ namespace DG.Controls.CustomLists {
 
 
     /// <summary>
-    /// The mirror of NextItemSorted. At the first row the value falls back to list position 0.
+    /// The mirror of NextItemSorted. At the first row it returns the collection index of that same row.
     /// </summary>
     public int PreviousItemSorted(int lIndex) {
 
@@ -213,7 +213,7 @@ namespace DG.Controls.CustomLists {
           lIndex = FindColByKey(DG.Utils.Conversion.General.KeyToID(Rows[lIndex].Name));
         }
         else {
-          lIndex++;
+          lIndex = FindColByKey(DG.Utils.Conversion.General.KeyToID(Rows[lIndex + 1].Name));
         }
       }
       else {
