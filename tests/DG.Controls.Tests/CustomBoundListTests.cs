@@ -89,5 +89,16 @@ namespace DG.Controls.Tests
             Assert.Equal(1, frm.Lst.PreviousItemSorted(1));
             frm.Close();
         }
+
+        [Fact]
+        public void SetCbxValue_selects_the_exact_item()
+        {
+            ComboBox cbx = new ComboBox();
+            cbx.Items.Add(new CoItemData(1, "Net 30 Days"));
+            cbx.Items.Add(new CoItemData(2, "Net 30"));
+
+            ComboBoxHelper.SetCbxValue(cbx, "Net 30");
+            Assert.Equal(1, cbx.SelectedIndex);
+        }
     }
 }

@@ -104,9 +104,9 @@ namespace DG.Utils.UI
                 }
                 else
                 {
-                    // FindString matches on a prefix and ignores case, so "ab" selects "Abc" when
-                    // no exact item comes first.
-                    int iIndex = cbx.FindString(sValue);
+                    // FindStringExact matches the whole text and ignores case, so "ab" does not
+                    // select "Abc".
+                    int iIndex = cbx.FindStringExact(sValue);
 
                     if (iIndex == -1)
                         cbx.SelectedItem = null;
