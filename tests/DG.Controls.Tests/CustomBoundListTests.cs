@@ -91,7 +91,7 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
-        public void SetCbxValue_selects_the_exact_item()
+        public void SetCbxValue_selects_the_exact_item_and_adds_only_a_missing_value()
         {
             ComboBox cbx = new ComboBox();
             cbx.Items.Add(new CoItemData(1, "Net 30 Days"));
@@ -99,6 +99,14 @@ namespace DG.Controls.Tests
 
             ComboBoxHelper.SetCbxValue(cbx, "Net 30");
             Assert.Equal(1, cbx.SelectedIndex);
+
+            ComboBoxHelper.SetCbxValue(cbx, "Net 30 Days", 1, true);
+            Assert.Equal(0, cbx.SelectedIndex);
+            Assert.Equal(2, cbx.Items.Count);
+
+            ComboBoxHelper.SetCbxValue(cbx, "Net 60", 3, true);
+            Assert.Equal(3, ComboBoxHelper.GetCbxValue(cbx, cbx.SelectedIndex).ItemID);
+            Assert.Equal(3, cbx.Items.Count);
         }
     }
 }

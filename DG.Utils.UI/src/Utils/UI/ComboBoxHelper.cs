@@ -111,13 +111,15 @@ namespace DG.Utils.UI
                     if (iIndex == -1)
                         cbx.SelectedItem = null;
                     else
+                    {
                         cbx.SelectedItem = cbx.Items[iIndex];
+                        return;
+                    }
                 }
             }
 
-            // This runs even after a successful text match, so with the flag set a duplicate item
-            // is added and selected. It does not run after an ItemID match, because that branch
-            // returns early.
+            // This runs only when nothing matched, because both the text and the ItemID
+            // branches return early on a match.
             if (bAddValueOnNoMatch)
                 cbx.SelectedIndex = cbx.Items.Add(new CoItemData(lItemData, sValue));
         }
