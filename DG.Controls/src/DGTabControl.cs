@@ -165,10 +165,13 @@ namespace DG.Controls
                         // A hidden target is skipped in the direction of travel, worked out from
                         // value - selIndex. Example: moving from 2 to 3 with 3 hidden tries 4, 5
                         // and so on. If the search finds nothing it returns -1, and the recursive
-                        // call then wraps that to 0.
+                        // call then wraps that to 0. With no tab visible the selection stays.
                         if (this.Page(value).TabHidden)
                         {
-                            this.SelectedIndex = this.NextVisibleTabIndex(value, value - selIndex);
+                            if (this.FirstVisibleTabIndex > -1)
+                            {
+                                this.SelectedIndex = this.NextVisibleTabIndex(value, value - selIndex);
+                            }
                             return;
                         }
                         // The field must be updated before SetPageState runs, because SetPageState
@@ -322,10 +325,11 @@ namespace DG.Controls
         public void MakeFirstTabPageVisible()
         {
             DGTabPage p = this.Page(0);
-            // -1 turns off the security check in CheckFLS, so this page cannot be hidden again by
-            // a missing right.
-            p.RightToView = -1;
-            p.TabHidden = false;
+            // A page the user has no right to view stays hidden.
+            if (FieldLevelSecurity.IsUserAuthorized(p.RightToView, p.FindForm()))
+            {
+                p.TabHidden = false;
+            }
         }
 
         public void TabVisible(int iIndex, bool bVisible)
@@ -2059,8 +2063,8 @@ namespace DG.Controls
                     if (bChanged && this.TabParent != null)
                     {
                         // If the selected page is being hidden, the selection moves forward, then
-                        // backward. If no tab is visible, the first page is forced visible and
-                        // selected.
+                        // backward. If no tab is visible, the first page is made visible and
+                        // selected, unless the user may not view it; then the selection stays.
                         if (value && this.TabParent.SelectedIndex == this.Index)
                         {
                             int newIdx = this.TabParent.NextVisibleTabIndex(this.Index, 1);
@@ -2070,7 +2074,7 @@ namespace DG.Controls
                                 if (newIdx == -1)
                                 {
                                     this.TabParent.MakeFirstTabPageVisible();
-                                    newIdx = 0;
+                                    newIdx = this.TabParent.IsTabVisible(0) ? 0 : this.Index;
                                 }                                
                             }
                             this.TabParent.SelectedIndex = newIdx;

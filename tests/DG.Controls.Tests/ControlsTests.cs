@@ -472,6 +472,31 @@ namespace DG.Controls.Tests
             tc.FindForm().Close();
         }
 
+        public class frmTabFlsProbe : Form
+        {
+        }
+
+        [Fact]
+        public void DGTabControl_shows_no_page_when_the_user_may_view_none()
+        {
+            // The form is secured and no group holds a right on it.
+            Connection.Execute("DELETE FROM SHInterfaceObjects WHERE InterfaceObjectID = 9018");
+            Connection.Execute("INSERT INTO SHInterfaceObjects (InterfaceObjectID, ResourceStringID, FormName, IsFieldLevelSecurityEnabled) VALUES (9018, 'TabFlsProbe', 'frmTabFlsProbe', 1)");
+            DG.Environment.Common.AppUserName = "flsuser";
+            DGTabControl tc = new DGTabControl();
+            for (int i = 0; i < 2; i++)
+                tc.AddPage(new DGTabControl.DGTabPage { Text = "Page " + i, RightToView = 2 });
+            OnForm(tc, new frmTabFlsProbe());
+
+            Assert.False(tc.IsTabVisible(0) || tc.IsTabVisible(1));
+            Assert.False(tc.Page(0).Visible || tc.Page(1).Visible);
+            // Either call asks for a tab other than the selected one.
+            tc.SelectTab(0);
+            tc.SelectTab(1);
+            Assert.False(tc.IsTabVisible(0) || tc.IsTabVisible(1));
+            tc.FindForm().Close();
+        }
+
         [Fact]
         public void DGDBDropdown_takes_a_value_the_type_query_finds()
         {
