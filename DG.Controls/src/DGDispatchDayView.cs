@@ -554,9 +554,9 @@ namespace DG.Controls
             if (iHour > 0)
                 iHour = iHour - 1;
 
-            // Only sets the scrollbar value; a hidden horizontal bar is later treated as no scroll
-            // by GetScrollMinutes.
-            _hsc.Value = iHour * 60;
+            // Only sets the scrollbar value, kept within its maximum, which stays 0 while the whole
+            // day fits; a hidden horizontal bar is later treated as no scroll by GetScrollMinutes.
+            _hsc.Value = Math.Min(iHour * 60, _hsc.Maximum);
         }
 
         public virtual void SetSelectedCall(int iCallID)

@@ -1,0 +1,73 @@
+using System;
+using System.Windows.Forms;
+using Xunit;
+
+namespace DG.Controls.Tests
+{
+    /// <summary>The dispatch day view painted on a form and worked with the pointer.</summary>
+    public class DispatchDayViewTests
+    {
+        // Rows are 24 pixels below a 24 pixel heading, inside a 2 pixel border; the time area starts
+        // after the 250 pixel names column and a tick of 15 minutes is 10 pixels wide.
+        private const int TIMES_LEFT = 252;
+
+        private static int RowMiddle(int iShownRow)
+        {
+            return 2 + 24 * (iShownRow + 1) + 12;
+        }
+
+        /// <summary>Raises the pointer events a user's mouse raises.</summary>
+        private class DayView : DGDispatchDayView
+        {
+            public void Move(int x, int y, MouseButtons btn = MouseButtons.None)
+            {
+                this.OnMouseMove(new MouseEventArgs(btn, 0, x, y, 0));
+            }
+
+            public void Down(int x, int y)
+            {
+                this.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            }
+
+            public void Up(int x, int y)
+            {
+                this.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            }
+        }
+
+        private static DayView Shown(int iWidth, int iHeight, DateTime dtDate)
+        {
+            // Away from the screen's corner, so screen and client points differ.
+            Form frm = new Form { Width = iWidth, Height = iHeight, StartPosition = FormStartPosition.Manual, Left = 300, Top = 200 };
+            DayView dv = new DayView { Dock = DockStyle.Fill };
+            frm.Controls.Add(dv);
+            frm.Show();
+            Application.DoEvents();
+            dv.SetDate(dtDate);
+            return dv;
+        }
+
+        private static void Paint(DayView dv, int iScrollMinutes, int iScrollPixels)
+        {
+            if (iScrollMinutes >= 0)
+                ((ScrollBar)dv.Controls["hsc"]).Value = iScrollMinutes;
+            if (iScrollPixels >= 0)
+                ((ScrollBar)dv.Controls["vsc"]).Value = iScrollPixels;
+            dv.Invalidate();
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void A_day_view_wide_enough_for_the_whole_day_shows_it_from_midnight()
+        {
+            DayView dv = Shown(1400, 300, new DateTime(2024, 3, 14));
+            dv.Add(1, "Tech One", 1);
+            dv.AddSubItem(0, new DateTime(2024, 3, 14, 9, 0, 0), new DateTime(2024, 3, 14, 10, 0, 0), "PM call", 1, 5001, 1);
+            Paint(dv, -1, -1);
+
+            dv.Move(TIMES_LEFT + 36 * 10 + 5, RowMiddle(0));
+            Assert.Equal(5001, dv.GetSelectedCallID());
+            dv.FindForm().Close();
+        }
+    }
+}
