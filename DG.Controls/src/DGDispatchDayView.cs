@@ -1218,8 +1218,9 @@ namespace DG.Controls
                                 // Bars are placed by hour and minute fields only, so a call that
                                 // runs past midnight is measured from its TimeSpan instead of its
                                 // end hour; the day is not compared, so a call from another date
-                                // lands at the same clock position.
-                                if (dtEndTime.Day > dtStart.Day)
+                                // lands at the same clock position. One that began at or before
+                                // the first visible tick is measured from dtStart, as below.
+                                if ((dtEndTime.Day > dtStart.Day) && (dtBeginTime > dtStart))
                                 {
                                     // Tick offset from the first visible tick, four ticks per
                                     // hour. With dtStart at 8:00, a call beginning 9:40 gives

@@ -69,5 +69,22 @@ namespace DG.Controls.Tests
             Assert.Equal(5001, dv.GetSelectedCallID());
             dv.FindForm().Close();
         }
+
+        [Fact]
+        public void A_call_past_midnight_begun_before_the_scrolled_view_is_drawn_from_the_left_edge_above_the_next_rows()
+        {
+            DayView dv = Shown(700, 300, new DateTime(2024, 3, 14));
+            dv.Add(1, "Tech One", 1);
+            dv.Add(2, "Tech Two", 2);
+            dv.AddSubItem(0, new DateTime(2024, 3, 14, 21, 0, 0), new DateTime(2024, 3, 15, 1, 0, 0), "Night call", 3, 5001, 1);
+            dv.AddSubItem(1, new DateTime(2024, 3, 14, 22, 30, 0), new DateTime(2024, 3, 14, 23, 30, 0), "Late call", 3, 5002, 2);
+            Paint(dv, 22 * 60, -1);
+
+            dv.Move(TIMES_LEFT + 5, RowMiddle(0));
+            Assert.Equal(5001, dv.GetSelectedCallID());
+            dv.Move(TIMES_LEFT + 2 * 10 + 5, RowMiddle(1));
+            Assert.Equal(5002, dv.GetSelectedCallID());
+            dv.FindForm().Close();
+        }
     }
 }
