@@ -1220,7 +1220,7 @@ namespace DG.Controls
                                 // end hour; the day is not compared, so a call from another date
                                 // lands at the same clock position. One that began at or before
                                 // the first visible tick is measured from dtStart, as below.
-                                if ((dtEndTime.Day > dtStart.Day) && (dtBeginTime > dtStart))
+                                if ((dtEndTime.Date > dtStart.Date) && (dtBeginTime > dtStart))
                                 {
                                     // Tick offset from the first visible tick, four ticks per
                                     // hour. With dtStart at 8:00, a call beginning 9:40 gives

@@ -86,5 +86,18 @@ namespace DG.Controls.Tests
             Assert.Equal(5002, dv.GetSelectedCallID());
             dv.FindForm().Close();
         }
+
+        [Fact]
+        public void A_call_past_midnight_on_the_last_day_of_a_month_is_drawn()
+        {
+            DayView dv = Shown(700, 300, new DateTime(2024, 1, 31));
+            dv.Add(1, "Tech One", 1);
+            dv.AddSubItem(0, new DateTime(2024, 1, 31, 22, 30, 0), new DateTime(2024, 2, 1, 0, 30, 0), "Night call", 3, 5001, 1);
+            Paint(dv, 22 * 60, -1);
+
+            dv.Move(TIMES_LEFT + 2 * 10 + 5, RowMiddle(0));
+            Assert.Equal(5001, dv.GetSelectedCallID());
+            dv.FindForm().Close();
+        }
     }
 }
