@@ -1122,6 +1122,11 @@ namespace DG.Controls
 
             int iDisplayed = Items.Count;
 
+            // Rows not drawn on this pass get empty bounds, so GetItemAt cannot find a row that is
+            // scrolled out of view.
+            foreach (ListItem item in Items)
+                item.Bounds = Rectangle.Empty;
+
             for (int i = iStartItem; i < iDisplayed; i++)
             {
                 // Each row moves down one row height before it is drawn, so the first item goes
@@ -1141,8 +1146,8 @@ namespace DG.Controls
 
         private void DrawItem(PaintEventArgs e, ListItem it, Rectangle rcCurRow, DateTime dtStart, DateTime dtEnd)
         {
-            // Row bounds are stored here for GetItemAt; rows that are scrolled out of view keep
-            // the bounds from their last paint.
+            // Row bounds are stored here for GetItemAt; rows that are scrolled out of view are
+            // left with the empty bounds DrawItems gives them.
             it.Bounds = rcCurRow;
             Rectangle rcItemName = rcCurRow;
             Rectangle rcTimes = rcCurRow;

@@ -99,5 +99,22 @@ namespace DG.Controls.Tests
             Assert.Equal(5001, dv.GetSelectedCallID());
             dv.FindForm().Close();
         }
+
+        [Fact]
+        public void After_scrolling_down_a_row_the_pointer_finds_the_row_shown_under_it()
+        {
+            DayView dv = Shown(700, 150, new DateTime(2024, 3, 14));
+            for (int i = 0; i < 6; i++)
+            {
+                dv.Add(i, "Tech " + i, i);
+                dv.AddSubItem(i, new DateTime(2024, 3, 14, 9, 0, 0), new DateTime(2024, 3, 14, 10, 0, 0), "Call " + i, 3, 5000 + i, i);
+            }
+            Paint(dv, 8 * 60, 0);
+            Paint(dv, -1, 24);
+
+            dv.Move(TIMES_LEFT + 4 * 10 + 5, RowMiddle(0));
+            Assert.Equal(5001, dv.GetSelectedCallID());
+            dv.FindForm().Close();
+        }
     }
 }
