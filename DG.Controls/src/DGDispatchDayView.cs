@@ -200,9 +200,11 @@ namespace DG.Controls
                 SubItem subitem = null;
                 if (item != null)
                 {
-                    // The technician is taken from the row under the pointer, even while dragging,
-                    // so a drop as an assistant reports the row the drag is over as the old tech.
-                    _iSelectedTechID = item.TechID;
+                    // The technician is taken from the row under the pointer, except while
+                    // dragging, so a drop as an assistant reports the row the drag began on as
+                    // the old tech.
+                    if (!_bDragging)
+                        _iSelectedTechID = item.TechID;
                     subitem = item.GetSubItemAt(e.Location);
                 }
 

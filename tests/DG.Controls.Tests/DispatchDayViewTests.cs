@@ -116,5 +116,29 @@ namespace DG.Controls.Tests
             Assert.Equal(5001, dv.GetSelectedCallID());
             dv.FindForm().Close();
         }
+
+        [Fact]
+        public void A_scheduled_assistant_dragged_to_another_row_is_reassigned_from_its_own_technician()
+        {
+            DayView dv = Shown(700, 300, new DateTime(2024, 3, 14));
+            dv.Add(7, "Tech Seven", 7);
+            dv.Add(8, "Tech Eight", 8);
+            dv.AddSubItem(0, new DateTime(2024, 3, 14, 9, 0, 0), new DateTime(2024, 3, 14, 10, 0, 0), "Assist", 5, 5001, 7);
+            Paint(dv, 8 * 60, -1);
+            DGDispatchDayView.ReassignScheduledAssistantEventArgs args = null;
+            dv.ReassignScheduledAssistant += (s, a) => args = a;
+
+            int x = TIMES_LEFT + 4 * 10 + 5;
+            dv.Move(x, RowMiddle(0));
+            dv.Down(x, RowMiddle(0));
+            dv.Move(x, RowMiddle(1), MouseButtons.Left);
+            dv.Up(x, RowMiddle(1));
+
+            Assert.NotNull(args);
+            Assert.Equal(5001, args.CallID);
+            Assert.Equal(7, args.OldTechID);
+            Assert.Equal(8, args.NewTechID);
+            dv.FindForm().Close();
+        }
     }
 }
