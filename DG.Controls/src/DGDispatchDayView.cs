@@ -364,9 +364,9 @@ namespace DG.Controls
 
                         Cursor = Cursors.Cross;
 
-                        // Cursor.Position is in screen coordinates, while mouse events give client
-                        // coordinates, so OnMouseUp compares points in two coordinate systems.
-                        DraggingLocation = Cursor.Position;
+                        // Cursor.Position is in screen coordinates; the origin is kept in client
+                        // coordinates, as mouse events give them, for OnMouseUp to compare.
+                        DraggingLocation = PointToClient(Cursor.Position);
 
                         DraggingCall = subitem;
 

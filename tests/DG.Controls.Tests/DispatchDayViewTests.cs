@@ -118,6 +118,26 @@ namespace DG.Controls.Tests
         }
 
         [Fact]
+        public void A_call_pressed_and_released_without_moving_is_not_reassigned()
+        {
+            DayView dv = Shown(700, 300, new DateTime(2024, 3, 14));
+            dv.Add(7, "Tech Seven", 7);
+            dv.AddSubItem(0, new DateTime(2024, 3, 14, 9, 40, 0), new DateTime(2024, 3, 14, 10, 40, 0), "PM call", 1, 5001, 7);
+            Paint(dv, 8 * 60, -1);
+            DGDispatchDayView.CallTechAndTimeEventArgs args = null;
+            dv.ReassignCallTechAndTime += (s, a) => args = a;
+
+            // The press puts the pointer on the bar's top left corner (9:30 is 6 ticks after 8:00),
+            // where it is released.
+            dv.Move(TIMES_LEFT + 6 * 10 + 5, RowMiddle(0));
+            dv.Down(TIMES_LEFT + 6 * 10 + 5, RowMiddle(0));
+            dv.Up(TIMES_LEFT + 6 * 10, RowMiddle(0) - 6);
+
+            Assert.Null(args);
+            dv.FindForm().Close();
+        }
+
+        [Fact]
         public void A_scheduled_assistant_dragged_to_another_row_is_reassigned_from_its_own_technician()
         {
             DayView dv = Shown(700, 300, new DateTime(2024, 3, 14));
