@@ -124,6 +124,8 @@ namespace eaAddIns
                 // An unsaved budget has no rows, so there is nothing to delete.
                 if (iBudgetID == Basic.IDNull) return;
 
+                Core.CheckRights("GLBudgets", Core.CO_RIGHTS_ENUM.DELETE);
+
                 //Remove from the Database - delete child records first foreign key constrint
                 SQLStatement oStmt = new SQLStatement ();
                 oStmt.Reset("GLBudgetDetails");

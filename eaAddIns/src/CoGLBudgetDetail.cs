@@ -392,6 +392,8 @@ namespace eaAddIns
                 if (BudgetDetailID == Basic.IDNull)
                     return;
 
+                Core.CheckRights("GLBudgets", Core.CO_RIGHTS_ENUM.Delete);
+
                 SQLStatement sqlSt = new SQLStatement();
                 sqlSt.Reset("GLBudgetDetails");
 

@@ -224,10 +224,11 @@ namespace eaAddIns
         {
             try
             {
-                // Passing IDNull does nothing. Any other ID issues a delete whether or not the row
-                // exists.
+                // Passing IDNull does nothing. Any other ID needs Delete rights and issues a delete
+                // whether or not the row exists.
                 if (iDeviceItemID != DG.DB.Utils.Basic.IDNull)
                 {
+                    DG.DB.Utils.Core.CheckRights("SADeviceItems", DG.DB.Utils.Core.CO_RIGHTS_ENUM.Delete);
                     DG.DB.SQLStatement oSQL = new DG.DB.SQLStatement();
                     oSQL.Reset("SADeviceItems");
                     oSQL.Where.Append(@"DeviceItemID = [@DeviceItemID]");

@@ -177,6 +177,21 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
+        public void A_user_without_delete_rights_cannot_delete_a_budget_or_its_detail_line()
+        {
+            string sKey = Key();
+            int iBudget = 900000 + new Random().Next(99999);
+            Connection.Execute("INSERT INTO GLBudgets (BudgetID, BudgetNumber, BudgetName, Active) VALUES (" + iBudget + ", '" + sKey + "', 'Kept', 1)");
+            int iAcct = Seed("INSERT INTO GLAccounts (AccountNumber) VALUES ('A" + sKey + "')");
+            int iDetail = Seed("INSERT INTO GLBudgetDetails (BudgetID, Period, GLID, Amount) VALUES (" + iBudget + ", 202403, " + iAcct + ", 75)");
+            Grant("tester", "GLBudgets", 7);
+            Assert.Throws<DG.Exceptions.InformationalException>(() => new CoGLBudgetDetail().Delete(iDetail));
+            Assert.Throws<DG.Exceptions.InformationalException>(() => new CoGLBudget().Delete(iBudget));
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM GLBudgetDetails WHERE BudgetDetailID = " + iDetail));
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM GLBudgets WHERE BudgetID = " + iBudget));
+        }
+
+        [Fact]
         public void A_detail_line_of_an_unknown_account_is_refused_and_a_known_one_gets_all_13_periods()
         {
             string sKey = Key();

@@ -127,5 +127,14 @@ namespace eaAddIns.Tests
             Assert.Equal(iItem, Connection.GetSingleDBValueInt("SELECT ItemID FROM SADeviceItems WHERE DeviceItemID = " + iModel));
             Assert.Equal("Acme", Connection.GetSingleDBValueString("SELECT Make FROM SADeviceItems WHERE DeviceItemID = " + iModel));
         }
+
+        [Fact]
+        public void A_user_without_delete_rights_cannot_delete_a_DQM_master_model()
+        {
+            int iModel = Seed("INSERT INTO SADeviceItems (Model, Make) VALUES ('M" + Key() + "', 'Acme')");
+            Grant("tester", "SADeviceItems", 7);
+            Assert.Throws<DG.Exceptions.InformationalException>(() => new CoSADeviceItem().Delete(iModel));
+            Assert.Equal(1, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM SADeviceItems WHERE DeviceItemID = " + iModel));
+        }
     }
 }
