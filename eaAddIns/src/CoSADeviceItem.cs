@@ -184,8 +184,9 @@ namespace eaAddIns
 
                 oSQL = new DG.DB.SQLStatement();
                 oSQL.Reset("SADeviceItems");
-                // Only ItemID is written. Model, Make and Active are read by Load but never saved
-                // here.
+                oSQL.addString("Model", this.DeviceItem);
+                oSQL.addString("Make", this.Make);
+                oSQL.addBool("Active", this.Active);
                 oSQL.addZNInt("ItemID", this.ItemID);
 
                 // The ref flag records whether this call opened the transaction, so that commit

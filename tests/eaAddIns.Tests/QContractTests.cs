@@ -129,6 +129,20 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
+        public void A_DQM_master_model_saves_its_model_make_and_active_flag_when_added_and_changed()
+        {
+            string sKey = Key();
+            var oModel = new CoSADeviceItem { DeviceItem = "M" + sKey, Make = "Acme", Active = false };
+            oModel.Save();
+            Assert.Equal("M" + sKey + "|Acme|0", Connection.GetSingleDBValueString("SELECT CONCAT(Model, '|', Make, '|', Active + 0) FROM SADeviceItems WHERE DeviceItemID = " + oModel.DeviceItemID));
+
+            oModel.Make = "Apex";
+            oModel.Active = true;
+            oModel.Save();
+            Assert.Equal("M" + sKey + "|Apex|1", Connection.GetSingleDBValueString("SELECT CONCAT(Model, '|', Make, '|', Active + 0) FROM SADeviceItems WHERE DeviceItemID = " + oModel.DeviceItemID));
+        }
+
+        [Fact]
         public void A_user_without_delete_rights_cannot_delete_a_DQM_master_model()
         {
             int iModel = Seed("INSERT INTO SADeviceItems (Model, Make) VALUES ('M" + Key() + "', 'Acme')");
