@@ -105,6 +105,10 @@ namespace eaAddIns
                 DG.Utils.UI.CFieldRequired oFieldRequired = new DG.Utils.UI.CFieldRequired();
                 oFieldRequired.AddControl(this.txtVendorInvoice, this.lblVendorInvoice);
                 oFieldRequired.AddControl(this.txtDescription, this.lblDescription);
+                if (!_bTaxCyclesUsed && !optDate.Checked)
+                {
+                    oFieldRequired.AddControl(this.cmboPeriod, this.optPeriod);
+                }
 
                 // When a required field is empty the dialog stays open.
                 if (!oFieldRequired.CheckRequiredControls())
@@ -133,8 +137,8 @@ namespace eaAddIns
                 else
                 {
                     // The period is the year followed by the two-digit period text, e.g. year 2024
-                    // and period "03" give 202403. -1 marks a date-based cut-off. If no period has
-                    // been picked, the text is empty and the value is only the year.
+                    // and period "03" give 202403. -1 marks a date-based cut-off. A period must
+                    // have been picked (checked above).
                     iPeriod = optDate.Checked ? -1 : Convert.ToInt32(nupYear.Value.ToString() + cmboPeriod.Text);
                     // A period cut-off passes the maximum report date so the date does not narrow
                     // the selection further.

@@ -107,6 +107,24 @@ namespace eaAddIns.Tests
         }
 
         [Fact]
+        public void CreateQueue_by_period_with_no_period_chosen_asks_for_it_and_stays_open()
+        {
+            var s = new TaxSetup();
+            s.Invoice(DateTime.Today.AddDays(-20), 100, 10);
+            int iResult = -1;
+            GLBudgetTests.WhenShown("frmARSalesTaxCreateQueue", () => iResult = Utility().OtherCommand(null, "CreateQueue", 0), f =>
+            {
+                Find<DG.Controls.DGRadioButton>(f, "optPeriod").Checked = true;
+                Find<TextBox>(f, "txtVendorInvoice").Text = "VI" + s.Key;
+                Find<TextBox>(f, "txtDescription").Text = "Sales tax " + s.Key;
+                GLBudgetTests.Click(f, "cmdOK");
+            });
+            // The message about the missing period keeps the dialog open; the test then closes it, so nothing is queued.
+            Assert.Equal(0, iResult);
+            Assert.Equal(0, Connection.GetSingleDBValueInt("SELECT COUNT(*) FROM APQVouchers WHERE VendorID = " + s.VendorID));
+        }
+
+        [Fact]
         public void A_queued_voucher_is_edited_and_saved_with_its_note_and_tax_adjustment()
         {
             var s = new TaxSetup();
