@@ -137,8 +137,8 @@ namespace DG.Controls.Tests
             lst.FindForm().Close();
         }
 
-        [Fact]
-        public void DBCustomVList_finds_a_row_of_a_long_list_by_counting_the_rows_ahead_of_it()
+        /// <summary>A server-scrolled list on a form over the numbers 1 to 2000.</summary>
+        private static DBCustomVList ListOfNumbersTo2000()
         {
             Connection.Execute("CREATE TABLE IF NOT EXISTS ListTestNumbers (ID INT NOT NULL PRIMARY KEY)");
             Connection.Execute("INSERT IGNORE INTO ListTestNumbers (ID) SELECT seq FROM seq_1_to_2000");
@@ -147,6 +147,13 @@ namespace DG.Controls.Tests
             DBCustomVList lst = OnForm(new DBCustomVList());
             lst.DataCursorType = ScrollableDataTypes.ServerScrolling;
             lst.SetListInfo(oDlg);
+            return lst;
+        }
+
+        [Fact]
+        public void DBCustomVList_finds_a_row_of_a_long_list_by_counting_the_rows_ahead_of_it()
+        {
+            DBCustomVList lst = ListOfNumbersTo2000();
             lst.Refresh();
             Assert.Equal(2000, lst.VirtualListSize);
 
@@ -168,13 +175,7 @@ namespace DG.Controls.Tests
         [Fact]
         public void DBCustomVList_finds_a_row_of_a_long_list_narrowed_by_a_short_where_text()
         {
-            Connection.Execute("CREATE TABLE IF NOT EXISTS ListTestNumbers (ID INT NOT NULL PRIMARY KEY)");
-            Connection.Execute("INSERT IGNORE INTO ListTestNumbers (ID) SELECT seq FROM seq_1_to_2000");
-            CoListDialog oDlg = new CoListDialog();
-            oDlg.InitQueryValues("SELECT n.ID, n.ID AS Num", "FROM ListTestNumbers n", "", "", "Num,1");
-            DBCustomVList lst = OnForm(new DBCustomVList());
-            lst.DataCursorType = ScrollableDataTypes.ServerScrolling;
-            lst.SetListInfo(oDlg);
+            DBCustomVList lst = ListOfNumbersTo2000();
             lst.SetQueryWhere("WHERE n.ID>2", false);
             lst.Refresh(1700);
 
