@@ -142,7 +142,7 @@ class H {
         }
 
         [Fact]
-        public void Launcher_reads_the_tab_line_of_RunAddIn_and_the_space_line()
+        public void Launcher_reads_the_tab_line_of_RunAddIn_the_space_line_and_the_ai_line()
         {
             // The line 003's CoListModalDialogTypes.RunAddIn passes: server, app server, port, company database,
             // user, the password encrypted with the shared key, add-in ID, item, form, add-in name, extra arguments.
@@ -162,6 +162,10 @@ class H {
             Assert.Equal("pw", d["Password"]);
             Assert.Equal("EATest", d["Company"]);
             Assert.Equal(new[] { "0", "GLBudgets" }, new[] { d["AddInID"], d["AddInName"] });
+
+            // The "--ai:" line keeps a colon within a value.
+            d = (Dictionary<string, string>)Call("ParseCommandLine", "--ai:GLBudgets --u:tester --p:pa:ss", null);
+            Assert.Equal("pa:ss", d["Password"]);
         }
 
         [Fact]

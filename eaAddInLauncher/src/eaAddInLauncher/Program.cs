@@ -214,9 +214,8 @@ namespace eaAddInLauncher {
                     // Parse out the arguments into a dictionary
                     var split = sCommandLine.Split(new string[] { " --"}, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string s in split) {
-                        // Only the text between the first and second colon is kept, so a value
-                        // containing ':' is cut at that colon.
-                        var p = s.Split(':');
+                        // The key ends at the first colon; the value keeps any colon after it.
+                        var p = s.Split(new[] { ':' }, 2);
                         switch (p[0].Trim(' ', '\t')) {
                             case "ai":   // Add-In Assembly Name
                                 dctArgs.Add("AddInName", p[1].Trim(' ', '\t'));
