@@ -1335,11 +1335,11 @@ namespace DG.Controls
                                     }
                                     else if (si.State != DG.Controls.DGDispatchDayView.CALL_STATUS_DISPATCHED_ASSIST)
                                     {
-                                        br = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.BackwardDiagonal, Color.FromArgb(61, 235, 73));
+                                        br = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.BackwardDiagonal, Color.FromArgb(175, 214, 255));
                                     }
                                     else if (si.State != DG.Controls.DGDispatchDayView.CALL_STATUS_SCHEDULED_ASSIST)
                                     {
-                                        br = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.BackwardDiagonal, Color.FromArgb(175, 214, 255));
+                                        br = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.BackwardDiagonal, Color.FromArgb(61, 235, 73));
                                     }
                                     e.Graphics.FillRectangle(br, rcFilled);
                                 }

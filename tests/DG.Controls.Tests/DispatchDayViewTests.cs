@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -97,6 +99,33 @@ namespace DG.Controls.Tests
 
             dv.Move(TIMES_LEFT + 2 * 10 + 5, RowMiddle(0));
             Assert.Equal(5001, dv.GetSelectedCallID());
+            dv.FindForm().Close();
+        }
+
+        [Fact]
+        public void A_scheduled_assistant_is_hatched_light_blue_and_a_dispatched_assistant_green()
+        {
+            DayView dv = Shown(700, 300, new DateTime(2024, 3, 14));
+            dv.Add(1, "Tech One", 1);
+            dv.Add(2, "Tech Two", 2);
+            dv.AddSubItem(0, new DateTime(2024, 3, 14, 9, 0, 0), new DateTime(2024, 3, 14, 10, 0, 0), "Scheduled assist", 5, 5001, 1);
+            dv.AddSubItem(1, new DateTime(2024, 3, 14, 9, 0, 0), new DateTime(2024, 3, 14, 10, 0, 0), "Dispatched assist", 4, 5002, 2);
+            Paint(dv, 8 * 60, -1);
+
+            using (Bitmap bmp = new Bitmap(dv.Width, dv.Height))
+            {
+                dv.DrawToBitmap(bmp, new Rectangle(0, 0, dv.Width, dv.Height));
+                // The pixels inside each bar, 9:00 being 4 ticks after 8:00. The hatch lines are smoothed, so their
+                // colours are told apart by hue: light blue (175, 214, 255) or green (61, 235, 73).
+                Func<int, Color[]> bar = iRow => Enumerable.Range(TIMES_LEFT + 4 * 10 + 3, 34)
+                    .SelectMany(x => Enumerable.Range(RowMiddle(iRow) - 4, 8).Select(y => bmp.GetPixel(x, y))).ToArray();
+                Predicate<Color> lightBlue = c => c.B > c.G && c.B > 150;
+                Predicate<Color> green = c => c.G > c.B + 60;
+                Assert.Contains(bar(0), lightBlue);
+                Assert.DoesNotContain(bar(0), green);
+                Assert.Contains(bar(1), green);
+                Assert.DoesNotContain(bar(1), lightBlue);
+            }
             dv.FindForm().Close();
         }
 
