@@ -625,13 +625,14 @@ WHERE sii.InvoiceID = [@InvoiceID]
                                             taxDetailDistn = null;
                                         }
                                         //adjust the amounts for rounding purposes
-                                        if (totalDistnAmount != stagedTaxFlagAmount) {
+                                        if (totalDistnAmount != stagedTaxFlagAmount && iTaxDetailDistnIndex != DG.Utils.Consts.INDEX_INVALID) {
                                             // Rounding residue goes onto the distribution with the
                                             // largest absolute taxed amount, so the distributions
                                             // sum exactly to the imported amount for this tax
                                             // flag. Example: an imported 10.00 split over taxed 1
                                             // and 2 gives 3.33 and 6.67, and any leftover cent
-                                            // lands on the larger one.
+                                            // lands on the larger one. With no distribution that
+                                            // taxed anything, the distributions stay as they are.
                                             stagedTaxDetails[j].Distributions[iTaxDetailDistnIndex].Amount -= (totalDistnAmount - stagedTaxFlagAmount);
                                         }
                                         stagedTaxDetails[j].Amount = stagedTaxFlagAmount;

@@ -101,13 +101,14 @@ namespace VendorConnectorImportAddin.Tests
 
         /// <summary>
         /// Shows a modal form through show(); a timer on the UI thread answers message boxes (counted) and runs the
-        /// steps in turn, each until it returns true.
+        /// steps in turn, each until it returns true, for a minute in all at most.
         /// </summary>
         static int Drive(Action show, params Func<bool>[] steps)
         {
             int iBoxes = 0, iStep = 0;
             bool bBusy = false;
             Exception err = null;
+            var sw = System.Diagnostics.Stopwatch.StartNew();
             var t = new Timer { Interval = 150 };
             t.Tick += (s, e) =>
             {
@@ -123,6 +124,12 @@ namespace VendorConnectorImportAddin.Tests
                         box.BeginInvoke((Action)(() => { if (b != null) b.PerformClick(); else box.Close(); }));
                     }
                     else if (iStep < steps.Length && steps[iStep]()) iStep++;
+                    else if (sw.Elapsed.TotalSeconds > 60)
+                    {
+                        // A step still waiting after a minute fails the test (below) instead of hanging it.
+                        t.Stop();
+                        foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToArray()) f.Close();
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -282,8 +289,11 @@ namespace VendorConnectorImportAddin.Tests
             Assert.Equal(3, Int("SELECT SUM(QtyReceived) FROM vendorexport.StagedShippingReceiptItems WHERE ShippingReceiptId = " + iID));
         }
 
-        [Fact]
-        public void Create_vouchers_vouchers_the_received_lines_at_PO_cost_with_the_imported_tax()
+        /// <summary>
+        /// Stages invoice INV-27 of 3 x AC-100 with the vendor's 9.99 of tax ST, received on R27; the vendor has tax code 27
+        /// (ST at 8 %). Gives the staged invoice's ID.
+        /// </summary>
+        static int StageTaxedInvoice()
         {
             Exec("INSERT INTO SHTaxFlags (TaxFlag) SELECT 'ST' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM SHTaxFlags WHERE TaxFlag = 'ST')");
             int iFlag = Int("SELECT MIN(TaxFlagID) FROM SHTaxFlags WHERE TaxFlag = 'ST'");
@@ -296,17 +306,39 @@ namespace VendorConnectorImportAddin.Tests
             int iInv = Int("SELECT MAX(Id) FROM vendorexport.stagedinvoices");
             Exec("INSERT INTO vendorexport.stagedinvoicetaxdetails (InvoiceId, TaxCode, Amount) VALUES (" + iInv + ", 'ST', 9.99)");
             Exec("INSERT INTO vendorexport.stagedinvoiceitems (InvoiceId, PoNumber, LineNumber, ItemNumber, Quantity, UnitCost, Freight, TaxCode) VALUES (" + iInv + ", 'PO-2701', 1, 'AC-100', 3, 41, 1.5, 'ST')");
+            return iInv;
+        }
 
+        static void CreateVouchers()
+        {
             OnScreen(
                 f => { InvoiceMode(f); return true; },
                 f => { if (List(f).List.Rows.Count < 1) return false; Button(f, "CheckAll"); Button(f, "Create"); return true; },
                 f => List(f).List.Rows.Count == 0);
+        }
+
+        [Fact]
+        public void Create_vouchers_vouchers_the_received_lines_at_PO_cost_with_the_imported_tax()
+        {
+            int iInv = StageTaxedInvoice();
+            CreateVouchers();
 
             // 3 x 40 (PO cost) + 1.50 freight, and the vendor's 9.99 tax in place of the engine's 9.72.
             Assert.Equal(131.49m, Convert.ToDecimal(Connection.GetSingleDBValue("SELECT Total FROM APVouchers WHERE VendorID = 2701 AND InvoiceNumber = 'INV-27'")));
             Assert.Equal(1, Int("SELECT COUNT(*) FROM APVoucherPODetails d INNER JOIN APVouchers v ON v.VoucherID = d.VoucherID WHERE v.VendorID = 2701"));
             Assert.Equal(3, Int("SELECT QtyInvoiced FROM POReceiptDetails WHERE ReceiptID = 27001 AND PODetailID = 27011"));
             Assert.Equal(3, Int("SELECT QtyInvoiced FROM vendorexport.stagedinvoiceitems WHERE InvoiceId = " + iInv));
+        }
+
+        [Fact]
+        public void Create_vouchers_takes_the_imported_tax_when_the_vendor_is_exempt_from_its_tax_code()
+        {
+            // The exempt lines give tax ST nothing taxed, so the vendor's 9.99 has no line to go to.
+            StageTaxedInvoice();
+            Exec("UPDATE APVendors SET TaxExemptCodeId = 1 WHERE VendorID = 2701");
+            CreateVouchers();
+
+            Assert.Equal(131.49m, Convert.ToDecimal(Connection.GetSingleDBValue("SELECT Total FROM APVouchers WHERE VendorID = 2701 AND InvoiceNumber = 'INV-27'")));
         }
     }
 }
